@@ -1,0 +1,246 @@
+using System;
+using bsn.GoldParser.Semantic;
+
+namespace Sputnik
+{
+	public sealed class Cast : Computable
+	{
+		//VALUE
+		private SputnikValue mySV;
+
+		private SVType vTYPE;
+		private Computable value;
+
+		/// <summary>
+		/// This matches the form "(type) expr". The type is resolved once at parse time, while the
+		/// operand is evaluated on every call.
+		/// </summary>
+		[bsn.GoldParser.Semantic.Rule("<Op Unary> ::= ~'(' Identifier ~')' <Op Unary>")]
+		public Cast(Identifier vTYPEi, Computable value)
+		{
+			mySV = new SputnikValue("");
+
+			this.value = value;
+
+	        // Type names are matched case-insensitively, and several C#-style aliases map to the
+	        // same type. For example, "Int" and "int32" both give INT32.
+	        switch (vTYPEi.Token.Text.ToLower())
+	        {
+				case "char":
+					vTYPE = SVType.CHAR;
+					break;
+	            case "byte":
+	                vTYPE = SVType.BYTE;
+					break;
+	            case "sbyte":
+	                vTYPE = SVType.SBYTE;
+					break;
+	            case "int16":
+	            case "short":
+	                vTYPE = SVType.INT16;
+					break;
+	            case "int32":
+	            case "int":
+	                vTYPE = SVType.INT32;
+					break;
+	            case "int64":
+	            case "long":
+	                vTYPE = SVType.INT64;
+					break;
+	            case "uint16":
+	            case "ushort":
+	                vTYPE = SVType.UINT16;
+					break;
+	            case "uint32":
+	            case "uint":
+	                vTYPE = SVType.UINT32;
+					break;
+	            case "uint64":
+	            case "ulong":
+	                vTYPE = SVType.UINT64;
+					break;
+	            case "float":
+	                vTYPE = SVType.FLOAT;
+					break;
+	            case "double":
+	                vTYPE = SVType.DOUBLE;
+					break;
+				case "string":
+					vTYPE = SVType.STRING;
+					break;
+
+				default:
+					// An unknown type name is reported as a syntax error while parsing. The switch
+					// does not assign vTYPE for that case.
+					Parser.Instance.SyntaxError("Cast: this cast: '" + vTYPEi.Token.Text.ToLower() + "'is not supported");
+					break;
+	        }
+		}
+
+		public override ComputableType cType { get { return ComputableType.GENERIC; } }
+
+		public override void Build(ref ReturnStruct RS, STACK mystack)
+		{
+			RS.sv.Assign(Get_SV(mystack));
+		}
+
+		public override void FreeMEM()
+		{
+			sIDfromIS.FreeMem(mySV);
+		}
+
+		/// <summary>
+		/// The operand is evaluated on each call and the result is written into the single mySV.
+		/// The returned object is reused across calls, so its contents change on the next
+		/// evaluation.
+		/// </summary>
+		public override SputnikValue GetSV(STACK mystack)
+		{
+			switch (vTYPE)
+			{
+				case SVType.CHAR:
+					SputnikValue value1 = value.Get_SV(mystack);
+	                // Every branch checks for a script-defined cast on the operand first. The raw
+	                // conversion of the operand is the fallback.
+	                if (OperatorType.castCHAR.EvalCast(value1, mystack))
+			        {
+			            mySV.SetCHARValue(OperatorType.castSTRING.Eval(value1, null, mystack).RAWUnicode());
+			        }
+			        else
+			        {
+			            mySV.SetCHARValue(value1.RAWUnicode());
+			        }
+					break;
+				case SVType.BYTE:
+					SputnikValue value2 = value.Get_SV(mystack);
+	                if (OperatorType.castBYTE.EvalCast(value2, mystack))
+			        {
+			            mySV.SetBYTEValue(OperatorType.castSTRING.Eval(value2, null, mystack).RAWByte());
+			        }
+			        else
+			        {
+			            mySV.SetBYTEValue(value2.RAWByte());
+			        }
+					break;
+				case SVType.SBYTE:
+					SputnikValue value3 = value.Get_SV(mystack);
+	                if (OperatorType.castSBYTE.EvalCast(value3, mystack))
+			        {
+			            mySV.SetSBYTEValue(OperatorType.castSTRING.Eval(value3, null, mystack).RAWSByte());
+			        }
+			        else
+			        {
+			            mySV.SetSBYTEValue(value3.RAWSByte());
+			        }
+					break;
+				case SVType.INT16:
+					SputnikValue value4 = value.Get_SV(mystack);
+	                if (OperatorType.castINT16.EvalCast(value4, mystack))
+			        {
+			            mySV.SetINT16Value(OperatorType.castSTRING.Eval(value4, null, mystack).RAWShort());
+			        }
+			        else
+			        {
+			            mySV.SetINT16Value(value4.RAWShort());
+			        }
+					break;
+				case SVType.INT32:
+					SputnikValue value5 = value.Get_SV(mystack);
+	                if (OperatorType.castINT32.EvalCast(value5, mystack))
+			        {
+			            mySV.SetINT32Value(OperatorType.castSTRING.Eval(value5, null, mystack).RAWInt());
+			        }
+			        else
+			        {
+			            mySV.SetINT32Value(value5.RAWInt());
+			        }
+					break;
+				case SVType.INT64:
+					SputnikValue value6 = value.Get_SV(mystack);
+	                if (OperatorType.castINT64.EvalCast(value6, mystack))
+			        {
+			            mySV.SetINT64Value(OperatorType.castSTRING.Eval(value6, null, mystack).RAWLong());
+			        }
+			        else
+			        {
+			            mySV.SetINT64Value(value6.RAWLong());
+			        }
+					break;
+				case SVType.UINT16:
+					SputnikValue value7 = value.Get_SV(mystack);
+	                if (OperatorType.castUINT16.EvalCast(value7, mystack))
+			        {
+			            mySV.SetUINT16Value(OperatorType.castSTRING.Eval(value7, null, mystack).RAWUShort());
+			        }
+			        else
+			        {
+			            mySV.SetUINT16Value(value7.RAWUShort());
+			        }
+					break;
+				case SVType.UINT32:
+					SputnikValue value8 = value.Get_SV(mystack);
+	                if (OperatorType.castUINT32.EvalCast(value8, mystack))
+			        {
+			            mySV.SetUINT32Value(OperatorType.castSTRING.Eval(value8, null, mystack).RAWUInt());
+			        }
+			        else
+			        {
+			            mySV.SetUINT32Value(value8.RAWUInt());
+			        }
+					break;
+				case SVType.UINT64:
+					SputnikValue value9 = value.Get_SV(mystack);
+	                if (OperatorType.castUINT64.EvalCast(value9, mystack))
+			        {
+			            mySV.SetUINT64Value(OperatorType.castSTRING.Eval(value9, null, mystack).RAWUlong());
+			        }
+			        else
+			        {
+			            mySV.SetUINT64Value(value9.RAWUlong());
+			        }
+					break;
+				case SVType.FLOAT:
+					SputnikValue value10 = value.Get_SV(mystack);
+	                if (OperatorType.castFLOAT.EvalCast(value10, mystack))
+			        {
+			            // The float cast reads the value as a double and then narrows it. For
+			            // example, 0.1 as a double becomes the nearest float, about 0.100000001.
+			            mySV.SetFLOATValue((float)OperatorType.castSTRING.Eval(value10, null, mystack).RAWDouble());
+			        }
+			        else
+			        {
+			            mySV.SetFLOATValue((float)value10.RAWDouble());
+			        }
+					break;
+				case SVType.DOUBLE:
+					SputnikValue value11 = value.Get_SV(mystack);
+	                if (OperatorType.castDOUBLE.EvalCast(value11, mystack))
+			        {
+			            mySV.SetDOUBLEValue((double)OperatorType.castSTRING.Eval(value11, null, mystack).RAWDouble());
+			        }
+			        else
+			        {
+			            mySV.SetDOUBLEValue((double)value11.RAWDouble());
+			        }
+					break;
+				case SVType.STRING:
+					SputnikValue value12 = value.Get_SV(mystack);
+	                if (OperatorType.castSTRING.EvalCast(value12, mystack))
+			        {
+			            mySV.SetStringValue(OperatorType.castSTRING.Eval(value12, null, mystack).RAWString());
+			        }
+			        else
+			        {
+			            mySV.SetStringValue(value12.RAWString());
+			        }
+					break;
+				// If the type was never resolved, the result is the empty string.
+				default:
+					mySV.SetStringValue("");
+					break;
+			}
+			return mySV;
+		}
+
+	}
+}

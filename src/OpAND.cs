@@ -1,0 +1,49 @@
+using System.Data.Common;
+using System.Windows.Forms;  
+using Semantic = bsn.GoldParser.Semantic;
+using bsn.GoldParser.Parser;
+using System.Net.WebSockets;
+
+using System.Xml.XPath;
+using System.Xml.Xsl;
+
+namespace Sputnik
+{
+    [Semantic.Terminal("&&")]
+    public sealed class OpAND : Operator
+    {
+        public OpAND() { }
+        public override bool ReturnCORE
+        {
+            get { return (false); }
+        }
+        public override void Calculate(ref SputnikValue core, SputnikValue var, STACK mystack)
+        {
+            // Primitive operands are handled by the shared primitive path and skip the naming test
+            // below.
+            if (CheckSvPrimitiveType(OperatorType.OpAND, core, mystack))
+            {
+                DoSvPrimitive(OperatorType.OpAND, core, var, mystack);
+                return;
+            }
+
+            // Otherwise the result is 1 only when both operands are named, e.g. named and unnamed
+            // gives 0.
+            if (core.IsNamed() == true)
+            {
+                if (var.IsNamed() == true)
+                {
+                    core.SetValue(1L);
+                }
+                else
+                {
+                    core.SetValue(0L);
+                }
+            }
+            else
+            {
+                core.SetValue(0L);
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Sputnik {
+    /// <summary>
+    /// Carries control flow (goto, break, return and the like) and the statement result between
+    /// nested Build calls.
+    /// </summary>
+    public sealed class ReturnStruct {
+        public ReturnFlag flag;
+        public SputnikValue sv;
+        /// <summary>
+        /// Target label name while flag is GOTO.
+        /// </summary>
+        public String label;
+        public string myThread = null;
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+
+namespace Sputnik
+{
+    /// <summary>
+    /// Script function isvarclass(value [, classname]); returns 1 when the value is a class
+    /// instance and, if a name is given, its ID matches.
+    /// </summary>
+    public sealed class cfIsVarClass : Sputnik.COREFunction
+    {
+        public override string Name
+        {
+            get { return "isvarclass"; }
+        }
+
+        public override void Call(ref object myObject, ref Sputnik.ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
+        {
+            if (Params.Count != 1 && Params.Count != 2)
+            {
+                mystack.error(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, TextManager.get(this.GetType().ToString(), "isvarclass"));
+                return;
+            }
+
+            SputnikValue sv = paramStack.executeSV(Params[0]);
+            if (sv.valueType == SVType.OBJECT)
+            {
+                // An OBJECT value can hold other kinds of object; only the OBJECT subtype counts
+                // as a class instance.
+                if ((Byte)sv.myObject.Type == (Byte)Sputnik.SVObject._Type.OBJECT)
+                {
+                    if (Params.Count == 2)
+                    {
+                        // Only the supplied name is lowercased, so the match succeeds only when
+                        // the ID's string form is lowercase too.
+                        if (((Sputnik.Object)sv.myObject.Value).ID.ToString() == paramStack.executeSV(Params[1]).sv_string.ToLower())
+                            RS.sv.setData((long)1);
+                        else
+                            RS.sv.setData((long)0);
+                    }
+                    else
+                        RS.sv.setData((long)1);
+                }
+                else
+                    RS.sv.setData((long)0);
+            }
+            else
+                RS.sv.setData((long)0);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Sockets;
+using System.Windows.Forms;
+
+using Parser;
+
+namespace Sputnik {
+    /// <summary>
+    /// Script function ucLast: passes the text form of its one argument to myNames.ucLast and
+    /// returns the result.
+    /// </summary>
+    public sealed class cfUCLast : COREFunction {
+        public override string Name {
+            get { return "ucLast"; }
+        }
+
+        public override void Call(ref object myObject,
+                                  ref ReturnStruct RS,
+                                  List<Computable> Params,
+                                  STACK paramStack,
+                                  STACK mystack) {
+            if (Params.Count != 1) {
+                STACKError.stackErr(mystack, STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
+                    myNames.fmtErr(this.ToString(), "[input string]"));
+                return;
+            }
+            // A value that is not a string is changed to its text form first, so numbers are
+            // accepted too.
+            String s = myNames.ucLast(Scope.parse(Params[0], paramStack).toString());
+            RS.sv.s = s;
+        }
+    }
+}

@@ -1,0 +1,203 @@
+using System;
+using bsn.GoldParser;
+using bsn.GoldParser.Semantic;
+
+namespace Sputnik
+{
+    public sealed class Try : Computable
+    {
+        public SputnikValue outputSV;
+        public Block TryBlock, CATCH, FINALLY;
+        public ExceptionE EXCEPTION;
+        /// <summary>
+        /// The FINALLY block is null when the Finally clause is omitted. The constructor signature
+        /// is shared by both rules.
+        /// </summary>
+        [Rule("<Normal Stm> ::= ~Try <Block> ~Catch <Exception> <Block> ~Finally <Block>")]
+        [Rule("<Normal Stm> ::= ~Try <Block> ~Catch <Exception> <Block>")]
+        public Try(Block TRY, ExceptionE EXCEPTION, Block CATCH, Block FINALLY)
+        {
+            this.outputSV = new SputnikValue("");
+            this.TryBlock = TRY;
+            this.CATCH = CATCH;
+            this.FINALLY = FINALLY;
+            this.EXCEPTION = EXCEPTION;
+        }
+        public override ComputableType cType
+        {
+            get { return ComputableType.GENERIC; }
+        }
+        public override void Build(ref ReturnStruct RS, STACK mystack)
+        {
+            bool fromException = false;
+            try
+            {
+                mystack.enterDict(ScopeType.BLOCK);
+                mystack.all_decls(ref RS, TryBlock.stmList.declList);
+                mystack.leaveDict();
+                // Script errors are reported through the stack flag rather than .NET exceptions.
+                // The catch block runs only when the flag is set after the try block.
+                if ((mystack.bExceptionTriggered == true))
+                {
+                    fromException = true;
+                    try
+                    {
+                        mystack.enterDict(ScopeType.BLOCK);
+                        // The error variable is a hash whose first element is the exception type
+                        // as a number and whose second element is the message.
+                        if ((this.EXCEPTION.UseException == true))
+                        {
+                            SputnikValue ev = new SputnikValue();
+                            ev.BuildHASH();
+                            SVList evl = ev.SVList();
+                            evl.Clear();
+                            evl.Add(new SputnikValue((double)(mystack.eExceptionType)));
+                            evl.Add(new SputnikValue((string)(mystack.sExceptionMsg)));
+                            mystack.Declare(EXCEPTION.theSV.value, ev, SymEQType.EQ);
+                        }
+                        // The flag is cleared before the catch body runs, so a new error inside
+                        // the catch can be detected. That error is then cleared as well, which
+                        // means it does not propagate.
+                        mystack.exceptionClear();
+                        mystack.all_decls(ref RS, CATCH.stmList.declList);
+                        if ((mystack.bExceptionTriggered == true))
+                        {
+                            mystack.exceptionClear();
+                        }
+                        mystack.leaveDict();
+                    }
+                    catch
+                    {
+                    }
+                }
+
+            }
+            catch
+            {
+                // This path handles .NET exceptions thrown by the try block itself, running the
+                // catch block once with whatever error state the stack holds.
+                if ((fromException == false))
+                {
+                    mystack.enterDict(ScopeType.BLOCK);
+                    if ((this.EXCEPTION.UseException == true))
+                    {
+                        SputnikValue ev = new SputnikValue();
+                        ev.BuildHASH();
+                        SVList evl = ev.SVList();
+                        evl.Clear();
+                        evl.Add(new SputnikValue((double)(mystack.eExceptionType)));
+                        evl.Add(new SputnikValue((string)(mystack.sExceptionMsg)));
+                        mystack.Declare(EXCEPTION.theSV.value, ev, SymEQType.EQ);
+                    }
+                    mystack.exceptionClear();
+                    mystack.all_decls(ref RS, CATCH.stmList.declList);
+                    if ((mystack.bExceptionTriggered == true))
+                    {
+                        mystack.exceptionClear();
+                    }
+                    mystack.leaveDict();
+                }
+            }
+            finally
+            {
+                // The finally block runs on every path, including after a swallowed exception.
+                if ((this.FINALLY != null))
+                {
+                    mystack.enterDict(ScopeType.BLOCK);
+                    mystack.all_decls(ref RS, FINALLY.stmList.declList);
+                    mystack.leaveDict();
+                }
+            }
+        }
+        public override void FreeMEM()
+        {
+            outputSV.set("");
+        }
+        public override SputnikValue GetSV(STACK mystack)
+        {
+            New(this);
+            return (outputSV);
+        }
+    }
+
+    public sealed class ExceptionE : Computable
+    {
+        public SputnikValue mySV;
+        public SVValue theSV;
+        public bool UseException;
+        [Rule("<Exception> ::= ")]
+        [Rule("<Exception> ::= ~'(' SV ~')'")]
+        public ExceptionE(SVValue theSV)
+        {
+            this.mySV = new SputnikValue("");
+            this.theSV = theSV;
+            // An empty <Exception> production passes null, which means no error variable is
+            // declared in the catch scope.
+            if (this.theSV == null)
+                this.UseException = false;
+            else
+                this.UseException = true;
+        }
+        public override ComputableType cType
+        {
+            get { return ComputableType.GENERIC; }
+        }
+        public override void Build(ref ReturnStruct RS, STACK mystack)
+        {
+
+        }
+        public override void FreeMEM()
+        {
+            mySV.set("");
+        }
+        public override SputnikValue GetSV(STACK mystack)
+        {
+            New(this);
+            return (mySV);
+        }
+    }
+    [Terminal("<<")]
+    public sealed class OpShiftLEFT : Operator
+    {
+        public OpShiftLEFT()
+        {
+        }
+        public override bool ReturnCORE
+        {
+            get { return false; }
+        }
+        public override void Calculate(ref SputnikValue core, SputnikValue var, STACK mystack)
+        {
+            // If either overload hook reports a script-defined operator, that operator produces
+            // the result and the built-in shift is skipped.
+            if (Operator_OpShift_Default(OperatorType.OpShiftLEFT, core, mystack) == true)
+            {
+                Operator_Overload(OperatorType.OpShiftLEFT, core, var, mystack);
+                return;
+            }
+            // Shifts the numeric value. For example, 3 << 2 gives 12.
+            core.set(core.number << var.number);
+        }
+    }
+
+    [Terminal(">>")]
+    public sealed class OpShiftRIGHT : Operator
+    {
+        public OpShiftRIGHT()
+        {
+        }
+        public override bool ReturnCORE
+        {
+            get { return false; }
+        }
+        public override void Calculate(ref SputnikValue core, SputnikValue var, STACK mystack)
+        {
+            if (Operator_OpShift_Default(OperatorType.OpShiftRIGHT, core, mystack) == true)
+            {
+                SputnikValue rv = Operator_Overload(OperatorType.OpShiftRIGHT, core, var, mystack);
+                return;
+            }
+            core.set(core.number >> var.number);
+        }
+    }
+}
