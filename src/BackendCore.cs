@@ -132,12 +132,12 @@ namespace Sputnik
 				return;
 			}
 			SputnikValue sv = paramStack.Get(Params[0]);
-			if (sv.type == SVType.OBJECT && sv.obtype() == SVObjType.STREAM)
+			if (sv.type == SVType.OBJECT && sv.objType == SVObjType.STREAM)
 			{
 			
                     try
                     {
-                        MemoryStream ms = sv.toSTREAM();
+                        MemoryStream ms = (MemoryStream)sv.GetObject().oVal;
                         int d = Helpers.convertToInteger(paramStack.Get(Params[1]));
                         
                         // A negative count throws here and the catch turns it into a 0 result.
@@ -147,7 +147,7 @@ namespace Sputnik
                         ms.Read(bt, 0, d);
                         // The unpack step is looked up by key at call time; if it is not
                         // registered the result is 0 and the bytes already read are not put back.
-                        COREFunction verify = COREFunction.all.TryGetValue(LibraryMapper.Structsb618bc0025e1312cff5ed80614186ae4);
+                        COREFunction verify = COREFunction.all.Find(LibraryMapper.Structsb618bc0025e1312cff5ed80614186ae4);
                         if (verify != null)
                         {
                             SputnikValue sv2 = new SputnikValue();
@@ -157,7 +157,7 @@ namespace Sputnik
                             // unpack function's first parameter, with the read bytes as its
                             // second.
                             MySetParams.Add(Params[2]);
-                            MySetParams.Add(new Computable(sv2));
+                            MySetParams.Add(new SVLink(sv2));
                             // The unpack function writes straight into this call's RS, so its
                             // result becomes ours.
                             verify.Call(ref myObject, ref RS, MySetParams, paramStack, mystack);

@@ -27,8 +27,8 @@ namespace Sputnik
       	{
 		// Objects, and strings that hold objects, are handled by the object-aware path. Anything
 		// else uses the SputnikValue '|' operator, which replaces core.
-		if ( core.isOBJECTorHasStringOBJECTvalue( OperatorType.BinOR, mystack ) )
-		     @var.evalOBJECTwithStringOBJECTvalue( OperatorType.BinOR, core, mystack ) ;
+		if ( OperatorHelper.SpecialsFound( OperatorType.BinOR, core, mystack ) )
+		     OperatorHelper.ExecuteSpecial( OperatorType.BinOR, core, @var, mystack ) ;
   		 else
   		   core = core|@var ;
       	}

@@ -15,7 +15,7 @@ namespace Sputnik
         {
             if (OperatorHelper.SpecialsFound(OperatorType.BinXOR, core, mystack))
             {
-                // The override's return value is not used and core is left as it was.
+                // The override's result is stored in core.
                 OperatorHelper.ExecuteSpecial(OperatorType.BinXOR, core, var, mystack);
             }
             else

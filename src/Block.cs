@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using bsn.GoldParser.Grammar;
 using bsn.GoldParser.Parser;
 using bsn.GoldParser.Semantic;
-using bsn.GoldParser.Tree;
 
 namespace Sputnik
 {
@@ -54,9 +53,9 @@ namespace Sputnik
         {
             // Push and Pop must stay paired; any flag set by the list is left in RS for the
             // enclosing statement.
-            mystack.Push(ScopeType.BLOCK);
-            mystack.BuildList(ref RS, stmList.declList);
-            mystack.Pop();
+            VariableTable.Push(ScopeType.BLOCK, mystack);
+            mystack.ExecuteDECLS(ref RS, stmList.declList);
+            VariableTable.Pop(mystack);
         }
 
         public override void FreeMEM()

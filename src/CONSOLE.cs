@@ -69,6 +69,8 @@ namespace Sputnik
 
             Singletons.InstanceHolder0536.Call(Parser.Instance);
         }
+        public void Write(string s) { Print(s); }
+        public void WriteLine(string s) { Println(s); }
     	public void Print(string s) {
             if (Program.GuiEnabled) return;
             if (!Program.ConsoleVisible) return;

@@ -18,7 +18,7 @@ namespace Sputnik
 
         public void Remove(COREFunction cmd)
         {
-            COREFunctions.Remove(cmd.Name);
+            COREFunctions.Remove(ScriptName(cmd.Name));
         }
 
         public void Add(COREFunction cmd)
@@ -26,8 +26,23 @@ namespace Sputnik
             // An empty name is never registered; Dictionary.Add throws on a duplicate key.
             if (cmd.Name.ToLower() != "")
             {
-                COREFunctions.Add(cmd.Name.ToLower(), cmd);
+                COREFunctions.Add(ScriptName(cmd.Name), cmd);
             }
+        }
+
+        /// <summary>
+        /// The lower-cased key of a Name. A Name written as a whole signature, such as
+        /// "var isEmpty(var varName)", is registered under the name it declares ("isempty").
+        /// </summary>
+        private static string ScriptName(string name)
+        {
+            int paren = name.IndexOf('(');
+            if (paren > 0)
+            {
+                string head = name.Substring(0, paren).Trim();
+                name = head.Substring(head.LastIndexOf(' ') + 1);
+            }
+            return name.ToLower();
         }
 
         /// <summary>

@@ -26,8 +26,8 @@ namespace Sputnik
       	  	Name = ID.ID ;
       	  	// The built-in lookup is done once here, at parse time. A null result means the name
       	  	// is resolved later as a class or global function.
-      	  	myCORE = COREFunction.all.get ( Name ) ;
-		this.Params = Pars.GetAll() ;
+      	  	myCORE = COREFunction.all.Find ( Name ) ;
+		this.Params = ExpParser.Parse ( Pars ) ;
 		RS = new ReturnStruct () ;
 		useClassFunction = false ;
 		classFunction = null ;
@@ -82,18 +82,18 @@ namespace Sputnik
 		// Built-in functions take priority over script functions with the same name.
 		if ( myCORE != null )
 		{  
-			Core.Process ( myCORE, ref myObject, ref RS, this.Params, parmStack, mystack ) ;
+			myCORE.Call ( ref myObject, ref RS, this.Params, parmStack, mystack ) ;
 			if ( RS.flag == ReturnFlag.RETURN )
 				RS.flag = ReturnFlag.NONE ;
 			return ;
 		}
 	
-		Function F = mystack.myInterp.fList.get ( Name )  ;
+		Function F = mystack.myInterp.fList.Find ( Name )  ;
 		// Inside a class method, a method of "this" named Name takes priority over a global
 		// function with that name. The class method runs on the object's own stack.
 		if ( mystack.bUseStackVariables )
 		{
-			SputnikValue myObj = GET_SV ( "this", mystack ) ;
+			SputnikValue myObj = VariableTable.GetSV ( VarScope.ANY, "this", mystack ) ;
 			if ( myObj != null && myObj.type == SVType.OBJECT )
                  	{
 				if ( myObj.value.obj.obType == SVObjType.CLASS )  
@@ -101,7 +101,7 @@ namespace Sputnik
                       			Class myClass = myObj.value.obj.ToClass() ;
 					if ( myClass != null && !myClass.bDisposed )
 	                     		{
-		                     	       myFUNC = myClass.fList.get ( Name )  ;
+		                     	       myFUNC = myClass.fList.Find ( Name )  ;
 		   			       if ( myFUNC != null )
 		   			       {
 		                     		       CallFunction ( myFUNC, ref RS, parmStack, myClass.myStack ) ;
@@ -151,7 +151,7 @@ namespace Sputnik
 	void 
 	FreeMEM()
 	{
-		RS.sv.FREE() ;
+		RS.sv.ReInit() ;
 	}	
     
     	
@@ -183,18 +183,18 @@ namespace Sputnik
                 		
         	// The outer BLOCK scope holds "sys" and the parameters. The FUNCTION scope pushed
         	// later holds the body's own locals.
-        	mystack.PushScope ( ScopeType.BLOCK ) ;
+        	VariableTable.Push ( ScopeType.BLOCK, mystack ) ;
         	List<string> ORIG = new List<string>() ;
         	SputnikValue sysvar = new SputnikValue ( "" ) ;
         	ORIG.Add ( "sys" ) ;
-		SET_SV ( "sys", sysvar, mystack, SymEQType.EQ ) ;
+		VariableTable.SetSVLocal ( "sys", sysvar, SymEQType.EQ, mystack ) ;
         	
 		SputnikValue OBJECT_NAMES ;
 		
-		OBJECT_NAMES = GET_SV ( "sys" , mystack ) ;
+		OBJECT_NAMES = VariableTable.GetSV ( VarScope.ANY, "sys" , mystack ) ;
 		// Every argument is evaluated once, in the caller's stack, and stored in the "sys" list.
 		// Extra arguments beyond the declared parameters stay reachable there.
-		OBJECT_NAMES.CREATE_NEW_LIST () ;
+		OBJECT_NAMES.SetValueArray () ;
 		
 		for ( int i = 0 ; i < Params.Count ; i++ )
 		{
@@ -317,7 +317,7 @@ namespace Sputnik
 							// Names bound by reference are recorded in ORIG, so that ORIG.REMOVE
 							// can deal with them together with "sys" once the call finishes.
 							ORIG.Add ( obj.theSV.value ) ;
-							SetVariable ( VarScope.LOCAL, obj.theSV.value, OBJECT_NAMES.LIST[i], mystack ) ;
+							VariableTable.SetSVREF ( VarScope.LOCAL, obj.theSV.value, OBJECT_NAMES.LIST[i], mystack ) ;
 							
 						}
      		               		else
@@ -363,11 +363,11 @@ namespace Sputnik
                // call always cleans up after itself.
                if ( !mystack.bExceptionTriggered )
                {
-                mystack.PushScope ( ScopeType.FUNCTION ) ;
+                VariableTable.Push ( ScopeType.FUNCTION, mystack ) ;
 		F.CodeBlock.stmList.Build ( mystack, ref RS ) ;
- 		mystack.PopScope () ;
+ 		VariableTable.Pop ( mystack ) ;
 	      } 
-               ORIG.REMOVE ( mystack ) ;
+               VariableTable.Pop ( ORIG, mystack ) ;
         
 
   	  }  // end lock

@@ -24,7 +24,7 @@ namespace Sputnik
 
 	        // Type names are matched case-insensitively, and several C#-style aliases map to the
 	        // same type. For example, "Int" and "int32" both give INT32.
-	        switch (vTYPEi.Token.Text.ToLower())
+	        switch (vTYPEi.GetValue().ToLower())
 	        {
 				case "char":
 					vTYPE = SVType.CHAR;
@@ -72,7 +72,7 @@ namespace Sputnik
 				default:
 					// An unknown type name is reported as a syntax error while parsing. The switch
 					// does not assign vTYPE for that case.
-					Parser.Instance.SyntaxError("Cast: this cast: '" + vTYPEi.Token.Text.ToLower() + "'is not supported");
+					Parser.Instance.SyntaxError("Cast: this cast: '" + vTYPEi.GetValue().ToLower() + "'is not supported");
 					break;
 	        }
 		}
@@ -86,7 +86,7 @@ namespace Sputnik
 
 		public override void FreeMEM()
 		{
-			sIDfromIS.FreeMem(mySV);
+			mySV.Free();
 		}
 
 		/// <summary>
@@ -104,99 +104,99 @@ namespace Sputnik
 	                // conversion of the operand is the fallback.
 	                if (OperatorType.castCHAR.EvalCast(value1, mystack))
 			        {
-			            mySV.SetCHARValue(OperatorType.castSTRING.Eval(value1, null, mystack).RAWUnicode());
+			            mySV.SetValueCHAR((char)OperatorType.castSTRING.Eval(value1, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetCHARValue(value1.RAWUnicode());
+			            mySV.SetValueCHAR((char)value1);
 			        }
 					break;
 				case SVType.BYTE:
 					SputnikValue value2 = value.Get_SV(mystack);
 	                if (OperatorType.castBYTE.EvalCast(value2, mystack))
 			        {
-			            mySV.SetBYTEValue(OperatorType.castSTRING.Eval(value2, null, mystack).RAWByte());
+			            mySV.SetValueBYTE((byte)OperatorType.castSTRING.Eval(value2, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetBYTEValue(value2.RAWByte());
+			            mySV.SetValueBYTE((byte)value2);
 			        }
 					break;
 				case SVType.SBYTE:
 					SputnikValue value3 = value.Get_SV(mystack);
 	                if (OperatorType.castSBYTE.EvalCast(value3, mystack))
 			        {
-			            mySV.SetSBYTEValue(OperatorType.castSTRING.Eval(value3, null, mystack).RAWSByte());
+			            mySV.SetValueSBYTE((sbyte)OperatorType.castSTRING.Eval(value3, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetSBYTEValue(value3.RAWSByte());
+			            mySV.SetValueSBYTE((sbyte)value3);
 			        }
 					break;
 				case SVType.INT16:
 					SputnikValue value4 = value.Get_SV(mystack);
 	                if (OperatorType.castINT16.EvalCast(value4, mystack))
 			        {
-			            mySV.SetINT16Value(OperatorType.castSTRING.Eval(value4, null, mystack).RAWShort());
+			            mySV.SetValueINT16((short)OperatorType.castSTRING.Eval(value4, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetINT16Value(value4.RAWShort());
+			            mySV.SetValueINT16((short)value4);
 			        }
 					break;
 				case SVType.INT32:
 					SputnikValue value5 = value.Get_SV(mystack);
 	                if (OperatorType.castINT32.EvalCast(value5, mystack))
 			        {
-			            mySV.SetINT32Value(OperatorType.castSTRING.Eval(value5, null, mystack).RAWInt());
+			            mySV.SetValueINT32((int)OperatorType.castSTRING.Eval(value5, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetINT32Value(value5.RAWInt());
+			            mySV.SetValueINT32((int)value5);
 			        }
 					break;
 				case SVType.INT64:
 					SputnikValue value6 = value.Get_SV(mystack);
 	                if (OperatorType.castINT64.EvalCast(value6, mystack))
 			        {
-			            mySV.SetINT64Value(OperatorType.castSTRING.Eval(value6, null, mystack).RAWLong());
+			            mySV.SetValueINT64((long)OperatorType.castSTRING.Eval(value6, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetINT64Value(value6.RAWLong());
+			            mySV.SetValueINT64((long)value6);
 			        }
 					break;
 				case SVType.UINT16:
 					SputnikValue value7 = value.Get_SV(mystack);
 	                if (OperatorType.castUINT16.EvalCast(value7, mystack))
 			        {
-			            mySV.SetUINT16Value(OperatorType.castSTRING.Eval(value7, null, mystack).RAWUShort());
+			            mySV.SetValueUINT16((ushort)OperatorType.castSTRING.Eval(value7, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetUINT16Value(value7.RAWUShort());
+			            mySV.SetValueUINT16((ushort)value7);
 			        }
 					break;
 				case SVType.UINT32:
 					SputnikValue value8 = value.Get_SV(mystack);
 	                if (OperatorType.castUINT32.EvalCast(value8, mystack))
 			        {
-			            mySV.SetUINT32Value(OperatorType.castSTRING.Eval(value8, null, mystack).RAWUInt());
+			            mySV.SetValueUINT32((uint)OperatorType.castSTRING.Eval(value8, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetUINT32Value(value8.RAWUInt());
+			            mySV.SetValueUINT32((uint)value8);
 			        }
 					break;
 				case SVType.UINT64:
 					SputnikValue value9 = value.Get_SV(mystack);
 	                if (OperatorType.castUINT64.EvalCast(value9, mystack))
 			        {
-			            mySV.SetUINT64Value(OperatorType.castSTRING.Eval(value9, null, mystack).RAWUlong());
+			            mySV.SetValueUINT64((ulong)OperatorType.castSTRING.Eval(value9, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetUINT64Value(value9.RAWUlong());
+			            mySV.SetValueUINT64((ulong)value9);
 			        }
 					break;
 				case SVType.FLOAT:
@@ -205,33 +205,33 @@ namespace Sputnik
 			        {
 			            // The float cast reads the value as a double and then narrows it. For
 			            // example, 0.1 as a double becomes the nearest float, about 0.100000001.
-			            mySV.SetFLOATValue((float)OperatorType.castSTRING.Eval(value10, null, mystack).RAWDouble());
+			            mySV.SetValueFLOAT((float)(double)OperatorType.castSTRING.Eval(value10, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetFLOATValue((float)value10.RAWDouble());
+			            mySV.SetValueFLOAT((float)(double)value10);
 			        }
 					break;
 				case SVType.DOUBLE:
 					SputnikValue value11 = value.Get_SV(mystack);
 	                if (OperatorType.castDOUBLE.EvalCast(value11, mystack))
 			        {
-			            mySV.SetDOUBLEValue((double)OperatorType.castSTRING.Eval(value11, null, mystack).RAWDouble());
+			            mySV.SetValueDOUBLE((double)(double)OperatorType.castSTRING.Eval(value11, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetDOUBLEValue((double)value11.RAWDouble());
+			            mySV.SetValueDOUBLE((double)(double)value11);
 			        }
 					break;
 				case SVType.STRING:
 					SputnikValue value12 = value.Get_SV(mystack);
 	                if (OperatorType.castSTRING.EvalCast(value12, mystack))
 			        {
-			            mySV.SetStringValue(OperatorType.castSTRING.Eval(value12, null, mystack).RAWString());
+			            mySV.SetStringValue((string)OperatorType.castSTRING.Eval(value12, null, mystack));
 			        }
 			        else
 			        {
-			            mySV.SetStringValue(value12.RAWString());
+			            mySV.SetStringValue((string)value12);
 			        }
 					break;
 				// If the type was never resolved, the result is the empty string.

@@ -63,6 +63,15 @@ namespace Sputnik
         }
 
         /// <summary>
+        /// A declared class extended by more declarations ("Class extends Name { ... };"): it
+        /// starts with the declarations of cls, and the new functions may replace its own.
+        /// </summary>
+        public Class(Identifier ID, Class cls, List<Computable> declList)
+            : this(ID, cls.clsDecls)
+        {
+            this.AddStuffFromDecls(declList, true);
+        }
+        /// <summary>
         /// Instance constructor: builds a live object from a declared class. Function, operator and
         /// exec lists are shared with the declaring class, not copied, so changing them on one
         /// instance affects every instance.
@@ -93,20 +102,20 @@ namespace Sputnik
                 this.myRS.label = "";
                 this.myRS.sv = new SputnikValue();
                 SputnikValue sv = new SputnikValue();
-                sv.SetAs(this, SVObjType.CLASS);
+                sv.SetValueOBJECT(this, SVObjType.CLASS);
                 // "this" is registered in the caller's stack and points into the instance's own
                 // stack, so setup code and member functions resolve "this" to this instance.
-                mystack.Add("this", sv, SymEQType.EQ, this.myStack);
+                VariableTable.SetSV(VarScope.LOCAL, "this", sv, SymEQType.EQ, this.myStack);
                 this.myStack.pClass = this;
                 // Runs the non-member declarations (field initialisers and similar) once per
                 // instance, in declaration order, and then tears down the temporary frame.
-                this.myStack.BuildDecls(ref this.myRS, this.execDecls);
+                this.myStack.ExecuteDECLS(ref this.myRS, this.execDecls);
                 this.myStack.Die();
                 // An exception raised while setup code runs is passed on to the caller's stack so
                 // that it surfaces where the instance was created.
                 if (this.myStack.bExceptionTriggered)
                 {
-                    mystack.ExceptionCheck(this.myStack.eExceptionType, this.myStack.sExceptionMsg);
+                    mystack.ThrowException(this.myStack.eExceptionType, this.myStack.sExceptionMsg);
                 }
             }
         }
@@ -127,13 +136,13 @@ namespace Sputnik
         {
             if (!this.bDisposed)
             {
-                Function function = this.fList.Try_Get_Function("~");
+                Function function = this.fList.Find("~");
                 if (function != null)
                 {
                     // The call name is "." plus the class name. No parameters are passed and the
                     // destructor runs on this instance's own stack.
                     Call call = new Call(new Identifier(string.Concat(".", this.ID.ToString())));
-                    call.Params = new Parameters();
+                    call.Params = new List<Computable>();
                     call.useClassFunction = true;
                     call.classFunction = function;
                     this.myStack.pClass = this;
@@ -195,7 +204,7 @@ namespace Sputnik
                         {
                             ClassStaticFunction classStaticFunction = (ClassStaticFunction)computable;
                             Function eF = classStaticFunction.myFunc;
-                            if (this.staticfList.Contains_Function(eF.ID.ToString()))
+                            if (this.staticfList.Contains(eF.ID.ToString()))
                             {
                                 Parser p = Parser.Instance;
                                 string runtmStr = string.Concat(new System.String[]
@@ -220,7 +229,7 @@ namespace Sputnik
                     case ComputableType.FUNCTION:
                         {
                             Function function = (Function)computable;
-                            if (this.fList.Contains_Function(function.ID.ToString()))
+                            if (this.fList.Contains(function.ID.ToString()))
                             {
                                 // Only when merging (bAllowFunctionOverride) does a derived
                                 // definition replace a base one. The old entry is removed first so
@@ -267,7 +276,7 @@ namespace Sputnik
                     this.myStaticStack.pClass = this;
                     foreach (Computable computable in this.staticDecls)
                     {
-                        computable.Build(this.myStaticStack);
+                        computable.Build(ref this.myRS, this.myStaticStack);
                     }
                     this.myStaticStack.Die();
                 }
@@ -278,7 +287,7 @@ namespace Sputnik
         {
             lock (this.myLock)
             {
-                RS.sv.SetCNVTO(this.Build(mystack));
+                RS.sv.CloneSV(this.GetSV(mystack));
             }
         }
 
@@ -296,7 +305,7 @@ namespace Sputnik
             lock (this.myLock)
             {
                 // The class's value is always an empty string.
-                this.mySV.CNVT_TOSTR("");
+                this.mySV.SetValueSTRING("");
                 result = this.mySV;
             }
             return result;

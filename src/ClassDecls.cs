@@ -50,17 +50,17 @@ namespace Sputnik {
         }
 
         public override void Build(ref ReturnStruct RS, STACK mystack) {
-            RS.sv.CopyOver(this.GetSV(mystack));
+            RS.sv.CloneSV(this.GetSV(mystack));
         }
 
         public override void FreeMEM() {
-            mySV.FreeMem();
+            mySV.Free();
         }
 
         public override SputnikValue GetSV(STACK mystack) {
             // Resets the shared value on each call, so callers get an empty string even if they
             // changed it earlier.
-            mySV.Zero("");
+            mySV.SetValueSTRING("");
             return mySV;
         }
     }

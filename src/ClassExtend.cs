@@ -25,21 +25,21 @@ namespace Sputnik
 
 		public void DoExtension(STACK mystack)
 		{
-			Class cls = mystack.myInterp.classList.getClass(ID.GetSV(mystack).Str());
+			Class cls = mystack.myInterp.classList.Find(ID.ToLower());
 			if(cls != null)
 			{
 				// The old entry is removed before the new class is added, so the list never holds
 				// both versions under one name.
-				mystack.myInterp.classList.remove(cls);
+				mystack.myInterp.classList.Remove(cls);
 				Class newClass = new Class(ID, cls, clsDecls.declList);
-				mystack.myInterp.classList.add(newClass);
+				mystack.myInterp.classList.Add(newClass);
 				return;
 			}
 			else
 			{
 				// An unknown class name raises a parse failure and the class list is left
 				// unchanged.
-				ErrorHandler.RaiseError(mystack, STACKErrors.PARSE_FAILED, Utility.StringArrayToString(
+				mystack.ThrowException(STACKErrors.PARSE_FAILED, string.Concat(
 					new string[] { "Unknown class '", ID.GetSV(mystack).Str(), "' to extend '", ID.GetSV(mystack).Str(), "'" }));
 				return;
 			}
@@ -47,7 +47,7 @@ namespace Sputnik
 
 		public override void Build(ref ReturnStruct RS, STACK mystack)
 		{
-			RS.sv.store(Exec(mystack));
+			RS.sv.CloneSV(GetSV(mystack));
 		}
 
 		public override void FreeMEM()
@@ -58,7 +58,7 @@ namespace Sputnik
 		public override SputnikValue GetSV(STACK mystack)
 		{
 			// This statement yields no value, so it always reports an empty string.
-			mySV.storeStr("");
+			mySV.SetValueSTRING("");
 			return mySV;
 		}
 	}

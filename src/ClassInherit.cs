@@ -86,7 +86,7 @@ namespace Sputnik
 						"'. Clasess cannot inherit from the 'same' class twice (directly or indirectly)."
 					}));
                 }
-                Class @class = mystack.myInterp.classList.Use_Get_Class(ID.ToString());
+                Class @class = mystack.myInterp.classList.Find(ID.ToString().ToLower());
                 if (@class != null)
                 {
                     if (this.MyCLASS == null)
@@ -109,7 +109,7 @@ namespace Sputnik
                 }
                 else
                 {
-                    mystack.ExceptionCheck(STACKErrors.BADVAL, string.Concat(new System.String[]
+                    mystack.ThrowException(STACKErrors.CLASS_NOT_FOUND, string.Concat(new System.String[]
 					{
 						"Error in class '",
 						ID.ToString(),
@@ -145,7 +145,7 @@ namespace Sputnik
             {
                 clsDecls.Add(current);
             }
-            foreach (Function function in @class.fList.list)
+            foreach (Function function in @class.fList.All())
             {
                 clsDecls.Add(function);
             }
@@ -166,7 +166,7 @@ namespace Sputnik
 
         public override void Build(ref ReturnStruct RS, STACK mystack)
         {
-            RS.sv.SetCNVTO(this.Build(mystack));
+            RS.sv.CloneSV(this.GetSV(mystack));
         }
 
         public override void FreeMEM()
@@ -176,7 +176,7 @@ namespace Sputnik
 
         public override SputnikValue GetSV(STACK mystack)
         {
-            this.Value.CNVT_TOSTR("");
+            this.Value.SetValueSTRING("");
             return this.Value;
         }
     }

@@ -3,7 +3,6 @@ using System;
 using bsn.GoldParser.Parser;
 using bsn.GoldParser.Semantic;
 
-using Sputnik.UtilityLib;
 
 namespace Sputnik
 {

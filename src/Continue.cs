@@ -22,7 +22,7 @@ namespace Sputnik
         {
             // The value is copied before the flag is set, so the caller always sees an empty
             // result alongside CONTINUE.
-            RS.sv.SetEqualTo(GetSV(mystack));
+            RS.sv.CloneSV(GetSV(mystack));
             RS.flag = ReturnFlag.CONTINUE;
         }
 
@@ -33,7 +33,7 @@ namespace Sputnik
 
         public override SputnikValue GetSV(STACK mystack)
         {
-            mySV.SetEqualTo("");
+            mySV.SetValueSTRING("");
             return mySV;
         }
     }

@@ -65,7 +65,7 @@ namespace Sputnik
 			foreach (var cs in cases.caseList)
 			{
 				if(!break_now)
-					if (!cs.Condition.GetSV(mystack).ToBool ())
+					if (!cs.Condition.GetSV(mystack).isTrue ())
 						continue;
 
 				ran = true;
@@ -74,7 +74,7 @@ namespace Sputnik
 				// condition.
 				while (true)
 				{
-					mystack.CALL(ref RS, cs.stmList.declList);
+					mystack.ExecuteDECLS(ref RS, cs.stmList.declList);
 
 					break_now = true;
 					if (mystack.bExceptionTriggered)
@@ -118,7 +118,7 @@ namespace Sputnik
 			{
 				while (true)
 				{
-					mystack.CALL(ref RS, def.stmList.declList);
+					mystack.ExecuteDECLS(ref RS, def.stmList.declList);
 
 					break_now = true;
 					if (mystack.bExceptionTriggered)

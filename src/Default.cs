@@ -33,7 +33,7 @@ namespace Sputnik
         public override void Build(ref ReturnStruct RS, STACK mystack) 
         {
             // Runs the branch statements and stores their result as the return of this node.
-            RS.sv.SetReturn(Execute(ref mystack));
+            RS.sv.CloneSV(GetSV(mystack));
         }
         public override void FreeMEM() 
         {
@@ -43,7 +43,7 @@ namespace Sputnik
         {
             // Resets the shared value on every read, so the default label itself always evaluates
             // to an empty string.
-            mySV.SetSV("");
+            mySV.SetValueSTRING("");
             return (mySV);
         }
     }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using bsn.GoldParser.Grammar;
 using bsn.GoldParser.Parser;
 using bsn.GoldParser.Semantic;
-using bsn.GoldParser.Tree;
 
 namespace Sputnik
 {
@@ -30,7 +29,7 @@ namespace Sputnik
             this.mySV = new SputnikValue("");
 
             this.CMP = CMP;
-            this.decl = ((DeclList)(decl)).List;
+            this.decl = ExpParser.Parse(decl);
             // Only the keyword text separates the two grammar rules; anything other than "while"
             // (any case) is treated as Until.
             bWHILE = (TYPE.value.ToLower() == "while");
@@ -57,7 +56,7 @@ namespace Sputnik
             bool bBROKEN = false;
             while (true)
             {
-                mystack.BuildList(ref RS, this.decl);
+                mystack.ExecuteDECLS(ref RS, this.decl);
                 // An exception raised inside the body ends the loop at once, without evaluating
                 // the condition.
                 if (mystack.bExceptionTriggered)
@@ -82,9 +81,9 @@ namespace Sputnik
                 }
                 else if ((RS.flag == ReturnFlag.GOTO) || (RS.flag == ReturnFlag.RETURN))
                     return;
-                if (!bBROKEN && bWHILE && CMP.GetSV(mystack).GetBoolValue())
+                if (!bBROKEN && bWHILE && CMP.GetSV(mystack).isTrue())
                     continue;
-                if (!bBROKEN && !bWHILE && !CMP.GetSV(mystack).GetBoolValue())
+                if (!bBROKEN && !bWHILE && !CMP.GetSV(mystack).isTrue())
                     continue;
                 // Reached after BREAK or when the condition says stop.
                 break;

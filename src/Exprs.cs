@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using bsn.GoldParser.Parser;
 using bsn.GoldParser.Semantic;
 
-using Sputnik.UtilityLib;
 
 namespace Sputnik
 {
@@ -25,7 +24,7 @@ namespace Sputnik
     {
       this.mySV = new SputnikValue( "" );
       
-      this.Params = exprs.To< List< Computable > >();
+      this.Params = ExpParser.Parse( exprs );
       
       this.myRS = new ReturnStruct();
       this.myRS.flag = ReturnFlag.NONE;
@@ -46,7 +45,7 @@ namespace Sputnik
     /// </summary>
     public override void Build ( ref ReturnStruct RS, STACK mystack )
     {
-      mystack.BuildParams( ref RS, this.Params );
+      mystack.ExecuteDECLS( ref RS, this.Params );
     }
 
     public override void FreeMEM()
@@ -64,8 +63,7 @@ namespace Sputnik
     /// </summary>
     public override SputnikValue GetSV( STACK mystack )
     {
-      this.DEBUG_STACK();
-      this.getReturnValue( ref this.myRS, mystack );
+      this.Build( ref this.myRS, mystack );
       
       return this.mySV;
     }

@@ -31,7 +31,7 @@ namespace Sputnik
             {
                 if (Data.objType == SVObjType.FILE)
                 {
-                    FileStream outFile = (FileStream)Data.objHnd;
+                    FileStream outFile = (FileStream)Data.GetObject().oVal;
                     if (outFile == null)
                     {
                         mystack.ThrowError(STACKErrors.OBJECT_NULL, "Object Null Error");
@@ -95,7 +95,7 @@ namespace Sputnik
             foreach (Computable A in Params)
             {
                 PV = A.Evaluate(paramStack);
-                mystack.myInterp.output.Write(SData.ToString(PV));
+                mystack.myInterp.Console.Write(SData.ToString(PV));
             }
         }
     }
@@ -209,7 +209,7 @@ namespace Sputnik
             }
             if (Data.type == SVType.OBJECT && Data.objType == SVObjType.BINARY)
             {
-                byte[] dataToUnPack = ((byte[])Data.objHnd);
+                byte[] dataToUnPack = ((byte[])Data.GetObject().oVal);
                 try
                 {
                     // The try only covers this branch; the string branch below lets exceptions

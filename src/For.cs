@@ -77,7 +77,7 @@ namespace Sputnik
         }
         public override SputnikValue GetSV(STACK mystack)
         {
-            SputnikValue.Reset(ResultValue, "");
+            ResultValue.SetValueSTRING("");
             return ResultValue;
         }
     }

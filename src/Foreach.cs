@@ -23,7 +23,7 @@ namespace Sputnik
         {
             this.mySV = new SputnikValue("");
             this.OtherVar = OtherVar;
-            this.decl = ((Stmlist)decl).getList();
+            this.decl = ExpParser.Parse(decl);
 
             if (mainVar is OpUnaryPTR)
             {
@@ -65,7 +65,7 @@ namespace Sputnik
                         case SVType.OBJECT:
                             {
                                 bool bBreak = false;
-                                SVObject myobj = (SVObject)col.values;
+                                SVObject myobj = col.GetObject();
                                 if (myobj.type == SVObjType.OBJECT)
                                 {
                                     int[] ints = myobj.obj as int[];
@@ -159,7 +159,7 @@ namespace Sputnik
                                 // skipped.
                                 int Pt_Pos=mylist.Pointer;
                                 int idx = 0;
-                                foreach (SputnikValue item in mylist.Values)
+                                foreach (SputnikValue item in mylist.GetARRAY())
                                 { 
                                     if (idx < Pt_Pos) 
                                     {
@@ -174,7 +174,7 @@ namespace Sputnik
                                         // loop variable then aliases the element, so assignments
                                         // in the body change the list.
                                         if (RefMainVar)
-                                            mainvar.Assign_ptr((SVref)item);
+                                            mainvar.Assign_ptr(item);
                                         else
                                             mainvar.Assign(item);
 
@@ -205,7 +205,7 @@ namespace Sputnik
                               
                                 // Keyed entries come after all positional values, in the
                                 // dictionary's enumeration order.
-                                Dictionary<string,SputnikValue>.Enumerator arrEnum=mylist.ArrayValues.GetEnumerator();
+                                Dictionary<string,SputnikValue>.Enumerator arrEnum=mylist.GetHASH().GetEnumerator();
                                 while (arrEnum.MoveNext())
                                 {
                                     KeyValuePair<string,SputnikValue> item=arrEnum.Current;
@@ -219,7 +219,7 @@ namespace Sputnik
                                     {
                                         bRedo = false;
                                         if (RefMainVar)
-                                            mainvar.Assign_ptr((SVref)item.Value);
+                                            mainvar.Assign_ptr(item.Value);
                                         else
                                             mainvar.Assign(item.Value);
 

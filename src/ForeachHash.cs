@@ -25,7 +25,7 @@ namespace Sputnik
             
             this.keyVar = keyVar;
             this.OtherVar = OtherVar;
-            this.decl = ((Stmlist)decl).getList();
+            this.decl = ExpParser.Parse(decl);
 
             if (valueVar is OpUnaryPTR)
             {
@@ -71,7 +71,7 @@ namespace Sputnik
                                 // is ignored, so every entry is visited.
                                 int idx = 0 ;
                                 // since objects are not indexed, only simple arrays accepted
-                                foreach (SputnikValue item in mylist.Values)
+                                foreach (SputnikValue item in mylist.GetARRAY())
                                 { 
                                     bool bRedo;
                                     // Redo reruns the body with the same key and value, and both
@@ -82,7 +82,7 @@ namespace Sputnik
                                         keysv.Assign(idx.ToString());
                                        
                                         if (RefValueVar)
-                                            valuesv.Assign_ptr((SVref)item);
+                                            valuesv.Assign_ptr(item);
                                         else
                                             valuesv.Assign(item);
                                         
@@ -115,7 +115,7 @@ namespace Sputnik
                                 }
                                 // A break inside the positional part also skips the keyed part.
                                 if (bBreak) break;
-                                Dictionary<string, SputnikValue>.Enumerator arrEnum=mylist.ArrayValues.GetEnumerator();
+                                Dictionary<string, SputnikValue>.Enumerator arrEnum=mylist.GetHASH().GetEnumerator();
                                 while (arrEnum.MoveNext())
                                 {
                                     KeyValuePair<string,SputnikValue> item=arrEnum.Current;
@@ -127,7 +127,7 @@ namespace Sputnik
                                         // position.
                                         keysv.Assign(item.Key);
                                         if (RefValueVar)
-                                            valuesv.Assign_ptr((SVref)item.Value);
+                                            valuesv.Assign_ptr(item.Value);
                                         else
                                             valuesv.Assign(item.Value);
 

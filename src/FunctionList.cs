@@ -48,6 +48,7 @@ namespace Sputnik
                 else
                     return (null);
         }
+        public static implicit operator List<Function>(FunctionList list) { return list.All(); }
         /// <summary>
         /// Returns a snapshot copy, so callers can iterate while other threads add or remove
         /// functions.

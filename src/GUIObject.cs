@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
-using Parser;
 
 namespace Sputnik
 {
@@ -240,7 +239,7 @@ namespace Sputnik
                 tempLINK = new LINK();
                 tempLINK.decls = LinkCode;
                 tempLINK.paramSV = LinkTHIS;
-                tempLINK.myRS = new RETURNSTACK();
+                tempLINK.myRS = new ReturnStruct();
                 tempLINK.myRS.flag = ReturnFlag.NONE;
                 tempLINK.myRS.label = "";
                 tempLINK.myRS.myThread = "";
@@ -718,20 +717,20 @@ namespace Sputnik
                 }
                 // __WINDOW is bound to this object's script-side value, as found through the
                 // interpreter.
-                RVALUE.doAssign("__WINDOW", Interpreter.findGUIObject(this, SVObjType.GUIOBJECT), SymEQType.EQ, tempLINK.myStack);
+                RVALUE.doAssign("__WINDOW", new SputnikValue(this, SVObjType.GUIOBJECT), SymEQType.EQ, tempLINK.myStack);
                 try
                 {
                     tempLINK.myRS.sv.setValue((long)0);
                     // The link's return value decides cancellation for the cancelable events
                     // below.
-                    Interpreter.Run(tempLINK.myStack, ref tempLINK.myRS, tempLINK.decls);
+                    tempLINK.myStack.ExecuteDECLS(ref tempLINK.myRS, tempLINK.decls);
                     switch (CODE)
                     {
                         case GUILinkType.DELETINGROW:
                             DGVRowCancel2 = (DataGridViewRowCancelEventArgs)e;
                             // Returning a value greater than 0 cancels the row delete. Zero or a
                             // negative value lets it proceed.
-                            if (tempLINK.myRS.sv.GetValue_INT32() > 0)
+                            if ((int)tempLINK.myRS.sv > 0)
                             {
                                 DGVRowCancel2.Cancel = true;
                             }
@@ -740,7 +739,7 @@ namespace Sputnik
                             DGVCellCancel2 = (DataGridViewCellCancelEventArgs)e;
                             // Returning a value greater than 0 stops the cell from entering edit
                             // mode.
-                            if (tempLINK.myRS.sv.GetValue_INT32() > 0)
+                            if ((int)tempLINK.myRS.sv > 0)
                             {
                                 DGVCellCancel2.Cancel = true;
                             }
@@ -753,13 +752,13 @@ namespace Sputnik
                 if (tempLINK.myStack != null)
                 {
                     // When a script error was raised inside the handler, the message is prefixed
-                    // with the event type, and the link's stack is detached from its thread and
-                    // collected.
+                    // with the event type, the link's stack is detached from its thread and its
+                    // error is cleared.
                     if (tempLINK.myStack.bExceptionTriggered == true)
                     {
                         tempLINK.myStack.sExceptionMsg = String.Concat("Exception during Event Handler [", CODE, "]: \n-->", tempLINK.myStack.sExceptionMsg);
-                        SPKThread.removeThread(tempLINK.myStack.myInterp, tempLINK.myStack);
-                        GarbageCollector.collect(tempLINK.myStack);
+                        tempLINK.myStack.myInterp.threadList.Remove(tempLINK.myStack.myInterp.threadList.FindThread(System.Threading.Thread.CurrentThread));
+                        tempLINK.myStack.ResetException();
                     }
                 }
             }

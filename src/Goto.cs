@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using bsn.GoldParser.Grammar;
 using bsn.GoldParser.Parser;
 using bsn.GoldParser.Semantic;
-using bsn.GoldParser.Tree;
 
 namespace Sputnik
 {

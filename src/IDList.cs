@@ -59,7 +59,7 @@ namespace Sputnik
 
         public override void Build(ref ReturnStruct RS, STACK mystack)
         {
-            RS.sv.ShallowCopy(this.GetSV(mystack));
+            RS.sv.CloneSV(this.GetSV(mystack));
         }
 
         public override void FreeMEM()

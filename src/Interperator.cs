@@ -102,7 +102,7 @@ namespace Sputnik
                             // Add a function to our function list.
                             Function f = (Function)cd;
 
-                            if (fList.ContainsKey(f.ID.ToLower()))
+                            if (fList.Contains(f.ID.ID))
                             {
                                 Parser.Instance.SyntaxError("Function '" + f.ID.ToLower() + "' already exists!");
                             }
@@ -114,14 +114,14 @@ namespace Sputnik
                         case ComputableType.CLASS:
                             Class c = (Class)cd;
                             // Add a class to our class list.
-                            if (classList.ContainsKey(c.ID.ToLower()))
+                            if (classList.Contains(c.ID.ToLower()))
                             {
                                 Parser.Instance.SyntaxError("Class '" + c.ID.ToLower() + "' already exists!");
                             }
                             else
                             {
                                 c.myStaticStack = new STACK(mystack.myInterp, true);
-                                c.mylibfuncs();
+                                c.BuildStaticStuff();
                                 classList.Add(c);
                             }
                             break;
@@ -129,21 +129,21 @@ namespace Sputnik
                         case ComputableType.CLASSINHERIT:
                             ClassInherit ci = (ClassInherit)cd;
                             // Add a class to our class list.
-                            if (classList.ContainsKey(ci.ID.ToLower()))
+                            if (classList.Contains(ci.ID.ToLower()))
                             {
                                 Parser.Instance.SyntaxError("Class '" + ci.ID.ToLower() + "' already exists!");
                             }
                             else
                             {
-                                ci.ClassStart(mystack);
+                                ci.BuildClass(mystack);
                                 ci.MyCLASS.myStaticStack = new STACK(mystack.myInterp, true);
-                                ci.MyCLASS.mylibfuncs();
+                                ci.MyCLASS.BuildStaticStuff();
                                 classList.Add(ci.MyCLASS);
                             }
                             break;
                         case ComputableType.CLASSEXTEND:
                             ClassExtend cex = (ClassExtend)cd;
-                            cex.AddToInterpFromClass(mystack);
+                            cex.DoExtension(mystack);
                             break;
                         case ComputableType.ENUM:
 							Sputnik.Enum e = (Sputnik.Enum)cd;
@@ -219,7 +219,7 @@ namespace Sputnik
 								{
 									SVValue rf = (SVValue)cc;
 
-									SputnikValue.EQ(rf.value, c1.ToString(), SymEQType.EQ, mystack);
+									VariableTable.SetSV(VarScope.ANY, rf.value, c1.ToString(), SymEQType.EQ, mystack);
 									++c1;
 								}
 								else if (cc is ParamDEFAULT)
@@ -228,7 +228,7 @@ namespace Sputnik
 									
 									c1 = (long)rf.expr.GetSV(mystack);
 									
-									SputnikValue.EQ(rf.theSV.value, c1.ToString(), SymEQType.EQ, mystack);
+									VariableTable.SetSV(VarScope.ANY, rf.theSV.value, c1.ToString(), SymEQType.EQ, mystack);
 									++c1;
 								}
 							}
@@ -245,7 +245,7 @@ namespace Sputnik
                 if (bMain)
                 {
                     // Clear the STack
-                    mystack.ProcessScope(ScopeType.INTEP_INIT);
+                    VariableTable.Push(ScopeType.INTEP_INIT, mystack);
                 }
 
                 ReturnStruct RS = new ReturnStruct();
@@ -257,9 +257,8 @@ namespace Sputnik
                 AddStuffToInterp(iStart.decls.declList, mystack);
 
                 // Now that all our declarations have been set up, we start the build
-                mystack.Build(ref RS, iStart.decls.declList);
-                
-                STACK.SV_EXCH_in(RS.sv); // to prevent removing svlists ( list<^...^> )
+                mystack.ExecuteDECLS(ref RS, iStart.decls.declList);
+
 
                 if (mystack.bExceptionTriggered)
                 {
@@ -269,13 +268,13 @@ namespace Sputnik
                 // if on exit we still have a REturnFlag.GOTO we know we have a label error.
                 if (RS.flag == ReturnFlag.GOTO)
                 {
-                    mystack.SetExceptionError( STACKErrors.LABEL_NOT_FOUND, "Label '" + RS.label + "' does not exist!");
+                    mystack.ThrowException( STACKErrors.LABEL_NOT_FOUND, "Label '" + RS.label + "' does not exist!");
                     Exception(mystack);
                 }
 
                 if (bMain)
                 {
-                    mystack.ClearAllScopes();
+                    VariableTable.Pop(mystack);
                 }
             }
 

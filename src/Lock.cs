@@ -44,11 +44,11 @@ namespace Sputnik
         public override void FreeMEM()
         {
             SputnikValue.Free(ResultValue);
-            SputnikValue.Reset(ResultValue, "");
+            ResultValue.SetValueSTRING("");
         }
         public override SputnikValue GetSV(STACK mystack)
         {
-            SputnikValue.SetToQuick(this);
+            ResultValue.SetValueSTRING("");
             return ResultValue;
         }
     }

@@ -65,7 +65,7 @@ namespace Sputnik
                 var item1 = this.value.Substring(1);
                 for (int i = 0; i <= 15; ++i)
                 {
-                    if (item1 == Enum.GetName(typeof (ConsoleColor), i).ToLower())
+                    if (item1 == System.Enum.GetName(typeof (ConsoleColor), i).ToLower())
                     {
                         mySV.Add(i);
                         found = true;
@@ -563,7 +563,7 @@ namespace Sputnik
         /// </summary>
         public override void FreeMEM()
         {
-            Memory.Free(mySVTmp);
+            mySVTmp.Free();
         }
 
         /// <summary>
@@ -604,7 +604,7 @@ namespace Sputnik
                         mySV.Add(Path.GetTempPath());
                         return mySV;
                     case MacroType.EXEDIR:
-                        mySV.Add(Env.ExeDir);
+                        mySV.Add(AppDomain.CurrentDomain.BaseDirectory);
                         return mySV;
                     case MacroType.CURDIR:
                         mySV.Add(Environment.CurrentDirectory);
@@ -648,7 +648,7 @@ namespace Sputnik
                     case MacroType.ARGS:
                         // When an arguments variable is declared in the current stack, that
                         // variable's own value is returned, not a copy in mySV.
-                        SputnikValue tmp = Analyzer.FindDeclaredVariable(FuncArgs.ARGUMENTS_IDENTIFIER, mystack);
+                        SputnikValue tmp = VariableTable.GetSV(VarScope.ANY, FuncArgs.ARGUMENTS_IDENTIFIER, mystack);
                         if (tmp != null)
                         {
                             return tmp;
@@ -656,7 +656,7 @@ namespace Sputnik
                         // With no arguments variable in scope, the result is an empty list rather
                         // than the empty string mySV starts with.
                         mySV.Clear();
-                        mySV.ListAllocate().Clear();
+                        mySV.AsList().Clear();
                         return mySV;
                     case MacroType.TICKS:
                         // Ticks are 100-nanosecond units counted from midnight of 1 January in
@@ -725,7 +725,7 @@ namespace Sputnik
             // theSV is cleared before a new list is allocated, so an earlier list or scalar in it
             // does not carry over.
             theSV.Clear();
-            SVList array = theSV.ListAllocate();
+            SVList array = theSV.AsList();
             array.Clear();
             array.Add(new SputnikValue(theTime.Millisecond));
             array.Add(new SputnikValue(theTime.Second));

@@ -1,5 +1,4 @@
 using System;
-using Parser;
 using Singletons;
 using bsn.GoldParser.Semantic;
 
@@ -14,9 +13,9 @@ public long value;
 SV mySV;
 public OctLiteral(string value)
 {
-// Removes the pooled string from the text, then parses the rest as base 8, so "17" gives 15.
+// Removes the pooled prefix from the start of the text, then parses the rest as base 8, so "17" gives 15.
 // Invalid digits or overflow throw while the literal is being built.
-this.value=Convert.ToInt64(Convert.ToString(Convert.ToInt64(value.Replace(StringPool.ReadString(1),""),8),10));
+this.value=Convert.ToInt64(Convert.ToString(Convert.ToInt64(value.Substring(StringPool.ReadString(1).Length),8),10));
 mySV=new SV(this.value);
 }
 public override ComputableType cType
@@ -33,7 +32,7 @@ public override void FreeMEM()
 public override SV GetSV(STACK mystack)
 {
 // The same SV is handed out on every call, so its value is reset first.
-mySV.Value=value;
+mySV.SetValueINT64(value);
 return mySV;}
 }
 }

@@ -27,11 +27,11 @@ namespace Sputnik
                 return;
             }
 
-            // Otherwise the result is 1 only when both operands are named, e.g. named and unnamed
+            // Otherwise the result is 1 only when both operands are true, e.g. true and false
             // gives 0.
-            if (core.IsNamed() == true)
+            if (core.isTrue() == true)
             {
-                if (var.IsNamed() == true)
+                if (var.isTrue() == true)
                 {
                     core.SetValue(1L);
                 }

@@ -1,7 +1,6 @@
 using bsn.GoldParser.Parser;
 using bsn.GoldParser.Semantic;
 
-using Sputnik.UtilityLib;
 using Singletons;
 
 namespace Sputnik
@@ -59,12 +58,11 @@ namespace Sputnik
     /// </summary>
     public override SputnikValue GetSV ( STACK mystack )
     {
-      this.DEBUG_STACK();
       SputnikValue fSV = this.fVar.GetSV( mystack );
       if( fSV.getSVType() == SVType.OBJECT )
       {
-        SVObject fSV_CLS = fSV.toOBJECT();
-        if( fSV_CLS.getSVObjectType() == SVObjectType.CLASS_INSTANCE )
+        SVObject fSV_CLS = fSV.GetObject();
+        if( fSV_CLS.Type == SVObjType.CLASS )
         {
           Class myClass = fSV_CLS.Get();
           // A disposed instance is treated the same as a null one and reported as a null object.
@@ -73,7 +71,7 @@ namespace Sputnik
             if( this.pVar is Call )
             {
               Call myCall = ( Call )this.pVar;
-              Function myFunc = myClass.fList.GetFunction( myCall.Name );
+              Function myFunc = myClass.fList.Find( myCall.Name );
               
               if( null != myFunc ) //Found as a Function
               {
@@ -86,19 +84,19 @@ namespace Sputnik
                 myCall.classFunction = myFunc;
                 // The instance stack is cleared against the class before the call and cleared
                 // again afterwards, so locals from one call never leak into the next.
-                myClass.myStack.Clear( myClass );
+                myClass.myStack.PushClass( myClass );
                 ( ( Call )this.pVar ).Build( ref myRS, mystack, myClass.myStack );
-                myClass.myStack.Clear();
+                myClass.myStack.PopClass();
                 // An exception raised inside the instance call is rethrown on the caller's stack
                 // so script-level handlers can see it.
                 if( true == myClass.myStack.bExceptionTriggered )
                 {
-                  mystack.TH_EXCEPTION( myClass.myStack );
+                  mystack.CopyException( myClass.myStack );
                 }
                 return myRS.sv;
               }
               
-              Function myPFunc = myClass.staticfList.GetFunction( myCall.Name );
+              Function myPFunc = myClass.staticfList.Find( myCall.Name );
               // A static function cannot be reached through an instance pointer; this is reported
               // as FUNCTION_NOT_FOUND rather than invoked.
               if ( null != myPFunc ) //Found as a Static Function

@@ -3,7 +3,6 @@ using System;
 using bsn.GoldParser.Parser;
 using bsn.GoldParser.Semantic;
 
-using Sputnik.UtilityLib;
 
 namespace Sputnik
 {
@@ -62,7 +61,7 @@ namespace Sputnik
       SputnikValue expression = this.Expr.GetSV( mystack );
       
       // Numeric-ness is decided from the key's text, so "3" and 3 both select index 3.
-      bool bNumeric = expression.STRING_isNumeric();
+      bool bNumeric = expression.IsNumeric();
       // Quick Handler when dealing with STRINGS
       if( value.getSVType() == SVType.STRING )
       {
@@ -77,7 +76,7 @@ namespace Sputnik
             && value.getSVType() != SVType.ERROR
           )
           {
-            int iSTR = expression.Int();
+            int iSTR = (int)expression;
             // Out-of-range indexes, including negative ones, return an empty string instead of
             // throwing; for "abc"[5] the result is "".
             if ( iSTR >= 0 && iSTR < theString.Length )
@@ -109,7 +108,7 @@ namespace Sputnik
       if ( bNumeric == true )
       {
         this.parentIsNumeric = true;
-        int idx = expression.Int();
+        int idx = (int)expression;
         SputnikValue sv = SVArray.Get( array, idx );
         
         if ( null == sv )

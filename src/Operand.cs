@@ -86,7 +86,7 @@ namespace Sputnik
             }
             else
             {
-                core.MathEQ(var, SymEQType.ExponentsEQ);
+                core.EQ(var, SymEQType.ExponentsEQ);
             }
         }
     }
@@ -107,7 +107,7 @@ namespace Sputnik
             else
             {
                 // The built-in append changes core in place; the result is not reassigned.
-                core.Append(var);
+                core.Concat(var);
             }
         }
     }

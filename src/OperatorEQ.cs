@@ -1,7 +1,6 @@
 using bsn.GoldParser.Parser;
 using bsn.GoldParser.Semantic;
 
-using Sputnik.UtilityLib;
 
 namespace Sputnik
 {
@@ -136,8 +135,8 @@ namespace Sputnik
     public override bool ReturnCORE { get { return true; } }
     
     /// <summary>
-    /// For modulus and the bitwise and shift forms, the class handler's return value is discarded,
-    /// so only changes it makes to core persist.
+    /// For modulus and the bitwise and shift forms, the class handler's result is stored in core
+    /// by the handler call itself.
     /// </summary>
     public override void Calculate ( ref SputnikValue core, SputnikValue var, STACK mystack )
     {

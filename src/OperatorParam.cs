@@ -42,7 +42,7 @@ namespace Sputnik
 
         public override void Build(ref ReturnStruct RS, STACK mystack)
         {
-            RS.sv.CopyOther(GetSV(mystack));
+            RS.sv.CloneSV(GetSV(mystack));
         }
 
         public override void FreeMEM()
@@ -56,7 +56,7 @@ namespace Sputnik
         /// </summary>
         public override SputnikValue GetSV(STACK mystack)
         {
-            this.mySV.setNULL("");
+            this.mySV.SetValueSTRING("");
             return this.mySV;
         }
     }

@@ -332,7 +332,7 @@ namespace Sputnik
                         // An unknown symbol is only reported to the console. Construction
                         // continues and the Function below is still built, and oType is not
                         // assigned by this switch.
-                        Parser.Instance.SndtoConsole("INVALIDOP" + OP.value + " at ");
+                        Parser.Instance.WriteLine("INVALIDOP" + OP.value + " at ");
                         //Operator Not Recognised Error...
                         break;
                     }
@@ -356,7 +356,7 @@ namespace Sputnik
         /// </summary>
         public override void Build(ref ReturnStruct RS, STACK mystack)
         {
-            RS.sv.CopyOther(GetSV(mystack));
+            RS.sv.CloneSV(GetSV(mystack));
         }
 
         public override void FreeMEM()
@@ -370,7 +370,7 @@ namespace Sputnik
         /// </summary>
         public override SputnikValue GetSV(STACK mystack)
         {
-            this.mySV.setNULL("");
+            this.mySV.SetValueSTRING("");
             return this.mySV;
         }
 
@@ -379,9 +379,9 @@ namespace Sputnik
         /// </summary>
         public static bool isOverloaded(OperatorType opType, SputnikValue a, STACK mystack)
         {
-            if (a.myType == SVType.OBJECT)
+            if (a.type == SVType.OBJECT)
             {
-                if (a.GetObject().type == DataType.NULL)
+                if (a.GetObject().type == SVObjType.CLASS)
                 {
                     Class tClass = a.GetObject().GetClass();
                     if (tClass != null && !tClass.bDisposed)
@@ -422,11 +422,11 @@ namespace Sputnik
 
                     // The call is made by the class identifier with useClassFunction set, so the
                     // overload's function runs directly instead of being resolved by name.
-                    Call c = new Call(new Identifier(tClass.ID));
+                    Call c = new Call(tClass.ID);
                     c.Params = new List<Computable>();
                     if (b != null)
                     {
-                        c.Params.Add(new SVComputable(b));
+                        c.Params.Add(new SVLink(b));
                     }
                     c.useClassFunction = true;
                     c.classFunction = myOOP.myFUNC;
@@ -439,12 +439,12 @@ namespace Sputnik
                     // seen by the calling script.
                     if (tClass.myStack.bExceptionTriggered)
                     {
-                        mystack.MergeStacks(tClass.myStack);
+                        mystack.CopyException(tClass.myStack);
                     }
 
                     // Copied before x.sv is freed; returning x.sv itself would hand back released
                     // memory.
-                    SputnikValue t = x.sv.GetCopy();
+                    SputnikValue t = new SputnikValue(x.sv, false);
 
                     x.sv.FreeMEM();
                     x.sv = null;
@@ -455,7 +455,7 @@ namespace Sputnik
                 {
                     // The class exists but holds no usable overload for this kind, which is
                     // reported as a resolution error.
-                    mystack.ThrowException(STACKErrors.OOP_NOT_FOUND, "overloadedop" + opType.ToString() + " for Object type " + tClass.ID + Variables.OOP_RESOLUTION_ERROR);
+                    mystack.ThrowException(STACKErrors.OVERLOAD_NOT_FOUND, "overloadedop" + opType.ToString() + " for Object type " + tClass.ID + Variables.OOP_RESOLUTION_ERROR);
                     return new SputnikValue("");
                 }
             }

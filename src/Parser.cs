@@ -38,6 +38,14 @@ namespace Sputnik
 			Instance = this;
 		}
 
+		// The variable that holds a class's own instance, and the scope words (lower-case).
+		public const string THIS = "this";
+		public const string LOCAL = "local";
+		public const string BB = "bb";
+		public const string BE = "be";
+
+		public void SyntaxError(string sText) { Error(sText); }
+		public void RuntimeError(string sText) { Error(sText); }
 		// Called by main thread
 		public void Error(string sText)
 		{

@@ -9,7 +9,6 @@ using System.Transactions;
 
 using System.Data.SqlClient;
 
-using Parser;
 
 namespace Sputnik
 {
@@ -72,6 +71,11 @@ namespace Sputnik
 
             Logger.Setup();
             Profiling.Setup();
+
+            // The built-in functions and the error texts are registered once, before the first
+            // parse, because calls are bound to built-ins while a script is parsed.
+            COREFunction.InitAll();
+            ERRORS.InitAll();
 
             Parser parser = new Parser();
             string script = "";
@@ -164,19 +168,19 @@ namespace Sputnik
             }
             else if (args.Length > 1) //either bad or trying direct execute
             {
-                parser.LogWarning("Unknown command.");
+                parser.WriteLine("Unknown command.");
                 Program.TerminateNow(0);
             }
 
-            parser.start(script, args2);
-            Start stack = parser.start(script, args2);
+            parser.Parse(script, args2);
+            Start stack = parser.Parse(script, args2);
             if (stack != null)
             {
                 Interperator interp = new Interperator();
-                interp.Interpret(true, stack, null);
+                interp.DoScript(true, stack, null);
             }
             else
-                parser.LogError("Unable to instantiate a configuration state.");
+                parser.Error("Unable to instantiate a configuration state.");
 
             Program.TerminateNow(0);
         }
@@ -375,9 +379,9 @@ namespace Sputnik
                                         if (myKey.paramSV != null)
                                             Primitive.InterpretInto("$HotkeyParam", myKey.paramSV, SymEQType.EQ, myKey.myStack);
 
-                                        myKey.myStack.ProcessDecls(ref myKey.ReturnState, myKey.decls);
+                                        myKey.myStack.ExecuteDECLS(ref myKey.ReturnState, myKey.decls);
                                         if (myKey.myStack.bExceptionTriggered)
-                                            myKey.myStack.myInterp.TriggerException(myKey.myStack);
+                                            myKey.myStack.myInterp.Exception(myKey.myStack);
                                     }
                                     catch { }
 

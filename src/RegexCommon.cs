@@ -33,7 +33,7 @@ namespace Sputnik
 			if(xhash != null)
 			{
 				xhash.Clear();
-				xhash.SENDSVPTRContainer(xhash.ARR_SVLIST());
+				xhash.SetValueArray();
 			}
 
             RegexCommon.GroupCount = 0;

@@ -125,7 +125,7 @@ namespace Sputnik
 							}
 						default:
 							{
-								Parser.Instance.Wrn("UNEXPECTED REGEX OPTION '" + c.ToString() + "' imma JUST ignore it.");
+								Parser.Instance.WriteLine("UNEXPECTED REGEX OPTION '" + c.ToString() + "' imma JUST ignore it.");
 								// bad bad bad!
 								break;
 							}
@@ -133,7 +133,7 @@ namespace Sputnik
 				} // foreach
 			
 				// Decypher Options
-				Start = ScriptHelpers.ExpressionBuilder.Build(Start, false, mystack);
+				Start = StringParser.Parse(Start, false, mystack);
 				OPT = RegexOptions.None;
 
 				if (IGNORE_CASE)
@@ -168,7 +168,7 @@ namespace Sputnik
 				vList = Sputnik.AR.GetVariable(VarScope.LOCAL, Sputnik.RegexCommon.RegexGroupHASHName, mystack);
 
 				vList.Clear();
-				vList.SENDSVPTRContainer(vList.ARR_SVLIST());
+				vList.SetValueArray();
 			}
 
 			// RESULT
@@ -370,7 +370,7 @@ namespace Sputnik
 			SputnikValue xA = xValue.GetSV(mystack).Copy(false);
 			if (xA != null)
 			{
-				if (rexMatch.DoMatch(xA.CSTR(), mystack))
+				if (rexMatch.DoMatch((string)xA, mystack))
 				{
 					xA.disposeSV();
 					return mysvTRUE;

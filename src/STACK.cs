@@ -7,7 +7,7 @@ namespace Sputnik {
     /// <summary>
     /// Per-execution state shared by nested statements; public members change under myLock.
     /// </summary>
-    public sealed class STACK {
+    public sealed class STACK : IDisposable {
 
 		public readonly object myLock = new object();
 
@@ -22,6 +22,7 @@ namespace Sputnik {
 		public SputnikValue returnSV = new SputnikValue("");
         public Random rand = new Random();
         public List<Class> classStack =  null;
+        public int passByValue = 0;
         
         public STACK(Interperator myInterp, bool bUseStackVariables) {
             this.myInterp = myInterp;
@@ -33,12 +34,13 @@ namespace Sputnik {
 			if (bUseStackVariables) {
 				localVariables = new List<SVList>();
 				// Scope setup depends on localVariables already existing.
-				bsScope.RedefineScope(ScopeType.STACK_INIT, this);
+				VariableTable.Push(ScopeType.STACK_INIT, this);
 			}
 			classStack = new List<Class>();
 
 		}
 
+		public void Die() { PopClass(); }
 		public void Dispose() {
 			// Lists are set to null afterwards, so any later call that uses classStack will throw.
 			lock (myLock) {
@@ -57,6 +59,26 @@ namespace Sputnik {
             }
         }
 
+        // A node evaluated on this stack.
+        public SputnikValue Dereference(Computable c) { return c.GetSV(this); }
+        public SputnikValue Get(Computable c) { return c.GetSV(this); }
+        public SputnikValue GetContents(Computable c) { return c.GetSV(this); }
+        public SputnikValue GetReturnTyped(Computable c) { return c.GetSV(this); }
+        public SputnikValue Pop(Computable c) { return c.GetSV(this); }
+        public SputnikValue pop(Computable c) { return c.GetSV(this); }
+        public SputnikValue deref(Computable c) { return c.GetSV(this); }
+        public SputnikValue executeSV(Computable c) { return c.GetSV(this); }
+        public SputnikValue getRefValue(Computable c) { return c.GetSV(this); }
+        public SputnikValue svGetC(Computable c) { return c.GetSV(this); }
+        public SputnikValue eval(Computable c, STACK otherStack) { return c.GetSV(otherStack); }
+        public SputnikValue getValue(SputnikValue sv) { return sv; }
+
+        // Variable scopes and variables of this stack.
+        public void enterDict(ScopeType scopeType) { VariableTable.Push(scopeType, this); }
+        public void leaveDict() { VariableTable.Pop(this); }
+        public void Assign(string Name, SputnikValue Value, SymEQType Action) { VariableTable.SetSV(VarScope.ANY, Name, Value, Action, this); }
+        public void Declare(VarScope Scope, string Name, SputnikValue Value, SymEQType Action) { VariableTable.SetSV(Scope, Name, Value, Action, this); }
+        public void Declare(string Name, SputnikValue Value, SymEQType Action) { VariableTable.SetSVLocal(Name, Value, Action, this); }
         /// <summary>
         /// Returns the innermost class context, or null at top level.
         /// </summary>
@@ -71,6 +93,11 @@ namespace Sputnik {
             }
         }
 
+        public Class pClass
+        {
+            get { return GetClass(); }
+            set { PushClass(value); }
+        }
         public void PushClass(Class obj) {
             lock (myLock) {
                 classStack.Add(obj);
@@ -84,6 +111,7 @@ namespace Sputnik {
             }
         }
 
+        public void exceptionClear() { ResetException(); }
         public void ResetException() {
             lock (myLock) {
                 bExceptionTriggered = false;
@@ -92,6 +120,8 @@ namespace Sputnik {
             }
         }
 
+        public void Execute_Stm(ref ReturnStruct RS, List<Computable> cDecls) { ExecuteDECLS(ref RS, cDecls); }
+        public void all_decls(ref ReturnStruct RS, List<Computable> cDecls) { ExecuteDECLS(ref RS, cDecls); }
         /// <summary>
         /// Runs a statement list, resolving goto by rescanning the list from the top and skipping
         /// statements until the label matches.
@@ -104,7 +134,7 @@ namespace Sputnik {
 
                 if (!String.IsNullOrEmpty(RS.myThread)) {
 
-                    while (myInterp.IsThreadDone(RS.myThread)) {
+                    while (myInterp.isThreadLocked(RS.myThread)) {
                         System.Threading.Thread.Sleep(1);
                     }
                 }
@@ -234,6 +264,42 @@ namespace Sputnik {
             }
 		}
 
+        public void Add(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void AddERROR(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void AddError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void AddException(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void CF_ERR(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void CREATE_ERROR(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void CauseException(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void ERROR(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void Error(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void Error_Nice(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void Exception(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void INTERNALERROR(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void Push(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void RaiseError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void RegisterError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void SetError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void StackError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void Throw(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void ThrowError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void addError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void e(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void err(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void err_duringFuncCall(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void handleError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void push(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void pushError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void runtimeError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void setError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void setSTACKError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void stackErrorSet(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void throw2(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void throwERROR(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public static void Push(STACK mystack, STACKErrors eTYPE, string eMSG) { mystack.ThrowException(eTYPE, eMSG); }
+        public static void STACKError(STACK mystack, STACKErrors eTYPE, string eMSG) { mystack.ThrowException(eTYPE, eMSG); }
+        public static void Stack_Error(STACK mystack, STACKErrors eTYPE, string eMSG) { mystack.ThrowException(eTYPE, eMSG); }
+        public string PositionSummary(COREFunction caller, string eMSG) { return caller.Name + eMSG; }
 		/// <summary>
 		/// Only records the error; execution stops when ExecuteDECLS checks the flag after the
 		/// current statement.

@@ -118,7 +118,7 @@ namespace Sputnik
             this.value = sStringLiteral.Subber(value.Substring(1, value.Length - 2), "\\", "$");
             mySV = new SputnikValue(this.value);
             // NUMERIC is computed once, from the processed text, not on each evaluation.
-            NUMERIC = sIsNumeric.bIsNumeric__(this.value);
+            NUMERIC = this.value.IsNumeric();
         }
         
         public override ComputableType cType
@@ -133,7 +133,7 @@ namespace Sputnik
 
         public override void FreeMEM()
         {
-            sIDfromIS.FreeMem(mySV);
+            mySV.Free();
         }
 
         public override SputnikValue GetSV(STACK mystack)
@@ -158,7 +158,7 @@ namespace Sputnik
         public VArray(XToken exprs)
         {
             mySV = new SputnikValue("");
-            Params = sExpressions.Expressions(exprs);
+            Params = ExpParser.Parse(exprs);
         }
 
         public override ComputableType cType
@@ -173,17 +173,15 @@ namespace Sputnik
 
         public override void FreeMEM()
         {
-            sIDfromIS.FreeMem(mySV);
+            mySV.Free();
         }
 
         public override SputnikValue GetSV(STACK mystack)
         {
             // The steps run in this order: the value is turned into a fresh array first, then its
             // list is fetched. Only after that are the elements assigned into the list.
-            sIDfromIS.Link_Abstraction(this);
-            sIDfromSV.NewArray2lvl(mySV);
-            SVList tmp = sIDfromSV.Get_SVList(mySV);
-            SVList.Assign(tmp);
+            mySV.SetValueArray();
+            SVList tmp = mySV.GetArray();
 
             // The elements are evaluated again on every call, so the literal reflects the current
             // values of any variables it contains, not the values at parse time.

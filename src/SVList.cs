@@ -15,6 +15,7 @@ namespace Sputnik
         private readonly object myLock;
 		
 		private bool isDisposed;
+		public bool IsManagedObject;
 		public int Pointer;
 		
 		public List<string> HashPointerVars;
@@ -38,6 +39,21 @@ namespace Sputnik
             ourScope = ScopeType.NONE;
 		}
 		
+		/// <summary>
+		/// A copy with its own values: changing an element of the copy leaves this list alone.
+		/// </summary>
+		public SVList CloneList()
+		{
+			SVList copy = new SVList();
+			lock (myLock)
+			{
+				foreach (SputnikValue s in vARRAY)
+					copy.vARRAY.Add(new SputnikValue(s, false));
+				foreach (KeyValuePair<string, SputnikValue> kvp in vHASH)
+					copy.vHASH.Add(kvp.Key, new SputnikValue(kvp.Value, false));
+			}
+			return copy;
+		}
 		/// <summary>
 		/// Copies the references held by another list, not the values, so both lists share the same
 		/// SputnikValue objects. A null or disposed source gives an empty list.
@@ -110,6 +126,7 @@ namespace Sputnik
             }
         }
 		
+        public int Count() { return ArrayCount(); }
         public int ArrayCount()
         {
             lock (myLock)
@@ -126,6 +143,8 @@ namespace Sputnik
 			}
 		}
 
+        public List<SputnikValue> theList { get { return GetARRAY(); } }
+        public List<SputnikValue> list { get { return GetARRAY(); } }
         /// <summary>
         /// Returns the live list itself, so callers that change it do so outside the lock.
         /// </summary>
@@ -216,6 +235,14 @@ namespace Sputnik
 		}
 		
 		/// <summary>
+		/// Runs after every change: keeps the iteration pointer inside the list.
+		/// </summary>
+		private void Update()
+		{
+			if (Pointer > vARRAY.Count + vHASH.Count) Pointer = vARRAY.Count + vHASH.Count;
+			if (Pointer < 0) Pointer = 0;
+		}
+		/// <summary>
 		/// Disposes every held value before dropping it, so values shared with another list become
 		/// disposed there too.
 		/// </summary>
@@ -242,6 +269,24 @@ namespace Sputnik
 
 
 
+        public void Set(object a) { Push(AsSV(a)); }
+        public void Set(string i, object a) { SetKey(i, AsSV(a)); }
+        public void Set(int i, object a) { SetKey(i, AsSV(a)); }
+        public void Add(object a) { Push(AsSV(a)); }
+        public void Add(string i, object a) { SetKey(i, AsSV(a)); }
+        public void Add(int i, object a) { SetKey(i, AsSV(a)); }
+        public static void Add(SVList list, object a) { list.Push(AsSV(a)); }
+
+        /// <summary>
+        /// A value is stored itself; any other .NET value is stored as a new value holding it.
+        /// </summary>
+        private static SputnikValue AsSV(object a)
+        {
+            if (a is SputnikValue) return (SputnikValue)a;
+            SputnikValue sv = new SputnikValue();
+            sv.SetValueAny(a);
+            return sv;
+        }
         /// <summary>
         /// An empty value is never stored; Update still runs.
         /// </summary>
@@ -510,6 +555,7 @@ namespace Sputnik
 			}
 		}
 
+        public bool ContainsKey(string i) { return KeyExists(i); }
         /// <summary>
         /// As with the index form, an empty entry found here is removed from the table.
         /// </summary>
@@ -530,6 +576,12 @@ namespace Sputnik
 
 
 
+        public SputnikValue this[int i] { get { return GetKey(i); } }
+        public SputnikValue this[string i]
+        {
+            get { return GetKey(i); }
+            set { SetKeyREF(i, value); }
+        }
         /// <summary>
         /// Returns the stored object itself, not a copy, so changes through it change the list.
         /// Null means absent or empty.
@@ -627,7 +679,7 @@ namespace Sputnik
                         vHASH[i].Release();
                     }
 
-                    vHASH[i].ToSV(a, Action);
+                    SputnikValue.DoActionOnSV(vHASH[i], a, Action);
                 }
                 Update();
                 
@@ -701,7 +753,7 @@ namespace Sputnik
                 if (!val.IsEmpty())
                 {
                     ArrayCheckIndex(i);
-                    vARRAY[i].ToSV(val, Action);
+                    SputnikValue.DoActionOnSV(vARRAY[i], val, Action);
                 }
                 
             }

@@ -8,7 +8,7 @@ namespace Sputnik {
     [bsn.GoldParser.Semantic.TerminalAttribute("Identifier")]
     public sealed class Identifier : Computable {
      SputnikValue mySV;
-     string value;
+     public string value;
       
       
 
@@ -28,6 +28,11 @@ namespace Sputnik {
         get { return ComputableType.GENERIC; }
       }
       
+      public string ID { get { return value; } }
+      public string ident { get { return value.ToLower(); } }
+      public string getIDname() { return value; }
+      public string ToLower() { return value.ToLower(); }
+      public override string ToString() { return value; }
       public string GetValue(){
         return this.value;
       }

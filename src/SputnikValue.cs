@@ -7,13 +7,12 @@ using System.Data;
 using System.Reflection;
 
 
-using Core;
 
 #endregion
 
 namespace Sputnik
 {
-    public sealed class SputnikValue
+    public sealed class SputnikValue : IDisposable
 	{
 		#region private members
         private SVType vTYPE;
@@ -126,6 +125,13 @@ namespace Sputnik
 
         #endregion
 
+        public void Clear() { ReInit(); }
+        public void disposeSV() { ReInit(); }
+        public static void freeSV(SputnikValue sv) { sv.ReInit(); }
+        public void Free() { ReInit(); }
+        public static void Free(SputnikValue sv) { sv.ReInit(); }
+        public void FreeMEM() { ReInit(); }
+        public void Release() { ReInit(); }
         /// <summary>
         /// ReInit also clears the disposed flag, so the value can be used again. For an OBJECT, the
         /// type is switched to INT64 before freeing, so FreeObject skips it and NullObject is not
@@ -184,7 +190,15 @@ namespace Sputnik
         {
             return bDisposed;
         }
+        /// <summary>
+        /// A disposed value is empty: lists and tables do not store it.
+        /// </summary>
+        public bool IsEmpty() { return bDisposed; }
 
+        public SVType type { get { return TYPE(); } }
+        public SVType getSVType() { return TYPE(); }
+        public SVType GetSVType() { return TYPE(); }
+        public SVType Type { get { return TYPE(); } }
         /// <summary>
         /// Reading the type can release data. An ARRAY whose data is null, whose data is not an
         /// SVList, or whose list is a managed object is freed here, and an OBJECT with null data is
@@ -242,7 +256,7 @@ namespace Sputnik
                         newArr.Add(new SputnikValue(value, false));
                     }
 
-                    foreach (KeyValuePair<string, SputnikValue> kp in ((SVList)iVal.vDATA).theDictionary)
+                    foreach (KeyValuePair<string, SputnikValue> kp in ((SVList)iVal.vDATA).GetHASH())
                     {
                         newArr.Add(kp.Key, new SputnikValue(kp.Value, false));
                     }
@@ -296,7 +310,7 @@ namespace Sputnik
                 {
                     newArr.Add(new SputnikValue(((SVList)iVal.vDATA).theList[c], false));
                 }
-                foreach (KeyValuePair<string, SputnikValue> kp in ((SVList)iVal.vDATA).theDictionary)
+                foreach (KeyValuePair<string, SputnikValue> kp in ((SVList)iVal.vDATA).GetHASH())
                 {
                     newArr.Add(kp.Key, new SputnikValue(kp.Value, false));
                 }
@@ -494,6 +508,7 @@ namespace Sputnik
         }
 
 
+        public bool Bool() { return isTrue(); }
         /// <summary>
         /// Numbers are true only when strictly greater than zero, so -1 is false. Any non-empty
         /// string is true, including "0". An OBJECT is always true, and an array is true when it
@@ -659,6 +674,21 @@ namespace Sputnik
                 default: break;
             }
         }
+        public void set(object iVal) { SetValueAny(iVal); }
+        public void Copy(SputnikValue iVal) { CloneSV(iVal); }
+        public SputnikValue Copy(bool bReference) { return new SputnikValue(this, bReference); }
+        public static void Copy(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
+        public static void Copy(SputnikValue sv, object iVal, SVObjType iType) { sv.SetValueOBJECT(iVal, iType); }
+        public static void SetTo(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
+        public static void setval(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
+        public static SputnikValue newstr(object iVal) { SputnikValue sv = new SputnikValue(); sv.SetValueAny(iVal); return sv; }
+        public void Add(object iVal) { SetValueAny(iVal); }
+        public void Assign(object iVal) { SetValueAny(iVal); }
+        public void Set(object iVal) { SetValueAny(iVal); }
+        public void setValue(object iVal) { SetValueAny(iVal); }
+        public void SetValue(object iVal) { SetValueAny(iVal); }
+        public void Add(object iVal, SVObjType iType) { SetValueOBJECT(iVal, iType); }
+        public void Set(object iVal, SVObjType iType) { SetValueOBJECT(iVal, iType); }
         /// <summary>
         /// Freeing runs before the copy. That nulls vDATA, so the SetValueX calls below see no live
         /// reference and overwrite this value instead of writing through a reference it held. iVal
@@ -693,6 +723,8 @@ namespace Sputnik
             }
         }
 		#region DO ACTION ON SV
+		public void EQ(SputnikValue b, SymEQType Action) { DoActionOnSV(this, b, Action); }
+		public void Modify(SputnikValue b, SymEQType Action) { DoActionOnSV(this, b, Action); }
 		/// <summary>
 		/// a is passed by value, so each branch has to change a's own instance. The arithmetic and
 		/// bitwise operators mutate their left operand, so their assignment back to a only rebinds
@@ -963,7 +995,7 @@ namespace Sputnik
             vDATA = null;
         }
 		/// <summary>
-		/// The list is emptied through ClearEvenRemoveManaged before it is dropped, so anything
+		/// The list is emptied through Clear before it is dropped, so anything
 		/// else holding the same SVList sees it empty.
 		/// </summary>
 		public void FreeArray()
@@ -972,7 +1004,7 @@ namespace Sputnik
 			{
 				if(this.vDATA!=null)
 				{
-					((SVList)vDATA).ClearEvenRemoveManaged();
+					((SVList)vDATA).Clear();
 					this.vDATA=null;
 				}
 			}
@@ -994,6 +1026,35 @@ namespace Sputnik
         #endregion
 
         #region Set Value Methods
+        /// <summary>
+        /// Stores any .NET value under the type that matches it: another value is copied, a number
+        /// or text keeps its own type, bytes become BINARY and anything else an OBJECT.
+        /// </summary>
+        public void SetValueAny(object iVal)
+        {
+            switch (iVal)
+            {
+                case null: SetValueSTRING(""); break;
+                case SputnikValue sv: if (!ReferenceEquals(sv, this)) CloneSV(sv); break;
+                case SputnikValueData data: SetValueAny(data.sv); break;
+                case string s: SetValueSTRING(s); break;
+                case char c: SetValueCHAR(c); break;
+                case bool b: SetValueBYTE(b ? (byte)1 : (byte)0); break;
+                case byte b: SetValueBYTE(b); break;
+                case sbyte b: SetValueSBYTE(b); break;
+                case short n: SetValueINT16(n); break;
+                case int n: SetValueINT32(n); break;
+                case long n: SetValueINT64(n); break;
+                case ushort n: SetValueUINT16(n); break;
+                case uint n: SetValueUINT32(n); break;
+                case ulong n: SetValueUINT64(n); break;
+                case float f: SetValueFLOAT(f); break;
+                case double d: SetValueDOUBLE(d); break;
+                case IntPtr p: SetValueINT64(p.ToInt64()); break;
+                case byte[] bytes: SetValueBinary(bytes); break;
+                default: SetValueOBJECT(iVal, SVObjType.OBJECT); break;
+            }
+        }
         /// <summary>
         /// Convert throws OverflowException for values out of range and FormatException for text it
         /// cannot parse. This differs from the implicit casts, which wrap silently or fall back to
@@ -1260,6 +1321,7 @@ namespace Sputnik
             vTYPE = SVType.DOUBLE;
             vDATA = iVal;
         }
+        public void SetStringValue(string iVal) { SetValueSTRING(iVal); }
         public void SetValueSTRING(string iVal)
         {
             if (vTYPE == SVType.REFERENCE)
@@ -1283,6 +1345,7 @@ namespace Sputnik
         }
 
 
+        public void Assign_ptr(SputnikValue iVal) { SetValueREFERENCE(iVal); }
         /// <summary>
         /// No forwarding here: this value itself becomes the reference, even when it already
         /// referred to something else.
@@ -1323,6 +1386,8 @@ namespace Sputnik
             vDATA = new SVObject(iType, iVal);
         }
 
+        public void Set() { SetValueArray(); }
+        public void BuildHASH() { SetValueArray(); }
         public void SetValueArray()
         {
             if (vTYPE == SVType.REFERENCE)
@@ -1411,6 +1476,19 @@ namespace Sputnik
         #region Get Value Methods
 
 
+        public SVList ARR_SVLIST() { return GetArray(); }
+        public SVList SVList() { return GetArray(); }
+        public SVList values { get { return GetArray(); } }
+        public SVList myList { get { return GetArray(); } }
+        public SVList LIST { get { return GetArray(); } }
+        /// <summary>
+        /// The value's list; a value that is not an array becomes an empty one first.
+        /// </summary>
+        public SVList AsList()
+        {
+            if (GetArray() == null) SetValueArray();
+            return GetArray();
+        }
         /// <summary>
         /// Follows references down to the final target. Returns null for a null or disposed target
         /// or for any non-array type.
@@ -1434,6 +1512,14 @@ namespace Sputnik
 		}
 
 
+        public SVObjType objType
+        {
+            get
+            {
+                SVObject obj = GetObject();
+                return obj == null ? SVObjType.ERROR : obj.Type;
+            }
+        }
         /// <summary>
         /// Same unwrapping as GetArray, but for OBJECT payloads.
         /// </summary>
@@ -1453,6 +1539,14 @@ namespace Sputnik
             }
             if (vTYPE != SVType.OBJECT) return null;
             return (SVObject)vDATA;
+        }
+        /// <summary>
+        /// The payload seen through a view; assigning to it stores the assigned value.
+        /// </summary>
+        public SputnikValueData value
+        {
+            get { return new SputnikValueData(this); }
+            set { SetValueAny(value.sv); }
         }
         /// <summary>
         /// The raw payload, without unwrapping a reference; it is null after Dispose.
@@ -2708,6 +2802,11 @@ namespace Sputnik
 		}
 		#endregion
 		#region DOUBLE
+		public double ToDouble() { return (double)this; }
+		public int GetInteger() { return (int)this; }
+		public static int getint(SputnikValue sv) { return (int)sv; }
+		public static string getstr(SputnikValue sv) { return (string)sv; }
+		public static SputnikValue getVar(Computable c, STACK mystack) { return c.GetSV(mystack); }
 		public static implicit operator double (SputnikValue x)
 		{
 			if(x==null || x.vDATA==null) return 0;		
@@ -2749,6 +2848,9 @@ namespace Sputnik
 		#endregion
 
 		#region STRING
+        public string String() { return (string)this; }
+        public string Str() { return (string)this; }
+        public int number { get { return (int)this; } }
         public static implicit operator string(SputnikValue x)
         {
 			// Null data, such as a disposed value, gives "" rather than throwing.
@@ -2772,9 +2874,9 @@ namespace Sputnik
 				case SVType.STRING:	return ((string)x.vDATA);
 				// A reference prints its target's text. Any failure gives "".
 				case SVType.REFERENCE:  string rStr = ""; try { rStr = (string)(SputnikValue)x.vDATA; } catch { }  return rStr;
-				// The format is "Array[" + indexed count + "]{" + CountAll + "}" + their sum +
+				// The format is "Array[" + indexed count + "]{" + keyed count + "}" + their sum +
 				// "]". Example: counts 2 and 3 give "Array[2]{3}5]".
-				case SVType.ARRAY:		return "Array["+((SVList)x.vDATA).Count()+"]{"+((SVList)x.vDATA).CountAll()+"}"+(((SVList)x.vDATA).Count()+((SVList)x.vDATA).CountAll())+"]";
+				case SVType.ARRAY:		return "Array["+((SVList)x.vDATA).Count()+"]{"+((SVList)x.vDATA).HashCount()+"}"+(((SVList)x.vDATA).Count()+((SVList)x.vDATA).HashCount())+"]";
 				case SVType.OBJECT:
 					if(((SVObject)x.vDATA).Type == SVObjType.BINARY)
 					{

@@ -97,7 +97,7 @@ namespace Sputnik
                         // gives "".
                         if (value.Type == SVType.ARRAY)
                         {
-                            return (value.AsList().GetValue(Bracket).ToString());
+                            return (value.AsList().GetKey(Bracket).ToString());
                         }
                     }
                 }
@@ -128,7 +128,7 @@ namespace Sputnik
 
                 if (CurlyProcessing)
                 {
-                    if (Regex.IsMatch(symbol.ToString(), "}"))
+                    if (Regex.IsMatch(symbol.ToString(), @"\w"))
                     {
                         // STILL PROCESSING
                         if (bracketMode)
@@ -325,7 +325,7 @@ namespace Sputnik
 
         public override void FreeMEM()
         {
-            mySVTMP.Delete();
+            mySVTMP.ReInit();
         }
 
         /// <summary>
@@ -334,7 +334,7 @@ namespace Sputnik
         /// </summary>
         public SputnikValue GetSVArray(STACK mystack)
         {
-            mySVTMP.Delete();
+            mySVTMP.ReInit();
             SVList svl = mySVTMP.AsList();
             svl.Clear();
             if (beginChar < endChar)
@@ -384,7 +384,7 @@ namespace Sputnik
             // The expression text goes in through the list passed to CreateTree with an empty
             // source, plus one trailing space.
             errorList.Add(mathStr + " ");
-            Start PList = (Start)Parser.Instance.CreateTree("", errorList);
+            Start PList = Parser.Instance.Parse("", errorList);
             if (PList != null)
             {
                 if (PList.decls.declList.Count > 0 && PList.decls.declList[0] is Exprs)
@@ -399,7 +399,7 @@ namespace Sputnik
             }
             else
             {
-                mystack.QueErrorF(STACKErrors.PARSE_FAILED, "STRINGPARSER::MATH {" + mathStr + "} : ");
+                mystack.ThrowException(STACKErrors.PARSE_FAILED, "STRINGPARSER::MATH {" + mathStr + "} : ");
             }
             PList = null; errorList.Clear(); errorList = null;
             return true;

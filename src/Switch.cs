@@ -117,7 +117,7 @@ namespace Sputnik
         override void 
 	FreeMEM()
 	{
-		mySV.FREE() ;
+		mySV.ReInit() ;
 	}
  
       	/// <summary>

@@ -42,6 +42,8 @@ namespace Sputnik
             return;
         }
 
+        public bool ContainsKey(string name) { return Contains(name); }
+        public ThreadStruct this[string name] { get { return Find(name); } }
         public bool Contains(string name)
         {
             lock (myLock)

@@ -105,7 +105,6 @@ namespace Sputnik
 		/// </summary>
 		public override SputnikValue GetSV(STACK mystack)
 		{
-			this.Report();
 			mySV.Set();
 			SVList list = mySV.GetArray();
 			list.Clear();
@@ -114,7 +113,7 @@ namespace Sputnik
 
 			// Array-like keys are converted to an integer index. All other keys are stored under
 			// their string form.
-			if (theKeySV.IsArrayGeneric())
+			if (theKeySV.IsInteger())
 				list.Set(theKeySV.GetInteger(), vValue.GetSV(mystack));
 			else
 				list.Set(theKeySV.ToString(), vValue.GetSV(mystack));
@@ -175,7 +174,7 @@ namespace Sputnik
 						svList.Set(sv.Copy(false));
 					}
 
-					foreach (KeyValuePair<String, SputnikValue> d in comp.GetArray().sortedTable)
+					foreach (KeyValuePair<String, SputnikValue> d in comp.GetArray().GetHASH())
 					{
 						svList.Set(d.Key, d.Value.Copy(false));
 					}
@@ -223,7 +222,7 @@ namespace Sputnik
 					foreach (SputnikValue sv in svL.list)
 						svList.Set(sv.Copy(false));
 
-					foreach (KeyValuePair<String, SputnikValue> d in comp.GetArray().sortedTable)
+					foreach (KeyValuePair<String, SputnikValue> d in comp.GetArray().GetHASH())
 					{
 						svList.Set(d.Key, d.Value.Copy(false));
 					}
@@ -284,7 +283,7 @@ namespace Sputnik
             // The operand's value goes into mySV, and MINUS then negates mySV in place, so the
             // operand itself is left unchanged.
             mySV.Add(computable.GetSV(mystack));
-			SValues.MINUS(mySV);
+			mySV.NegateValue();
             return mySV;
         }
     }
@@ -357,7 +356,7 @@ namespace Sputnik
 		public override SputnikValue GetSV(STACK mystack)
 		{
 			// The result is always the integer 1 or 0, never a boolean value.
-			if (!computable.GetSV(mystack).ToBool())
+			if (!computable.GetSV(mystack).isTrue())
 			{
 				mySV.Set(1L);
 				return mySV;

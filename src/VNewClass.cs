@@ -25,7 +25,7 @@ namespace Sputnik
         {
             mySV = new SputnikValue("");
             this.ID = ID;
-            this.Params = exprs.Expressions();
+            this.Params = ExpParser.Parse(exprs);
             this.exprs = exprs;
             myRS = new ReturnStruct();
             myRS.flag = ReturnFlag.NONE;
@@ -38,7 +38,7 @@ namespace Sputnik
         }
         public override void Build(ref ReturnStruct RS, STACK mystack) 
         {
-            RS.sv.SetReturn(Execute(ref mystack));
+            RS.sv.CloneSV(GetSV(mystack));
         }
         public override void FreeMEM() 
         {
@@ -50,35 +50,34 @@ namespace Sputnik
 
             // Marks this node as current so errors raised below are reported against the new
             // expression.
-            errlog.SetCurrent(this);
 
-            Class myClass = classLookup(mystack.myInterp.classList, ID.getIDname());
+            Class myClass = mystack.myInterp.classList.Find(ID.ToLower());
             if (myClass != null)
             {
 
                 // Each instance works on its own clone, so constructor side effects never touch
                 // the registered class.
-                Class myClassForThisInstance = (Class)myClass.Clone(mystack);
+                Class myClassForThisInstance = new Class(myClass, mystack);
                 // The constructor is looked up by a pooled name; with no match the instance is
                 // returned without running any constructor.
-                Function myfunction = myClassForThisInstance.fList.FindInstance(Singletons.StringPool.ReadString(75314));
+                Function myfunction = myClassForThisInstance.fList.Find(Singletons.StringPool.ReadString(75314));
 
                 if (myfunction != null)
                 {
                     
                     Call call = new Call(new Identifier(myClassForThisInstance.ID.getIDname()));
                     // Arguments come fresh from the token each call rather than reusing Params.
-                    call.Params = exprs.Expressions();
+                    call.Params = ExpParser.Parse(exprs);
                     call.useClassFunction = true;
                     call.classFunction = myfunction;
                     
                     // Binds the instance to its own stack before the call so member access inside
                     // the constructor resolves to it.
-                    myClassForThisInstance.myStack.S_instance = myClassForThisInstance;
-                    call.Call_(ref myRS, mystack, myClassForThisInstance.myStack);
+                    myClassForThisInstance.myStack.PushClass(myClassForThisInstance);
+                    call.Build(ref myRS, mystack, myClassForThisInstance.myStack);
                     // The instance stack is released before the exception flag is read, so that
                     // flag must survive Release.
-                    myClassForThisInstance.myStack.Release();
+                    myClassForThisInstance.myStack.PopClass();
 
                     call = null;
                     
@@ -87,19 +86,19 @@ namespace Sputnik
                     {
                         // Passes an exception raised inside the constructor on to the caller's
                         // stack; the instance is still built and returned.
-                        mystack.triggerException(myClassForThisInstance.myStack);
+                        mystack.CopyException(myClassForThisInstance.myStack);
                     }
                 }
 
                 SputnikValue myInstance = new SputnikValue();
-                myInstance.SetClass(myClassForThisInstance);
+                myInstance.SetValueOBJECT(myClassForThisInstance, SVObjType.CLASS);
 
                 return (myInstance);
             }
             else
             {
                 //Constructor class not found, so skip
-                mystack.throwException(STACKErrors.PARSE_FAILED, "Not able to find Class: " + ID.getIDname() + ". Skipping..");
+                mystack.ThrowException(STACKErrors.PARSE_FAILED, "Not able to find Class: " + ID.getIDname() + ". Skipping..");
             }
             // Reached only when the class is missing; the caller gets the shared empty value.
             return (mySV);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Utilities;
 
 namespace Sputnik
 {
@@ -81,7 +80,7 @@ namespace Sputnik
 
                 foreach (string X in SVSave)
                 {
-                    myLocalVariables[myLocalVariables.Count - 1].Remove(X);
+                    myLocalVariables[myLocalVariables.Count - 1].DeleteWithoutDispose(X);
                 }
                 myLocalVariables[myLocalVariables.Count - 1].Clear();
                 myLocalVariables.RemoveAt(myLocalVariables.Count - 1);

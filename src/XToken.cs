@@ -61,6 +61,7 @@ namespace Sputnik
 [TerminalAttribute("]")]
 [TerminalAttribute("[")]
 [TerminalAttribute("Redo")]
+[TerminalAttribute(";")]
 public class XToken : SemanticToken
 {
 }

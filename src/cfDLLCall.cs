@@ -125,7 +125,7 @@ namespace Sputnik
                         break;
                     
                     default:
-                        mystack.SetError(STACKErrors.PARSER_BAD_ARGUMENTS, this.Name + " (" + dllname + ":" + fname + ") expected a string output type char - output type -" + returnType + " hold <b> <expression>");
+                        mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_TYPE, this.Name + " (" + dllname + ":" + fname + ") expected a string output type char - output type -" + returnType + " hold <b> <expression>");
                         return;
                 }
 
@@ -177,12 +177,12 @@ namespace Sputnik
                             case 't':
 
                                 SputnikValue sed = ReduceComputable(Params[paramIndex], paramStack);
-                                if(sed.svType==SVType.OBJECT)
+                                if(sed.type==SVType.OBJECT)
                                 {
-                                    if(sed.objType()==SVObjType.DLLSTRUCT)
+                                    if(sed.objType==SVObjType.DLLSTRUCT)
                                     {
 
-                                        DLLStruct ds=(DLLStruct)sed.parsedContents;
+                                        DLLStruct ds=(DLLStruct)sed.GetObject().oVal;
                                         int32s.Add((int)ds.structPTR);
                                         break;
                                     }
@@ -238,7 +238,7 @@ namespace Sputnik
                                 break;
                             
                             default:
-                                mystack.SetError(STACKErrors.PARSER_BAD_ARGUMENTS, this.Name + " (" + dllname + ":" + fname + ") had a techinical error Id=" + def.ToString() + " hold <b> <expression>");
+                                mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_TYPE, this.Name + " (" + dllname + ":" + fname + ") had a techinical error Id=" + def.ToString() + " hold <b> <expression>");
                                 return;
                         }
                         paramcount++;
@@ -281,29 +281,29 @@ namespace Sputnik
                         case SVType.BYTE:
                             // The native side reports every result as text, so each type is parsed
                             // back; for example "42" with return type "i" becomes Int32 42.
-                            RS.sv = Convert.ToByte(str); break;
+                            RS.sv.SetValueAny(Convert.ToByte(str)); break;
                         case SVType.SBYTE:
-                            RS.sv = Convert.ToSByte(str); break;
+                            RS.sv.SetValueAny(Convert.ToSByte(str)); break;
                         case SVType.CHAR:
-                            RS.sv = Convert.ToChar(str); break;
+                            RS.sv.SetValueAny(Convert.ToChar(str)); break;
                         case SVType.INT16:
-                            RS.sv = Convert.ToInt16(str); break;
+                            RS.sv.SetValueAny(Convert.ToInt16(str)); break;
                         case SVType.INT32:
-                            RS.sv = Convert.ToInt32(str); break;
+                            RS.sv.SetValueAny(Convert.ToInt32(str)); break;
                         case SVType.INT64:
-                            RS.sv = Convert.ToInt64(str); break;
+                            RS.sv.SetValueAny(Convert.ToInt64(str)); break;
                         case SVType.UINT16:
-                            RS.sv = Convert.ToUInt16(str); break;
+                            RS.sv.SetValueAny(Convert.ToUInt16(str)); break;
                         case SVType.UINT32:
-                            RS.sv = Convert.ToUInt32(str); break;
+                            RS.sv.SetValueAny(Convert.ToUInt32(str)); break;
                         case SVType.UINT64:
-                            RS.sv = Convert.ToUInt64(str); break;
+                            RS.sv.SetValueAny(Convert.ToUInt64(str)); break;
                         case SVType.FLOAT:
-                            RS.sv = Convert.ToSingle(str); break;
+                            RS.sv.SetValueAny(Convert.ToSingle(str)); break;
                         case SVType.DOUBLE:
-                            RS.sv = Convert.ToDouble(str); break;
+                            RS.sv.SetValueAny(Convert.ToDouble(str)); break;
                         case SVType.STRING:
-                            RS.sv = str; break;
+                            RS.sv.SetValueAny(str); break;
                     }
 
 
@@ -314,29 +314,29 @@ namespace Sputnik
                     switch (retType)
                     {
                         case SVType.BYTE:
-                           RS.sv=(byte)0; break;
+                           RS.sv.SetValueAny((byte)0); break;
                         case SVType.SBYTE:
-                            RS.sv = (sbyte)0; break;
+                            RS.sv.SetValueAny((sbyte)0); break;
                         case SVType.CHAR:
-                            RS.sv = (Char)0; break;
+                            RS.sv.SetValueAny((Char)0); break;
                         case SVType.INT16:
-                            RS.sv = (Int16)0; break;
+                            RS.sv.SetValueAny((Int16)0); break;
                         case SVType.INT32:
-                            RS.sv = (Int32)0; break;
+                            RS.sv.SetValueAny((Int32)0); break;
                         case SVType.INT64:
-                            RS.sv = (Int64)0; break;
+                            RS.sv.SetValueAny((Int64)0); break;
                         case SVType.UINT16:
-                            RS.sv = (UInt16)0; break;
+                            RS.sv.SetValueAny((UInt16)0); break;
                         case SVType.UINT32:
-                            RS.sv = (UInt32)0; break;
+                            RS.sv.SetValueAny((UInt32)0); break;
                         case SVType.UINT64:
-                            RS.sv = (UInt64)0; break;
+                            RS.sv.SetValueAny((UInt64)0); break;
                         case SVType.FLOAT:
-                            RS.sv = (Single)0; break;
+                            RS.sv.SetValueAny((Single)0); break;
                         case SVType.DOUBLE:
-                            RS.sv = (Double)0; break;
+                            RS.sv.SetValueAny((Double)0); break;
                         case SVType.STRING:
-                            RS.sv = ""; break;
+                            RS.sv.SetValueAny(""); break;
                     }
                     mystack.SetError(STACKErrors.FUNCTION_EXCEPTION, this.Name+"Caused an Exception");
                     return;

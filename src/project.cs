@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using System.Transactions;
-using Parser;
 using Singletons;
 
 namespace Sputnik
@@ -34,7 +33,7 @@ namespace Sputnik
 		/// </summary>
 		/// <param name="RS">The <code>ReturnStruct</code> with the return value.</param>
 		/// <param name="mystack">The running thread's <code>STACK</code>.</param>
-		public override void			Build(ref ReturnStruct RS, STACK mystack)								{ SputnikValue.copy_value(RS.sv, SputnikValue.getVar(this, mystack)); RS.flag = ReturnFlag.BREAK; }
+		public override void			Build(ref ReturnStruct RS, STACK mystack)								{ RS.sv.CloneSV(SputnikValue.getVar(this, mystack)); RS.flag = ReturnFlag.BREAK; }
 
 		/// <summary>
 		/// Frees <code>Break</code>'s resources.
@@ -114,7 +113,7 @@ namespace Sputnik
 			SputnikValue						hWND																= SputnikValue.getVar(Params[0], paramStack);
 			// A numeric argument is treated as a window handle and formatted into a title string,
 			// so one search path serves both handles and titles.
-			string								title																= SputnikValue.Checkiftype(hWND) ? CString.format(StringPool.ReadString(3015), SputnikValue.getnum(hWND), StringPool.ReadString(3028)) : SputnikValue.getstr(hWND);
+			string								title																= hWND.IsNumeric() ? CString.format(StringPool.ReadString(3015), (long)hWND, StringPool.ReadString(3028)) : SputnikValue.getstr(hWND);
 			// Without the second argument the extra criteria are empty, so matching rests on the
 			// title alone.
 			string								state																= Params.Count > 1 ? SputnikValue.getstr(SputnikValue.getVar(Params[1], paramStack)) : "";
@@ -169,7 +168,7 @@ namespace Sputnik
 			if(Params.Count != 1) { mystack.throwERROR(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, CString.format(this.Name, StringPool.ReadString(3051))); return; }
 			SputnikValue						hWND = SputnikValue.getVar(Params[0], paramStack);
 			// The test is on the value's numeric kind, so the result is 1 or 0 and never an error.
-			if(SputnikValue.isnum(hWND))
+			if(hWND.IsNumeric())
 				{
 				SputnikValue.setval(RS.sv, 1L);
 			}
@@ -199,7 +198,7 @@ namespace Sputnik
 		public override void			Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
 		{
 			if(Params.Count != 1) { mystack.throwERROR(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, CString.format(this.Name, StringPool.ReadString(3051))); return; }
-			string								qName																= SputnikValue.tostr(SputnikValue.getstr(SputnikValue.getVar(Params[0], paramStack)));
+			string								qName																= SputnikValue.getstr(SputnikValue.getVar(Params[0], paramStack));
 			if(mystack.myInterp.threadList.ContainsKey(qName)) //Thread Name Exists
 			{
 				ThreadStruct					thr																	= mystack.myInterp.threadList[qName];
@@ -212,7 +211,7 @@ namespace Sputnik
 				thr.thread.Abort();
 				SputnikValue.freeSV(thr.ReturnState.sv);
 				thr.name														= null;
-				STACK.freeSTACK(thr.myStack);
+				thr.myStack.Dispose();
 				// The references are cleared so this record no longer points at the freed stack or
 				// name.
 				thr.myStack														= null;
@@ -238,6 +237,17 @@ namespace Sputnik
 	{
 		public			cfStrIndex()																				: base() { }
 		public override string								Name													{ get { return StringPool.ReadString(32912); } }  
+
+		/// <summary>
+		/// The character of the string at the index (counted from 0), or "" outside the string.
+		/// </summary>
+		public override void			Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
+		{
+			if(Params.Count != 2) { mystack.throwERROR(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, CString.format(this.Name, "(string, index)")); return; }
+			string								str																	= SputnikValue.getstr(SputnikValue.getVar(Params[0], paramStack));
+			int									index																= SputnikValue.getint(SputnikValue.getVar(Params[1], paramStack));
+			SputnikValue.setval(RS.sv, (index >= 0 && index < str.Length) ? str[index].ToString() : "");
+		}
 	}
 
 	/// <summary>
@@ -346,10 +356,10 @@ namespace Sputnik
 			// The previous result value is released before being reused as a list, so any old
 			// content of the return slot does not leak into the list.
 			SputnikValue.freeSV(RS.sv);
-			SVList								list																= (SVList) SputnikValue.getlistsv(RS.sv);
+			SVList								list																= RS.sv.AsList();
 			// The list is cleared as well, so a list left over in the return value never adds
 			// stale names to the result.
-			SVList.ClearList(list);
+			list.Clear();
 			
 			if(Params.Count > 0)
 			{
@@ -360,12 +370,12 @@ namespace Sputnik
 					RegexVariable				preg	= (RegexVariable) Params[0];
 					// The pattern options are compiled once before the loop, not again for each
 					// function name.
-					Regexer.Regex_Compile_Options(preg, paramStack);
+					preg.Recompile(paramStack);
 					List<Function>				fList	= mystack.myInterp.fList;
 					foreach (Function				function in fList)
 						{
 						string					value	= function.ID.ToString();
-						if(Regexer.Regex_ismatch(preg, value, mystack))
+						if(preg.DoMatch(value, mystack))
 							{
 								SVList.Add(list, SputnikValue.newstr(value));
 						}

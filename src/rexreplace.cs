@@ -63,7 +63,7 @@ namespace Sputnik
         {
             this.replaceDone = 0;
             this.iGroup.set("");
-            RegexCommon.Flush(mystack);
+            RegexCommon.ClearVars(mystack);
             if (AllowRecompile == true)
             {
                 string repl = this.value;
@@ -108,7 +108,7 @@ namespace Sputnik
                         default:
                             // Any letter outside e, g, i, m, s and o raises a script exception
                             // naming the bad character.
-                            Parser.Instance.throwException(Resource.rxReplaceOption + b.ToString() + Resource.forValidOptions);
+                            Parser.Instance.Error(Resource.rxReplaceOption + b.ToString() + Resource.forValidOptions);
                             break;
                     }
                 }
@@ -139,7 +139,7 @@ namespace Sputnik
                 this.sReplace = this.sReplace.Replace(Resource.pxDQuote, Resource.pxSQuote);
                 // Script variables are interpolated into the pattern before compiling, so the
                 // compiled Regex reflects variable values at recompile time.
-                this.sSearch = mystack.doSV(sSearch, false);
+                this.sSearch = StringParser.Parse(sSearch, false, mystack);
                 this.RegexObj = new Regex(sSearch, OPT);
                 // CapText is bound as the evaluator, so every match goes through the
                 // group-publishing logic below.
@@ -164,11 +164,11 @@ namespace Sputnik
                 // Named groups go into a local hash variable that is created on first use and
                 // emptied when created. Numbered groups become plain local variables named by
                 // their number.
-                SputnikValue xg = myStack.FindSV(VarScope.LOCAL, RegexCommon.RegexGroupHASHName);
+                SputnikValue xg = VariableTable.GetSV(VarScope.LOCAL, RegexCommon.RegexGroupHASHName, myStack);
                 if (xg == null)
                 {
                     myStack.Declare(VarScope.LOCAL, RegexCommon.RegexGroupHASHName, iGroup, SymEQType.EQ);
-                    xg = myStack.FindSV(VarScope.LOCAL, RegexCommon.RegexGroupHASHName);
+                    xg = VariableTable.GetSV(VarScope.LOCAL, RegexCommon.RegexGroupHASHName, myStack);
                     xg.BuildHASH();
                     xg.SVList().Clear();
                 }
@@ -178,7 +178,7 @@ namespace Sputnik
                     if (!Char.IsNumber(rexGrp[0]))
                     {
                         this.iGroup.set(gg[rexGrp].ToString());
-                        xg.SVList().subSetHash(rexGrp, new SputnikValue(this.iGroup, false));
+                        xg.SVList().SetKey(rexGrp, new SputnikValue(this.iGroup, false));
                     }
                     else
                     {
@@ -208,7 +208,7 @@ namespace Sputnik
                     string _t = this.sReplace;
                     List<string> _cde = new List<string>();
                     _cde.Add(Resource.pxChar + "Function Compiled_Pattern_With_Group_Replace(...)" + Resource.pxLINE + Resource.pxChars + _t + Resource.pxLINE);
-                    Start xs = Parser.Instance.compileProgramToResult("", _cde);
+                    Start xs = Parser.Instance.Parse("", _cde);
                     if ((xs != null))
                     {
                         SputnikValue _rv = null;
@@ -230,7 +230,7 @@ namespace Sputnik
             }
             // A plain replacement is the replacement text with script variables interpolated,
             // evaluated after the group variables above have been declared.
-            return (myStack.doSV(this.sReplace, false));
+            return (StringParser.Parse(this.sReplace, false, myStack));
         }
 
         public string DoReplace(string sText, STACK mystack)
@@ -250,7 +250,6 @@ namespace Sputnik
 
         public override SputnikValue GetSV(STACK mystack)
         {
-            New(this);
             mySV.set(value);
             return mySV;
         }

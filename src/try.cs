@@ -115,7 +115,6 @@ namespace Sputnik
         }
         public override SputnikValue GetSV(STACK mystack)
         {
-            New(this);
             return (outputSV);
         }
     }
@@ -152,7 +151,6 @@ namespace Sputnik
         }
         public override SputnikValue GetSV(STACK mystack)
         {
-            New(this);
             return (mySV);
         }
     }
@@ -170,9 +168,9 @@ namespace Sputnik
         {
             // If either overload hook reports a script-defined operator, that operator produces
             // the result and the built-in shift is skipped.
-            if (Operator_OpShift_Default(OperatorType.OpShiftLEFT, core, mystack) == true)
+            if (OperatorHelper.SpecialsFound(OperatorType.OpShiftLEFT, core, mystack) == true)
             {
-                Operator_Overload(OperatorType.OpShiftLEFT, core, var, mystack);
+                OperatorHelper.ExecuteSpecial(OperatorType.OpShiftLEFT, core, var, mystack);
                 return;
             }
             // Shifts the numeric value. For example, 3 << 2 gives 12.
@@ -192,9 +190,9 @@ namespace Sputnik
         }
         public override void Calculate(ref SputnikValue core, SputnikValue var, STACK mystack)
         {
-            if (Operator_OpShift_Default(OperatorType.OpShiftRIGHT, core, mystack) == true)
+            if (OperatorHelper.SpecialsFound(OperatorType.OpShiftRIGHT, core, mystack) == true)
             {
-                SputnikValue rv = Operator_Overload(OperatorType.OpShiftRIGHT, core, var, mystack);
+                SputnikValue rv = OperatorHelper.ExecuteSpecial(OperatorType.OpShiftRIGHT, core, var, mystack);
                 return;
             }
             core.set(core.number >> var.number);

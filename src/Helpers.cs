@@ -1,0 +1,11 @@
+namespace Sputnik
+{
+    /// <summary>
+    /// Reads a value as a number or as text.
+    /// </summary>
+    public static class Helpers
+    {
+        public static int convertToInteger(SputnikValue sv) { return (int)sv; }
+        public static string convertToString(SputnikValue sv) { return (string)sv; }
+    }
+}

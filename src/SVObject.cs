@@ -1,0 +1,51 @@
+using System.Threading;
+
+namespace Sputnik
+{
+    /// <summary>
+    /// The payload of an OBJECT value: the wrapped .NET object and what kind of object it is.
+    /// </summary>
+    public sealed class SVObject
+    {
+        private static long lastID = 0;
+
+        public SVObjType Type;
+        public object oVal;
+        public long ID;
+
+        public SVObject(SVObjType Type, object oVal)
+        {
+            this.Type = Type;
+            this.oVal = oVal;
+            ID = Interlocked.Increment(ref lastID);
+        }
+
+        public SVObjType obType { get { return Type; } }
+        public SVObjType type { get { return Type; } }
+        public object value { get { return oVal; } }
+        public object obj { get { return oVal; } }
+        public Class Get() { return oVal as Class; }
+        public T Get<T>() { return (T)oVal; }
+
+        /// <summary>
+        /// The script class instance this object holds, or null when it holds something else.
+        /// </summary>
+        public Class ToClass() { return oVal as Class; }
+        public Class GetClass() { return oVal as Class; }
+        /// <summary>
+        /// A copy of the wrapper; both copies hold the same object.
+        /// </summary>
+        public SVObject CloneObject()
+        {
+            return new SVObject(Type, oVal);
+        }
+
+        /// <summary>
+        /// Drops the wrapped object; the object itself is left to its other holders.
+        /// </summary>
+        public void NullObject()
+        {
+            oVal = null;
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace Interpreter.Tests
+{
+    /// <summary>
+    /// Runs a script through the program's start (Interpreter.exe, under mono outside Windows)
+    /// and returns what it printed.
+    /// </summary>
+    public static class ScriptRunner
+    {
+        public static string Program
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Interpreter.exe"); }
+        }
+
+        public static string Run(string script)
+        {
+            int exitCode;
+            return Run(script, out exitCode);
+        }
+
+        public static string Run(string script, out int exitCode)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid().ToString("N") + ".sis");
+            File.WriteAllText(file, script);
+            try
+            {
+                return RunArgument(file, out exitCode);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// Starts the program with one argument as it is (a file name or a script text).
+        /// </summary>
+        public static string RunArgument(string argument, out int exitCode)
+        {
+            bool windows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+            ProcessStartInfo start = new ProcessStartInfo(windows ? Program : "mono");
+            start.Arguments = (windows ? "" : "\"" + Program + "\" ") + "\"" + argument.Replace("\"", "\\\"") + "\"";
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            start.RedirectStandardError = true;
+            start.WorkingDirectory = Path.GetTempPath();
+            using (Process p = Process.Start(start))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.StandardError.ReadToEnd();
+                if (!p.WaitForExit(120000))
+                    p.Kill();
+                exitCode = p.ExitCode;
+                return output;
+            }
+        }
+    }
+}
