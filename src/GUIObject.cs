@@ -133,6 +133,7 @@ namespace Sputnik
             }
         }
 
+        public void addChild(GUIObject newObj) { AddObject(newObj); }
         /// <summary>
         /// Only container types attach the child. For any other type the call does nothing, and the
         /// child is not recorded in myObjects. The child's myParent is not set here.
@@ -764,6 +765,7 @@ namespace Sputnik
             }
         }
 
+        public GUIObjectType type { get { return TYPE(); } }
         /// <summary>
         /// Reads the type under the lock.
         /// </summary>

@@ -6,6 +6,7 @@ namespace Sputnik
     public sealed class Interperator
     {
         public CONSOLE Console;
+        public CONSOLE Output { get { return Console; } }
         public STACK mystack;
         public FunctionList fList;
         public ClassList classList;

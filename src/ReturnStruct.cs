@@ -9,6 +9,10 @@ namespace Sputnik {
         public ReturnFlag flag;
         public SputnikValue sv;
         /// <summary>
+        /// Sets the result value from any .NET value.
+        /// </summary>
+        public object retval { get { return sv; } set { sv.SetValueAny(value); } }
+        /// <summary>
         /// Target label name while flag is GOTO.
         /// </summary>
         public String label;

@@ -283,6 +283,7 @@ namespace Sputnik {
         public void StackError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
         public void Throw(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
         public void ThrowError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
+        public void error(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
         public void addError(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
         public void e(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }
         public void err(STACKErrors eTYPE, string eMSG) { ThrowException(eTYPE, eMSG); }

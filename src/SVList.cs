@@ -145,6 +145,8 @@ namespace Sputnik
 
         public List<SputnikValue> theList { get { return GetARRAY(); } }
         public List<SputnikValue> list { get { return GetARRAY(); } }
+        public List<SputnikValue> List { get { return GetARRAY(); } }
+        public List<SputnikValue> lArray { get { return GetARRAY(); } }
         /// <summary>
         /// Returns the live list itself, so callers that change it do so outside the lock.
         /// </summary>
@@ -156,6 +158,7 @@ namespace Sputnik
 			}
 		}
 
+        public Dictionary<string, SputnikValue> getDict() { return GetHASH(); }
         public Dictionary<string, SputnikValue> GetHASH()
         {
             lock (myLock)
@@ -242,6 +245,7 @@ namespace Sputnik
 			if (Pointer > vARRAY.Count + vHASH.Count) Pointer = vARRAY.Count + vHASH.Count;
 			if (Pointer < 0) Pointer = 0;
 		}
+		public void clear() { Clear(); }
 		/// <summary>
 		/// Disposes every held value before dropping it, so values shared with another list become
 		/// disposed there too.
@@ -269,6 +273,8 @@ namespace Sputnik
 
 
 
+        public void AddValue(object a) { Push(AsSV(a)); }
+        public static void insert(SVList list, object a) { list.Push(AsSV(a)); }
         public void Set(object a) { Push(AsSV(a)); }
         public void Set(string i, object a) { SetKey(i, AsSV(a)); }
         public void Set(int i, object a) { SetKey(i, AsSV(a)); }

@@ -32,6 +32,15 @@ namespace Sputnik
         /// </summary>
         public Class ToClass() { return oVal as Class; }
         public Class GetClass() { return oVal as Class; }
+        // The object held, by the type the caller expects.
+        public static explicit operator Class(SVObject o) { return (Class)o.oVal; }
+        public static explicit operator GUIObject(SVObject o) { return (GUIObject)o.oVal; }
+        public static explicit operator DLLStruct(SVObject o) { return (DLLStruct)o.oVal; }
+        public static explicit operator SputnikSocket(SVObject o) { return (SputnikSocket)o.oVal; }
+        public static explicit operator byte[](SVObject o) { return (byte[])o.oVal; }
+        public static explicit operator System.IO.FileStream(SVObject o) { return (System.IO.FileStream)o.oVal; }
+        public static explicit operator System.IO.MemoryStream(SVObject o) { return (System.IO.MemoryStream)o.oVal; }
+        public static explicit operator System.Reflection.Assembly(SVObject o) { return (System.Reflection.Assembly)o.oVal; }
         /// <summary>
         /// A copy of the wrapper; both copies hold the same object.
         /// </summary>

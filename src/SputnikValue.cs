@@ -194,10 +194,20 @@ namespace Sputnik
         /// A disposed value is empty: lists and tables do not store it.
         /// </summary>
         public bool IsEmpty() { return bDisposed; }
+        public bool IsNull { get { return IsEmpty(); } }
 
         public SVType type { get { return TYPE(); } }
         public SVType getSVType() { return TYPE(); }
         public SVType GetSVType() { return TYPE(); }
+        public SVType GetVType() { return TYPE(); }
+        public SVType fastType() { return TYPE(); }
+        public SVType getType() { return TYPE(); }
+        public SVType OT { get { return TYPE(); } }
+        public SVType ValType { get { return TYPE(); } }
+        public SVType _type { get { return TYPE(); } }
+        public SVType eType { get { return TYPE(); } }
+        public SVType sv_type { get { return TYPE(); } }
+        public SVType valueType { get { return TYPE(); } }
         public SVType Type { get { return TYPE(); } }
         /// <summary>
         /// Reading the type can release data. An ARRAY whose data is null, whose data is not an
@@ -344,6 +354,7 @@ namespace Sputnik
 
         }
 
+        public bool isVarString() { return IsString(); }
         /// <summary>
         /// Numbers count as strings because they all have a text form. CHAR is not listed and
         /// returns false. A reference is true only when its target is.
@@ -674,6 +685,30 @@ namespace Sputnik
                 default: break;
             }
         }
+        public void IntSet(long iVal) { SetValueINT64(iVal); }
+        public void SetInt(int iVal) { SetValueINT32(iVal); }
+        public void SetInt64(long iVal) { SetValueINT64(iVal); }
+        public void StringSet(string iVal) { SetValueSTRING(iVal); }
+        public void addInt(int iVal) { SetValueINT32(iVal); }
+        public void assign(object iVal) { SetValueAny(iVal); }
+        public void assign(object iVal, SVObjType iType) { SetValueOBJECT(iVal, iType); }
+        public void SetData(object iVal) { SetValueAny(iVal); }
+        public void SetData(object iVal, SVObjType iType) { SetValueOBJECT(iVal, iType); }
+        public void SetData(int iSize, byte defaultByte) { SetValueBinary(iSize, defaultByte); }
+        public void setData(long iVal) { SetValueINT64(iVal); }
+        public void setE(string iVal) { SetValueSTRING(iVal); }
+        public void setE_long(long iVal) { SetValueINT64(iVal); }
+        public void setInt(int iVal) { SetValueINT32(iVal); }
+        public void setL(object iVal) { SetValueAny(iVal); }
+        public void setLong(long iVal) { SetValueINT64(iVal); }
+        public static void int2sv(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
+        public static void setSV(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
+        public long LongVal { get { return (long)this; } set { SetValueINT64(value); } }
+        public long LongValue { get { return (long)this; } set { SetValueINT64(value); } }
+        public long _number { get { return (long)this; } set { SetValueINT64(value); } }
+        public long sv_num { get { return (long)this; } set { SetValueINT64(value); } }
+        public long intData { get { return (long)this; } set { SetValueINT64(value); } }
+        public long u { get { return (long)this; } set { SetValueINT64(value); } }
         public void set(object iVal) { SetValueAny(iVal); }
         public void Copy(SputnikValue iVal) { CloneSV(iVal); }
         public SputnikValue Copy(bool bReference) { return new SputnikValue(this, bReference); }
@@ -1358,6 +1393,10 @@ namespace Sputnik
         }
 
 
+        public void SetObject(object iVal, SVObjType iType) { SetValueOBJECT(iVal, iType); }
+        public void SetObject(object iVal) { SetValueOBJECT(iVal, SVObjType.OBJECT); }
+        public void setObject(object iVal, SVObjType iType) { SetValueOBJECT(iVal, iType); }
+        public void setObject(object iVal) { SetValueOBJECT(iVal, SVObjType.OBJECT); }
         /// <summary>
         /// Same forwarding rule as the scalar setters. A null or disposed reference target is
         /// replaced by the new object.
@@ -1387,6 +1426,10 @@ namespace Sputnik
         }
 
         public void Set() { SetValueArray(); }
+        public void MakeEmptyArray() { SetValueArray(); }
+        public void SetArray() { SetValueArray(); }
+        public void SetList() { SetValueArray(); }
+        public void mklist() { SetValueArray(); }
         public void BuildHASH() { SetValueArray(); }
         public void SetValueArray()
         {
@@ -1476,6 +1519,13 @@ namespace Sputnik
         #region Get Value Methods
 
 
+        public SVList GetList() { return GetArray(); }
+        public SVList GetSVList() { return GetArray(); }
+        public SVList ToList() { return GetArray(); }
+        public SVList _list() { return GetArray(); }
+        public SVList _val_list() { return GetArray(); }
+        public SVList toSVList() { return GetArray(); }
+        public SVList VAL { get { return GetArray(); } }
         public SVList ARR_SVLIST() { return GetArray(); }
         public SVList SVList() { return GetArray(); }
         public SVList values { get { return GetArray(); } }
@@ -1512,6 +1562,26 @@ namespace Sputnik
 		}
 
 
+        public SVObjType GetObjType() { return objType; }
+        public SVObjType ObjType { get { return objType; } }
+        public SVObjType getObjectType() { return objType; }
+        public SVObjType svo_getType() { return objType; }
+        public static SVObjType getObjType(SputnikValue sv) { return sv.objType; }
+        // The object payload (SVObject converts to the object it holds).
+        public SVObject GetObj() { return GetObject(); }
+        public SVObject Object() { return GetObject(); }
+        public SVObject getObject() { return GetObject(); }
+        public SVObject getSVO() { return GetObject(); }
+        public SVObject getVObject() { return GetObject(); }
+        public SVObject r() { return GetObject(); }
+        public SVObject OB { get { return GetObject(); } }
+        public SVObject Obj { get { return GetObject(); } }
+        public SVObject castObject { get { return GetObject(); } }
+        public SVObject myObject { get { return GetObject(); } }
+        public SVObject o { get { return GetObject(); } }
+        public SVObject objValue { get { return GetObject(); } }
+        public SVObject objectVar { get { return GetObject(); } }
+        public SVObject oref { get { return GetObject(); } }
         public SVObjType objType
         {
             get
@@ -2803,6 +2873,22 @@ namespace Sputnik
 		#endregion
 		#region DOUBLE
 		public double ToDouble() { return (double)this; }
+		public int GetInt() { return (int)this; }
+		public int getInt() { return (int)this; }
+		public static int getInt(SputnikValue sv) { return (int)sv; }
+		public static int SvToInt(SputnikValue sv) { return (int)sv; }
+		public int toInt() { return (int)this; }
+		public long ToLong() { return (long)this; }
+		public long getLong() { return (long)this; }
+		public long svGetLong() { return (long)this; }
+		public long toNative() { return (long)this; }
+		public double numberValue { get { return (double)this; } }
+		public long num { get { return (long)this; } set { SetValueINT64(value); } }
+		public double dValue { get { return (double)this; } set { SetValueDOUBLE(value); } }
+		public long iv { get { return (long)this; } set { SetValueINT64(value); } }
+		public int Int { get { return (int)this; } set { SetValueINT32(value); } }
+		public static SputnikValue DEREF_SV(Computable c, STACK mystack) { return c.GetSV(mystack); }
+		public static SputnikValue Deref(Computable c, STACK mystack) { return c.GetSV(mystack); }
 		public int GetInteger() { return (int)this; }
 		public static int getint(SputnikValue sv) { return (int)sv; }
 		public static string getstr(SputnikValue sv) { return (string)sv; }
@@ -2848,6 +2934,23 @@ namespace Sputnik
 		#endregion
 
 		#region STRING
+        public string AsString() { return (string)this; }
+        public string ConvertToString() { return (string)this; }
+        public string GetString() { return (string)this; }
+        public static string GetString(SputnikValue sv) { return (string)sv; }
+        public string GetStringValue() { return (string)this; }
+        public string GetVarString() { return (string)this; }
+        public string STRVAL() { return (string)this; }
+        public string cast_string() { return (string)this; }
+        public string getString() { return (string)this; }
+        public string str() { return (string)this; }
+        public string toStr() { return (string)this; }
+        public string toString() { return (string)this; }
+        public string stringValue { get { return (string)this; } }
+        public string sv_string { get { return (string)this; } }
+        public string sValue { get { return (string)this; } set { SetValueSTRING(value); } }
+        public string _val_string() { return (string)this; }
+        public void _val_string(string iVal) { SetValueSTRING(iVal); }
         public string String() { return (string)this; }
         public string Str() { return (string)this; }
         public int number { get { return (int)this; } }
