@@ -137,8 +137,8 @@ namespace Sputnik
         {
             Class @class = new Class(ID, foundClass.clsDecls);
             @class.AddStuffFromDecls(declsToAdd, true);
-            // This is the base's ClassDecls object, passed through the constructor, so clearing
-            // and refilling it also changes the base class's own declList.
+            // The merged class gets its own ClassDecls, so the base class's declList stays as it is.
+            @class.clsDecls = new ClassDecls(null, null);
             List<Computable> clsDecls = @class.clsDecls.declList;
             clsDecls.Clear();
             foreach (Computable current in @class.execDecls)

@@ -26,15 +26,15 @@ namespace Sputnik
         public MacroType macroType;
         public Macro(String value)
         {
-            // The first character is dropped and the rest is lowercased. Every later prefix test
-            // and switch case is compared against this stored text, not the raw token.
+            // The first character is dropped and the rest is lowercased. The prefix tests compare
+            // this stored text; the switch compares it as "@" plus the upper-cased name.
             this.value = value.Substring(1).ToLower();
             mySV = new SputnikValue("");
             mySVTmp = new SputnikValue("");
             GenerateValue = false;
             macroType = MacroType.NONE;
             bool found = false;
-            if (this.value.Length > 3 && this.value.StartsWith("@CON"))
+            if (this.value.Length > 3 && this.value.StartsWith("con"))
             {
                 // Cuts the first three characters off the stored name before comparing it with
                 // Keys names.
@@ -59,10 +59,10 @@ namespace Sputnik
                     if (found) break;
                 }
             }
-            else if (this.value.Length > 0 && this.value.StartsWith("@FG_"))
+            else if (this.value.Length > 0 && this.value.StartsWith("fg_"))
             {
                 // ConsoleColor has the values 0 to 15, which is why the loop stops at 15.
-                var item1 = this.value.Substring(1);
+                var item1 = this.value.Substring(3);
                 for (int i = 0; i <= 15; ++i)
                 {
                     if (item1 == System.Enum.GetName(typeof (ConsoleColor), i).ToLower())
@@ -73,7 +73,7 @@ namespace Sputnik
                     }
                 }
             }
-            else if (this.value.Length > 4 && this.value.StartsWith("@OBJ_"))
+            else if (this.value.Length > 4 && this.value.StartsWith("obj_"))
             {
                 // The same text is tried against three enum tables in turn: GUI object types
                 // (0–18), SVType (0–14) and SVObjType (0–13).
@@ -113,7 +113,7 @@ namespace Sputnik
             // produced a match.
             if (!found)
             {
-                switch (this.value)
+                switch ("@" + this.value.ToUpper())
                 {
                     case "@T_NULL":
                         mySV.Add(0);

@@ -121,7 +121,7 @@ namespace Sputnik
             }
             else if( this.pVar is SVValue )
             {
-              SVScope myScope = ( SVScope )this.pVar;
+              SVValue myScope = ( SVValue )this.pVar;
               
               SputnikValue newK = myScope.Get( myClass.myStack );
               

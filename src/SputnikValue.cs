@@ -2935,6 +2935,7 @@ namespace Sputnik
 
 		#region STRING
         public string AsString() { return (string)this; }
+        public override string ToString() { return (string)this; }
         public string ConvertToString() { return (string)this; }
         public string GetString() { return (string)this; }
         public static string GetString(SputnikValue sv) { return (string)sv; }

@@ -35,7 +35,7 @@ namespace Sputnik
 
         /// <summary>
         /// Fills the array value with the value of each element node: a "key => value" element
-        /// sets that key, any other element is appended as a copy.
+        /// sets that key (an integer key sets that index), any other element is appended as a copy.
         /// </summary>
         public static void SymSetList(SputnikValue arraySV, List<Computable> elements, SymEQType Action, STACK mystack)
         {
@@ -45,7 +45,11 @@ namespace Sputnik
                 if (element is OpUnaryHashKeyValue)
                 {
                     OpUnaryHashKeyValue pair = (OpUnaryHashKeyValue)element;
-                    list.SetKey((string)pair.vKey.GetSV(mystack), new SputnikValue(pair.vValue.GetSV(mystack), false), Action);
+                    SputnikValue key = pair.vKey.GetSV(mystack);
+                    if (key.IsInteger())
+                        list.SetKey(key.GetInteger(), new SputnikValue(pair.vValue.GetSV(mystack), false), Action);
+                    else
+                        list.SetKey((string)key, new SputnikValue(pair.vValue.GetSV(mystack), false), Action);
                 }
                 else
                     list.Push(new SputnikValue(element.GetSV(mystack), false));
