@@ -382,8 +382,8 @@ namespace Sputnik
             this.Result = 0;
             List<string> errorList = new List<string>();
             // The expression text goes in through the list passed to CreateTree with an empty
-            // source, plus one trailing space.
-            errorList.Add(mathStr + " ");
+            // source, ended as a statement.
+            errorList.Add(mathStr + ";");
             Start PList = Parser.Instance.Parse("", errorList);
             if (PList != null)
             {

@@ -19,10 +19,11 @@ namespace Sputnik
         public static void setInt(SputnikValue sv, int value) { sv.SetValueINT32(value); }
         public static void setDbl(SputnikValue sv, double value) { sv.SetValueDOUBLE(value); }
         public static void setStr(SputnikValue sv, string value) { sv.SetValueSTRING(value); }
-        public static void Empty(SputnikValue sv) { sv.ReInit(); }
+        public static void Empty(SputnikValue sv) { sv.ReInit(); sv.SetValueArray(); }
         public static void ResetARRAY(SputnikValue sv) { sv.SetValueArray(); }
         public static void InsertItem(SVList list, string key, SputnikValue sv) { list.SetKey(key, sv); }
         public static string CharArrayToString(char[] chars) { return new string(chars); }
+        public static void ResetARRAY(SVList list) { list.Clear(); }
     }
 
     public static class COREAccess

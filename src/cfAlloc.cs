@@ -52,9 +52,8 @@ namespace Sputnik
                     }
                 }
 
-                // The address is returned as a 32-bit integer, so this fails on a pointer above
-                // the 32-bit range and returns 0.
-                RS.sv.assign(ip.ToInt32());
+                // The address is returned as a 64-bit integer, so it fits on a 64-bit process.
+                RS.sv.assign(ip.ToInt64());
             }
             catch
             {

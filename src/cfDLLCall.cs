@@ -152,7 +152,7 @@ namespace Sputnik
                         // Every code except '*' consumes one script argument starting at
                         // Params[4]; running out of arguments before the definition ends is
                         // reported as too many parameters.
-                        if (paramIndex == Params.Count)
+                        if (paramIndex == Params.Count && def != '*')
                         {
                             mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + " (" + dllname + ":" + fname + ") too many parameters");
                             return;
@@ -171,9 +171,9 @@ namespace Sputnik
                             case 'n':
                                 //skip next cell
                                 break;
-                            // A DLLSTRUCT object is passed by its structure pointer narrowed to
-                            // int, sharing the int32 array with 'i' arguments; any other value is
-                            // converted to int directly.
+                            // A DLLSTRUCT object is passed by its structure pointer widened to
+                            // long, sharing the int64 array with 'l' arguments; any other value is
+                            // converted to long directly.
                             case 't':
 
                                 SputnikValue sed = ReduceComputable(Params[paramIndex], paramStack);
@@ -183,11 +183,11 @@ namespace Sputnik
                                     {
 
                                         DLLStruct ds=(DLLStruct)sed.GetObject().oVal;
-                                        int32s.Add((int)ds.structPTR);
+                                        int64s.Add((long)ds.structPTR);
                                         break;
                                     }
                                 }
-                                int32s.Add((int)sed);
+                                int64s.Add((long)sed);
                                 break;
                             case 'b':
                                 SputnikValue sb = ReduceComputable(Params[paramIndex], paramStack);

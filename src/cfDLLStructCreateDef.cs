@@ -42,7 +42,7 @@ namespace Sputnik
 
             // On a parse failure this is expected to raise the stack exception flag checked below
             // rather than throw.
-            DLLStruct newstruct = ExecuteFunction.createDLLStructFromString(sDefCode, GeneralUtils.captionString(this), ref RS, mystack);
+            DLLStruct newstruct = cfDLLStructCreate.CreateStruct(sDefCode, GeneralUtils.captionString(this), ref RS, mystack);
 
             // Registers the definition and returns 1 only when parsing raised no exception;
             // otherwise returns 0 and nothing is added.

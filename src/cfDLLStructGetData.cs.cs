@@ -27,12 +27,12 @@ namespace Sputnik
             SputnikValue pObject = Params[0].Compute(paramStack);
 
             // Any other first argument falls through to the invalid-parameter error at the end.
-            if (pObject.myType == SVType.OBJECT && pObject.value.obj.type == SVObjType.DLLSTRUCT)
+            if (pObject.type == SVType.OBJECT && pObject.value.obj.type == SVObjType.DLLSTRUCT)
             {
                 DLLStruct thisDLLStruct = (DLLStruct)pObject.value.obj.value;
 
                 DLLStruct dstruct = thisDLLStruct;
-                string param = DLL.Compute(Params[1].Compute(paramStack).sValue);
+                string param = Params[1].Compute(paramStack).sValue;
 
                 bool isFound = false;
                 int structOffset = 0;
@@ -53,7 +53,7 @@ namespace Sputnik
                     isFound = false;
                     // Passed by reference so the helper can move dstruct into a nested struct and
                     // add that struct's position to structOffset as the path goes deeper.
-                    COREFunctions.DLLStructGetSize(Name, ref dstruct, ref RS, mystack, prompt, ref structOffset, ref iSize, ref isArray, ref numElements, ref dType, ref isFound, ref firstElementString);
+                    cfDLLStructSetData.GetStructItem(Name, ref dstruct, ref RS, mystack, prompt, ref structOffset, ref iSize, ref isArray, ref numElements, ref dType, ref isFound, ref firstElementString);
 
                     // The helper may have raised its own error, and the caller's error must not be
                     // replaced by the generic not-found error below.
@@ -76,13 +76,13 @@ namespace Sputnik
                 {
                     // Convert.ToInt32 rounds a fractional script number to the nearest integer, so
                     // 1.5 and 2.5 both become 2.
-                    iIndex = Convert.ToInt32(Params[2].Compute(paramStack).nValue);
+                    iIndex = Convert.ToInt32(Params[2].Compute(paramStack).ToDouble());
 
                     // The valid range is 0 to numElements - 1. For example, an element with
                     // numElements 4 accepts indexes 0 to 3.
                     if (iIndex < 0 || iIndex >= numElements)
                     {
-                        mystack.CauseException(STACKErrors.ARRAY_ACCESS_VIOLATION, Name + ": element '" + param + "' accessed with index " + iIndex + " is out of bounds - does 'NumElements' match your struct initilization?");
+                        mystack.CauseException(STACKErrors.FUNCTION_WRONG_PARAM_TYPE, Name + ": element '" + param + "' accessed with index " + iIndex + " is out of bounds - does 'NumElements' match your struct initilization?");
                         return;
                     }
                 }
@@ -275,12 +275,12 @@ namespace Sputnik
                         if (Params.Count == 3)
                         {
                             UInt32 aInt32 = (UInt32)System.Runtime.InteropServices.Marshal.ReadInt32(thisDLLStruct.structPTR, structOffset + (iSize * iIndex));
-                            RS.sv.Set(UInt32.Parse(String.Format("{0:0.0}", aInt32), System.Globalization.NumberStyles.None));
+                            RS.sv.Set(UInt32.Parse(String.Format("{0}", aInt32), System.Globalization.NumberStyles.None));
                             break;
                         }
 
                         UInt32 aUInt32Two = (UInt32)System.Runtime.InteropServices.Marshal.ReadInt32(thisDLLStruct.structPTR, structOffset);
-                        RS.sv.Set(UInt32.Parse(String.Format("{0:0.0}", aUInt32Two), System.Globalization.NumberStyles.None));
+                        RS.sv.Set(UInt32.Parse(String.Format("{0}", aUInt32Two), System.Globalization.NumberStyles.None));
                         break;
                     case DLLStructItemType.UINT64:
                         if (Params.Count == 3)
@@ -299,23 +299,23 @@ namespace Sputnik
                         if (Params.Count == 3)
                         {
                             Int32 aFloat = System.Runtime.InteropServices.Marshal.ReadInt32(thisDLLStruct.structPTR, structOffset + (iSize * iIndex));
-                            RS.sv.Set(float.Parse(String.Format("{0:0.0}", aFloat), System.Globalization.NumberStyles.None));
+                            RS.sv.Set(BitConverter.ToSingle(BitConverter.GetBytes(aFloat), 0));
                             break;
                         }
 
                         Int32 aFloatTwo = System.Runtime.InteropServices.Marshal.ReadInt32(thisDLLStruct.structPTR, structOffset);
-                        RS.sv.Set(float.Parse(String.Format("{0:0.0}", aFloatTwo), System.Globalization.NumberStyles.None));
+                        RS.sv.Set(BitConverter.ToSingle(BitConverter.GetBytes(aFloatTwo), 0));
                         break;
                     case DLLStructItemType.DOUBLE:
                         if (Params.Count == 3)
                         {
                             Int64 aDouble = System.Runtime.InteropServices.Marshal.ReadInt64(thisDLLStruct.structPTR, structOffset + (iSize * iIndex));
-                            RS.sv.Set(double.Parse(String.Format("{0}", aDouble), System.Globalization.NumberStyles.None));
+                            RS.sv.Set(BitConverter.Int64BitsToDouble(aDouble));
                             break;
                         }
 
                         Int64 aDoubleTwo = System.Runtime.InteropServices.Marshal.ReadInt64(thisDLLStruct.structPTR, structOffset);
-                        RS.sv.Set(double.Parse(String.Format("{0}", aDoubleTwo), System.Globalization.NumberStyles.None));
+                        RS.sv.Set(BitConverter.Int64BitsToDouble(aDoubleTwo));
                         break;
                     // The pointer is widened to 64 bits, so the same script value holds a pointer
                     // on 32-bit and 64-bit processes.

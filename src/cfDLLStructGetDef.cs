@@ -102,10 +102,10 @@ namespace Sputnik
 
             foreach (string a in arr1)
             {
-                // Each field must match the pattern as a whole: whitespace, a type, whitespace,
-                // then a bracketed part. Group 1 becomes the type and group 2 the item name. A
-                // field without brackets, or without leading whitespace, fails with BAD_FORMAT.
-                GroupCollection grps = SUPER.GetMatchingGroups(a, "\\s+([^[\\s]+)\\s+\\[(.*)\\]");
+                // Each field must match the pattern as a whole: optional whitespace, a type,
+                // whitespace, then a bracketed part. Group 1 becomes the type and group 2 the item
+                // name. A field without brackets fails with BAD_FORMAT.
+                GroupCollection grps = SUPER.GetMatchingGroups(a, "\\s*([^[\\s]+)\\s+\\[(.*)\\]");
                 if (grps != null && grps.Count == 3)
                 {
                     // Non-empty text here makes the field an array; empty text leaves a single
@@ -124,7 +124,7 @@ namespace Sputnik
                             // The count is evaluated as a math expression by the interpreter, so a
                             // value like 2*8 gives 16. A parse exception is reported as an invalid
                             // array.
-                            bool bRes2 = mystack.myInterp.mathParser.ParseMathExpression(SUPER.RemoveSQs(sCountStr), mystack);
+                            bool bRes2 = mystack.myInterp.mathParser.Evaluate(SUPER.RemoveSQs(sCountStr), mystack);
                             myCount = SUPER.Double2Int(mystack.myInterp.mathParser.Result);
                         }
                         catch

@@ -21,7 +21,7 @@ namespace Sputnik
         {
             if ((Params.Count != 1) && (Params.Count != 2) && (Params.Count != 3))
             {
-                STACKErrors.AddRuntimeErrorToStack(mystack, STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
+                mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
                     CV.ShowName(this, "DLLStructGetPtr() requires between 1 and 3 parameters"));
                 return;
             }
@@ -31,14 +31,14 @@ namespace Sputnik
             SputnikValue.int2sv(RS.sv, 0);
             if ((SputnikValue.GetType(sv1) == SVType.OBJECT) && (SputnikValue.getObjType(SputnikValue.GetObject(sv1)) == SVObjType.DLLSTRUCT))
             {
-                DLLStruct Struct = (DLLStruct)SputnikValue.getSubObject(SputnikValue.GetObject(sv1));
+                DLLStruct Struct = (DLLStruct)SputnikValue.GetObject(sv1).oVal;
                 if (Params.Count == 1)
                 {
                     SputnikValue.int2sv(RS.sv, NativeCV.intPtr2Int(ref Struct.structPTR));
                 }
                 else
                 {
-                    string ItemName = StringCV.Intern((SputnikValue.GetString(SputnikValue.Deref(Params[1], paramStack))));
+                    string ItemName = SputnikValue.GetString(SputnikValue.Deref(Params[1], paramStack));
                     bool found = false;
                     // TotalSize sums the byte sizes of every item before the match, giving the
                     // item's offset from the struct start.
@@ -46,7 +46,7 @@ namespace Sputnik
                     int ElementSize = 0;
                     // Items are matched in declaration order and the first name that matches wins.
                     foreach (DLLStructItem Item in Struct.StructItems)
-                        if (StringCV.Compare(Item.Name, ItemName))
+                        if (Item.Name == ItemName)
                         {
                             ElementSize = Item.ElementSize;
                             found = true;
@@ -56,7 +56,7 @@ namespace Sputnik
                             TotalSize = TotalSize + Item.TotalBytes;
                     if (found == false)
                     {
-                        STACKErrors.AddRuntimeErrorToStack(mystack, STACKErrors.OBJECT_NULL,
+                        mystack.ThrowException(STACKErrors.OBJECT_NULL,
                             CV.ShowName(this, "Object does not contain structure item", ItemName,
                                 "DLLStructGetPtr()"));
                         return;
@@ -78,7 +78,7 @@ namespace Sputnik
                 }
             }
             else
-                STACKErrors.AddRuntimeErrorToStack(mystack, STACKErrors.OBJECT_NULL,
+                mystack.ThrowException(STACKErrors.OBJECT_NULL,
                     CV.ShowName(this, "DLLStructGetPtr() requires structure"));
         }
     }

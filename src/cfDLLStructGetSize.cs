@@ -20,9 +20,9 @@ namespace Sputnik {
             // Zero is returned alongside the error when the argument is not a DLLStruct.
             RS.sv.SetValue(0L);
 
-            if (myVar.svType == SVType.OBJECT) {
-                if (myVar.Obj.ObjType == SVObjType.DLLSTRUCT) {
-                    DLLStruct ds = (DLLStruct)myVar.Obj.ObjData;
+            if (myVar.type == SVType.OBJECT) {
+                if (myVar.Obj.Type == SVObjType.DLLSTRUCT) {
+                    DLLStruct ds = (DLLStruct)myVar.Obj.oVal;
                     RS.sv.SetValue((long)ds.TotalBytes);
                     return;
                 }

@@ -23,14 +23,14 @@ namespace Sputnik
             // int result = Free( DLLPTR ) 
             if (Params.Count != 1)
             {
-                STACKErrors.AddRuntimeErrorToStack(mystack, STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
+                mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
                     CV.ShowName(this, "Free() requires 1 argument"));
                 return;
             }
 
             // The script's DLLPTR value is converted into a native pointer before freeing.
             IntPtr ptr = (IntPtr)0;
-            NativeCV.int2IntPtr(ref ptr, SputnikValue.getDLLPTR(SputnikValue.Deref(Params[0], paramStack)));
+            NativeCV.int2IntPtr(ref ptr, SputnikValue.Deref(Params[0], paramStack).ToLong());
             try
             {
                 // The pointer must come from the COM task allocator; memory from any other

@@ -53,13 +53,13 @@ namespace Sputnik
             {
                 // A METHOD source is unwrapped to its CallMethod so the rest of the call can use
                 // its assembly, constructor and responder.
-                ourCM = (CallMethod)Cast(asmSV.data);
+                ourCM = (CallMethod)asmSV.GetObject().oVal;
                 asm = ourCM.assembly;
                 callCM = true;
             }
             else
             {
-                asm = (Assembly)Cast(asmSV.data);
+                asm = (Assembly)asmSV.GetObject().oVal;
             }
             
             // Script values are read as strings here, so namespace, type and method names are

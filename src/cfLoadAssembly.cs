@@ -3,11 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Reflection;
-using Parser.compiler.interpreter;
-using Parser.compiler.intermediate;
-using Parser.compiler.lexer;
-using Parser.compiler.core;
-using Parser.compiler.assembler;
 namespace Sputnik
 {
     /// <summary>

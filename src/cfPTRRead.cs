@@ -24,11 +24,11 @@ namespace Sputnik {
 			RS.sv.SetValue(-1L);
 			// Widened through Int64 so an address above 32 bits fits the IntPtr on a 64-bit
 			// process.
-			myPointer = new IntPtr(Convert.ToInt64(Params[0].CDGet(paramStack)));
-			string structType = Convert.ToString(Params[1].CDGet(paramStack));
+			myPointer = new IntPtr((long)Params[0].CDGet(paramStack));
+			string structType = (string)Params[1].CDGet(paramStack);
 			// Byte offset added to the pointer, not an element index; "int" at offset 4 reads
 			// bytes 4 to 7.
-			int variableIndex = Convert.ToInt32(Params[2].CDGet(paramStack));
+			int variableIndex = (int)Params[2].CDGet(paramStack);
             try {
                 switch (structType) {
 				    case "char":		RS.sv.SetValue((char)Marshal.ReadByte(myPointer, variableIndex)); break;

@@ -33,7 +33,7 @@ namespace Sputnik
             // criterion.
             if (SUPER.IsNumericType(p1))
             {
-                hprocess = NativeMethodsSputnik.OpenProcess(SputnikProcess.ProcessAccess.AllAccess, false, SUPER.Array2Int32(p1));
+                hprocess = NativeMethodsSputnik.OpenProcess(NativeMethodsSputnik.ProcessAccess.AllAccess, false, SUPER.Array2Int32(p1));
                 if (SUPER.VoidPToInt64(ref hprocess) > 0)
                 {
                     bWindowFound = true;
@@ -50,7 +50,7 @@ namespace Sputnik
                 UInt32 processID;
                 processID = 0;
                 NativeMethodsSputnik.GetWindowThreadProcessId(h2, out processID);
-                hprocess = NativeMethodsSputnik.OpenProcess(SputnikProcess.ProcessAccess.AllAccess, false, (int)processID);
+                hprocess = NativeMethodsSputnik.OpenProcess(NativeMethodsSputnik.ProcessAccess.AllAccess, false, (int)processID);
                 if (SUPER.VoidPToInt64(ref hprocess) > 0)
                 {
                     bWindowFound = true;
@@ -72,14 +72,14 @@ namespace Sputnik
                 }
                 else
                 {
-                    COREFunction cfC = COREFunction.Function_Exists(COREFunction.all, "bytearray2struct");
+                    COREFunction cfC = COREFunction.all.Find("bytearray2struct");
                     if (cfC != null)
                     {
                         SputnikValue tmp2 = new SputnikValue();
                         SputnikValue.Copy(tmp2, resultArr);
                         List<Computable> tmpParams = new List<Computable>();
                         tmpParams.Add(Params[3]);
-                        tmpParams.Add(tmp2.GetComputable());
+                        tmpParams.Add(new SVLink(tmp2));
                         cfC.Call(ref myObject, ref RS, tmpParams, paramStack, mystack);
                         tmpParams.Clear();
                         tmpParams = null;

@@ -52,7 +52,7 @@ namespace Sputnik
                             {
                                 bool bFlagFound = true;
                                 // The flag name is lowercased, so "Peek" and "PEEK" both match.
-                                string sFlag = Params[3].Evaluate( paramStack).ToString().ToLower();
+                                string sFlag = ((string)Params[3].Evaluate( paramStack)).ToLower();
                                 switch( sFlag )
                                 {
 									case ("none"):
@@ -179,7 +179,7 @@ namespace Sputnik
             }
             RS.sv.Set( 0L);
             IntPtr ptr = new IntPtr( Params[0].Evaluate( paramStack).ToLong());
-            string svType = Params[1].Evaluate( paramStack).ToString();
+            string svType = (string)Params[1].Evaluate( paramStack);
             int offset = (int)Params[2].Evaluate( paramStack).ToLong();
             SputnikValue paramData = Params[3].Evaluate( paramStack);
             try
@@ -191,47 +191,47 @@ namespace Sputnik
                 {
 					case ("byte"):
 						{
-							PTR.Write( ptr, offset, (byte)paramData.ToByte());
+							PTR.Write( ptr, offset, (byte)paramData);
 							break;
 						}
 					case ("short"):
 						{
-							PTR.Write( ptr, offset, (short)paramData.ToShort());
+							PTR.Write( ptr, offset, (short)paramData);
 							break;
 						}
 					case ("sbyte"):
 						{
-							PTR.Write( ptr, offset, (byte)paramData.ToSByte());
+							PTR.Write( ptr, offset, (byte)(sbyte)paramData);
 							break;
 						}
 					case ("sint32"):
 						{
-							PTR.Write( ptr, offset, paramData.ToSInt32());
+							PTR.Write( ptr, offset, (int)paramData);
 							break;
 						}
 					case ("sint16"):
 						{
-							PTR.Write( ptr, offset, (short)paramData.ToSInt16());
+							PTR.Write( ptr, offset, (short)paramData);
 							break;
 						}
 					case ("uint32"):
 						{
-							PTR.Write( ptr, offset, (byte)paramData.ToUInt32());
+							PTR.Write( ptr, offset, (uint)paramData);
 							break;
 						}
 					case ("uint16"):
 						{
-							PTR.Write( ptr, offset, paramData.ToUInt16());
+							PTR.Write( ptr, offset, (ushort)paramData);
 							break;
 						}
 					case ("ushort"):
 						{
-							PTR.Write( ptr, offset, (byte)paramData.ToUShort());
+							PTR.Write( ptr, offset, (ushort)paramData);
 							break;
 						}
 					case ("ptr"):
 						{
-							PTR.Write( ptr, offset, paramData.ToPTR());
+							PTR.Write( ptr, offset, new IntPtr((long)paramData));
 							break;
 						}
 					case ("char"):
@@ -239,7 +239,7 @@ namespace Sputnik
 							// Writes the first UTF-16 code unit of the value's string as 16 bits.
 							// An empty string throws here, the exception is caught and the result
 							// stays 0.
-							short b = BitConverter.ToInt16( BitConverter.GetBytes(paramData.ToString()[0]), 0);
+							short b = BitConverter.ToInt16( BitConverter.GetBytes(((string)paramData)[0]), 0);
 							PTR.Write( ptr, offset, (short)b);
 							break;
 						}
@@ -256,13 +256,13 @@ namespace Sputnik
 						{
 							// Any byte value above zero becomes 1; the result is then widened and
 							// written as a 4-byte int.
-							short b = BitConverter.ToInt16( BitConverter.GetBytes((int)(paramData.ToByte()>0?1:0)), 0);
+							short b = BitConverter.ToInt16( BitConverter.GetBytes((int)((byte)paramData>0?1:0)), 0);
 							PTR.Write( ptr, offset, (int)b);
 							break;
 						}
 					case ("single"):
 						{
-							PTR.Write( ptr, offset, paramData.ToSingle());
+							PTR.Write( ptr, offset, (float)paramData);
 							break;
 						}
 					case ("double"):
@@ -313,11 +313,11 @@ namespace Sputnik
             }
             // Surrounding whitespace and trailing or leading semicolons are removed before the
             // lookup.
-            string sDLLandStruct = Params[0].Evaluate( paramStack).ToString().Trim().Trim(new char[] { ';' });
+            string sDLLandStruct = ((string)Params[0].Evaluate( paramStack)).Trim().Trim(new char[] { ';' });
             string sName = sDLLandStruct;
             DLLStruct dllStruct = null;
             // Known definitions are looked up by lowercased name.
-            DLLStruct temp = mystack.myInterp.dllstructList.Find(x => x.name == sName.ToLower());
+            DLLStruct temp = mystack.myInterp.dllstructList.Find(x => x.Name == sName.ToLower());
             if(temp != null)
             {
                 // A clone is taken so that setting the pointer below does not change the shared
@@ -328,7 +328,7 @@ namespace Sputnik
             {
                 // An unknown name is defined on the spot; a failure is signalled through
                 // bExceptionTriggered.
-                dllStruct  = Executor.StructDefine(sName, Name, ref RS, mystack);
+                dllStruct  = cfDLLStructCreate.CreateStruct(sName, Name, ref RS, mystack);
             }
             // The structure is only returned when no exception was raised while defining it.
             if (sName != null && mystack.bExceptionTriggered == false)

@@ -30,7 +30,7 @@ namespace Sputnik
             String ss = Params[0].value( paramStack ).toString();
             // The name is upper-cased before the lookup.
             ss = ss.ToUpper();
-            DLLStruct dllstruct = searchDLLStruct(mystack.myInterp.dllstructList, ss );
+            DLLStruct dllstruct = SUPER.DLLStructFindByName(mystack.myInterp.dllstructList, ss );
             // Returns 1 when a definition was found and removed.
             if( dllstruct != null )
             {

@@ -1,4 +1,3 @@
-using EvoL;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -46,7 +45,7 @@ namespace Sputnik
             if (param1.getType() == SVType.OBJECT && param1.getSVO().Type == SVObjType.DLLSTRUCT)
             {
 
-                DLLStruct sourceStruct = (DLLStruct)param1.getSVO().O;
+                DLLStruct sourceStruct = (DLLStruct)param1.getSVO().oVal;
                 DLLStruct myStruct = sourceStruct;
                 
                 // The path is lowercased before matching, and GetStructItem compares names
@@ -99,6 +98,8 @@ namespace Sputnik
                         Name + ": Data item '" + varName + "' not found.");
                     return;
                 }
+                // The offsets add up from the start of the struct given, so the writes go there.
+                myStruct = sourceStruct;
 
                 // The index is range-checked only when a fourth argument is given. arraySize comes
                 // from the last matched segment, so a non-array field (arraySize 0) rejects every
@@ -109,7 +110,7 @@ namespace Sputnik
                     index = Lib.getInt(Params[3].Compute(paramStack));
                     if (index < 0 || index >= arraySize)
                     {
-                        mystack.SetError(STACKErrors.INDEX_OUT_OF_RANGE,
+                        mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_TYPE,
                             Name + ": element '" + varName + "' index " + index + " is out of range.");
                         return;
                     }
@@ -137,7 +138,7 @@ namespace Sputnik
                                 SVObject ao = A2.getSVO();
                                 if (ao.Type == SVObjType.BINARY)
                                 {
-                                    byte[] bytes = (byte[])ao.O;
+                                    byte[] bytes = (byte[])ao.oVal;
                                     int howLong = bytes.Length;
                                     // Exactly arraySize elements are written. Source bytes beyond
                                     // arraySize are ignored, and missing ones are zero-filled. For
@@ -196,7 +197,7 @@ namespace Sputnik
                                 SVObject ao = A2.getSVO();
                                 if (ao.Type == SVObjType.BINARY)
                                 {
-                                    byte[] bytes = (byte[])ao.O;
+                                    byte[] bytes = (byte[])ao.oVal;
                                     int howLong = bytes.Length;
                                     // Same fill rule as the signed case: arraySize elements, extra
                                     // bytes dropped, a short source padded with zeros.

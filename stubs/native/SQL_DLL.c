@@ -90,7 +90,7 @@ static char *format_real(double d, int prec)
  * calltype: 0 plain, 1 for the C"C= return prefix (cdecl); Linux has a single C ABI, so both
  * use FFI_DEFAULT_ABI. Parameter codes, each drawing the next value from its own array:
  *   b sbytes  B bytes  s int16s  S uint16s  i int32s  I uint32s  l int64s  L uint64s
- *   f floats  d doubles  p strings (char*)  t int32s, passed as a pointer (DLLStruct address)
+ *   f floats  d doubles  p strings (char*)  t int64s, passed as a pointer (DLLStruct address)
  *   n no value, passed as a NULL pointer   * the previous parameter is passed by address
  * Return codes: 0 none, c char (as one character), C byte, s S i I l L (decimal),
  * f d (digits and exponent, see format_real), p char* (copied; NULL gives ""). */
@@ -163,7 +163,7 @@ void *CALL_SQL_DLL(int calltype, const char *dllname, const char *fname, char re
         case 'f': v->f = floats[fl++]; t = &ffi_type_float; break;
         case 'd': v->d = doubles[db++]; t = &ffi_type_double; break;
         case 'p': v->p = strings[ip++]; t = &ffi_type_pointer; break;
-        case 't': v->p = (void *)(intptr_t)int32s[i32++]; t = &ffi_type_pointer; break;
+        case 't': v->p = (void *)(intptr_t)int64s[i64++]; t = &ffi_type_pointer; break;
         default: goto done;                        /* unknown parameter code */
         }
         types[n] = t;
