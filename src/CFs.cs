@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Lexer2;
-using Parser;
 using Singletons;
 
 namespace Sputnik
@@ -36,7 +34,7 @@ namespace Sputnik
                 SputnikValue gui = Params[0].result(paramStack);
                 if (gui.type == SVType.OBJECT && gui.castObject.objType == SVObjType.GUIOBJECT)
                 {
-                    GUIObject myGUI = gui.castObject.castGUI;
+                    GUIObject myGUI = (GUIObject)gui.castObject;
                     GUIObjectType myT = myGUI.type;
 
                     // Only windows support loading; any other GUI object type is treated as an
@@ -161,7 +159,7 @@ namespace Sputnik
                                     RS.sv.set(1);
                                 }
 
-                                foreach (KeyValuePair<string, SputnikValue> kvp in str.mklist().castMap)
+                                foreach (KeyValuePair<string, SputnikValue> kvp in str.mklist().GetHASH())
                                 {
                                     s = kvp.Value.str();
                                     char[] sc = s.ToCharArray();

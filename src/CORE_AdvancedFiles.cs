@@ -2,41 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using Parser;
 
 
 namespace Sputnik
 
 
 {
-
-public sealed  class cfUnsetFunction : COREFunction
-{
-public cfUnsetFunction () { }
-
-    public override string Name { get { return "unset"; }}
-    public override void Call (ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
-     {
-         if (Params.Count != 1) 
-         {
-           mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT,this.Name + ":" + Values.mspeer); return;
-         }
-         
-         string func = MyInterpreter.GetString (Params[0].Execute (paramStack));
-         // Lookup is by lower-cased name, so "Foo" and "foo" remove the same function.
-         func = func.ToLower ();
-
-         Function f = mystack.myInterp.fList.FindFunctionByName (func);
-         
-         // Returns 1 when a function was removed, 0 with an error set when none matched.
-         if (f != null) { RS.sv.set (1L); mystack.myInterp.fList.RemoveFunction(f); }
-         else           
-		 { 
-			RS.sv.set (0L); 
-			mystack.SetError(STACKErrors.FUNCTION_NOT_FOUND,"Error: Couldn't remove function since '"+func+"' doesn't exist."); 
-		}
-     }
-}
 
 public sealed  class cfRequire : COREFunction
     {
@@ -83,12 +54,12 @@ public sealed  class cfRequire : COREFunction
               
         
                // Try to parse our file 
-	      Start sta = Parser.Instance.Decl (file, code);
+	      Start sta = Parser.Instance.Parse (file, code);
 	      
 	      
 	      // Declarations are added only when the whole file parses; on failure nothing from it is
 	      // added, though a once-load name stays recorded.
-	      if (sta != null) mystack.myInterp.AddDeclaration (sta.decls.declList,mystack);
+	      if (sta != null) mystack.myInterp.AddStuffToInterp (sta.decls.declList,mystack);
 	      else
 	      {
 	        mystack.SetError(STACKErrors.PARSE_FAILED,this.Name + ":" + Values.mspeer+ "A parsing error ocurred while processing '" + file + "'."); return;

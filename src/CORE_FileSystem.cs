@@ -11,7 +11,6 @@ using System.Transactions;
 using System.Net.Security;
 using System.Net.Mail;
 
-using Parser;
 
 namespace Sputnik
 {

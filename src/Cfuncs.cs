@@ -21,11 +21,11 @@ namespace Sputnik
             SputnikValue par = Params[0].Evaluate(paramStack);
             // Only a GUI object that wraps a window is accepted. Other GUI objects and non-objects
             // push the same error.
-            if (par.type == SVType.OBJECT && par.objType() == SVObjType.GUIOBJECT)
+            if (par.type == SVType.OBJECT && par.objType == SVObjType.GUIOBJECT)
             {
 
-                GUIObject myobj = par.getObject();
-                GUIObjectType obt = myobj.myType;
+                GUIObject myobj = (GUIObject)par.getObject();
+                GUIObjectType obt = myobj.type;
                 if (obt == GUIObjectType.WINDOW)
                 {
                     SPKWindow win = ((SPKWindow)myobj.myObj);
@@ -34,7 +34,7 @@ namespace Sputnik
 
                     // The handler text is passed as a one-item source list. A null result means
                     // the parse failed, and nothing is added to the window.
-                    Start newStart = Parser.Instance.ParseSPL("", source);
+                    Start newStart = Parser.Instance.Parse("", source);
 
                     if (newStart == null) // Parse failed
                     {
@@ -115,7 +115,7 @@ namespace Sputnik
                 return;
             }
             // The conversion rules for non-numeric or negative values are those of getUInt64.
-            RS.sv.set(Params[0].Evaluate(paramStack).getUInt64());
+            RS.sv.set((UInt64)Params[0].Evaluate(paramStack));
         }
     }
 
@@ -132,11 +132,11 @@ namespace Sputnik
             }
 
             SputnikValue par = Params[0].Evaluate(paramStack);
-            if (par.type == SVType.OBJECT && par.objType() == SVObjType.STREAM)
+            if (par.type == SVType.OBJECT && par.objType == SVObjType.STREAM)
             {
                 try
                 {
-                    System.IO.MemoryStream stream = par.getObject().ms;
+                    System.IO.MemoryStream stream = (System.IO.MemoryStream)par.getObject();
                     // ReadByte returns -1 at the end of the stream. That is distinct from the 0
                     // returned on an exception or for a non-stream argument.
                     RS.sv.set(stream.ReadByte());
@@ -168,9 +168,9 @@ namespace Sputnik
             }
 
             SputnikValue par = Params[0].Evaluate(paramStack);
-            if (par.type == SVType.OBJECT && par.objType() == SVObjType.BINARY)
+            if (par.type == SVType.OBJECT && par.objType == SVObjType.BINARY)
             {
-                RS.sv.set(par.getObject().binary.Length);
+                RS.sv.set(((byte[])par.getObject()).Length);
                 return;
             }
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Parser;
-using DBAccess;
 namespace Sputnik
 {
     /// <summary>
@@ -28,13 +26,13 @@ namespace Sputnik
 
             SputnikValue sv1 = Params[0].GetItem(paramStack);
 
-            if (sv1.GetsvType() == SVType.OBJECT)
+            if (sv1.TYPE() == SVType.OBJECT)
             {
-                if (sv1.GetsvObjType() == SVObjType.BINARY)
+                if (sv1.objType == SVObjType.BINARY)
                 {
                     int start = 0;
                     int length = 0;
-                    int iLength = sv1.GetBinaryData().Length;
+                    int iLength = ((byte[])sv1.GetObject()).Length;
                     // Params.Count is always 2 or 3 at this point, so the else branch below is
                     // never reached.
                     if (Params.Count >= 2)
@@ -67,7 +65,7 @@ namespace Sputnik
                                 if (length <= (iLength - start))
                                 {
                                     byte[] Data = new byte[length];
-                                    Buffer.BlockCopy(sv1.GetBinaryData(), start, Data, 0, length);
+                                    Buffer.BlockCopy((byte[])sv1.GetObject(), start, Data, 0, length);
                                     RS.sv.SetData(Data, SVObjType.BINARY);
                                     return;
                                 }

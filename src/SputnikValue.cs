@@ -209,6 +209,7 @@ namespace Sputnik
         public SVType sv_type { get { return TYPE(); } }
         public SVType valueType { get { return TYPE(); } }
         public SVType Type { get { return TYPE(); } }
+        public static SVType GetType(SputnikValue sv) { return sv.TYPE(); }
         /// <summary>
         /// Reading the type can release data. An ARRAY whose data is null, whose data is not an
         /// SVList, or whose list is a managed object is freed here, and an OBJECT with null data is
@@ -1429,7 +1430,6 @@ namespace Sputnik
         public void MakeEmptyArray() { SetValueArray(); }
         public void SetArray() { SetValueArray(); }
         public void SetList() { SetValueArray(); }
-        public void mklist() { SetValueArray(); }
         public void BuildHASH() { SetValueArray(); }
         public void SetValueArray()
         {
@@ -1539,6 +1539,7 @@ namespace Sputnik
             if (GetArray() == null) SetValueArray();
             return GetArray();
         }
+        public SVList mklist() { return AsList(); }
         /// <summary>
         /// Follows references down to the final target. Returns null for a null or disposed target
         /// or for any non-array type.
@@ -1567,6 +1568,7 @@ namespace Sputnik
         public SVObjType getObjectType() { return objType; }
         public SVObjType svo_getType() { return objType; }
         public static SVObjType getObjType(SputnikValue sv) { return sv.objType; }
+        public static SVObjType getObjType(SVObject o) { return o.Type; }
         // The object payload (SVObject converts to the object it holds).
         public SVObject GetObj() { return GetObject(); }
         public SVObject Object() { return GetObject(); }
@@ -1582,6 +1584,7 @@ namespace Sputnik
         public SVObject objValue { get { return GetObject(); } }
         public SVObject objectVar { get { return GetObject(); } }
         public SVObject oref { get { return GetObject(); } }
+        public static SVObject GetObject(SputnikValue sv) { return sv.GetObject(); }
         public SVObjType objType
         {
             get
@@ -2935,6 +2938,7 @@ namespace Sputnik
 
 		#region STRING
         public string AsString() { return (string)this; }
+        public override string ToString() { return (string)this; }
         public string ConvertToString() { return (string)this; }
         public string GetString() { return (string)this; }
         public static string GetString(SputnikValue sv) { return (string)sv; }

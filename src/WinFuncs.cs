@@ -89,5 +89,34 @@ namespace Sputnik
             GetClassName(control, sb, sb.Capacity);
             return sb.ToString() + control.ToString();
         }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct POINT
+        {
+            public int X;
+            public int Y;
+        }
+
+        /// <summary>
+        /// Whether colours are given as 0xBBGGRR (as GDI does) instead of 0xRRGGBB.
+        /// </summary>
+        public static bool ColourModeBGR = false;
+
+        [DllImport("user32.dll")]
+        public static extern bool GetCursorPos(out POINT lpPoint);
+        [DllImport("user32.dll")]
+        public static extern IntPtr GetDC(IntPtr hWnd);
+        [DllImport("user32.dll")]
+        public static extern bool ReleaseDC(IntPtr hWnd, IntPtr hDC);
+        [DllImport("gdi32.dll")]
+        public static extern uint GetPixel(IntPtr hdc, int nXPos, int nYPos);
+
+        /// <summary>
+        /// Swaps the red and blue bytes of a colour.
+        /// </summary>
+        public static void RBGSwap(ref int colour)
+        {
+            colour = (colour & unchecked((int)0xFF00FF00)) | ((colour & 0xFF) << 16) | ((colour >> 16) & 0xFF);
+        }
     }
 }

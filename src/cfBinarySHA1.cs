@@ -31,14 +31,14 @@ namespace Sputnik
             }
 
             SputnikValue p1 = paramStack.Pop(Params[0]);
-            if (p1.Type() == SVType.OBJECT)
+            if (p1.Type == SVType.OBJECT)
             {
-                if (p1.Object().Type() == SVObjType.BINARY)
+                if (p1.Object().Type == SVObjType.BINARY)
                 {
                     SHA1Managed cSHA = new SHA1Managed();
                     try
                     {
-                        byte[] tmp = cSHA.ComputeHash(p1.Object().binary());
+                        byte[] tmp = cSHA.ComputeHash((byte[])p1.Object());
                         // The capacity of 20 grows to 40 because every hash byte becomes two hex
                         // digits.
                         StringBuilder cpuUsageText = new StringBuilder(tmp.Length);

@@ -1,8 +1,4 @@
 using System;
-using Parser.compiler.assembler;
-using Parser.compiler.parser;
-using Parser.compiler.intermediate;
-using Parser.compiler.interpreter;
 using System.Collections.Generic;
 
 namespace Sputnik

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.IO;
-using Parser;
 using System.IO.Compression;
 
 namespace Sputnik
@@ -29,9 +28,9 @@ namespace Sputnik
 
             // A first argument that is not a file object raises OBJECT_NULL instead of returning
             // 0.
-            if (param1.GetObjectType() == SVType.OBJECT && param1.GetObject().GetSVObjectType() == SVObjType.FILE)
+            if (param1.TYPE() == SVType.OBJECT && param1.GetObject().Type == SVObjType.FILE)
             {
-                FileStream logFile = (FileStream)param1.GetObject()._get();
+                FileStream logFile = (FileStream)param1.GetObject().oVal;
                 if (logFile == null)
                 {
                     mystack.RaiseError(STACKErrors.OBJECT_NULL, Name + " " + DEFAULT_STRINGS.DEFAULT_WRONG_ZERO_ERROR);
@@ -40,14 +39,14 @@ namespace Sputnik
 
                 try
                 {
-                    if (param2.GetObjectType() == SVType.OBJECT)
+                    if (param2.TYPE() == SVType.OBJECT)
                     {
-                        if (param2.GetObject().GetSVObjectType() == SVObjType.BINARY)
+                        if (param2.GetObject().Type == SVObjType.BINARY)
                         {
                             // Seeks to the end first, so the data is appended even if the stream
                             // position was moved by an earlier read or seek.
                             Int64 len = logFile.Seek(0, SeekOrigin.End);
-                            logFile.Write(((SVObjectBinary)param2.GetObject()._get()).Get(), 0, ((SVObjectBinary)param2.GetObject()._get()).Get().Length);
+                            logFile.Write((byte[])param2.GetObject().oVal, 0, ((byte[])param2.GetObject().oVal).Length);
                             RS.sv.setL(1);
                             return;
                         }

@@ -2,11 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using Parser.compiler.assembler;
-using Parser.compiler.interpreter;
-using Parser.compiler.intermediate;
-using Parser.compiler.lexer;
-using Parser.compiler.core;
 namespace Sputnik
 {
     /// <summary>

@@ -13,7 +13,7 @@ namespace Sputnik
         {
             // One or two parameters are accepted; the message mentions only the lower bound.
             if (!(Params.Count == 1 || Params.Count == 2)) { mystack.Error(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + " requires at least 1 parameter!"); return; }
-            string file = Params[0].Evaluate(paramStack).AsString;
+            string file = Params[0].Evaluate(paramStack).AsString();
             if (File.Exists(file))
             {
                 try
@@ -21,14 +21,14 @@ namespace Sputnik
                     // A second parameter greater than zero selects UTC; zero, a negative value or
                     // no parameter gives local time.
                     if (Params.Count > 1)
-                        if (Params[1].Evaluate(paramStack).AsInt > 0)
+                        if (Params[1].Evaluate(paramStack).Int > 0)
                         {
                             // The time is returned as an OLE Automation date, a double counting
                             // days since 30 December 1899.
-                            RS.sv.DoubleValue = File.GetLastWriteTimeUtc(file).ToOADate();
+                            RS.sv.dValue = File.GetLastWriteTimeUtc(file).ToOADate();
                             return;
                         }
-                    RS.sv.DoubleValue = File.GetLastWriteTime(file).ToOADate();
+                    RS.sv.dValue = File.GetLastWriteTime(file).ToOADate();
                 }
                 catch { RS.sv.LongValue = 0; }
                 return;

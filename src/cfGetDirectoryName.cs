@@ -26,11 +26,11 @@ namespace Sputnik
 
             // Preset to an empty string so a failing lookup, swallowed below, still returns ""
             // rather than a stale value.
-            RS.sv.s("");
-            string param = Params[0].Compute(paramStack).asString();
+            RS.sv.SetValueSTRING("");
+            string param = Params[0].Compute(paramStack).AsString();
             try
             {
-                RS.sv.s(Program.getfileDir(param));
+                RS.sv.SetValueSTRING(System.IO.Path.GetDirectoryName(param));
             }
             catch{}
             

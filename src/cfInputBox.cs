@@ -1,5 +1,4 @@
 using System;
-using Parser;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
@@ -61,7 +60,7 @@ namespace Sputnik
                     GUIObject guiObj = ((GUIObject)obj.GetObj());
                     // The event name is upper-cased so scripts may give it in any case.
                     string linkEvent = Params[1].Compute(paramStack).ToString().ToUpper();
-                    if (guiObj.CanLink(linkEvent))
+                    if (guiObj.IsLinkValid(linkEvent))
                     {
                         List<string> names = new List<string>();
                         names.Add(Params[2].Compute(paramStack).ToString());
@@ -76,12 +75,12 @@ namespace Sputnik
                         }
                         // An event that is already linked is refused rather than linked a second
                         // time.
-                        if (guiObj.IsLinked(linkEvent))
+                        if (guiObj.DoesLinkExist(linkEvent))
                         {
                             mystack.setError(STACKErrors.PARSE_FAILED, this.ToString() + ":  Event in object '" + guiObj + "' contains vars.  Cannot link a block of 'global' vars");
                             return;
                         }
-                        if (guiObj.Build(linkEvent, prg.decls.declList, extraStack, mystack))
+                        if (guiObj.CreateLink(linkEvent, prg.decls.declList, extraStack, mystack))
                         {
                             RS.sv.Set(1);
                             return;
@@ -193,7 +192,7 @@ namespace Sputnik
                     return;
                 }
             SputnikValue fileobj = Params[0].Compute(paramStack);
-            long offset = Convert.ToInt64(Params[1].Compute(paramStack));
+            long offset = (long)Params[1].Compute(paramStack);
             // With no third param the origin is "begin".
             string origin = Params.Count > 2 ? Params[2].Compute(paramStack).ToString() : "begin";
             if (fileobj.type == SVType.OBJECT)
@@ -210,7 +209,7 @@ namespace Sputnik
                     }
                     try
                     {
-                        switch (origin.ToUpper())
+                        switch (origin.ToLower())
                         {
                             case "begin":
                             case "":
@@ -326,7 +325,7 @@ namespace Sputnik
                 {
                     // The open FileStream becomes the script's file handle; it stays open until
                     // the script closes it.
-                    RS.sv.SetObj(file, SVObjType.FILE);
+                    RS.sv.SetObject(file, SVObjType.FILE);
                 }
                 else
                 {

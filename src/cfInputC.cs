@@ -29,7 +29,7 @@ namespace Sputnik
                     // With the GUI enabled no console read happens and RS is left untouched.
                     if (!Program.GuiEnabled)
                     {
-                        String temp = mystack.myInterp.c.gets();
+                        String temp = mystack.myInterp.c.ReadString();
                         RS.sv.Set(temp);
                     }
                     break;
@@ -38,8 +38,8 @@ namespace Sputnik
                     {
                         // The prompt is written with puts before gets, so it shows before input is
                         // awaited.
-                        mystack.myInterp.c.puts(paramStack.Pop(Params[0]).String());
-                        String temp = mystack.myInterp.c.gets();
+                        mystack.myInterp.c.Println(paramStack.Pop(Params[0]).String());
+                        String temp = mystack.myInterp.c.ReadString();
                         RS.sv.Set(temp);
                     }
                     break;

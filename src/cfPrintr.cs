@@ -87,7 +87,7 @@ namespace Sputnik
                 // A reference is followed and its target printed at the same depth, so it shows as
                 // the value it points to; a missing or null target prints as a null reference.
                 case SVType.REFERENCE:
-                    object obj = a.grefVehicle;
+                    object obj = a.GetDATA();
                     if (obj != null)
                     {
                         SputnikValue nextVehicle = (SputnikValue)obj;
@@ -128,7 +128,7 @@ namespace Sputnik
                         // List elements are numbered from zero in iteration order; hash entries
                         // are labelled by their string key instead.
                         int iSubCount = 0;
-                        foreach (SputnikValue arrayItem in ((SVList)a).List)
+                        foreach (SputnikValue arrayItem in a.GetArray().List)
                         {
                             // The depth is saved because it is changed for scalar items and must
                             // be restored before the next subscript line.
@@ -147,7 +147,7 @@ namespace Sputnik
                             tabs = GenTabs(iTabs);
                             iSubCount = iSubCount + 1;
                         }
-                        foreach (KeyValuePair<string, SputnikValue> pair in ((SVList)a).Hash)
+                        foreach (KeyValuePair<string, SputnikValue> pair in a.GetArray().GetHASH())
                         {
                             var oldtab = iTabs;
                             mystack.myInterp.Output.Write(tabs + "[" + MagicStrings.PRINT_TYPE_ARRAY_SUBSCRIPT_PREFIX + pair.Key + MagicStrings.PRINT_TYPE_ARRAY_SUBSCRIPT_SUFFIX);

@@ -31,11 +31,11 @@ namespace Sputnik
 
             SputnikValue p1 = paramStack.Pop(Params[0]);
             SputnikValue p2 = paramStack.Pop(Params[1]);
-            if (p1.Type() == SVType.OBJECT)
+            if (p1.Type == SVType.OBJECT)
             {
-                if (p1.Object().Type() == SVObjType.STREAM && p2.Type() == SVType.OBJECT)
+                if (p1.Object().Type == SVObjType.STREAM && p2.Type == SVType.OBJECT)
                 {
-                    if (p2.Object().Type() == SVObjType.STREAM)
+                    if (p2.Object().Type == SVObjType.STREAM)
                     {
                         try
                         {
@@ -68,7 +68,6 @@ namespace Sputnik
                             }
                         }
                         catch { RS.sv.Set(0); }
-                        return;
                     }
                 }
             }

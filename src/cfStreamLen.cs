@@ -19,7 +19,7 @@ namespace Sputnik
         {
             if (Params.Count != 1)
             {
-                STACKErrors.AddRuntimeErrorToStack(mystack, STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
+                mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
                     CV.ShowName(this, "StreamLen() requires 1 argument"));
                 return;
             }
@@ -29,7 +29,7 @@ namespace Sputnik
             if ((SputnikValue.GetType(sv1) == SVType.OBJECT) && (SputnikValue.getObjType(SputnikValue.GetObject(sv1)) == SVObjType.STREAM))
                 try
                 {
-                    MemoryStream stream = SputnikValue.GetStream(SputnikValue.GetObject(sv1));
+                    MemoryStream stream = (MemoryStream)SputnikValue.GetObject(sv1);
                     SputnikValue.int2sv(RS.sv, stream.Length);
                 }
                 catch

@@ -29,14 +29,14 @@ namespace Sputnik
                 return;
             }
             SputnikValue p1 = paramStack.Pop(Params[0]);
-            if (p1.Type() == SVType.OBJECT)
+            if (p1.Type == SVType.OBJECT)
             {
-                if (p1.Object().Type() == SVObjType.STREAM)
+                if (p1.Object().Type == SVObjType.STREAM)
                 {
                     try
                     {
-                        // A negative or non-convertible count throws and makes the result 0.
-                        int n = Convert.ToInt32(paramStack.Pop(Params[1]));
+                        // A negative count throws and makes the result 0.
+                        int n = (int)paramStack.Pop(Params[1]);
                         MemoryStream m = p1.Object().stream();
                         byte[] b = new byte[n];
                         // Read advances Position, so repeated calls return consecutive chunks.

@@ -1,11 +1,5 @@
 using System;
 using System.IO;
-using Parser.compiler.assembler;
-using Parser.compiler.parser;
-using Parser.compiler.intermediate;
-using Parser.compiler.interpreter;
-using Parser.compiler.lexer;
-using Parser.compiler.core;
 using System.Collections.Generic;
 
 namespace Sputnik

@@ -1,12 +1,6 @@
 using System;
 using System.IO;
-using Parser.compiler.assembler;
-using Parser.compiler.parser;
-using Parser.compiler.intermediate;
-using Parser.compiler.interpreter;
 using System.Collections.Generic;
-using Parser.compiler.lexer;
-using Parser.compiler.core;
 namespace Sputnik
 {
     /// <summary>

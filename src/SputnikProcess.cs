@@ -1,0 +1,64 @@
+using System;
+using System.Diagnostics;
+
+namespace Sputnik
+{
+    /// <summary>
+    /// A program to start: shell or direct start, the file, its working folder and arguments, and
+    /// whether Exec waits for it to end.
+    /// </summary>
+    public sealed class SputnikProcess
+    {
+        public bool bShell;
+        public string sFile;
+        public string sDir;
+        public string sArgs;
+        public int iID;
+        public int iShow;
+        public bool bWait;
+        public int iFlags;
+
+        public SputnikProcess(bool bShell, string sFile, string sDir, string sArgs, int iID, int iShow, bool bWait, int iFlags)
+        {
+            this.bShell = bShell;
+            this.sFile = sFile;
+            this.sDir = sDir;
+            this.sArgs = sArgs;
+            this.iID = iID;
+            this.iShow = iShow;
+            this.bWait = bWait;
+            this.iFlags = iFlags;
+        }
+
+        public static SputnikProcess Execute(bool bShell, string sFile, string sDir, string sArgs, int iID, int iShow, bool bWait, int iFlags)
+        {
+            return new SputnikProcess(bShell, sFile, sDir, sArgs, iID, iShow, bWait, iFlags);
+        }
+
+        /// <summary>
+        /// Starts the program; returns its exit code when waiting, else its process id. A program
+        /// that cannot be started raises FILE_NOT_FOUND and returns 0.
+        /// </summary>
+        public long Exec(STACK mystack)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(sFile, sArgs);
+            info.UseShellExecute = bShell;
+            if (sDir != "") info.WorkingDirectory = sDir;
+            try
+            {
+                using (Process p = Process.Start(info))
+                {
+                    if (p == null) return 0;
+                    if (!bWait) return p.Id;
+                    p.WaitForExit();
+                    return p.ExitCode;
+                }
+            }
+            catch (Exception e)
+            {
+                mystack.ThrowException(STACKErrors.FILE_NOT_FOUND, sFile + ": " + e.Message);
+                return 0;
+            }
+        }
+    }
+}
