@@ -1430,7 +1430,6 @@ namespace Sputnik
         public void MakeEmptyArray() { SetValueArray(); }
         public void SetArray() { SetValueArray(); }
         public void SetList() { SetValueArray(); }
-        public void mklist() { SetValueArray(); }
         public void BuildHASH() { SetValueArray(); }
         public void SetValueArray()
         {
@@ -1540,6 +1539,7 @@ namespace Sputnik
             if (GetArray() == null) SetValueArray();
             return GetArray();
         }
+        public SVList mklist() { return AsList(); }
         /// <summary>
         /// Follows references down to the final target. Returns null for a null or disposed target
         /// or for any non-array type.
