@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DBAccess;
-using Parser;
 
 namespace Sputnik
 {
@@ -200,7 +198,7 @@ namespace Sputnik
                     {
                         return;
                     }
-                    string input = mystack.myInterp.c.input();
+                    string input = mystack.myInterp.c.ReadString();
                     RS.sv.SetData(input);
                     break;
 
@@ -211,9 +209,9 @@ namespace Sputnik
                     }
                     // The prompt is written before the read so that it shows up ahead of the input
                     // cursor.
-                    mystack.myInterp.c.output(myUTILs.STRINGs.PostFixConvert(Params[0].GetItem(paramStack)));
+                    mystack.myInterp.c.Print(myUTILs.STRINGs.PostFixConvert(Params[0].GetItem(paramStack)));
 
-                    string input3 = mystack.myInterp.c.input();
+                    string input3 = mystack.myInterp.c.ReadString();
                     RS.sv.SetData(input3);
                     break;
                 default:

@@ -7,5 +7,6 @@ namespace Sputnik
     {
         public static int convertToInteger(SputnikValue sv) { return (int)sv; }
         public static string convertToString(SputnikValue sv) { return (string)sv; }
+        public static SVObjType as_GUI(SVObject o) { return o.Type; }
     }
 }

@@ -240,4 +240,9 @@ namespace Sputnik
         public string Message;
         public bool Cancel = false;
     }
+
+    /// <summary>
+    /// Checks the entered text; setting Cancel keeps the dialog open and shows Message.
+    /// </summary>
+    public delegate void InputBoxExValidatingHandler(object sender, InputBoxExValidatingArgs e);
 }

@@ -7,6 +7,11 @@ namespace Sputnik
     /// </summary>
     public sealed class MainGUI : Form
     {
+        /// <summary>
+        /// The debug entry of the program's menu; debug() enables or disables it.
+        /// </summary>
+        public ToolStripMenuItem debugToolStripMenuItem = new ToolStripMenuItem();
+
         public MainGUI()
         {
             ShowInTaskbar = false;

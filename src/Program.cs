@@ -19,6 +19,7 @@ namespace Sputnik
         public static Hotkey hotKeyHandler = null;
         public static bool GuiEnabled = false;
         public static MainGUI mainGUI;
+        public static MainGUI form { get { return mainGUI; } }
         public static IntPtr mainGUIHandle;
 
         /// <summary>
@@ -37,6 +38,15 @@ namespace Sputnik
         {
             cfDLLCall.theDLL.Dispose();
             Environment.Exit(0);
+        }
+        /// <summary>
+        /// Removes the control at the given index of the window's controls and disposes it.
+        /// </summary>
+        public static void KillControl(SPKWindow win, int id)
+        {
+            Control ctrl = win.Controls[id];
+            win.Controls.Remove(ctrl);
+            ctrl.Dispose();
         }
         public static bool InvokeStringMethod2(string typeName, string methodName, string stringParam)
         {

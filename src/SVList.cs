@@ -767,5 +767,6 @@ namespace Sputnik
 
 
 
+		public List<SputnikValue> getValue() { return GetARRAY(); }
 	}
 }

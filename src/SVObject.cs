@@ -56,5 +56,6 @@ namespace Sputnik
         {
             oVal = null;
         }
+        public SVObjType objtype { get { return Type; } }
     }
 }

@@ -701,6 +701,7 @@ namespace Sputnik
         public void setInt(int iVal) { SetValueINT32(iVal); }
         public void setL(object iVal) { SetValueAny(iVal); }
         public void setLong(long iVal) { SetValueINT64(iVal); }
+        public void i(long iVal) { SetValueINT64(iVal); }
         public static void int2sv(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
         public static void setSV(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
         public long LongVal { get { return (long)this; } set { SetValueINT64(value); } }
@@ -1065,6 +1066,7 @@ namespace Sputnik
         /// Stores any .NET value under the type that matches it: another value is copied, a number
         /// or text keeps its own type, bytes become BINARY and anything else an OBJECT.
         /// </summary>
+        public object this[int index] { set { SetValueAny(value); } }
         public void SetValueAny(object iVal)
         {
             switch (iVal)
@@ -1531,6 +1533,9 @@ namespace Sputnik
         public SVList values { get { return GetArray(); } }
         public SVList myList { get { return GetArray(); } }
         public SVList LIST { get { return GetArray(); } }
+        public static explicit operator SVList(SputnikValue x) { return x.AsList(); }
+        public SVList getList() { return AsList(); }
+        public SVList arr { get { return GetArray(); } set { FreeEverything(); vTYPE = SVType.ARRAY; vDATA = value; } }
         /// <summary>
         /// The value's list; a value that is not an array becomes an empty one first.
         /// </summary>
@@ -2881,6 +2886,7 @@ namespace Sputnik
 		public long ToLong() { return (long)this; }
 		public long getLong() { return (long)this; }
 		public long svGetLong() { return (long)this; }
+		public string svGetString() { return (string)this; }
 		public long toNative() { return (long)this; }
 		public double numberValue { get { return (double)this; } }
 		public long num { get { return (long)this; } set { SetValueINT64(value); } }
@@ -2954,6 +2960,7 @@ namespace Sputnik
         public string String() { return (string)this; }
         public string Str() { return (string)this; }
         public int number { get { return (int)this; } }
+        public override string ToString() { return (string)this; }
         public static implicit operator string(SputnikValue x)
         {
 			// Null data, such as a disposed value, gives "" rather than throwing.

@@ -88,6 +88,7 @@ namespace Sputnik
             public static int ParseInt(SputnikValue sv) { return (int)sv; }
             public static long ParseInt64(SputnikValue sv) { return (long)sv; }
             public static byte ParseUChar(SputnikValue sv) { return (byte)sv; }
+            public static string PostFixConvert(SputnikValue sv) { return (string)sv; }
         }
     }
 

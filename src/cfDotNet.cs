@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Sputnik.Global;
 
 namespace Sputnik
 {
@@ -28,12 +27,12 @@ namespace Sputnik
             // 0 to the script.
             RS.sv.addInt(0);
 
-            SputnikValue obj = Params[0].Solve(paramStack);
+            SputnikValue obj = Params[0].GetSV(paramStack);
 
-            if (obj.ValueType() == SVType.OBJECT && obj.ObjectType() == SVObjType.GUIOBJECT)
+            if (obj.TYPE() == SVType.OBJECT && obj.GetObjType() == SVObjType.GUIOBJECT)
             {
                 GUIObject gui = (GUIObject)(obj.Object());
-                GUIObjectType type = gui.ObjectType();
+                GUIObjectType type = gui.TYPE();
                 if (type == GUIObjectType.WINDOW)
                 {
                     // A window reports 1 once bLoaded is set, otherwise 0; this overwrites the
@@ -100,7 +99,7 @@ namespace Sputnik
 
             // Color.FromName yields an all-zero colour for an unknown name, so ToArgb gives 0 here
             // and no error is reported; a known name gives its packed alpha-red-green-blue value.
-            RS.sv.addInt(Convert.ToInt32((Color.FromName(Params[0].Solve(paramStack).GetString())).ToArgb()));
+            RS.sv.addInt(Convert.ToInt32((Color.FromName(Params[0].GetSV(paramStack).GetString())).ToArgb()));
 
             return;
         }

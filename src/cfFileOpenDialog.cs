@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Parser;
 using System.Windows.Forms;
-using WinFuncs;
 
 namespace Sputnik
 {
@@ -18,7 +16,7 @@ namespace Sputnik
             get { return "FileOpenDialog"; }
         }
 
-        public override void Call(ref object myObject, ref ReturnStruct RS, List<Parser.Computable> Params, STACK paramStack, STACK mystack)
+        public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
         {
             //a=FileOpenDialog("FileName", "Filter", "Title" [, flags [, "defaultExt"]]) returns a list of strings
             if (Params.Count() != 3 && Params.Count() != 4 && Params.Count() != 5)
@@ -73,17 +71,17 @@ namespace Sputnik
             {
                 // The return value is emptied and turned into a list, so one entry is pushed per
                 // selected file.
-                RS.sv.Empty();
+                RS.sv.ReInit();
                 SVList myList = RS.sv.getList();
-                myList.Empty();
+                myList.Clear();
 
                 foreach(String file in fd.FileNames)
-                    myList.pushback(new SputnikValue(file));
+                    myList.Push(new SputnikValue(file));
             }
             else
             {
                 // Cancel returns an empty string rather than an empty list.
-                RS.sv.setS("");
+                RS.sv.SetValueSTRING("");
             }
         }
     }

@@ -224,13 +224,13 @@ using System;
                                 // The parent must be a script object and must carry a GUIObject.
                                 // Anything else drops through to the "Non-GUIOBJECT" error after
                                 // this block.
-                                if (getSVType(parentX) == SVType.OBJECT) { if (Helpers.as_GUI(atom.getObject(parentX)) == SVObjType.GUIOBJECT) {
+                                if (parentX.TYPE() == SVType.OBJECT) { if (Helpers.as_GUI(atom.getObject(parentX)) == SVObjType.GUIOBJECT) {
                                         
-                                        GUIObject parent = getGUIObject(atom.getObject(parentX));
+                                        GUIObject parent = (GUIObject)atom.getObject(parentX);
                                         // Both the logical type and the wrapped Windows Forms
                                         // object are checked, because the cast to TabControl below
                                         // depends on the object really being a TabControl.
-                                        if (parent.GUIObjectType != GUIObjectType.TABSHEET || !(parent.myObj is TabControl)) {
+                                        if (parent.type != GUIObjectType.TABSHEET || !(parent.myObj is TabControl)) {
                                             mystack.e(STACKErrors.OBJECT_NULL, "Non-" + GUIObjectType.TABSHEET.ToString() + 
                                                 " GUIObject passed to " + this.GetType().Name + "!"); return; }
                                         // A destroyed parent is rejected before any page is
@@ -294,19 +294,19 @@ using System;
                                         "(GUIObject <parent_object>, " + "...)"); return; }
 
                                 SputnikValue parentX = getValue(Params[1], paramStack);
-                                if (getSVType(parentX) == SVType.OBJECT) {
+                                if (parentX.TYPE() == SVType.OBJECT) {
                                     if (Helpers.as_GUI(atom.getObject(parentX)) == SVObjType.GUIOBJECT) {
 
                                         // At this point, the first parameter is a GUIObject; if it can have children,
                                         // we jump to the appropriate section and attempt a command.
-                                        GUIObject parent = getGUIObject(atom.getObject(parentX));
+                                        GUIObject parent = (GUIObject)atom.getObject(parentX);
                                         // A destroyed parent is refused before the type of child
                                         // is even considered.
                                         if (parent.Disposed) { mystack.e(STACKErrors.OBJECT_NULL, this.GetType().Name + ": The GUIObject would be, as it has been destroyed!"); return; } 
 
                                         // Parents that cannot hold children skip the inner switch
                                         // and get the "Invalid parent object" error.
-                                        if (parent.canHaveChildren()) {
+                                        if (parent.CanContainObjects()) {
                                         switch (fn) {
 
                                             #region "MENU"

@@ -28,7 +28,7 @@ namespace Sputnik
             }
 
             SputnikValue myi = Params[0].getsValue(paramStack);
-            SVObject myis = myi.sVobj;
+            SVObject myis = myi.GetObject();
 
             // Both the value type and the object type are checked before the cast below. Anything
             // else, including a GUI object that is not a data grid, falls through to the error at
@@ -62,8 +62,8 @@ namespace Sputnik
                                     SputnikValue s = new SputnikValue();
                                     SVList k2 = (SVList)s;
                                     k2.Clear();
-                                    k2.Add(new SVnumber(tx.RowIndex));
-                                    k2.Add(new SVnumber(tx.ColumnIndex));
+                                    k2.Add(new SputnikValue(tx.RowIndex));
+                                    k2.Add(new SputnikValue(tx.ColumnIndex));
                                     k.Add(s);
                                 }
                             }
@@ -85,7 +85,7 @@ namespace Sputnik
                                 k.Clear();
                                 foreach (DataGridViewRow tx in sr)
                                 {
-                                    k.Add(new SVnumber(tx.Index));
+                                    k.Add(new SputnikValue(tx.Index));
                                 }
                             }
                             return;
@@ -105,7 +105,7 @@ namespace Sputnik
                                 k.Clear();
                                 foreach (DataGridViewColumn tx in sc)
                                 {
-                                    k.Add(new SVnumber(tx.Index));
+                                    k.Add(new SputnikValue(tx.Index));
                                 }
                             }
                             return;
@@ -406,7 +406,7 @@ namespace Sputnik
                                 DataGridView tmp = (DataGridView)myd.myObj;
                                 foreach (DataGridViewColumn x in tmp.Columns)
                                 {
-                                    k.Add(new SVstring((string)x.HeaderText));
+                                    k.Add(new SputnikValue((string)x.HeaderText));
                                 }
                             }
                             return;

@@ -33,8 +33,8 @@ namespace Sputnik
 			
 			// The first argument must be a script object that wraps a GUI control; any other value
 			// ends with an error and leaves the return value untouched.
-			if (Object1.GetSVType() == SVType.OBJECT && obj.GetSVObjType() == SVObjType.GUIOBJECT) {
-				GUIObject go = obj.ToGUIObject();
+			if (Object1.GetSVType() == SVType.OBJECT && obj.Type == SVObjType.GUIOBJECT) {
+				GUIObject go = (GUIObject)obj;
 				object o = go.myObj;
 				string prop = Params[1].Compute(paramStack).ToString();
 				Type t = o.GetType();
@@ -48,7 +48,7 @@ namespace Sputnik
 						object[] index = null;
 						object val = t.InvokeMember(prop, flag, binder, o, index);
 						if (!SetSVDataFromObject(RS.sv, val))
-							mystack.AddError(STACKErrors.FUNCTION_ERROR, $"{this.Name}: La propriété '{prop}' a un type inconnu '{val.GetType().ToString()}'.");
+							mystack.AddError(STACKErrors.FUNCTION_EXCEPTION, $"{this.Name}: La propriété '{prop}' a un type inconnu '{val.GetType().ToString()}'.");
 						return;
 					}
 				}

@@ -17,15 +17,15 @@ namespace Sputnik
 			}
 
 			SputnikValue tGenLB = Params[0].getVal(paramStack);
-			SVObject tSGUIO = tGenLB.ToObject();
+			SVObject tSGUIO = tGenLB.GetObject();
 			// The value must be an object wrapping a GUI object whose kind is a list box; every
 			// method below casts myObj to ListBox on that basis.
-			if (tGenLB.Type != SVType.OBJECT || tSGUIO.Type != SVObjType.GUIOBJECT || tSGUIO.ToGUIObj().Type != GUIObjectType.LISTBOX)
+			if (tGenLB.Type != SVType.OBJECT || tSGUIO.Type != SVObjType.GUIOBJECT || ((GUIObject)tSGUIO).type != GUIObjectType.LISTBOX)
 			{
 				mystack.SetError(STACKErrors.OBJECT_NULL, this.Name + " parameter #0 is an invalid GUI Form & control package");
 				return;
 			}
-			GUIObject tGUIO = tSGUIO.ToGUIObj();
+			GUIObject tGUIO = (GUIObject)tSGUIO;
 
 			// Method names are matched without regard to case.
 			string tMethodName = ((string)Params[1].getVal(paramStack)).ToLower();
@@ -50,7 +50,7 @@ namespace Sputnik
 					ListBox tLBG = (ListBox)tGUIO.myObj;
 					// The return value is turned into an array and emptied before filling, so
 					// earlier contents of the return slot never leak into the result.
-					RS.sv.ToArray();
+					RS.sv.SetValueArray();
 					SVList tAGL = RS.sv.ToList();
 					tAGL.clear();
 					foreach (object tO in tLBG.Items)
@@ -115,7 +115,7 @@ namespace Sputnik
 					}
 					// Keyed entries are added after the list entries; null values are skipped in
 					// both passes.
-					foreach (KeyValuePair<string, SputnikValue> i in tSL.Map)
+					foreach (KeyValuePair<string, SputnikValue> i in tSL.GetHASH())
 					{
 						if (!i.Value.IsNull)
 						{
@@ -168,7 +168,7 @@ namespace Sputnik
 						}
 						// Keyed entries are inserted after the list entries, following them in the
 						// list box.
-						foreach (KeyValuePair<string, SputnikValue> j in tSL3.Map)
+						foreach (KeyValuePair<string, SputnikValue> j in tSL3.GetHASH())
 						{
 							if (!j.Value.IsNull)
 							{
@@ -280,7 +280,7 @@ namespace Sputnik
 					{
 						// With nothing selected, SelectedItem is null and ToString throws, so the
 						// catch turns "no selection" into -1.
-						RS.sv.SetString(tLBS.SelectedItem.ToString());
+						RS.sv.SetValueSTRING(tLBS.SelectedItem.ToString());
 					}
 					catch
 					{

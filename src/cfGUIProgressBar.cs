@@ -25,17 +25,17 @@ namespace Sputnik
         {
             if (Params.Count < 2) { mystack.Error(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + " requires at least 2  parameters!"); return; }
             SputnikValue one = Params[0].Evaluate(paramStack);
-            SVObject one_obj = one.obj_sv;
+            SVObject one_obj = one.GetObject();
             if (one.type == SVType.OBJECT)
             {
-                if (one_obj.ty == SVObjType.GUIOBJECT)
+                if (one_obj.Type == SVObjType.GUIOBJECT)
                 {
-                    if (one_obj.AsGUIObject().type == GUIObjectType.PROGRESSBAR)
+                    if (((GUIObject)one_obj).type == GUIObjectType.PROGRESSBAR)
                     {
-                        GUIObject guiObject = one_obj.AsGUIObject();
+                        GUIObject guiObject = ((GUIObject)one_obj);
                         // Matching is case-insensitive because both option strings are lowered
                         // before the switch.
-                        string s1 = Params[1].Evaluate(paramStack).AsString.ToLower();
+                        string s1 = Params[1].Evaluate(paramStack).AsString().ToLower();
                         switch (s1)
                         {
                             case "blocks":
@@ -51,7 +51,7 @@ namespace Sputnik
                                     // The cast relies on the PROGRESSBAR type check above; the
                                     // wrapped object is assumed to be a Windows Forms ProgressBar.
                                     var progressBar = (ProgressBar)guiObject.myObj;
-                                    string s2 = Params[2].Evaluate(paramStack).AsString.ToLower();
+                                    string s2 = Params[2].Evaluate(paramStack).AsString().ToLower();
                                     switch (s2)
                                     {
                                         case "falseexists":

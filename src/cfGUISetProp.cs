@@ -56,7 +56,7 @@ namespace Sputnik
                 // to the generic error below.
                 if (svo.objtype == SVObjType.GUIOBJECT)
                 {
-                    GUIObject ob = svo.GUIObj;
+                    GUIObject ob = (GUIObject)svo;
 
                     Object thisobj = ob.myObj;
                     string propName = Params[1].Execute(paramStack).value.value.svstr;
@@ -77,7 +77,7 @@ namespace Sputnik
                         // A false result means no conversion rule matched the property type. The
                         // property is left unchanged in that case.
                         bool didSetData = SetOjectDataFromSV(pi, thisobj, propValue);
-                        if (!didSetData) { mystack.pushError(STACKErrors.FUNCTION_ERROR, Name + " the property " + propName + " cannot be assigned " + " of type:" + pi.PropertyType.ToString() + "."); return; }
+                        if (!didSetData) { mystack.pushError(STACKErrors.FUNCTION_EXCEPTION, Name + " the property " + propName + " cannot be assigned " + " of type:" + pi.PropertyType.ToString() + "."); return; }
 
                         RS.sv.value.value.svlong = 1;
                         return;
@@ -107,11 +107,11 @@ namespace Sputnik
                 // type equals the property type exactly. This check runs before any per-type
                 // conversion below. A wrapped value of a different type falls through to those
                 // conversions.
-                if ((value.value.value.svobject.objtype == SVObjType.PRIMITIVE))
+                if ((value.value.value.svobject.objtype == SVObjType.OBJECT))
                 {
-                    if ((value.value.value.svobject.PrimObj.myObj.GetType() == prop.PropertyType))
+                    if ((value.value.value.svobject.oVal.GetType() == prop.PropertyType))
                     {
-                        prop.SetValue(a, value.value.value.svobject.PrimObj.myObj, null);
+                        prop.SetValue(a, value.value.value.svobject.oVal, null);
                         return true;
                     }
                 }
@@ -259,10 +259,10 @@ namespace Sputnik
                 {
                     if ((value.value.value.svobject.objtype == SVObjType.GUIOBJECT))
                     {
-                        GUIObject ob = value.value.value.svobject.GUIObj;
+                        GUIObject ob = (GUIObject)value.value.value.svobject;
                         // The value is cast to MainMenu only when the GUI object is tagged as a
                         // menu.
-                        if (ob.objecttype == GUIObjectType.MENU)
+                        if (ob.type == GUIObjectType.MENU)
                         {
                             prop.SetValue(a, (MainMenu)(ob.myObj), null);
                         }
@@ -276,10 +276,9 @@ namespace Sputnik
                 // Those two bytes are swapped to get the 0xRRGGBB order that Color.FromArgb
                 // expects. Example: c = 0x112233 gives d = 0x332211.
                 int c = value.value.value.svint;
-                // The byte above bit 23 of c is dropped by these masks. The high byte of d, which
-                // FromArgb reads as alpha, is therefore always 0.
+                // The byte above bit 23 of c is dropped by these masks; the colour is set opaque.
                 int d = ((c & 255) << 16) | (c & 65280) | ((c & 16711680) >> 16);
-                prop.SetValue(a, (Color.FromArgb(d)), null);
+                prop.SetValue(a, (Color.FromArgb(255, Color.FromArgb(d))), null);
 
             }
 

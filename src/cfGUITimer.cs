@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Parser;
 namespace Sputnik
 {
     /// <summary>
@@ -30,17 +29,17 @@ namespace Sputnik
                 return;
             }
             SputnikValue descriptor = GLOBAL.evaluateComputable(Params[0], paramStack);
-            SVObject obj = descriptor.svo;
+            SVObject obj = descriptor.GetObject();
             // Both the value type and the object kind are tested before guiObj is read; anything
             // else falls through to the "incorrectly defined GUIObject" error at the end.
             if (descriptor.type == SVType.OBJECT && obj.type == SVObjType.GUIOBJECT)
             {
-                if (obj.guiObj.type == GUIObjectType.TIMER)
+                if (((GUIObject)obj).type == GUIObjectType.TIMER)
                 {
-                    GUIObject guiObj = obj.guiObj;
+                    GUIObject guiObj = ((GUIObject)obj);
                     // Quotes are stripped so the literal "start" and the bare word start select
                     // the same case; matching is case-sensitive, so "Start" is an unknown action.
-                    string function = F.removeQuotes(GLOBAL.evaluateComputable(Params[1], paramStack).strData);
+                    string function = F.removeQuotes(GLOBAL.evaluateComputable(Params[1], paramStack).GetString());
                     switch (function)
                     {
                         case "start":

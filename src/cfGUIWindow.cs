@@ -31,11 +31,11 @@ namespace Sputnik
                 SVObject svo1 = p1.Object();
                 // Both checks are needed because a non-window first argument falls through to the
                 // shared error after this block.
-                if (p1.Type() == SVType.OBJECT && svo1.Type() == SVObjType.GUIOBJECT)
+                if (p1.Type == SVType.OBJECT && svo1.Type == SVObjType.GUIOBJECT)
                 {
-                    if (svo1.obj().Type() == GUIObjectType.WINDOW)
+                    if (((GUIObject)svo1).type == GUIObjectType.WINDOW)
                     {
-                        GUIObject win1 = svo1.obj();
+                        GUIObject win1 = (GUIObject)svo1;
                         string op = paramStack.Pop(Params[1]).String().ToLower();
 
                         switch (op)
@@ -55,7 +55,7 @@ namespace Sputnik
                                 {
                                     // An object third argument is skipped yet still returns 1; a
                                     // non-numeric id throws inside the try and returns 0.
-                                    if (p3.Type() != SVType.OBJECT)
+                                    if (p3.Type != SVType.OBJECT)
                                         Program.KillControl(spkWin1, Convert.ToInt32(p3.String()));
                                     RS.sv.Int = 1;
                                 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using Parser;
 
 namespace Sputnik
 {
@@ -38,7 +37,7 @@ namespace Sputnik
 	        IntPtr hWnd = new IntPtr(0);
 			// Only the first argument is read, as the handle of the tooltip. Empty text, zero
 			// coordinates and a count of 0 go with it to the native call.
-			Sputtnik.ConvertIntPtr64(ref hWnd, COREAccess.Compute(Params[0], paramStack).Object);
+			Sputtnik.ConvertIntPtr64(ref hWnd, COREAccess.Compute(Params[0], paramStack).GetDATAObj());
 			IntPtr newHWND = DLLCall(0, szText, x, y, hWnd);
 			// Returns the handle given back by the native call as a 64-bit integer.
 			RS.sv.SetValue((long)Sputtnik.ConvertIntPtr64(ref newHWND));

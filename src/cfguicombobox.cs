@@ -27,14 +27,14 @@ namespace Sputnik
             if (paramCount >= 2)
             {
                 var var1 = mystack.eval(Params[0], paramStack);
-                var sv1 = var1.val;
+                var sv1 = var1.GetObject();
                 if (var1.type == SVType.OBJECT)
                 {
                     // Both the value kind and the GUI object kind are checked, so the casts of
                     // myObj to ComboBox below rely on objType being COMBOBOX.
-                    if (sv1.type == SVObjType.GUIOBJECT && sv1.GUIObject.objType == GUIObjectType.COMBOBOX)
+                    if (sv1.type == SVObjType.GUIOBJECT && ((GUIObject)sv1).type == GUIObjectType.COMBOBOX)
                     {
-                        var myObject2 = sv1.GUIObject;
+                        var myObject2 = (GUIObject)sv1;
                         // The sub-function name is matched case-sensitively and exactly against
                         // the case labels below.
                         var function = mystack.eval(Params[1], paramStack).ToString();
@@ -54,7 +54,7 @@ namespace Sputnik
                                 // gives an empty list.
                                 RS.sv = new SputnikValue();
                                 RS.sv.arr = new SVList();
-                                RS.sv.arr.list = new List<SputnikValue>();
+                                RS.sv.arr.list.Clear();
                                 foreach (object item in combob2.Items)
                                     RS.sv.arr.list.Add(new SputnikValue(item.ToString()));
                                 break;
@@ -83,7 +83,7 @@ namespace Sputnik
                                     {
                                         // Null entries are skipped, so the control can end up with
                                         // fewer items than the list had.
-                                        if (!item.IsNull())
+                                        if (!item.IsNull)
                                         {
                                             combob3.Items.Add(item.ToString());
                                         }
@@ -121,14 +121,14 @@ namespace Sputnik
                                     // the values of keyed entries are added, never the keys.
                                     foreach (var item in sv4.arr.list)
                                     {
-                                        if (!item.IsNull())
+                                        if (!item.IsNull)
                                         {
                                             combob4.Items.Add(item.ToString());
                                         }
                                     }
-                                    foreach (var pair in sv4.arr.varlist)
+                                    foreach (var pair in sv4.arr.GetHASH())
                                     {
-                                        if (!pair.Value.IsNull())
+                                        if (!pair.Value.IsNull)
                                         {
                                             combob4.Items.Add(pair.Value.ToString());
                                         }
@@ -182,15 +182,15 @@ namespace Sputnik
                                     {
                                         foreach (var item in sv6.arr.list)
                                         {
-                                            if (!item.IsNull())
+                                            if (!item.IsNull)
                                             {
                                                 combob6.Items[idx2] = item.ToString();
                                                 idx2++;
                                             }
                                         }
-                                        foreach (var pair in sv6.arr.varlist)
+                                        foreach (var pair in sv6.arr.GetHASH())
                                         {
-                                            if (!pair.Value.IsNull())
+                                            if (!pair.Value.IsNull)
                                             {
                                                 combob6.Items[idx2] = pair.Value.ToString();
                                                 idx2++;

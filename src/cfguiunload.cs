@@ -1,13 +1,8 @@
 using System;
 using System.Data.SqlClient;
 using System.Transactions;
-using SPIClient;
 using System.Collections.Generic;
-using Parser.compiler.interpreter;
-using Parser.compiler.intermediate;
-using Parser.compiler.core;
 using System.Windows.Forms;
-using Parser.compiler.assembler;
 
 
 namespace Sputnik
@@ -46,7 +41,7 @@ namespace Sputnik
                     GUIObject _gui_object = SVO.getGUIObject(tmp);
                     // Only window objects can be closed; any other GUI object type raises an error
                     // and keeps the 0 result.
-                    switch (_gui_object.objType)
+                    switch (_gui_object.type)
                     {
                     case GUIObjectType.WINDOW :
                     {

@@ -1,0 +1,218 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Interpreter.Tests
+{
+    public class GuiTests
+    {
+        const string Win = "$w = GUICREATE(\"WINDOW\", \"Main\", 300, 200, 10, 20);\n";
+
+        [Fact]
+        public void WindowIsCreatedShownAndItsPropertiesReadAndSet()
+        {
+            Assert.Equal("Main|300x200|10,20\n1110\n5,7|1|255\n1|0|110\n",
+                ScriptRunner.Run(Win +
+                    "$l = GUIGETPROP($w, \"Location\");\n" +
+                    "PRINT(GUIGETPROP($w, \"Text\"), \"|\", GUIGETPROP($w, \"Width\"), \"x\", GUIGETPROP($w, \"Height\"), \"|\", $l[0], \",\", $l[1], \"\\n\");\n" +
+                    "PRINT(GUI_SET_PROP_NAME($w, \"Visible\", 1), GUIGETPROP($w, \"Visible\"), HWND() > 0, GUIStatus($w), DoEvents(), \"\\n\");\n" +
+                    "$b = GUICREATE(\"LABEL\", $w, \"Lab\");\n" +
+                    "GUI_SET_PROP_NAME($b, \"Location\", Array(5, 7));\n$l = GUIGETPROP($b, \"Location\");\n" +
+                    "PRINT($l[0], \",\", $l[1], \"|\", GUI_SET_PROP_NAME($b, \"BackColor\", 0xFF), \"|\", GUIGETPROP($b, \"BackColor\"), \"\\n\");\n" +
+                    "PRINT(guiwindow($w, \"destroy\", 0), \"|\", guiwindow($w, \"destroy\", 3), \"|\", guiunload($w), debug(1), debug(0), \"\\n\");\n"));
+        }
+
+        [Fact]
+        public void ControlsAreCreatedInTheirContainersAndRead()
+        {
+            Assert.Equal("Press|Changed|1\n11|Group|Inner|Page|1|rich\n0|5|File|1\n",
+                ScriptRunner.Run(Win +
+                    "$b = GUICREATE(\"BUTTON\", $w, \"Press\", 10, 10, 80, 25);\n" +
+                    "PRINT(GUIGETPROP($b, \"Text\"), \"|\", GUI_SET_PROP_NAME($b, \"Text\", \"Changed\") ? GUIGETPROP($b, \"Text\") : \"\", \"|\", GUI_SET_PROP_NAME($b, \"Enabled\", 0) - GUIGETPROP($b, \"Enabled\"), \"\\n\");\n" +
+                    "$k = GUICREATE(\"CHECKBOX\", $w, \"Check\");\n$g = GUICREATE(\"GROUPBOX\", $w, \"Group\");\n$l = GUICREATE(\"LABEL\", $g, \"Inner\");\n" +
+                    "$t = GUICREATE(\"TAB\", $w);\n$p = GUICREATE(\"TABPAGE\", $t, \"Page\");\n$m = GUICREATE(\"MULTILINETEXTBOX\", $p, \"line\");\n$r = GUICREATE(\"RICHTEXTBOX\", $w, \"rich\");\n" +
+                    "PRINT(GUI_SET_PROP_NAME($k, \"CheckState\", 1), GUIGETPROP($k, \"Checked\"), \"|\", GUIGETPROP($g, \"Text\"), \"|\", GUIGETPROP($l, \"Text\"), \"|\", GUIGETPROP($p, \"Text\"), \"|\", GUIGETPROP($m, \"Multiline\"), \"|\", GUIGETPROP($r, \"Text\"), \"\\n\");\n" +
+                    "$x = GUICREATE(\"WINDOW_RAW\", \"Raw\", 100, 100, 5, 6);\n$mm = GUICREATE(\"MENU\", $x);\n$mi = GUICREATE(\"MENUITEM\", $mm, \"File\");\n" +
+                    "PRINT(GUIGETPROP($x, \"ControlBox\"), \"|\", GUIGETPROP($x, \"Left\"), \"|\", GUIGETPROP($mi, \"Text\"), \"|\", GUI_SET_PROP_NAME($x, \"Font\", GUIGETPROP($w, \"Font\")), \"\\n\");\n"));
+        }
+
+        [Fact]
+        public void ListBoxComboBoxAndDataGridHoldAndChangeTheirItems()
+        {
+            Assert.Equal("1|10|axbc|1|2|b|11|xb\n1|1|onefour|1|TWO\n11|2|Bob42|NameAge|1|0|z\n",
+                ScriptRunner.Run(Win +
+                    "$lb = GUICREATE(\"LISTBOX\", $w, 10, 10, 100, 100);\n" +
+                    "PRINT(GUIListBox($lb, \"adda\", Array(\"a\", \"b\", \"k\" => \"c\")), \"|\", GUIListBox($lb, \"insert\", \"x\", 1), GUIListBox($lb, \"insert\", \"y\", 9), \"|\");\n" +
+                    "$i = GUIListBox($lb, \"get\");\nPRINT($i[0], $i[1], $i[2], $i[3], \"|\", GUIListBox($lb, \"selectedindex\", 2), \"|\", GUIListBox($lb, \"selectedindex\"), \"|\", GUIListBox($lb, \"selectedtext\"), \"|\");\n" +
+                    "PRINT(GUIListBox($lb, \"removea\", 0), GUIListBox($lb, \"remove\", \"c\"), \"|\");\n$i = GUIListBox($lb, \"get\");\nPRINT($i[0], $i[1], \"\\n\");\n" +
+                    "$c = GUICREATE(\"COMBOBOX\", $w);\n" +
+                    "PRINT(GUI.ComboBox($c, \"Add\", Array(\"one\", \"two\")), \"|\", GUI.ComboBox($c, \"AddDict\", Array(\"k\" => \"four\")), \"|\");\n" +
+                    "$l = GUI.ComboBox($c, \"GetList\");\nPRINT($l[0], $l[2], \"|\", GUI.ComboBox($c, \"SetSelectedIndex\", \"TWO\", 1), \"|\", GUI.ComboBox($c, \"SelectNextItem\", 1) ? GUI.ComboBox($c, \"GetSelectedIndex\") : \"\", \"\\n\");\n" +
+                    "$g = GUICREATE(\"DATAGRID\", $w, 1);\n" +
+                    "PRINT(guidatagrid($g, \"addcolumns\", Array(\"Name\", \"Age\")), guidatagrid($g, \"setheaders\", Array(\"Bob\", \"42\")), \"|\", guidatagrid($g, \"indexcolumn\"), \"|\");\n" +
+                    "$h = guidatagrid($g, \"columns\");\n" +
+                    "PRINT(guidatagrid($g, \"isselected\", 0, 0), guidatagrid($g, \"isselected\", 1, 0), \"|\", $h[0], $h[1], \"|\", guidatagrid($g, \"removecolumn\", 1, 0, \"z\"), \"|\", guidatagrid($g, \"removecolumnwithheaderat\", 5), \"|\", guidatagrid($g, \"isselected\", 1, 0), \"\\n\");\n"));
+        }
+
+        [Fact]
+        public void TimerAndProgressBarAreDriven()
+        {
+            Assert.Equal("01150|12001|0\n10|1\n",
+                ScriptRunner.Run(Win +
+                    "$t = GUICREATE(\"TIMER\", $w, 50);\n" +
+                    "PRINT(_GUITIMER($t, \"enabled\"), _GUITIMER($t, \"start\"), _GUITIMER($t, \"enabled\"), _GUITIMER($t, \"interval\"), \"|\");\n" +
+                    "PRINT(_GUITIMER($t, \"setInterval\", 200), _GUITIMER($t, \"interval\"), _GUITIMER($t, \"stop\"), \"|\", _GUITIMER($t, \"enabled\"), \"\\n\");\n" +
+                    "$p = GUICREATE(\"PROGRESSBAR\", $w, 1, 2, 200, 15);\n" +
+                    "PRINT(GUIProgressBarStyle($p, \"blocks\", \"marquee\"), GUIProgressBarStyle($p, \"blocks\", \"nothing\"), \"|\", GUI_SET_PROP_NAME($p, \"Value\", 40) * GUIGETPROP($p, \"Value\") / 40, \"\\n\");\n"));
+        }
+
+        [Fact]
+        public void ModalDialogsReturnWhatTheUserEnteredOrNothingOnCancel()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "gui-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, "x");
+            try
+            {
+                Task keys = Task.Run(() =>
+                {
+                    X11.SendKeys("AskTitle", "h", "i", "Return");
+                    X11.SendKeys("PickOne", "Return");
+                    X11.SendKeys("PickTwo", "Escape");
+                    X11.SendKeys("Browse For Folder", "Return");
+                });
+                string output = ScriptRunner.Run(
+                    "PRINT(\"[\", InputBoxEx(\"AskTitle\", \"Prompt\", \"default\"), \"]\");\n" +
+                    "$r = FileOpenDialog(\"" + file + "\", \"Text|*.txt\", \"PickOne\");\nPRINT(\"[\", $r[0], \"]\");\n" +
+                    "PRINT(\"[\", FileOpenDialog(\"\", \"All|*.*\", \"PickTwo\", 1), \"]\");\n" +
+                    "PRINT(\"[\", cffolderselectdialog(\"" + Path.GetDirectoryName(file) + "\", \"desktop\", 1, \"Choose\"), \"]\");\n");
+                keys.GetAwaiter().GetResult();
+                Assert.Equal("[hi][" + file + "][][" + Path.GetDirectoryName(file) + "]", output);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void OtherFunctionsOfTheGuiFilesRun()
+        {
+            Assert.Equal("-65536|0|0\n", ScriptRunner.Run("PRINT(GetRValue(\"Red\"), \"|\", or_consolestate(), \"|\", toolTipKill(123), \"\\n\");\n"));
+        }
+
+        [Fact]
+        public void WrongArgumentsAndObjectsAreReportedAsErrors()
+        {
+            string[][] cases =
+            {
+                new[] { "GUICREATE(\"SLIDER\", $w);", "OBJECT_NULL", "Invalid SUBFUNCTION 'SLIDER'" },
+                new[] { "GUICREATE(\"BUTTON\", 5, \"x\");", "OBJECT_NULL", "Non-GUIOBJECT passed" },
+                new[] { "GUICREATE(\"LABEL\", GUICREATE(\"BUTTON\", $w, \"x\"), \"y\");", "OBJECT_NULL", "Invalid parent object" },
+                new[] { "GUICREATE(\"TIMER\", $w);", "FUNCTION_WRONG_PARAM_COUNT", "int <tick_time>" },
+                new[] { "GUIGETPROP($w, \"NoSuchProp\");", "OBJECT_NULL", "'NoSuchProp'" },
+                new[] { "GUI_SET_PROP_NAME($w, \"Handle\", 5);", "OBJECT_NULL", "property Handle does not have a field" },
+                new[] { "GUI_SET_PROP_NAME($w, \"Cursor\", \"Nope\");", "FUNCTION_EXCEPTION", "property Cursor cannot be assigned" },
+                new[] { "_GUITIMER($w, \"start\");", "OBJECT_NULL", "incorrectly defined GUIObject" },
+                new[] { "_GUITIMER(GUICREATE(\"TIMER\", $w, 9), \"Start\");", "OBJECT_NULL", "incorrect function name Start" },
+                new[] { "GUIListBox(GUICREATE(\"LISTBOX\", $w), \"adda\", \"x\");", "OBJECT_NULL", "incorrect type of parameter #3" },
+                new[] { "GUI.ComboBox($w, \"GetList\");", "OBJECT_NULL", "GUI.ComboBox/EXPECTED A COMBOBOX!" },
+                new[] { "GUI.ComboBox($w);", "FUNCTION_WRONG_PARAM_COUNT", "GUI.ComboBox/TOO MANY PARAMS!" },
+                new[] { "guidatagrid(GUICREATE(\"DATAGRID\", $w, 1), \"setheaders\", 1);", "FUNCTION_WRONG_PARAM_TYPE", "must be of type array" },
+                new[] { "GUIProgressBarStyle($w, \"blocks\", \"false\");", "OBJECT_NULL", "Could not find the supplied object" },
+                new[] { "guiwindow($w, \"resize\", 1);", "OBJECT_NULL", "resize is not a valid operation" },
+                new[] { "guiunload(GUICREATE(\"BUTTON\", $w, \"x\"));", "OBJECT_NULL", "not a window" },
+                new[] { "GUIStatus(5);", "OBJECT_NULL", "GUIStatus()" },
+                new[] { "DoEvents(1);", "FUNCTION_WRONG_PARAM_COUNT", "DoEvents()" },
+                new[] { "InputBoxEx(\"a\");", "FUNCTION_WRONG_PARAM_COUNT", "Requires 3 Parameters" },
+                new[] { "FileOpenDialog(\"a\");", "FUNCTION_WRONG_PARAM_COUNT", "FileOpenDialog" },
+                new[] { "cffolderselectdialog(\"a\");", "FUNCTION_WRONG_PARAM_COUNT", "requires 2 arguments" },
+                new[] { "toolTipKill();", "FUNCTION_WRONG_PARAM_COUNT", "should be 1" },
+            };
+            foreach (string[] c in cases)
+            {
+                string output = ScriptRunner.Run(Win + c[0] + "\nPRINT(\"after\");\n");
+                Assert.Contains("ERROR #" + c[1], output);
+                Assert.Contains(c[2], output);
+                Assert.DoesNotContain("after", output);
+            }
+        }
+
+        /// <summary>
+        /// Sends key presses to a window of the program, found by its title, as X events.
+        /// </summary>
+        static class X11
+        {
+            [StructLayout(LayoutKind.Sequential, Size = 192)]
+            struct XKeyEvent
+            {
+                public int type; public IntPtr serial; public int send_event; public IntPtr display;
+                public IntPtr window, root, subwindow, time; public int x, y, x_root, y_root;
+                public uint state, keycode; public int same_screen;
+            }
+            const string Lib = "libX11.so.6";
+            [DllImport(Lib)] static extern IntPtr XOpenDisplay(IntPtr name);
+            [DllImport(Lib)] static extern int XCloseDisplay(IntPtr d);
+            [DllImport(Lib)] static extern IntPtr XDefaultRootWindow(IntPtr d);
+            [DllImport(Lib)] static extern int XQueryTree(IntPtr d, IntPtr w, out IntPtr root, out IntPtr parent, out IntPtr children, out uint n);
+            [DllImport(Lib)] static extern int XFetchName(IntPtr d, IntPtr w, out IntPtr name);
+            [DllImport(Lib)] static extern int XFree(IntPtr p);
+            [DllImport(Lib)] static extern IntPtr XStringToKeysym(string s);
+            [DllImport(Lib)] static extern byte XKeysymToKeycode(IntPtr d, IntPtr keysym);
+            [DllImport(Lib)] static extern int XSendEvent(IntPtr d, IntPtr w, bool propagate, IntPtr mask, ref XKeyEvent e);
+            [DllImport(Lib)] static extern int XFlush(IntPtr d);
+
+            static IntPtr Find(IntPtr d, IntPtr w, string title)
+            {
+                IntPtr name, root, parent, children;
+                uint n;
+                if (XFetchName(d, w, out name) != 0 && name != IntPtr.Zero)
+                {
+                    bool found = Marshal.PtrToStringAnsi(name) == title;
+                    XFree(name);
+                    if (found) return w;
+                }
+                IntPtr hit = IntPtr.Zero;
+                if (XQueryTree(d, w, out root, out parent, out children, out n) != 0 && children != IntPtr.Zero)
+                {
+                    for (int i = 0; i < n && hit == IntPtr.Zero; i++)
+                        hit = Find(d, Marshal.ReadIntPtr(children, i * IntPtr.Size), title);
+                    XFree(children);
+                }
+                return hit;
+            }
+
+            public static void SendKeys(string title, params string[] keys)
+            {
+                IntPtr d = XOpenDisplay(IntPtr.Zero);
+                try
+                {
+                    IntPtr w = IntPtr.Zero;
+                    for (int i = 0; i < 600 && w == IntPtr.Zero; i++)
+                    {
+                        Thread.Sleep(100);
+                        w = Find(d, XDefaultRootWindow(d), title);
+                    }
+                    Thread.Sleep(500);
+                    foreach (string key in keys)
+                    {
+                        foreach (int type in new[] { 2, 3 })
+                        {
+                            XKeyEvent e = new XKeyEvent { type = type, send_event = 1, display = d, window = w, root = XDefaultRootWindow(d), same_screen = 1 };
+                            e.keycode = XKeysymToKeycode(d, XStringToKeysym(key));
+                            XSendEvent(d, w, true, (IntPtr)3, ref e);
+                        }
+                        XFlush(d);
+                        Thread.Sleep(100);
+                    }
+                }
+                finally
+                {
+                    XCloseDisplay(d);
+                }
+            }
+        }
+    }
+}
