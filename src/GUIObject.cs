@@ -270,7 +270,7 @@ namespace Sputnik
                 for (i = 0; i < 17; i++)
                 {
                     LTYPE = (GUILinkType)i;
-                    return DoesLinkExist(LTYPE);
+                    if (String.Equals(LTYPE.ToString(), LinkType, StringComparison.OrdinalIgnoreCase)) return DoesLinkExist(LTYPE);
                 }
                 return false;
             }
@@ -296,7 +296,7 @@ namespace Sputnik
         {
             lock (myLock)
             {
-                switch (LinkType)
+                switch (LinkType.ToLower())
                 {
                     case "textchanged":
                         switch (vTYPE)
@@ -357,7 +357,7 @@ namespace Sputnik
         {
             lock (myLock)
             {
-                switch (LinkType)
+                switch (LinkType.ToLower())
                 {
                     case "textchanged":
                         switch (vTYPE)

@@ -1531,7 +1531,7 @@ namespace Sputnik
         public SVList ARR_SVLIST() { return GetArray(); }
         public SVList SVList() { return GetArray(); }
         public SVList values { get { return GetArray(); } }
-        public SVList myList { get { return GetArray(); } }
+        public SVList myList { get { return AsList(); } }
         public SVList LIST { get { return GetArray(); } }
         public static explicit operator SVList(SputnikValue x) { return x.AsList(); }
         public SVList getList() { return AsList(); }
