@@ -58,5 +58,6 @@ namespace Sputnik
         {
             oVal = null;
         }
+        public SVObjType objtype { get { return Type; } }
     }
 }

@@ -702,6 +702,7 @@ namespace Sputnik
         public void setInt(int iVal) { SetValueINT32(iVal); }
         public void setL(object iVal) { SetValueAny(iVal); }
         public void setLong(long iVal) { SetValueINT64(iVal); }
+        public void i(long iVal) { SetValueINT64(iVal); }
         public static void int2sv(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
         public static void setSV(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
         public long LongVal { get { return (long)this; } set { SetValueINT64(value); } }
@@ -1066,6 +1067,7 @@ namespace Sputnik
         /// Stores any .NET value under the type that matches it: another value is copied, a number
         /// or text keeps its own type, bytes become BINARY and anything else an OBJECT.
         /// </summary>
+        public object this[int index] { set { SetValueAny(value); } }
         public void SetValueAny(object iVal)
         {
             switch (iVal)
@@ -1529,8 +1531,11 @@ namespace Sputnik
         public SVList ARR_SVLIST() { return GetArray(); }
         public SVList SVList() { return GetArray(); }
         public SVList values { get { return GetArray(); } }
-        public SVList myList { get { return GetArray(); } }
+        public SVList myList { get { return AsList(); } }
         public SVList LIST { get { return GetArray(); } }
+        public static explicit operator SVList(SputnikValue x) { return x.AsList(); }
+        public SVList getList() { return AsList(); }
+        public SVList arr { get { return GetArray(); } set { FreeEverything(); vTYPE = SVType.ARRAY; vDATA = value; } }
         /// <summary>
         /// The value's list; a value that is not an array becomes an empty one first.
         /// </summary>
@@ -2884,6 +2889,7 @@ namespace Sputnik
 		public long ToLong() { return (long)this; }
 		public long getLong() { return (long)this; }
 		public long svGetLong() { return (long)this; }
+		public string svGetString() { return (string)this; }
 		public long toNative() { return (long)this; }
 		public double numberValue { get { return (double)this; } }
 		public long num { get { return (long)this; } set { SetValueINT64(value); } }
