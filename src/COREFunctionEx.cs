@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using bsn.GoldParser.Grammar;
 using bsn.GoldParser.Parser;
 using bsn.GoldParser.Semantic;
-using bsn.GoldParser.Tree;
 using System.Data.SqlClient;
 using System.Threading;
 using System.Net.Sockets;
@@ -49,7 +48,7 @@ namespace Sputnik
             string Title = (PARAM0.type == SVType.STRING) ? (String.Format("{0}{1}{0}", (("\"")), PARAM0.sValue, (("\"")))) : PARAM0.GetStringValue();
             string Text = (Params.Count > 1) ? ((Computable)Params[(1)]).GetSV(paramStack).GetStringValue() : 
                 ((""));
-            int Timeout = (Params.Count > 2) ? ((Computable)Params[(2)]).GetSV(paramStack).GetInteger32Value() : 0;
+            int Timeout = (Params.Count > 2) ? (int)((Computable)Params[(2)]).GetSV(paramStack) : 0;
             // The timeout is given in seconds; e.g. 5 becomes 5000 ms. Zero or a missing timeout
             // gives 0 without ever searching.
             Timeout = Timeout * 1000;
@@ -59,7 +58,7 @@ namespace Sputnik
                 // interval still counts as a timeout.
                 if (Timeout > 0)
                 {
-                    List<WinFuncs.WindowItem> WINDOWS = WinFuncs.GetWindowsList(Title, Text);
+                    List<WinFuncs.WindowItem> WINDOWS = WinFuncs.getHWNDS(Title, Text, "");
                     if (WINDOWS.Count == 0)
                     {
                         RS.sv.SetValue((Int64)1);
@@ -112,7 +111,7 @@ namespace Sputnik
             string Title = (PARAM0.type == SVType.STRING) ? (String.Format("{0}{1}{0}", (("\"")), PARAM0.sValue, (("\"")))) : PARAM0.GetStringValue();
             string Text = (Params.Count > 1) ? ((Computable)Params[(1)]).GetSV(paramStack).GetStringValue() :
                 ((""));
-            List<WinFuncs.WindowItem> WINDOWS = WinFuncs.GetWindowsList(Title, Text);
+            List<WinFuncs.WindowItem> WINDOWS = WinFuncs.getHWNDS(Title, Text, "");
             if (WINDOWS.Count > 0)
             {
                 WinFuncs.WindowItem WI = WINDOWS[(0)];
@@ -120,9 +119,8 @@ namespace Sputnik
                 if (WinFuncs.GetWindowRect(WI.HWND, out R))
                 {
                     // The result is rebuilt as a fresh array before the four values are added.
-                    RS.sv.RESETARRAY();
+                    RS.sv.SetValueArray();
                     SVList A = RS.sv.GetArray();
-                    A.LockSize();
                     A.AddValue((Int64)(R.Left));
                     A.AddValue((Int64)(R.Top));
                     // Width and height come from the rectangle edges; e.g. Left 100 and Right 400
@@ -168,7 +166,7 @@ namespace Sputnik
             SputnikValue PARAM0 = ((Computable)Params[(0)]).GetSV(paramStack);
             // Only an object whose objType is SERVER gives 1; every other value gives 0.
             if (PARAM0.type == SVType.OBJECT)
-                if (((SVObject)(PARAM0)).objType == SVObjType.SERVER)
+                if (PARAM0.objType == SVObjType.SERVER)
                     RS.sv.SetValue((Int64)1);
                 else
                     RS.sv.SetValue((Int64)0);
@@ -271,25 +269,24 @@ namespace Sputnik
             if (PARAM0.type == SVType.ARRAY)
             {
                 SVList LIST = PARAM0.GetArray();
-                if (LIST.Count > 0)
+                if (LIST.FullCount() > 0)
                 {
                     bool isEnd = false;
-                    RS.sv.RESETARRAY();
+                    RS.sv.SetValueArray();
                     SVList OUTPUT = RS.sv.GetArray();
-                    OUTPUT.LockSize();
                     // The key list is rebuilt, and the position reset, whenever its size no longer
                     // matches the entry count. Growing or shrinking the array therefore restarts
                     // the walk from the beginning.
-                    if (LIST.HashPointerVars.Count != LIST.Keys.Count + LIST.values.Count)
+                    if (LIST.HashPointerVars.Count != LIST.GetHASH().Count + LIST.GetARRAY().Count)
                     {
                         LIST.HashPointerVars = new List<string>();
                         int HCounter = 0;
                         // Indexed entries come first as "0", "1", ..., followed by the named keys
                         // in dictionary order.
-                        foreach (SputnikValue value in LIST.values)
+                        foreach (SputnikValue value in LIST.GetARRAY())
                             LIST.HashPointerVars.Add(HCounter++.ToString());
 
-                        foreach (string item in LIST.Keys.Keys)
+                        foreach (string item in LIST.GetHASH().Keys)
                         {
                             LIST.HashPointerVars.Add(item);
                             HCounter++;

@@ -60,8 +60,8 @@ namespace Sputnik
                 mystack.Error_Nice(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.mykind + " requires 2 parameters");
                 return;
             }
-            string e = Params[0].Evaluate(this, paramStack).AsString();
-            string s = Params[1].Evaluate(this, paramStack).AsString();
+            string e = Params[0].Evaluate(this, paramStack).AsString().ToLower();
+            string s = Params[1].Evaluate(this, paramStack).AsString().ToLower();
 
             // enumLock guards enumList, which script threads can reach concurrently. An unknown
             // enum name or member name falls through and returns 0, which a caller cannot tell
@@ -70,9 +70,9 @@ namespace Sputnik
             {
                 if (mystack.myInterp.enumList.ContainsKey(e)) {
                     SVList myList = mystack.myInterp.enumList[e];
-                    // Members are scanned in list order with a case-sensitive ordinal compare, and
-                    // the first match wins.
-                    foreach(KeyValuePair<string, SputnikValue>evl in myList.list) {
+                    // Both names are lowercased, as the interpreter stores them; members are
+                    // scanned in table order and the first match wins.
+                    foreach(KeyValuePair<string, SputnikValue>evl in myList.GetHASH()) {
                         if(s == evl.Key.ToString()) {
                             RS.sv.iv = evl.Value.iv;
                             return;
@@ -129,77 +129,15 @@ namespace Sputnik
                     ps.paramList.Add(c);
                 }
                 // Create the call and Lambda Params
-                myObject = new Call(t, ps);
+                myObject = new Call(new Identifier(t), ps);
             }
-            ((Call)myObject).Execute(ref RS, paramStack, mystack);
+            ((Call)myObject).Build(ref RS, paramStack, mystack);
         }
         #endregion
     }
     #endregion
 
     #region SERVERS AND NETWORK
-    /// <summary>
-    /// drop a connection
-    /// </summary>
-    public sealed class cfSSDrop : COREFunction
-    {
-        #region Overrides
-        public override string Name
-        {
-            get
-            {
-                return "ss_drop";
-            }
-        }
-
-        /// <summary>
-        /// The parameters are the server object, the connection and a message string. The call
-        /// returns 1 after Disconnect, or 0 if evaluation or Disconnect throws.
-        /// </summary>
-        public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
-        {
-            if (Params.Count != 3)
-            {
-                mystack.Error_Nice(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.mykind + " requires 3 parameters");
-                return;
-            }
-            SputnikValue o = Params[0].Evaluate(this, paramStack);                    // get object
-            if (o.type == SVType.OBJECT)
-            {
-                if ( o.oref.objectKind == SVObjType.SERVER) {
-                try
-                {
-                    SputnikServer t;
-                    SputnikValue c = Params[1].Evaluate(this, paramStack);
-                    string m = Params[2].Evaluate(this, paramStack).AsString();
-                    // Only a connection object that wraps a Lidgren NetConnection is accepted. The
-                    // message in m is handed to Disconnect as the reason for the drop.
-                    if (c.type == SVType.OBJECT && c.oref.subObject is Lidgren.Network.NetConnection) {
-                        t = (SputnikServer)o.oref;
-
-                        // drop the connection
-                        ((Lidgren.Network.NetConnection)c.oref.subObject).Disconnect(m, 0f);
-
-                        // Set result Ok
-                        RS.sv.iv = 1;
-                        return;
-                    }
-
-                    mystack.Error_Nice(STACKErrors.FUNCTION_WRONG_PARAM_TYPE, this.mykind + " Param 2 must be valid SSConnection");
-                    return;
-                }
-                catch
-                {
-                    RS.sv.iv = 0;
-                }
-                return;
-                }
-            }
-            // This is reached when param 1 is not an object, or is an object that is not a server.
-            mystack.Error_Nice(STACKErrors.OBJECT_NULL, "Param 1 must be a valid server object");
-        }
-        #endregion
-    } // eo cfSSDrop
 
 
 
@@ -227,7 +165,7 @@ namespace Sputnik
             }
 
             // default to an empty string
-            RS.sv.sv = "";
+            RS.sv.SetValueSTRING("");
 
             // GetHostAddresses can return several addresses, and the loop keeps only the last one;
             // for a result of [A, B] the return is B. A failed lookup or an empty result leaves
@@ -237,7 +175,7 @@ namespace Sputnik
                 System.Net.IPAddress[] ipa = System.Net.Dns.GetHostAddresses(Params[0].Evaluate(this, paramStack).AsString());
                 foreach (System.Net.IPAddress i in ipa)
                 {
-                    RS.sv.sv = i.ToString();
+                    RS.sv.SetValueSTRING(i.ToString());
                 }
             } catch { }
         }

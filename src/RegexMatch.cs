@@ -155,6 +155,7 @@ namespace Sputnik
 			}
 		}
 
+		public Boolean IsMatch(String sText, STACK mystack) { return DoMatch(sText, mystack); }
 		public Boolean DoMatch(String sText, STACK mystack)
 		{
 			// Create GROUPS

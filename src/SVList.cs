@@ -561,6 +561,7 @@ namespace Sputnik
 			}
 		}
 
+        public bool ContainsKey(int i) { return KeyExists(i); }
         public bool ContainsKey(string i) { return KeyExists(i); }
         /// <summary>
         /// As with the index form, an empty entry found here is removed from the table.
@@ -582,6 +583,8 @@ namespace Sputnik
 
 
 
+        public SputnikValue getValue(int i) { return GetKey(i); }
+        public SputnikValue getValue(string i) { return GetKey(i); }
         public SputnikValue this[int i] { get { return GetKey(i); } }
         public SputnikValue this[string i]
         {

@@ -22,8 +22,10 @@ namespace Sputnik
 
         public SVObjType obType { get { return Type; } }
         public SVObjType type { get { return Type; } }
+        public SVObjType objectKind { get { return Type; } }
         public object value { get { return oVal; } }
         public object obj { get { return oVal; } }
+        public object subObject { get { return oVal; } }
         public Class Get() { return oVal as Class; }
         public T Get<T>() { return (T)oVal; }
 

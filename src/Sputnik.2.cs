@@ -17,14 +17,14 @@ namespace Sputnik
 
         public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
         {
-            string s = Computable.StringOf(Params[0].Evaluate(paramStack));
+            string s = Params.Count > 0 ? Computable.StringOf(Params[0].Evaluate(paramStack)) : "";
 
             // The result is reset to an empty list before any checks, so an early return leaves an
             // empty list instead of a stale value.
-            RS.sv.SetToNothing();
-            SVList l = RS.sv.AssureListStart();
+            RS.sv.SetValueArray();
+            SVList l = RS.sv.GetArray();
 
-            if (Params[1].type == ComputableType.REGEX)
+            if (Params.Count > 1 && Params[1].type() == ComputableType.REGEX)
             {
 
                 if (Params.Count != 2)
@@ -34,7 +34,7 @@ namespace Sputnik
                 }
 
                 RegexVariable r = (RegexVariable)Params[1];
-                r.AssurePrepared(paramStack);
+                r.Recompile(paramStack);
 
                 // An empty pattern splits the text into single characters, one list entry per
                 // character.
@@ -76,7 +76,7 @@ namespace Sputnik
 
                 int cs = 0;
                 if (Params.Count >= 3)
-                    cs = Computable.IntOf(Params[2].Evaluate(paramStack));
+                    cs = (int)Params[2].Evaluate(paramStack);
 
                 string[] sa = null;
                 // When the third argument is 0 or omitted, every character of the separator is a
@@ -154,7 +154,7 @@ namespace Sputnik
             }
 
             // The boolean is returned as 1 or 0 because the script's result here is an integer.
-            bool a = SputnikVariables.IsAdmin();
+            bool a = new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent()).IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
 
             if (a)
                 RS.sv.IntSet(1L);
@@ -184,174 +184,22 @@ namespace Sputnik
 
             // The name is passed through WString before lookup, so it must match the form the keys
             // were stored in.
-            string arr = Variable.WString(Computable.StringOf(Params[0].Evaluate(paramStack)));
+            string arr = Computable.StringOf(Params[0].Evaluate(paramStack)).ToLower();
 
             // The lock is held for the whole copy so that the enumeration cannot change while its
             // entries are walked.
             lock (mystack.myInterp.enumLock)
             {
-                RS.sv.SetToNothing();
-                SVList l = RS.sv.AssureListStart();
+                RS.sv.SetValueArray();
+                SVList l = RS.sv.GetArray();
                 // An unknown enumeration name returns an empty list, not an error.
                 if (mystack.myInterp.enumList.ContainsKey(arr))
                 {
                     SVList li = mystack.myInterp.enumList[arr];
-                    foreach (KeyValuePair<string, SputnikValue> en in li.AsDictionary())
+                    foreach (KeyValuePair<string, SputnikValue> en in li.GetHASH())
                         l.Add(en.Key, en.Value);
                 }
             }
-        }
-    }
-
-    public sealed class cfSSRead : COREFunction
-    {
-        public cfSSRead()
-        {
-        }
-
-        public override string Name
-        {
-            get { return "ssread"; }
-        }
-
-        public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
-        {
-            if (Params.Count != 2)
-            {
-                mystack.Error(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + "(SERVER/CLIENT,'STYLE')");
-                return;
-            }
-
-            // Result defaults to 0 before any reading, so an unknown style, an empty buffer or a
-            // swallowed exception all leave the script with 0 instead of an error.
-            RS.sv.IntSet(0L);
-
-            SputnikValue o = Params[0].Evaluate(paramStack);
-            string ss = Computable.StringOf(Params[1].Evaluate(paramStack));
-
-            if (o.type == SVType.OBJECT)
-            {
-                if (o.objectVar.type == SVObjType.SERVER)
-                {
-                    try
-                    {
-                        SputnikServer ssr = ((SputnikServerVariable)o.objectVar).server;
-
-                        if (Params.Count > 1)
-                            switch (ss)
-                            {
-                                case "UINT8":
-                                    {
-                                        // For a server only the last entry of msgBuffer is read;
-                                        // earlier buffered messages are ignored. UINT8 returns the
-                                        // raw bytes of that message, not a single number.
-                                        byte[] ip = ssr.msgBuffer[ssr.msgBuffer.Length - 1].ToArray();
-                                        RS.sv.BytesSet(ip);
-                                        break;
-                                    }
-                                case "UINT16":
-                                    // BitConverter reads from offset 0 in the machine's byte
-                                    // order, so on a little-endian host the bytes 01 00 give 1. A
-                                    // message shorter than the type throws, and the catch below
-                                    // turns that into the default 0.
-                                    RS.sv.IntSet((long)BitConverter.ToUInt16(ssr.msgBuffer[ssr.msgBuffer.Length - 1].ToArray(), 0));
-                                    break;
-                                case "UINT32":
-                                    RS.sv.IntSet((long)BitConverter.ToUInt32(ssr.msgBuffer[ssr.msgBuffer.Length - 1].ToArray(), 0));
-                                    break;
-                                case "UINT64":
-                                    // UINT64 keeps its own setter because values above
-                                    // long.MaxValue would not survive a cast to long.
-                                    RS.sv.UINT64Set((UInt64)BitConverter.ToUInt64(ssr.msgBuffer[ssr.msgBuffer.Length - 1].ToArray(), 0));
-                                    break;
-                                case "INT8":
-                                    // INT8 takes only the first byte of the message; any further
-                                    // bytes are ignored.
-                                    RS.sv.INT8Set((Int16)ssr.msgBuffer[ssr.msgBuffer.Length - 1].ToArray()[0]);
-                                    break;
-                                case "INT16":
-                                    RS.sv.IntSet((long)BitConverter.ToInt16(ssr.msgBuffer[ssr.msgBuffer.Length - 1].ToArray(), 0));
-                                    break;
-                                case "INT32":
-                                    RS.sv.IntSet((long)BitConverter.ToInt32(ssr.msgBuffer[ssr.msgBuffer.Length - 1].ToArray(), 0));
-                                    break;
-                                case "INT64":
-                                    RS.sv.IntSet((long)BitConverter.ToInt64(ssr.msgBuffer[ssr.msgBuffer.Length - 1].ToArray(), 0));
-                                    break;
-                                case "ASCII":
-                                    // Bytes outside the ASCII range decode as '?'.
-                                    RS.sv.StringSet(Encoding.ASCII.GetString(ssr.msgBuffer[ssr.msgBuffer.Length - 1].ToArray()));
-                                    break;
-                                default:
-                                    break;
-                            }
-                    }
-                    catch 
-                    { 
-                    }
-                    return;
-                }
-                else if (o.objectVar.type == SVObjType.CLIENT)
-                {
-                    try
-                    {
-                        SputnikClient ssc = ((SputnikClientVariable)o.objectVar).client;
-
-                        if (Params.Count > 1)
-                            switch (ss)
-                            {
-                                case "UINT8":
-                                    {
-                                        // For a client msgBuffer is the message itself, with no
-                                        // list of messages to pick from. UINT8 hands back the
-                                        // whole byte array.
-                                        byte[] ip = ssc.msgBuffer;
-                                        RS.sv.BytesSet(ip);
-                                        break;
-                                    }
-                                case "UINT16":
-                                    // Same byte-order and length rules as the server branch:
-                                    // offset 0, host order, and a short buffer yields 0 through
-                                    // the catch.
-                                    RS.sv.IntSet((long)BitConverter.ToUInt16(ssc.msgBuffer, 0));
-                                    break;
-                                case "UINT32":
-                                    RS.sv.IntSet((long)BitConverter.ToUInt32(ssc.msgBuffer, 0));
-                                    break;
-                                case "UINT64":
-                                    RS.sv.UINT64Set((UInt64)BitConverter.ToUInt64(ssc.msgBuffer, 0));
-                                    break;
-                                case "INT8":
-                                    RS.sv.INT8Set((Int16)ssc.msgBuffer[0]);
-                                    break;
-                                case "INT16":
-                                    RS.sv.IntSet((long)BitConverter.ToInt16(ssc.msgBuffer, 0));
-                                    break;
-                                case "INT32":
-                                    RS.sv.IntSet((long)BitConverter.ToInt32(ssc.msgBuffer, 0));
-                                    break;
-                                case "INT64":
-                                    RS.sv.IntSet((long)BitConverter.ToInt64(ssc.msgBuffer, 0));
-                                    break;
-                                case "ASCII":
-                                    RS.sv.StringSet(Encoding.ASCII.GetString(ssc.msgBuffer));
-                                    break;
-                                default:
-                                    break;
-                            }
-
-                    }
-                    catch 
-                    { 
-                    }
-                    return;
-                }
-            }
-
-            // This is reached when the first argument is not an object, or is an object that is
-            // neither a SERVER nor a CLIENT.
-            mystack.Error(STACKErrors.OBJECT_NULL, "Object needs to be a SERVER or CLIENT from isocket.");
-            return;
         }
     }
 }

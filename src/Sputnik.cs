@@ -32,6 +32,7 @@ namespace Sputnik {
       public string ident { get { return value.ToLower(); } }
       public string getIDname() { return value; }
       public string ToLower() { return value.ToLower(); }
+      public string ToUpper() { return value.ToUpper(); }
       public override string ToString() { return value; }
       public string GetValue(){
         return this.value;

@@ -2934,6 +2934,9 @@ namespace Sputnik
 		#endregion
 
 		#region STRING
+        public override string ToString() { return (string)this; }
+        public string StringValue { get { return (string)this; } }
+        public string s { get { return (string)this; } set { SetValueSTRING(value); } }
         public string AsString() { return (string)this; }
         public string ConvertToString() { return (string)this; }
         public string GetString() { return (string)this; }

@@ -49,7 +49,7 @@ namespace Sputnik
                         }
                         // A numeric parent key removes by index; a string key removes the
                         // dictionary entry instead.
-                        list.UnsetAtIndex(popI.parentInt);
+                        list.Delete(popI.parentInt);
                     }
                     else
                     {
@@ -59,13 +59,13 @@ namespace Sputnik
                             myVal.fastType();
                             myVal.setE_long(0);
                         }
-                        list.unset_(popI.parentString);
+                        list.Delete(popI.parentString);
                     }
                 }
             }
             // Runs for every argument, array element or not, after any removal from the parent
             // list.
-            Params[0].unset();
+            myRef.Dispose();
         }
     }
     
@@ -144,10 +144,8 @@ namespace Sputnik
             }
             //end check param count
             
-            RS.sv.setArray();
+            RS.sv.SetValueArray();
             SVList retList = RS.sv.VAL;
-            
-            retList.multiExtend_fast();
             
             RegexVariable regexV;
             
@@ -184,7 +182,7 @@ namespace Sputnik
                 
                 // Must run before any IsMatch call below, since the pattern may have been replaced
                 // just above.
-                regexV.PartialRunInit(paramStack);
+                regexV.Recompile(paramStack);
                 
                 // Mode 0 keeps entries whose key matches and mode 1 keeps those that do not; any
                 // other value keeps nothing, giving an empty array.
@@ -192,23 +190,23 @@ namespace Sputnik
                 // List entries have no stored key, so their position is used as the key text, e.g.
                 // the third entry is tested against "2" and copied under the key "2".
                 int count = 0;
-                foreach (SputnikValue incVal in myList.arrayLIST_FAST())
+                foreach (SputnikValue incVal in myList.GetARRAY())
                 {
                     if ((keyMatchTask == 0) && regexV.IsMatch(count.ToString(), mystack)
                         || (keyMatchTask == 1) && !regexV.IsMatch(count.ToString(), mystack))
                     {
-                        retList.extend_multiExtendFast(count.ToString(), incVal);
+                        retList.SetKey(count.ToString(), incVal);
                     }
                     count++;
                 }
                 // Dictionary entries are tested after all list entries, so the result holds
                 // positional keys first, then string keys in the source's enumeration order.
-                foreach (System.Collections.Generic.KeyValuePair<string, SputnikValue> incVal in myList.arrayDICTIONARY_FAST())
+                foreach (System.Collections.Generic.KeyValuePair<string, SputnikValue> incVal in myList.GetHASH())
                 {
                     if ((keyMatchTask == 0) && regexV.IsMatch(incVal.Key, mystack)
                         || (keyMatchTask == 1) && !regexV.IsMatch(incVal.Key, mystack))
                     {
-                        retList.extend_multiExtendFast(incVal.Key, incVal.Value);
+                        retList.SetKey(incVal.Key, incVal.Value);
                     }
                 }
             }
@@ -275,7 +273,7 @@ namespace Sputnik
             
             string optS = Params[0].value(paramStack);
             // Converts the bool result to 1 or 0 for the script.
-            int preOut = Convert.ToInt32(Computable.isLowerStringChars(optS));
+            int preOut = Convert.ToInt32(optS.Length > 0 && System.Linq.Enumerable.All(optS, Char.IsLower));
             RS.sv.setE_long(preOut);
         }
     }
@@ -309,7 +307,7 @@ namespace Sputnik
             // The string conversion happens before the test, so is_digit checks the text form of
             // any value, numeric or not.
             string optS = valRef;
-            RS.sv.setE_long(Computable.isNumStringChars(optS) ? 1 : 0);
+            RS.sv.setE_long((optS.Length > 0 && System.Linq.Enumerable.All(optS, Char.IsDigit)) ? 1 : 0);
         }
     }
     
@@ -339,7 +337,7 @@ namespace Sputnik
             //end check param count
             
             string optS = Params[0].value(paramStack);
-            int preOut = Convert.ToInt32(Computable.isAlphaNumericStringChars(optS));
+            int preOut = Convert.ToInt32(optS.Length > 0 && System.Linq.Enumerable.All(optS, Char.IsLetterOrDigit));
             RS.sv.setE_long(preOut);
         }
     }
@@ -409,7 +407,7 @@ namespace Sputnik
             }
             //end check param count
             
-            string enumName = ((string)Params[0].value(paramStack)).ToUpperInvariant();
+            string enumName = ((string)Params[0].value(paramStack)).ToLowerInvariant();
             int enumInt = (int)Params[1].value(paramStack);
             
             // The enum table is shared by the interpreter, so it is read only under enumLock.
@@ -420,7 +418,7 @@ namespace Sputnik
                     SVList enumElement = mystack.myInterp.enumList[enumName];
                     // The first entry whose value equals the integer wins, so with duplicate
                     // values the key returned depends on enumeration order.
-                    foreach (System.Collections.Generic.KeyValuePair<string, SputnikValue> myVal in enumElement.arrayDICTIONARY_FAST())
+                    foreach (System.Collections.Generic.KeyValuePair<string, SputnikValue> myVal in enumElement.GetHASH())
                     {
                         if (enumInt == (int)myVal.Value)
                         {

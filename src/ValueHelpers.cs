@@ -37,6 +37,7 @@ namespace Sputnik
         public static void AddNewArrayEntry(SVList list, SputnikValue sv) { list.Push(sv); }
         public static List<SputnikValue> GetArrayItems(SVList list) { return list.GetARRAY(); }
         public static Dictionary<string, SputnikValue> GetArrayMap(SVList list) { return list.GetHASH(); }
+        public static SVList CloneArray(SVList list) { return list.CloneList(); }
     }
 
     public static class core

@@ -89,5 +89,19 @@ namespace Sputnik
             GetClassName(control, sb, sb.Capacity);
             return sb.ToString() + control.ToString();
         }
+
+        /// <summary>
+        /// Milliseconds between two checks of the window-wait functions; a script can change it.
+        /// </summary>
+        public static int WinWaitDelay = 250;
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct RECT
+        {
+            public int Left, Top, Right, Bottom;
+        }
+
+        [DllImport("user32.dll")]
+        public static extern bool GetWindowRect(IntPtr hWnd, out RECT lpRect);
     }
 }

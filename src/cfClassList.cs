@@ -30,13 +30,13 @@ namespace Sputnik
 	        }
 
             // The result is always a list and is cleared first, so no match gives an empty list.
-            RS.sv.setType(SupportClass.VARTYPE.STRSTORE);
-            SVList ls = RS.sv.listValue();
+            RS.sv.SetValueArray();
+            SVList ls = RS.sv.GetArray();
             ls.Clear();
             switch (Params.Count())
             {
                 case (0):
-                    foreach (Class c in mystack.myInterp.classList)
+                    foreach (Class c in mystack.myInterp.classList.All())
                     {
                         ls.Add(c.ID.ToUpper());
                     }
@@ -47,12 +47,12 @@ namespace Sputnik
                     if (Params[0].type() == ComputableType.REGEX)
                     {
                         RegexVariable r = (RegexVariable)Params[0];
-                        r.InitRegex(paramStack);
+                        r.Recompile(paramStack);
 
-                        foreach (Class c in mystack.myInterp.classList)
+                        foreach (Class c in mystack.myInterp.classList.All())
                         {
                             String ts = c.ID.ToUpper();
-                            if (r.isMatch(ts, mystack))
+                            if (r.IsMatch(ts, mystack))
                             {
                                 ls.Add(ts);
                             }
@@ -64,7 +64,7 @@ namespace Sputnik
                         // upper-cased ID, so the filter text must itself be upper case to match
                         // anything.
                         String match = Params[0].value(paramStack).toString();
-                        foreach (Class c in mystack.myInterp.classList)
+                        foreach (Class c in mystack.myInterp.classList.All())
                         {
                             String ts = c.ID.ToUpper();
                             if (ts.Contains(match))

@@ -19,7 +19,7 @@ namespace Sputnik
             if ((Params.Count != 2) &&
                 (Params.Count != 3))
             {
-                mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Convert.GetString(this) + ": " + GeneralErrors.MSG_BAD_ARGS);
+                mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + ": " + GeneralErrors.MSG_BAD_ARGS);
                 return;
             }
 
@@ -53,7 +53,7 @@ namespace Sputnik
                 {
                     // Uses the current culture's case rules, so results can differ between
                     // machines with different locales.
-                    if (sz.Contains(szS, StringComparison.CurrentCultureIgnoreCase))
+                    if (sz.IndexOf(szS, StringComparison.CurrentCultureIgnoreCase) >= 0)
                     {
                         RS.sv.LongVal = 1;
                         return;

@@ -18,13 +18,13 @@ namespace Sputnik
             if ((Params.Count != 0) &&
                 (Params.Count != 1))
             {
-                mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Convert.GetString(this) + ": " + GeneralErrors.MSG_BAD_ARGS);
+                mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + ": " + GeneralErrors.MSG_BAD_ARGS);
                 return;
             }
 
             // The result is reset to an empty list first, so every path, including no matches,
             // returns an array.
-            RS.sv.SetEmpty();
+            RS.sv.SetValueArray();
             SVList list = RS.sv.GetSVList();
             list.Clear();
 
@@ -36,17 +36,17 @@ namespace Sputnik
                 {
                     // A regex literal argument is matched against names directly instead of being
                     // evaluated to a string.
-                    if (Params[0].GetComputableType() == ComputableType.REGEX)
+                    if (Params[0].cType == ComputableType.REGEX)
                     {
                         RegexVariable rv = (RegexVariable)Params[0];
                         // The regex is refreshed against the caller's stack before use.
-                        rv.UpdateRegex(paramStack);
+                        rv.Recompile(paramStack);
                         foreach (KeyValuePair<string, SVList> kvp in mystack.myInterp.enumList)
                         {
                             String str = kvp.Key;
-                            if (Convert.RegexMatches(rv, str, mystack))
+                            if (rv.IsMatch(str, mystack))
                             {
-                                list.Add(Convert.GetString(str));
+                                list.Add(str);
                             }
                         }
                         return;
@@ -59,7 +59,7 @@ namespace Sputnik
                         String str = kvp.Key;
                         if (str.Contains(szP))
                         {
-                            list.Add(Convert.GetString(str));
+                            list.Add(str);
                         }
                     }
                     return;
@@ -67,7 +67,7 @@ namespace Sputnik
 
                 foreach (KeyValuePair<string, SVList> kvp in mystack.myInterp.enumList)
                 {
-                    list.Add(Convert.GetString(kvp.Key));
+                    list.Add(kvp.Key);
                 }
             }
         }

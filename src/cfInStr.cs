@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Torrerix.CL.CLSharp;
 
 namespace Sputnik
 {
@@ -57,7 +56,7 @@ namespace Sputnik
             {
                 // This three-argument IndexOf is not the standard String overload; its result is
                 // mapped below.
-                start = str0.IndexOf(SputnikValue.DEREF_SV(Params[1], paramStack).stringValue, wantCase, occurrence);
+                start = IndexOf(str0, SputnikValue.DEREF_SV(Params[1], paramStack).stringValue, wantCase, occurrence);
             }
 
             
@@ -72,5 +71,20 @@ namespace Sputnik
             }
         }
 
+        /// <summary>
+        /// The index of the given occurrence of sub in str, or str's length when there is none.
+        /// </summary>
+        private static Int32 IndexOf(string str, string sub, bool wantCase, Int32 occurrence)
+        {
+            StringComparison cmp = wantCase ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase;
+            Int32 at = -1;
+            for (Int32 n = 0; n < occurrence && at < str.Length; n++)
+            {
+                at = str.IndexOf(sub, at + 1, cmp);
+                if (at < 0)
+                    break;
+            }
+            return (at < 0 || occurrence < 1) ? str.Length : at;
+        }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Windows.Forms;
 
-using Parser;
 
 namespace Sputnik {
     /// <summary>

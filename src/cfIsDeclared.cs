@@ -32,7 +32,7 @@ namespace Sputnik
             switch (Type)
             {
                 case 1:
-                    SputnikValue local = STACK.getLocalVar(sVariable, mystack);
+                    SputnikValue local = VariableTable.GetSVLocal(sVariable, mystack);
                     if (local != null)
                         RS.sv.setInt(1);
                     else
@@ -40,7 +40,7 @@ namespace Sputnik
                     break;
 
                 case 2:
-                    SputnikValue global = STACK.getGlobalVar(sVariable, mystack);
+                    SputnikValue global = VariableTable.GetSVGlobal(sVariable, mystack);
                     if (global != null)
                         RS.sv.setInt(1);
                     else
@@ -50,7 +50,7 @@ namespace Sputnik
                 default:
                     // The lookup uses the caller's stack, so locals of the calling function are
                     // visible here.
-                    SputnikValue dec = STACK.getVariable(VarScope.ANY, sVariable, mystack);
+                    SputnikValue dec = VariableTable.GetSV(VarScope.ANY, sVariable, mystack);
                     if (dec != null)
                         RS.sv.setInt(1);
                     else

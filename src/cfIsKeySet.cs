@@ -25,7 +25,7 @@ namespace Sputnik
             if (sv.valueType == SVType.ARRAY)
             {
                 // Only dArray is searched, so a key stored in the numbered list part reports 0.
-                if (sv.toSVList().dArray.ContainsKey(paramStack.executeSV(Params[1]).sv_string))
+                if (sv.toSVList().GetHASH().ContainsKey(paramStack.executeSV(Params[1]).sv_string))
                 {
                     RS.sv.setData((long)1);   //true
                     return;

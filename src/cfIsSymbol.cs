@@ -28,7 +28,7 @@ namespace Sputnik
             {
                 // The single argument is evaluated against paramStack before conversion to text.
                 string str = Singletons.Holder098.Execute(Singletons.InstanceHolder0414.Invoke(Singletons.StaticHolder45.Invoke(Params, 0), paramStack));
-                int num = Singletons.HolderOneHundredFortyFive.Execute(Singletons.SingletonHolder0478.Execute(str));
+                int num = (str.Length > 0 && System.Linq.Enumerable.All(str, char.IsSymbol)) ? 1 : 0;
                 // The check's result is handed back to the script as an integer, not a boolean.
                 Singletons.InstanceHolder0737.Invoke(RS.sv, num);
             }

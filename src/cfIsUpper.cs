@@ -29,7 +29,7 @@ namespace Sputnik
             String a = Params[0].value( paramStack ).toString();
             // The text first goes through isupperchar, then isupper turns that into the returned
             // integer.
-            int ir = isupper(isupperchar(a));
+            int ir = (a.Length > 0 && a.All(Char.IsUpper)) ? 1 : 0;
 
             RS.sv.set(ir);
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Windows.Forms;
 
-using Parser;
 
 namespace Sputnik {
     /// <summary>
@@ -33,7 +32,7 @@ namespace Sputnik {
                 list = Scope.parse(Params[1], paramStack).toString();
             }
             if (arrVar._type == SVType.ARRAY) {
-                RS.sv.s = ((ArrayVar)arrVar).arr.joinAsList(list);
+                RS.sv.s = arrVar.GetArray().JoinSV(list);
                 return;
             }
             // A value that is not an array gives an empty string and no error.

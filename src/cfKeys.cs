@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Parser;
 
 namespace Sputnik
 {
@@ -37,12 +36,12 @@ namespace Sputnik
 		    	int k = 0;
 		        foreach (SputnikValue i in COREAccess.GetArrayItems(this_arr))
 		        {
-		            COREAccess.AddNewArrayEntry(retVal, SputnikValue.FromInteger(k));
+		            COREAccess.AddNewArrayEntry(retVal, new SputnikValue(k));
 		            k++;
 		        }
 		        foreach (KeyValuePair<string,SputnikValue> entry in COREAccess.GetArrayMap(this_arr))
 		        {
-		            COREAccess.AddNewArrayEntry(retVal, SputnikValue.FromString(entry.Key));
+		            COREAccess.AddNewArrayEntry(retVal, new SputnikValue(entry.Key));
 		        }
 	        }
 		}

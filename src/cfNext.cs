@@ -26,7 +26,7 @@ namespace Sputnik
       // Check if it's actually an array
       if (P.type == SVType.ARRAY)
       {
-        SVList L = P;
+        SVList L = P.GetArray();
         L.Pointer++;
         RS.sv.value = 1;
         return;

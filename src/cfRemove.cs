@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Torrerix.CL.CLSharp;
 
 namespace Sputnik
 {
@@ -57,13 +56,13 @@ namespace Sputnik
             // remove($l, 3, 3) counts 1.
             if (end == start)
             {
-                sl.removeHead(start);
+                sl.Delete(start);
                 ctRemoved++;
             }
             else
             {
                 // The count comes from removeHeadList rather than from end - start.
-                ctRemoved += sl.removeHeadList(start, end);
+                ctRemoved += sl.Delete(start, end);
             }
             RS.sv.Assign(ctRemoved);
         }

@@ -35,8 +35,8 @@ namespace Sputnik
             // joined string. A count of zero or less gives an empty list or empty string.
             if (iSep > 0)
             {
-                RS.sv.setType(SupportClass.VARTYPE.STRSTORE);
-                SVList ls = RS.sv.listValue();
+                RS.sv.SetValueArray();
+                SVList ls = RS.sv.GetArray();
                 ls.Clear();
                 for (int i = 0; i < iRepeat; i++)
                 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Torrerix.CL.CLSharp;
 
 namespace Sputnik
 {
@@ -36,7 +35,7 @@ namespace Sputnik
                 SVList sl = sv.GetSVList();
                 SputnikValue peek = null;
                 // peekHead only reads the head; nothing is removed from the list here.
-                sl.peekHead(out peek);
+                peek = sl.GetKey(0);
                 if (peek != null)
                 {
                     RS.sv.Assign(peek);

@@ -13,7 +13,7 @@ namespace Sputnik
     public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
     {
 
-      if (Params.Count != 2 && Params.Count != 3 && Params.Count != 4)
+      if (Params.Count != 2 && Params.Count != 3 && Params.Count != 4 && Params.Count != 5)
       {
         mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
           Name + "-");

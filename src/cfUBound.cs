@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Parser;
 
 namespace Sputnik
 {
@@ -31,16 +30,16 @@ namespace Sputnik
 	        	// The second argument picks what is counted: 1 counts indexed and named entries, 2
 	        	// only named ones, and anything else (0 by default) only indexed ones. For 3 items
 	        	// and 2 keys this gives 5, 2 and 3.
-	        	int which = Params.Count > 1 ? (int)COREAccess.Compute(Params[1], paramStack).IntegerValue : 0;
+	        	int which = Params.Count > 1 ? (int)COREAccess.Compute(Params[1], paramStack) : 0;
 	        	int ret = 0;
 	        	switch (which)
 		        {
-			        case 1: ret += COREAccess.GetArray(s).Items.Count;
-			        		ret += COREAccess.GetArray(s).AArray.Count;
+			        case 1: ret += COREAccess.GetArray(s).GetARRAY().Count;
+			        		ret += COREAccess.GetArray(s).GetHASH().Count;
 			        		break;
-		        	case 2: ret += COREAccess.GetArray(s).AArray.Count;
+		        	case 2: ret += COREAccess.GetArray(s).GetHASH().Count;
 		        			break;
-		        	default: ret += COREAccess.GetArray(s).Items.Count;
+		        	default: ret += COREAccess.GetArray(s).GetARRAY().Count;
 		        			 break;
 		        }
 		        
@@ -49,7 +48,7 @@ namespace Sputnik
 	        else if (s.ValType == SVType.OBJECT && s.ObjType == SVObjType.BINARY)
 	        {
 	        	// For a binary object, the size is its length in bytes.
-	        	RS.sv.SetValue(((BinaryWrapper)s.Object).wrapped.Length);
+	        	RS.sv.SetValue(((byte[])s.GetObject().oVal).Length);
 	        }
 	        else
 	        {

@@ -1,4 +1,3 @@
-using Parser;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,9 +36,28 @@ namespace Sputnik {
                 cl.Insert(0,c);
             }
             // The result is whatever count CreateMoveBackEQ reports.
-            int i=  sv.CreateMoveBackEQ(cl, SymEQType.AppendBackEQ, mystack);
+            int i=  CreateMoveBackEQ(sv, cl, SymEQType.AppendBackEQ, mystack);
             RS.sv.SetInt(i);
             return;
+        }
+
+        /// <summary>
+        /// Each value becomes a new element through the given action: AppendBackEQ puts it at the
+        /// front of the array, any other action at the end. Returns the number of indexed items.
+        /// </summary>
+        internal static int CreateMoveBackEQ(SputnikValue sv, List<Computable> cl, SymEQType Action, STACK mystack)
+        {
+            SVList list = sv.GetArray();
+            foreach (Computable c in cl)
+            {
+                SputnikValue item = new SputnikValue("");
+                SputnikValue.DoActionOnSV(item, c.GetSV(mystack), Action);
+                if (Action == SymEQType.AppendBackEQ)
+                    list.Unshift(item);
+                else
+                    list.Push(item);
+            }
+            return list.ArrayCount();
         }
     }
     public sealed class cfPush : COREFunction
@@ -71,7 +89,7 @@ namespace Sputnik {
                 // Unlike Unshift, the values keep their argument order and go through EQ.
                 cl.Add(c);
             }
-            int i = sv.CreateMoveBackEQ(cl, SymEQType.EQ, mystack);
+            int i = cfUnshift.CreateMoveBackEQ(sv, cl, SymEQType.EQ, mystack);
             RS.sv.SetInt(i);
             return;
         }

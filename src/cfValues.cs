@@ -24,7 +24,7 @@ namespace Sputnik
 
             // The result is reset to an empty list first, so a non-array argument yields an empty
             // list rather than an error.
-            RS.sv.Destroy();
+            RS.sv.SetValueArray();
             SVList svl = RS.sv.toSVList();
             svl.lArray.Clear();
 
@@ -34,11 +34,11 @@ namespace Sputnik
             {
                 // Numbered entries come first, followed by the string-keyed entries in dictionary
                 // enumeration order.
-                foreach (SputnikValue sv in tmpList.lArray.Values())
-                    svl.lArray.InsertAtEnd(sv.Clone(false));
+                foreach (SputnikValue sv in tmpList.lArray)
+                    svl.lArray.Add(new SputnikValue(sv, false));
 
-                foreach (KeyValuePair<String, SputnikValue> sv in tmpList.dArray)
-                    svl.lArray.InsertAtEnd(((SputnikValue)sv.Value).Clone(false));
+                foreach (KeyValuePair<String, SputnikValue> sv in tmpList.GetHASH())
+                    svl.lArray.Add(new SputnikValue((SputnikValue)sv.Value, false));
 
             }
 
