@@ -26,6 +26,8 @@ namespace Sputnik
         public object value { get { return oVal; } }
         public object obj { get { return oVal; } }
         public System.IO.MemoryStream stream() { return (System.IO.MemoryStream)oVal; }
+        public SVObjType objectKind { get { return Type; } }
+        public object subObject { get { return oVal; } }
         public Class Get() { return oVal as Class; }
         public T Get<T>() { return (T)oVal; }
 

@@ -2943,8 +2943,10 @@ namespace Sputnik
 		#endregion
 
 		#region STRING
-        public string AsString() { return (string)this; }
         public override string ToString() { return (string)this; }
+        public string StringValue { get { return (string)this; } }
+        public string s { get { return (string)this; } set { SetValueSTRING(value); } }
+        public string AsString() { return (string)this; }
         public string ConvertToString() { return (string)this; }
         public string GetString() { return (string)this; }
         public static string GetString(SputnikValue sv) { return (string)sv; }

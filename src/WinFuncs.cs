@@ -118,5 +118,18 @@ namespace Sputnik
         {
             colour = (colour & unchecked((int)0xFF00FF00)) | ((colour & 0xFF) << 16) | ((colour >> 16) & 0xFF);
         }
+        /// <summary>
+        /// Milliseconds between two checks of the window-wait functions; a script can change it.
+        /// </summary>
+        public static int WinWaitDelay = 250;
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct RECT
+        {
+            public int Left, Top, Right, Bottom;
+        }
+
+        [DllImport("user32.dll")]
+        public static extern bool GetWindowRect(IntPtr hWnd, out RECT lpRect);
     }
 }
