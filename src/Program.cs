@@ -185,6 +185,38 @@ namespace Sputnik
             Program.TerminateNow(0);
         }
         #endregion
+
+        /// <summary>
+        /// Splits a hotkey text into its key and modifiers: leading '+' (Shift), '^' (Control),
+        /// '!' (Alt) and '#' (Win), then one character or a key name between braces ("^{f1}").
+        /// An unknown key name gives the code 0.
+        /// </summary>
+        public static void hotKeyName2KeyCode(string text, out uint keyCode, out bool shift, out bool control, out bool alt, out bool win)
+        {
+            shift = control = alt = win = false;
+            keyCode = 0;
+            int i = 0;
+            for (; i < text.Length && "+^!#".IndexOf(text[i]) >= 0; i++)
+            {
+                switch (text[i])
+                {
+                    case '+': shift = true; break;
+                    case '^': control = true; break;
+                    case '!': alt = true; break;
+                    default: win = true; break;
+                }
+            }
+            string tmp;
+            int start = i + 1;
+            if (i < text.Length && text[i] == '{' && cfSendKeys.GetEndOffset('}', text, out tmp, ref start) == 0)
+            {
+                int index = Array.IndexOf(cfSendKeys.g_szKeyTable, tmp.ToLower());
+                if (index >= 0)
+                    keyCode = cfSendKeys.g_nKeyCodes[index];
+            }
+            else if (i < text.Length)
+                keyCode = char.ToUpper(text[i]);
+        }
     };
 
     /// <summary>

@@ -13,6 +13,12 @@ namespace Sputnik
         /// same thread, such as ArraySetIndex into ArrayCheckIndex, do not block.
         /// </summary>
         private readonly object myLock;
+        /// <summary>
+        /// The list as the part a caller fills; every member already takes myLock, so Lock() adds
+        /// nothing to it.
+        /// </summary>
+        public SVList Segment() { return this; }
+        public void Lock() { }
 		
 		private bool isDisposed;
 		public bool IsManagedObject;

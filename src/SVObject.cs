@@ -22,6 +22,7 @@ namespace Sputnik
 
         public SVObjType obType { get { return Type; } }
         public SVObjType type { get { return Type; } }
+        public SVObjType o_type { get { return Type; } }
         public object value { get { return oVal; } }
         public object obj { get { return oVal; } }
         public Class Get() { return oVal as Class; }

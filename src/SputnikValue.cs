@@ -709,6 +709,7 @@ namespace Sputnik
         public long sv_num { get { return (long)this; } set { SetValueINT64(value); } }
         public long intData { get { return (long)this; } set { SetValueINT64(value); } }
         public long u { get { return (long)this; } set { SetValueINT64(value); } }
+        public long l { get { return (long)this; } set { SetValueINT64(value); } }
         public void set(object iVal) { SetValueAny(iVal); }
         public void Copy(SputnikValue iVal) { CloneSV(iVal); }
         public SputnikValue Copy(bool bReference) { return new SputnikValue(this, bReference); }
@@ -1582,6 +1583,7 @@ namespace Sputnik
         public SVObject objValue { get { return GetObject(); } }
         public SVObject objectVar { get { return GetObject(); } }
         public SVObject oref { get { return GetObject(); } }
+        public SVObject obj { get { return GetObject(); } }
         public SVObjType objType
         {
             get
@@ -2949,6 +2951,8 @@ namespace Sputnik
         public string stringValue { get { return (string)this; } }
         public string sv_string { get { return (string)this; } }
         public string sValue { get { return (string)this; } set { SetValueSTRING(value); } }
+        public string s { get { return (string)this; } set { SetValueSTRING(value); } }
+        public string StringValue { get { return (string)this; } }
         public string _val_string() { return (string)this; }
         public void _val_string(string iVal) { SetValueSTRING(iVal); }
         public string String() { return (string)this; }

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
-using Parser.SymbolTable;
-using Parser.Hooks;
 using System.IO;
 using System.Threading;
 
-using Parser.Hooks.IL_Instructions;
 
 namespace Sputnik
 {
@@ -99,7 +96,7 @@ namespace Sputnik
                     // caption given to MessageBox below.
                     string[] oParams = new string[2] {szTitle, "" };
                     
-                    Program.coreApp.callMainDynamicGeneric("closedynamicmsgbox", mystack, oParams);
+                    COREFunction.CallFunc("closedynamicmsgbox", mystack, oParams);
                 });
                 
                 // STA matches the Windows Forms threading model used by the callback it calls.
@@ -194,10 +191,10 @@ namespace Sputnik
             // at the end.
             if (objSV.getType() == SVType.OBJECT)
             {
-                if (objSV.getObj().getType() == SVObjType.FILE)
+                if (objSV.GetObj().type == SVObjType.FILE)
                 {
                     // A null stream means the file object has been closed.
-                    FileStream fs = (FileStream)objSV.getObjFile();
+                    FileStream fs = (FileStream)objSV.GetObject().oVal;
                     if (fs == null)
                     {
                         mystack.addError(STACKErrors.OBJECT_NULL, "Attempted to call " + Name + " but the file is CLOSED!");
@@ -205,14 +202,14 @@ namespace Sputnik
                     }
                     else if (binarySV.getType() == SVType.OBJECT)
                     {
-                        if (binarySV.getObj().getType() == SVObjType.BINARY)
+                        if (binarySV.GetObj().type == SVObjType.BINARY)
                         {
                             try
                             {
                                 // Writes the whole byte array at the stream's current position.
                                 // Any exception from the write returns 0 instead of raising a
                                 // script error.
-                                fs.Write(binarySV.getObjBinary().getArray(), 0, binarySV.getObjBinary().getArray().Length);
+                                fs.Write(((byte[])binarySV.GetObject()), 0, ((byte[])binarySV.GetObject()).Length);
                                 RS.sv.setValue(1);
                             }
                             catch
@@ -263,7 +260,7 @@ namespace Sputnik
                     // value already held in RS.sv, and the result is left unchanged.
                     if (Params.Count > 1 && Params[1].evaluate(paramStack).getInt() > 0)
                     {
-                        File.SetCreationTime(Path.GetFullPath(filepath), RS.sv.getTime());
+                        File.SetCreationTime(Path.GetFullPath(filepath), (DateTime)RS.sv.GetObject().oVal);
                         return;
                     }
                     // The path is made absolute against the current directory before the lookup.

@@ -43,5 +43,13 @@ namespace Sputnik
                 return d;
             return 0;
         }
+
+        /// <summary>
+        /// The text with its first character in upper case ("abc" gives "Abc").
+        /// </summary>
+        public static string FirstCharToUpper(this string s)
+        {
+            return string.IsNullOrEmpty(s) ? s : char.ToUpper(s[0]) + s.Substring(1);
+        }
     }
 }

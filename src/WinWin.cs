@@ -1,4 +1,4 @@
-using SputnikProcess;
+using static Sputnik.SputnikProcess;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,7 +65,7 @@ namespace Sputnik
                 }
                 // Waits WinWaitDelay after a matching window is closed or its process ended,
                 // whichever happened.
-                Computable.Delay(WinFuncs.WinWaitDelay);
+                System.Threading.Thread.Sleep(WinFuncs.WinWaitDelay);
             }
             else
             {

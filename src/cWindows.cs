@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using other;
 namespace Sputnik {
 	public sealed class cfWinWaitActive:COREFunction {
 		public cfWinWaitActive() {  }
@@ -264,7 +263,7 @@ namespace Sputnik {
 			// The values are copied to a list before iterating, so the loop reads a snapshot of
 			// threadList. The order of the returned names follows the dictionary's enumeration
 			// order.
-			List<ThreadStruct> tList = mystack.myInterp.threadList.Values.ToList();
+			List<ThreadStruct> tList = mystack.myInterp.threadList.ThreadStructs.Values.ToList();
 			foreach(ThreadStruct myThreadStr in tList) {
 				SVUtils.AddValue(varReturns,SVUtils.MakeString(myThreadStr.name));
 			}

@@ -37,7 +37,7 @@ namespace Sputnik
                 {
                     case "text":
                         IDataObject iData = Clipboard.GetDataObject();
-                        if (iData.GetDataPresent(DataFormats.Text))
+                        if (iData != null && iData.GetDataPresent(DataFormats.Text))
                         {
                             // Clipboard calls need an STA thread under Windows Forms; otherwise
                             // they throw.

@@ -33,7 +33,7 @@ namespace Sputnik
 			// The argument is reduced against paramStack, the stack the parameters are evaluated
 			// on, and its string form is used. Any value that is not text is matched by whatever
 			// valueStr gives for it.
-			string strColor = Params [0].Reduce (paramStack).valueStr;
+			string strColor = Params [0].GetSV (paramStack).str();
 			// Black is only a starting value. Every number in the table has a case below, so a
 			// successful lookup always replaces it.
 			System.Drawing.Color result = System.Drawing.Color.Black;
@@ -350,7 +350,7 @@ namespace Sputnik
 			    mystack.setError(STACKErrors.FUNCTION_WRONG_PARAM_TYPE, this.Name + " unknown color '"+strColor+"'");
 			    return;
 			}
-			bool b = RS.sv.Equals (result);
+			RS.sv.Set (result);
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace Sputnik
         {
             if (Params.Count != 3)
             {
-                mystack.throw_error(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Name + " Must be called with 3 parameters");
+                mystack.ThrowError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Name + " Must be called with 3 parameters");
                 return;
             }
 
@@ -27,11 +27,11 @@ namespace Sputnik
             SputnikValue index = Params[2].calculate(paramStack);
             // A string first argument is wrapped as "[CLASS:x]". Any other value is passed on as
             // its plain string form.
-            string title = (classname.is_string() ? "[CLASS:" + classname.get() + "]" : classname.cast_string());
+            string title = (classname.IsString() ? "[CLASS:" + classname.str() + "]" : classname.cast_string());
             string controlID = (Params.Count > 1) ? Params[1].calculate(paramStack).cast_string() : "";
             // A string third argument is wrapped as "[INSTANCE:x]", otherwise it is used as its
             // string form.
-            string controlText = (index.is_string() ? "[INSTANCE:" + index.get() + "]" : index.cast_string());
+            string controlText = (index.IsString() ? "[INSTANCE:" + index.str() + "]" : index.cast_string());
 
             List<WinFuncs.WindowItem> list = WinFuncs.ControlGetItems(title, controlID, controlText);
 

@@ -1,4 +1,3 @@
-using Parser;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +38,7 @@ namespace Sputnik {
                     // and height.
                     RS.sv.MakeEmptyArray();
                     SVList l = RS.sv.GetList();
-                    l.PushBackEQ();
+                    l.Push(new SputnikValue());
                     p.X = r.Left;
                     p.Y = r.Top;
                     // The left and top corners are converted from screen coordinates into the

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using Utilities;
-using WinFuncs;
+using static Sputnik.WinFuncs;
 
 namespace Sputnik
 {
@@ -23,8 +22,8 @@ namespace Sputnik
         {
 			if (Params.Count != 3)
 			{
-				mystack.error = STACKErrors.FUNCTION_WRONG_PARAM_COUNT;
-				mystack.errorParams.Add(this.Name + ": Wrong number of paramaters to the ControlHide() function");
+				mystack.error(STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
+					this.Name + ": Wrong number of paramaters to the ControlHide() function");
 				return;
 			}
 
@@ -33,9 +32,9 @@ namespace Sputnik
             // whole-number text, so, for example, 5.0 becomes "5".
             SputnikValue Text = Params[2].GetSV(paramStack);
 
-            string oTitle = Title.isNumber ? Title.ToLong().ToString() : Title.String;
-            string oText = (Params.Count > 1) ? Params[1].GetSV(paramStack).String : "";
-            string oControl = Text.isNumber ? Text.ToLong().ToString() : Text.String;
+            string oTitle = Title.IsNumericONLY() ? Title.ToLong().ToString() : Title.String();
+            string oText = (Params.Count > 1) ? Params[1].GetSV(paramStack).String() : "";
+            string oControl = Text.IsNumericONLY() ? Text.ToLong().ToString() : Text.String();
 
             List<WindowItem> WList = GetWindows(oTitle, oText, oControl);
 

@@ -19,7 +19,7 @@ namespace Sputnik
             // passed, possibly empty.
             if (Params.Count != 3)
             {
-                mystack.SetExceptionError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + " takes 3 parameters: CONTROL window_title [, opt control_name], style");
+                mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + " takes 3 parameters: CONTROL window_title [, opt control_name], style");
                 return;
             }
 

@@ -24,7 +24,7 @@ namespace Sputnik
 			// A conversion failure leaves 0 as the result; an input outside -1 to 1 gives NaN,
 			// because Math.Asin does not throw.
 			try { sq = Math.Asin(objconvert.doubleFromsv(Params[0].Compute(paramStack))); } catch { }
-			RS.sv.SetDouble(sq);
+			RS.sv.SetValueDOUBLE(sq);
 		}
 	}
 
@@ -46,7 +46,7 @@ namespace Sputnik
 			// A conversion failure leaves 0 as the result; an input outside -1 to 1 gives NaN,
 			// because Math.Acos does not throw.
 			try { sq = Math.Acos(objconvert.doubleFromsv(Params[0].Compute(paramStack))); } catch { }
-			RS.sv.SetDouble(sq);
+			RS.sv.SetValueDOUBLE(sq);
 		}
 	}
 
@@ -380,9 +380,9 @@ namespace Sputnik
 					// initial font.
 					if (defaultFontSv.GetSVType() == SVType.OBJECT)
 					{
-						SVObject svFont = defaultFontSv.GetSVObject();
-						var objFont = svFont.GetObject();
-						var svFontType = svFont.GetSVObjType();
+						SVObject svFont = defaultFontSv.GetObject();
+						var objFont = svFont.oVal;
+						var svFontType = svFont.Type;
 						if (svFontType == SVObjType.OBJECT)
 						{
 							if (objFont is Font fo)

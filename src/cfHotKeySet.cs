@@ -35,8 +35,8 @@ namespace Sputnik
                 // and the main GUI handle.
                 if (Program.hotKeyHandler == null)
                 {
-                    Program.hotKeyHandler = new HotkeyHandling(mystack, Program.mainGUIHandle);
-                    Program.triggerHotKeyEnable(Program.hotKeyHandler);
+                    Program.hotKeyHandler = new Hotkey(mystack, Program.mainGUIHandle);
+                    Application.AddMessageFilter(Program.hotKeyHandler);
                 }
 
                 string hotkeyText = U.getStr(U.asObjRef(Params[0], paramStack));
@@ -50,7 +50,7 @@ namespace Sputnik
                 // than bound.
                 if (hotCall == "")
                 {
-                    Program.hotKeySuspend(Program.hotKeyHandler, hotkeyText);
+                    Program.hotKeyHandler.RemoveHotkey(hotkeyText);
                 }
                 else
                 {
@@ -59,7 +59,7 @@ namespace Sputnik
 
                     // The call text is parsed up front, so invalid code is reported here and never
                     // registered.
-                    Start fStart = (Start)Parser.Instance.ExecuteString("", retList);
+                    Start fStart = (Start)Parser.Instance.Parse("", retList);
                     if (fStart == null)
                     {
                         mystack.SetError(STACKErrors.PARSE_FAILED, this.Name + "Given call is not valid.");
@@ -80,7 +80,7 @@ namespace Sputnik
                     if (Alt) keyCODEMOD |= MOD_ALT;
                     if (Win) keyCODEMOD |= MOD_WIN;
 
-                    int ID_Hotkey = Program.hotKeyRegister(Program.hotKeyHandler, (Keys)keyCODE, keyCODEMOD);
+                    int ID_Hotkey = Program.hotKeyHandler.RegisterHotkey((Keys)keyCODE, keyCODEMOD);
                     // Only a positive ID counts as a successful registration; otherwise nothing is
                     // stored and no error is set.
                     if (ID_Hotkey > 0)
@@ -92,7 +92,7 @@ namespace Sputnik
                         cb.lastMS = 0;
                         // Each hotkey gets its own new stack, so its code does not run on the
                         // caller's stack.
-                        cb.myStack = mystack.myInterp.getNewStack(true);
+                        cb.myStack = new STACK(mystack.myInterp, true);
                         cb.ReturnState = new ReturnStruct();
                         cb.ReturnState.flag = ReturnFlag.NONE;
                         cb.ReturnState.label = "";
@@ -102,7 +102,7 @@ namespace Sputnik
                         // call later.
                         cb.paramSV = Params.Count() >= 3 ? U.asObjRef(Params[2], paramStack) : null;
 
-                        Program.hotKeyRegisterHotCall(Program.hotKeyHandler, hotkeyText, cb);
+                        Program.hotKeyHandler.AddHotkey(hotkeyText, cb);
                     }
 
                 }

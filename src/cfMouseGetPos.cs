@@ -1,6 +1,4 @@
 using Singletons;
-using Lexer2;
-using Parser;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
@@ -29,11 +27,11 @@ namespace Sputnik
             // offset matches the position it is subtracted from.
             lock (WinFuncs.mouseLock)
             {
-                RS.sv.delete();
-                SVList list = RS.sv.mklist();
+                RS.sv.ReInit();
+                SVList list = RS.sv.AsList();
                 // This entry comes before X and Y, so X and Y are not the first two elements of
                 // the list.
-                list.var_add();
+                list.Add(new SputnikValue());
                 WinFuncs.POINT p = new WinFuncs.POINT(), o;
                 WinFuncs.GetCursorPos(out p);
                 WinFuncs.GetCoordMode(WinFuncs.CoordMouseMode, out o);
@@ -41,8 +39,8 @@ namespace Sputnik
                 // gives 400,250.
                 p.X -= o.X;
                 p.Y -= o.Y;
-                list.add(p.X);
-                list.add(p.Y);
+                list.Add(p.X);
+                list.Add(p.Y);
             }
         }
     }

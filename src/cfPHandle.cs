@@ -168,7 +168,7 @@ namespace Sputnik {
             mystack.myInterp.mathParser.Result = 0;
             // MathString rewrites the script text before the parser sees it, and parser state is
             // shared across the interpreter.
-            bool success = mystack.myInterp.mathParser.Evaluate(mystack.myInterp.realStack.MathString(s, true, mystack), mystack);
+            bool success = mystack.myInterp.mathParser.Evaluate(s, mystack);
 
             CM.SetSVdouble(RS.sv, mystack.myInterp.mathParser.Result);
         }

@@ -1,9 +1,8 @@
 using System;
 using System.Linq;
-using WinFuncs;
+using static Sputnik.WinFuncs;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Parser;
 
 namespace Sputnik
 {
@@ -22,7 +21,7 @@ namespace Sputnik
         /// Held under the DLL-call lock for the whole capture, so GDI handles and the checksum are
         /// never shared with a concurrent native call.
         /// </summary>
-        public override void Call(ref object myObject, ref ReturnStruct RS, List<Parser.Computable> Params, STACK paramStack, STACK mystack)
+        public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
         {
             //PixelChecksum, x1, y1, x2, y2 [, stepping [, winhandle]]
 

@@ -1,3 +1,6 @@
+using System;
+using System.Windows.Forms;
+
 namespace Sputnik
 {
     /// <summary>
@@ -29,6 +32,30 @@ namespace Sputnik
                 m_bAttachMode = false;
                 bInitalized = true;
             }
+        }
+
+        /// <summary>
+        /// The key names that can stand between braces ("{enter}") and their virtual-key codes,
+        /// at the same index: the names of the Windows Forms keys, lowercased.
+        /// </summary>
+        public static readonly string[] g_szKeyTable = Array.ConvertAll(System.Enum.GetNames(typeof(Keys)), n => n.ToLower());
+        public static readonly uint[] g_nKeyCodes = Array.ConvertAll(System.Enum.GetNames(typeof(Keys)), n => (uint)(Keys)System.Enum.Parse(typeof(Keys), n));
+
+        /// <summary>
+        /// Reads the text from i up to the closing character: on success tmp holds it, i points
+        /// past the closer and 0 is returned; without a closer 1 is returned and i is unchanged.
+        /// </summary>
+        public static int GetEndOffset(char closer, string text, out string tmp, ref int i)
+        {
+            int end = text.IndexOf(closer, i);
+            if (end < 0)
+            {
+                tmp = "";
+                return 1;
+            }
+            tmp = text.Substring(i, end - i);
+            i = end + 1;
+            return 0;
         }
     }
 }

@@ -90,10 +90,10 @@ namespace Sputnik
             SputnikValue rvar = paramStack.deref(Params[0]);
             if (rvar.Type == SVType.OBJECT)
             {
-                if (rvar.getObject().GetType() == SVObjType.GUIOBJECT)
+                if (rvar.getObject().Type == SVObjType.GUIOBJECT)
                 {
-                    GUIObject myGUIObj = rvar.getGUIObject();
-                    GUIObjectType Type = myGUIObj.Type;
+                    GUIObject myGUIObj = (GUIObject)rvar.getObject();
+                    GUIObjectType Type = myGUIObj.TYPE();
                     if (Type == GUIObjectType.WINDOW)
                     {
                         SPKWindow myWin = (SPKWindow)myGUIObj.myObj;
@@ -101,7 +101,7 @@ namespace Sputnik
                         Lines.Add(paramStack.deref(Params[1]).ToString());
                         // Parse failures return null rather than throwing, so null is checked
                         // before the window is changed.
-                        Start F = Parser.Instance.ParseFunction(StringPool.ReadString(43662), Lines);
+                        Start F = Parser.Instance.Parse(StringPool.ReadString(43662), Lines);
                         if (F == null)
                         {
                             mystack.handleError(STACKErrors.PARSE_FAILED, StringPool.ReadString(12892));
@@ -109,7 +109,7 @@ namespace Sputnik
                         }
                         // The window gets its own return slot and stack so handler runs do not
                         // disturb the calling script's state.
-                        myWin.myRS = ReturnStruct.EmptyRS;
+                        myWin.myRS = new ReturnStruct();
                         myWin.myRS.sv = new SputnikValue(StringPool.ReadString(50763));
                         myWin.myStack = new STACK(mystack.myInterp, true);
                         myWin.WndProcDecls = F.decls.declList;

@@ -31,7 +31,7 @@ namespace Sputnik
 
             // Object titles get the same parenthesised form as in winmove so both functions match
             // the same windows.
-            String windowTitle = sv.isObject == true ? "(" + sv.myObject.Value.ToString() + ")" : sv.sv_string;
+            String windowTitle = core.isObject(sv) == true ? "(" + sv.myObject.value.ToString() + ")" : sv.sv_string;
 
             // A missing class is passed as an empty string.
             String windowClass = Params.Count > 1 ? paramStack.executeSV(Params[1]).sv_string : "";

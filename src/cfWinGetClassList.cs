@@ -1,4 +1,3 @@
-using Parser;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +26,7 @@ namespace Sputnik {
             // an array holding only its leading element.
             RS.sv.MakeEmptyArray();
             SVList l = RS.sv.GetList();
-            l.PushBackEQ();
+            l.Push(new SputnikValue());
 
             if (winlist.Count > 0)
             {

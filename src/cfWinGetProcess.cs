@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
-using Parser;
 
 namespace Sputnik {
     /// <summary>
@@ -31,7 +30,7 @@ namespace Sputnik {
             SputnikValue param = Scope.parse(Params[0], paramStack);
             // A numeric first argument is turned into the sputCrypto bracket form; the title
             // defaults to empty when it is not given.
-            String name = (param._type == SVType.NUMBER) ? myNames.sputCrypto + "[" + param.toNative() + "]" : param.toString();
+            String name = (param.IsNumericONLY()) ? myNames.sputCrypto + "[" + param.toNative() + "]" : param.toString();
             String title = Params.Count > 1 ? Scope.parse(Params[1], paramStack).toString() : "";
 
             List<WinFuncs.WindowItem> window = WinFuncs.GetWindowHandle(name, title);

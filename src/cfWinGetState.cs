@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using WinFuncs;
+using static Sputnik.WinFuncs;
 
 namespace Sputnik
 {
@@ -43,7 +43,7 @@ namespace Sputnik
                 SputnikValue Title = (Params.Count() == 0) ? new SputnikValue() : op.PEMDAS(Params[0], paramStack);
                 // A pointer value is passed on as a "[HANDLE:...]" title string so the window
                 // lookup can match by handle instead of by title.
-                string szTitle = Title.isPtr() ? ("[HANDLE:" + Title.getPtr() + "]") : (Title.ToString());
+                string szTitle = Title.IsNumericONLY() ? ("[HANDLE:" + Title.ToLong() + "]") : (Title.ToString());
                 // With no content argument an empty string is used.
                 string szContent = (Params.Count() > 1) ? (op.PEMDAS(Params[1], paramStack).ToString()) : (("").ToString());
                 

@@ -18,7 +18,7 @@ namespace Sputnik
         {
             if (Params.Count != 0)
             {
-                mystack.throw_error(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Name + " Must be called with 0 parameters");
+                mystack.ThrowError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Name + " Must be called with 0 parameters");
                 return;
             }
 

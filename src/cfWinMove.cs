@@ -34,15 +34,15 @@ namespace Sputnik
 
             // An object argument is wrapped in parentheses before lookup, so findWindow receives
             // "(value)" rather than the plain text.
-            String windowTitle = sv.isObject == true ? "(" + sv.myObject.Value.ToString() + ")" : sv.sv_string;
+            String windowTitle = core.isObject(sv) == true ? "(" + sv.myObject.value.ToString() + ")" : sv.sv_string;
             
             String windowClass = Params.Count > 1 ? paramStack.executeSV(Params[1]).sv_string : "";
 
-            int x = Convert.ToInt32(paramStack.executeSV(Params[2]));
-            int y = Convert.ToInt32(paramStack.executeSV(Params[3]));
+            int x = Convert.ToInt32((double)paramStack.executeSV(Params[2]));
+            int y = Convert.ToInt32((double)paramStack.executeSV(Params[3]));
             // Speed is read only when the seventh argument is given and is clamped to 0..100; 0
             // means an instant move.
-            double speed = Params.Count > 6 ? Convert.ToDouble(paramStack.executeSV(Params[6])) : 0;
+            double speed = Params.Count > 6 ? Convert.ToDouble((double)paramStack.executeSV(Params[6])) : 0;
 
             if (speed < 0)
                 speed = 0;
@@ -66,7 +66,7 @@ namespace Sputnik
                     if (Params.Count <= 4)
                         width = tmp.Right - tmp.Left;
                     else
-                        width = Convert.ToInt32(paramStack.executeSV(Params[4]));
+                        width = Convert.ToInt32((double)paramStack.executeSV(Params[4]));
 
                     if (width <= 0)
                         width = tmp.Right - tmp.Left;
@@ -74,7 +74,7 @@ namespace Sputnik
                     if (Params.Count <= 5)
                         height = tmp.Bottom - tmp.Top;
                     else
-                        height = Convert.ToInt32(paramStack.executeSV(Params[5]));
+                        height = Convert.ToInt32((double)paramStack.executeSV(Params[5]));
 
                     if (height <= 0)
                         height = tmp.Bottom - tmp.Top;

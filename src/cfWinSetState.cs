@@ -20,7 +20,7 @@ namespace Sputnik
             // the title.
             if (s.type == Types.ST_OBJECT)
             {
-                szTitle = s.o.ToString(Formatting.UI);
+                szTitle = s.o.oVal.ToString();
             }
             else
             {
@@ -214,7 +214,7 @@ namespace Sputnik
             }
             catch             {
             }
-            RS.sv.d = dLong;
+            RS.sv.dValue = dLong;
         }
 
         public override string Name

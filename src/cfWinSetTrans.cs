@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
-using Parser;
 
 namespace Sputnik {
     /// <summary>
@@ -55,7 +54,7 @@ namespace Sputnik {
                 // A numeric first argument is wrapped as sputCrypto plus the number in brackets,
                 // so a number selects by that form and any other value is used as the name or
                 // class text.
-                String name = (param._type == SVType.NUMBER) ? myNames.sputCrypto + "[" + param.toNative() + "]" : param.toString();
+                String name = (param.IsNumericONLY()) ? myNames.sputCrypto + "[" + param.toNative() + "]" : param.toString();
                 String title = Params.Count > 1 ? Scope.parse(Params[1], paramStack).toString() : "";
                 // Only the low byte of the transparency index reaches SetLayeredWindowAttributes,
                 // so 300 becomes 44 and -1 becomes 255.

@@ -1,4 +1,3 @@
-using Parser;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,7 +21,7 @@ namespace Sputnik {
 
             String titleStr = title.isVarString() ? AUX.mySprintf("{0}", title.GetVarString(), "") : title.ConvertToString();
             String text = Params.Count() > 1 ? Params[1].GetRValue(paramStack).ConvertToString() : "";
-            int timeoutSeconds = Params.Count() > 2 ? Params[2].GetRValue(paramStack).ConvertToInt() : 0;
+            int timeoutSeconds = Params.Count() > 2 ? Params[2].GetRValue(paramStack).GetInt() : 0;
             // The timeout is now in milliseconds, e.g. 5 seconds become 5000.
             timeoutSeconds = timeoutSeconds * 1000;
 
