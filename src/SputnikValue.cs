@@ -711,6 +711,7 @@ namespace Sputnik
         public long sv_num { get { return (long)this; } set { SetValueINT64(value); } }
         public long intData { get { return (long)this; } set { SetValueINT64(value); } }
         public long u { get { return (long)this; } set { SetValueINT64(value); } }
+        public long l { get { return (long)this; } set { SetValueINT64(value); } }
         public void set(object iVal) { SetValueAny(iVal); }
         public void Copy(SputnikValue iVal) { CloneSV(iVal); }
         public SputnikValue Copy(bool bReference) { return new SputnikValue(this, bReference); }
@@ -1590,6 +1591,7 @@ namespace Sputnik
         public SVObject objectVar { get { return GetObject(); } }
         public SVObject oref { get { return GetObject(); } }
         public static SVObject GetObject(SputnikValue sv) { return sv.GetObject(); }
+        public SVObject obj { get { return GetObject(); } }
         public SVObjType objType
         {
             get
