@@ -230,8 +230,6 @@ public sealed class cfULong : COREFunction {
 			SingletonHolder0497.Invoke(mystack, STACKErrors.FUNCTION_WRONG_PARAM_COUNT, SingletonHolder1333.Execute(StaticHolder1472.Invoke(this), StringPool.ReadString(3051)));
 			return;
 		}
-		// The argument is converted with SVToUShortConverter even though the function is
-		// registered under the ULong name.
 		StaticHolder094.Invoke(RS.sv, SVToUShortConverter.Execute(InstanceHolder0414.Invoke(StaticHolder45.Invoke(Params,0), paramStack)));
 	}
 }

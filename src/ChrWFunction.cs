@@ -28,7 +28,7 @@ namespace Sputnik
             Int16 i16 = 0;
             // The code is read as a signed 16-bit value, so a negative value maps to a char of
             // 65536 plus that value, e.g. -1 gives U+FFFF.
-            i16 = Params[0].value( paramStack ).toShort();
+            i16 = (Int16)Params[0].value( paramStack );
             try
             {
                 RS.sv.set(((char)i16).ToString());

@@ -7,6 +7,7 @@ namespace Sputnik
     {
         public CONSOLE Console;
         public CONSOLE Output { get { return Console; } }
+        public CONSOLE c { get { return Console; } }
         public STACK mystack;
         public FunctionList fList;
         public ClassList classList;

@@ -56,5 +56,7 @@ namespace Sputnik
         {
             oVal = null;
         }
+
+        public object Value { get { return oVal; } }
     }
 }

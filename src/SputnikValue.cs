@@ -2947,6 +2947,7 @@ namespace Sputnik
         public string toStr() { return (string)this; }
         public string toString() { return (string)this; }
         public string stringValue { get { return (string)this; } }
+        public string StringValue { get { return (string)this; } }
         public string sv_string { get { return (string)this; } }
         public string sValue { get { return (string)this; } set { SetValueSTRING(value); } }
         public string _val_string() { return (string)this; }

@@ -8,8 +8,6 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
-using Parser.Functions;
-using Parser;
 using Sputnik;
 using LumenWorks.Framework.IO.Csv;
 
@@ -40,7 +38,7 @@ namespace Sputnik
             {
                 // Only a second argument greater than zero selects four-digit mode; zero or a
                 // negative value falls through to two-digit decoding.
-                if(Params[1].solve(paramStack)._val_Int() > 0)
+                if((int)Params[1].solve(paramStack) > 0)
                 {
                     // In wide mode every character takes exactly four hex digits, for example
                     // "00410042" gives "AB"; a length that is not a multiple of four returns an
@@ -142,7 +140,7 @@ namespace Sputnik
                 floatVals = System.BitConverter.GetBytes(hexInt);
                 theFloat = System.BitConverter.ToSingle(floatVals, 0);
             }catch{}
-            RS.sv._val_float(theFloat);
+            RS.sv.SetValueFLOAT(theFloat);
         }
     }
 
@@ -247,70 +245,6 @@ namespace Sputnik
             }
             // Nothing is written to RS, so the caller gets whatever default RS already holds.
             core.Compile(Params[0].solve(paramStack));
-        }
-    }
-
-    public sealed class cfSSSendBufferCreate : COREFunction
-    {
-        public cfSSSendBufferCreate()
-        {
-        }
-        public override string Name
-        {
-            get
-            {
-                return "SS.sendBufferCreate";
-            }
-        }
-
-        public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
-        {
-            if(Params.Count != 1)
-            {
-                mystack.Throw(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Name + " not supplied with required parameters");
-                return;
-            }
-            // The result stays 0 when creating the message fails for a server or client.
-            RS.sv._val_Int(0);
-            SputnikValue sockObj = Params[0].solve(paramStack);
-            // Servers are checked before clients; each branch returns, so the throw below is only
-            // reached for non-object values or other object types.
-            if(sockObj._type() == SVType.OBJECT)
-            {
-                if(sockObj._objType() == SVObjType.SERVER)
-                {
-                    try
-                    {
-                        SputnikServer theServer = sockObj._objServer();
-                        // The message is stored with the generic OBJECT type, so later calls
-                        // cannot tell whether it came from a server or a client.
-                        RS.sv._val_objType(theServer.netServer.CreateMessage(), SVObjType.OBJECT);
-                    }
-                    catch
-                    {
-
-                    }
-                    return;
-                }
-            }
-
-            if(sockObj._type() == SVType.OBJECT)
-            {
-                if(sockObj._objType() == SVObjType.CLIENT)
-                {
-                    try
-                    {
-                        SputnikClient theClient = sockObj._objClient();
-                        RS.sv._val_objType(theClient.netClient.CreateMessage(), SVObjType.OBJECT);
-                    }
-                    catch
-                    {
-
-                    }
-                    return;
-                }
-            }
-            mystack.Throw(STACKErrors.OBJECT_NULL, "SS.sendBufferCreate supplied object is not valid");
         }
     }
 }

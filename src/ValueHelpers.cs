@@ -50,6 +50,20 @@ namespace Sputnik
         public static object toObject(SputnikValue sv) { SVObject obj = sv.GetObject(); return obj == null ? null : obj.oVal; }
         public static SVObjType getObjType(SputnikValue sv) { return sv.objType; }
         public static void toVariable(SputnikValue sv, object value) { sv.SetValueAny(value); }
+
+        /// <summary>
+        /// Parses the text as a script and runs it in an interpreter of its own; the variables are
+        /// the shared ones, the functions and classes its own.
+        /// </summary>
+        public static void Compile(SputnikValue sv)
+        {
+            List<string> lines = new List<string>();
+            foreach (string line in ((string)sv).Split('\n'))
+                lines.Add(line + "\n");
+            Start root = (Parser.Instance ?? new Parser()).Parse("", lines);
+            if (root != null)
+                new Interperator().DoScript(false, root, null);
+        }
     }
 
     public static class Scope

@@ -89,5 +89,39 @@ namespace Sputnik
             GetClassName(control, sb, sb.Capacity);
             return sb.ToString() + control.ToString();
         }
+
+        /// <summary>
+        /// A point on the screen or in a window, as user32 gives it.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public struct POINT
+        {
+            public int X;
+            public int Y;
+        }
+
+        /// <summary>
+        /// What coordinates are relative to: the active window, the screen or the active window's
+        /// client area (0, 1, 2).
+        /// </summary>
+        public enum PixelCoordMode
+        {
+            Window = 0,
+            Screen = 1,
+            Client = 2
+        }
+
+        public static PixelCoordMode CoordCaretMode = PixelCoordMode.Window;
+
+        [DllImport("user32.dll")]
+        private static extern IntPtr GetForegroundWindow();
+
+        /// <summary>
+        /// The window that has the input: the foreground window.
+        /// </summary>
+        public static IntPtr GetClientHwnd()
+        {
+            return GetForegroundWindow();
+        }
     }
 }

@@ -17,11 +17,11 @@ namespace Sputnik {
             }
 
             int z = Params.Count;
-            int rn = Convert.ToInt32(Params[0].CDGet(paramStack));
+            int rn = Convert.ToInt32((double)Params[0].CDGet(paramStack));
             for (int i = 1; i < z; i++) {
                 // Each argument is converted before masking, so 6.6 rounds to 7 and 7 AND 3 gives
                 // 3.
-                rn &= Convert.ToInt32(Params[i].CDGet(paramStack));
+                rn &= Convert.ToInt32((double)Params[i].CDGet(paramStack));
             }
             // Returned as a double to match the interpreter's numeric results.
             RS.sv.SetValue((double)rn);

@@ -20,7 +20,7 @@ namespace Sputnik {
             // A failed conversion gives 0.0 instead of an error, so bad input looks like a valid
             // zero.
             try {
-                rn = Math.Ceiling(Convert.ToDouble(Params[0].CDGet(paramStack)));
+                rn = Math.Ceiling(Convert.ToDouble((double)Params[0].CDGet(paramStack)));
             } catch {
             }
             RS.sv.SetValue(rn);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Torrerix.CL.CLSharp;
 
 namespace Sputnik
 {

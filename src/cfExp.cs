@@ -17,7 +17,7 @@ namespace Sputnik {
             try {
                 // Any failure converting or computing leaves n at 0, so a bad argument returns
                 // zero instead of raising an error.
-                n = Math.Exp((double)Params[0].Svalue(paramStack));
+                n = Math.Exp((double)Params[0].GetSV(paramStack));
             } catch {
             }
 

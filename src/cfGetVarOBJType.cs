@@ -25,7 +25,7 @@ namespace Sputnik
 			}
 			SputnikValue var = op.PEMDAS(Params[0],paramStack);
 			if(var.getType()==SVType.OBJECT)
-				RS.sv.set((int)(byte)var.getObject().getType());
+				RS.sv.set((int)(byte)var.getObject().Type);
 			else
 				RS.sv.set(-1);
 		}

@@ -17,7 +17,7 @@ namespace Sputnik
         {
             if ((Params.Count != 1) && (Params.Count != 2))
             {
-                mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Convert.GetString(this) + ": " + GeneralErrors.MSG_BAD_ARGS);
+                mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Name + ": " + GeneralErrors.MSG_BAD_ARGS);
                 return;
             }
 
@@ -25,7 +25,7 @@ namespace Sputnik
             {
                 if (Params.Count == 1)
                 {
-                    long uVal = Params[0].Call(paramStack).GetInt64();
+                    long uVal = (long)Params[0].Call(paramStack);
                     String szRes = "";
 
                     if (cfHex.Util_ConvHex(uVal, ref szRes, 8))
@@ -40,7 +40,7 @@ namespace Sputnik
                     // The digit count is read before the value, so argument expressions are
                     // evaluated second-first.
                     int iDigits = Params[1].Call(paramStack).GetInt();
-                    long uVal = Params[0].Call(paramStack).GetInt64();
+                    long uVal = (long)Params[0].Call(paramStack);
                     String szRes = "";
 
                     // A long holds at most 16 hex digits; asking for more yields an empty string.

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using DBAccess;
-using Parser;
 
 namespace Sputnik
 {

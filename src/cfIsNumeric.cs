@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Windows.Forms;
 
-using Parser;
 
 namespace Sputnik {
     /// <summary>
@@ -26,7 +25,7 @@ namespace Sputnik {
             }
             SputnikValue number = Scope.parse(Params[0], paramStack);
             // Only the NUMBER type counts, and no parsing of strings is tried.
-            RS.sv.u = (number._type == SVType.NUMBER) ? 1 : 0;
+            RS.sv.u = number.IsNumericONLY() ? 1 : 0;
         }
     }
 }

@@ -1,4 +1,3 @@
-using Parser;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +18,7 @@ namespace Sputnik {
             SputnikValue sv = Params[0].GetRValue(paramStack);
             // The type is checked first so that GetObject is only called on object values.
             if (sv.GetVType() == SVType.OBJECT)
-                if (sv.GetObject().GetObjectType() == SVObjType.BINARY)
+                if (sv.GetObject().Type == SVObjType.BINARY)
                     RS.sv.SetInt(1);
                 else
                     RS.sv.SetInt(0);

@@ -25,15 +25,15 @@ namespace Sputnik
             SputnikValue sv = paramStack.executeSV(Params[0]);
             if (sv.valueType == SVType.OBJECT)
             {
-                // An OBJECT value can hold other kinds of object; only the OBJECT subtype counts
+                // An OBJECT value can hold other kinds of object; only the CLASS subtype counts
                 // as a class instance.
-                if ((Byte)sv.myObject.Type == (Byte)Sputnik.SVObject._Type.OBJECT)
+                if ((Byte)sv.myObject.Type == (Byte)SVObjType.CLASS)
                 {
                     if (Params.Count == 2)
                     {
                         // Only the supplied name is lowercased, so the match succeeds only when
                         // the ID's string form is lowercase too.
-                        if (((Sputnik.Object)sv.myObject.Value).ID.ToString() == paramStack.executeSV(Params[1]).sv_string.ToLower())
+                        if (((Class)sv.myObject.Value).ID.ToString() == paramStack.executeSV(Params[1]).sv_string.ToLower())
                             RS.sv.setData((long)1);
                         else
                             RS.sv.setData((long)0);

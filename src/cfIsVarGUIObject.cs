@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Parser;
 
 namespace Sputnik
 {
@@ -38,7 +37,7 @@ namespace Sputnik
 		        		// name of the GUI object's type, so "Button" matches "button".
 		        		string type = COREAccess.Compute(Params[1], paramStack).StringValue.ToLower();
 		        		// The cast relies on ObjType having been checked as GUIOBJECT just above.
-		        		GUIObject go = ((GUIObjectWrapper)s.Object).obj;
+		        		GUIObject go = (GUIObject)s.Object();
 		        		if (go.type.ToString().ToLower().Equals(type))
 		        		{
 				            RS.sv.SetValue(1);

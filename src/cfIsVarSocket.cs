@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Windows.Forms;
 
-using Parser;
 
 namespace Sputnik {
     /// <summary>
@@ -27,7 +26,7 @@ namespace Sputnik {
             SputnikValue socketo = Scope.parse(Params[0], paramStack);
             // The type check comes first so the cast to SVObject is only tried on object values.
             if (socketo._type == SVType.OBJECT) {
-                if (((SVObject)socketo).objType == SVObjType.SOCKET) {
+                if (socketo.objType == SVObjType.SOCKET) {
                     RS.sv.u = 1;
                     return;
                 }

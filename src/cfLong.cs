@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Parser;
 using System.Windows.Forms;
 
 namespace Sputnik
@@ -16,7 +15,7 @@ namespace Sputnik
             get { return "Long"; }
         }
 
-        public override void Call(ref object myObject, ref ReturnStruct RS, List<Parser.Computable> Params, STACK paramStack, STACK mystack)
+        public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
         {
             if (Params.Count() != 1) { mystack.RaiseError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Name + " " + DEFAULT_STRINGS.DEFAULT_WRONG_PARAM_COUNT_ERROR); return; }
             RS.sv.setL(Params[0].execute(paramStack).svGetLong());

@@ -21,18 +21,18 @@ namespace Sputnik {
             }
             if (Params.Count == 1) {
                 // One argument gives a double between zero and that argument.
-                RS.sv.SetValue(mystack.rand.NextDouble(0.0, Convert.ToDouble(Params[0].CDGet(paramStack))));
+                RS.sv.SetValue(mystack.rand.NextDouble(0.0, Convert.ToDouble((double)Params[0].CDGet(paramStack))));
                 return;
             }
             if (Params.Count == 2) {
-                RS.sv.SetValue(mystack.rand.NextDouble(Convert.ToDouble(Params[0].CDGet(paramStack)), Convert.ToDouble(Params[1].CDGet(paramStack))));
+                RS.sv.SetValue(mystack.rand.NextDouble(Convert.ToDouble((double)Params[0].CDGet(paramStack)), Convert.ToDouble((double)Params[1].CDGet(paramStack))));
                 return;
             }
             // A third argument switches to integer mode; its value is ignored, only its presence
             // counts.
             if (Params.Count == 3) {
                 // Integer results are still returned as doubles.
-                RS.sv.SetValue((double)mystack.rand.Next(Convert.ToInt32(Params[0].CDGet(paramStack)), Convert.ToInt32(Params[1].CDGet(paramStack))));
+                RS.sv.SetValue((double)mystack.rand.Next(Convert.ToInt32((double)Params[0].CDGet(paramStack)), Convert.ToInt32((double)Params[1].CDGet(paramStack))));
             }
 		}
 	};

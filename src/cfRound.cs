@@ -16,11 +16,11 @@ namespace Sputnik {
                 return;
 			}
 			if (Params.Count == 1) {
-				RS.sv.SetValue(CustomRound(Params.Count, Convert.ToDouble(Params[0].CDGet(paramStack)), 0));
+				RS.sv.SetValue(CustomRound(Params.Count, Convert.ToDouble((double)Params[0].CDGet(paramStack)), 0));
                 return;
             }
             if (Params.Count == 2) {
-				RS.sv.SetValue(CustomRound(Params.Count, Convert.ToDouble(Params[0].CDGet(paramStack)), Convert.ToDouble(Params[1].CDGet(paramStack))));
+				RS.sv.SetValue(CustomRound(Params.Count, Convert.ToDouble((double)Params[0].CDGet(paramStack)), Convert.ToDouble((double)Params[1].CDGet(paramStack))));
             }
 		}
 		public double CustomRound(int vParamSize, double vParam1, double vParam2) {

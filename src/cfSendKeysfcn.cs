@@ -45,10 +45,10 @@ namespace Sputnik
             if (!bDisposed)
             {
                 bDisposed = true;
-                SputnikValue.RecyclableSV(myRS.sv);
-                SputnikValue.DestroySV(myRS.sv);
-                STACK.Recyclable(myStack);
-                Computable.Recyclable(decls);
+                myRS.sv.ReInit();
+                myRS.sv.Dispose();
+                myStack.Dispose();
+                foreach (Computable c in decls) c.FreeMEM();
                 decls = null;
             }
         }
@@ -80,7 +80,7 @@ namespace Sputnik
                         SymEQType.EQ );
                     // The script's result is cleared first so a value left from the previous
                     // message cannot trigger the unhook below.
-                    myParser.ComputeStatements(myStack, ref myRS, decls);
+                    myStack.ExecuteDECLS(ref myRS, decls);
                     // A result above zero means the script asked to stop listening. Dispose runs
                     // while myLock is held, which is fine because Monitor locks are re-entrant on
                     // the same thread.
@@ -126,10 +126,10 @@ namespace Sputnik
                 return;
 
             }
-            SputnikValue.ClearSV(RS.sv);
+            RS.sv.ReInit();
 
-            SVList resultList = SputnikValue.forceSVList(RS.sv);
-            SVList.ListClear(resultList);
+            RS.sv.SetValueArray(); SVList resultList = RS.sv.GetArray();
+            resultList.Clear();
 
                 WinFuncs.POINT lpPoint;
                 WinFuncs.POINT ptFold;
@@ -161,8 +161,8 @@ namespace Sputnik
                         lpPoint.X = lpPoint.X - ptFold.X;
                         lpPoint.Y = lpPoint.Y - ptFold.Y;
 
-                        SVList.myList_insert(resultList, new SputnikValue((Int64)lpPoint.X) );
-                        SVList.myList_insert(resultList, new SputnikValue((Int64)lpPoint.Y) );
+                        resultList.Push(new SputnikValue((Int64)lpPoint.X) );
+                        resultList.Push(new SputnikValue((Int64)lpPoint.Y) );
 
                     }
 
@@ -263,7 +263,7 @@ namespace Sputnik
             // negative, lowercase digits are used.
             if (Params.Count == 2 && SputnikValue.SvToInt(Params[1].Compute(paramStack)) > 0)
             {
-                String xx = Params[0].Compute(paramStack).s();
+                String xx = Params[0].Compute(paramStack);
                 for (int i = 0; i < xx.Length; i++)
                 {
                     step = xx[i];
@@ -275,7 +275,7 @@ namespace Sputnik
             }
             else
             {
-                String sX = Params[0].Compute(paramStack).s();
+                String sX = Params[0].Compute(paramStack);
                 for (int i = 0; i < sX.Length; i++)
                 {
                     step = sX[i];
@@ -321,7 +321,7 @@ namespace Sputnik
             #endregion
 
             String rString = "";
-            String s = Params[0].Compute(paramStack).s();
+            String s = Params[0].Compute(paramStack);
             int r = SputnikValue.SvToInt(Params[1].Compute(paramStack));
             try
             {
@@ -374,7 +374,7 @@ namespace Sputnik
 
             // The argument is read as an integer and then widened to double, so any fractional
             // part is already gone before the bits are taken.
-            double value = (double)Params[0].Compute(paramStack).l();
+            double value = (double)(long)Params[0].Compute(paramStack);
             try
             {
                 // Reinterprets the double's IEEE 754 bits as a long rather than converting its
@@ -389,46 +389,6 @@ namespace Sputnik
                 SputnikValue.setSV(RS.sv, "");
             }
 
-        }
-    }
-
-    public sealed class cfDecryptString : COREFunction
-    {
-        public cfDecryptString() : base()
-        {
-        }
-
-        public override String Name
-        {
-            get
-            {
-                return "DecryptString";
-            }
-        }
-
-        public override void Call(
-        ref Object myObject,
-        ref ReturnStruct RS,
-        List<Computable> Params,
-        STACK paramStack,
-        STACK mystack)
-        {
-            #region If not exactly 2 parms, throw error.
-
-            if (Params.Count != 2)
-            {
-                STACK.STACKError(mystack, STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + " is exceptionally requiring 2 parameters.");
-                return;
-            }
-
-            #endregion
-
-            String s = Params[0].Compute(paramStack).s();
-            String sK = Params[1].Compute(paramStack).s();
-
-            // Both arguments are passed as text. What comes back is whatever
-            // WinCrypt.DecryptString returns.
-            SputnikValue.setSV(RS.sv, WinCrypt.DecryptString(s, sK) );
         }
     }
     #endregion
@@ -470,7 +430,7 @@ namespace Sputnik
             // The result is set to "" before the path is read, so an invalid path returns an empty
             // string instead of raising a script error.
             SputnikValue.setSV(RS.sv, "");
-            String s = Params[0].Compute(paramStack).s();
+            String s = Params[0].Compute(paramStack);
             try {
                 SputnikValue.setSV(RS.sv, System.IO.Path.GetFullPath(s) );
             } catch {

@@ -1,10 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Parser.compiler.assembler;
-using Parser.compiler.interpreter;
-using Parser.compiler.intermediate;
-using Parser.compiler.lexer;
-using Parser.compiler.core;
 namespace Sputnik
 {
     /// <summary>
@@ -33,7 +28,7 @@ namespace Sputnik
             tmp = Params[0].getSV(paramStack);
             // The narrowing is left to getShort, so how out-of-range values are handled depends on
             // that conversion.
-            RS.sv.setShort(tmp.getShort());
+            RS.sv.SetValueINT16((Int16)tmp);
             return;
         }
     }

@@ -19,7 +19,7 @@ namespace Sputnik {
             double rn = 0.0;
             // Any conversion failure yields 0.0 rather than a script error.
             try {
-                rn = Math.Sinh(Convert.ToDouble(Params[0].CDGet(paramStack)));
+                rn = Math.Sinh(Convert.ToDouble((double)Params[0].CDGet(paramStack)));
             } catch {
             }
             RS.sv.SetValue(rn);
