@@ -1429,6 +1429,7 @@ namespace Sputnik
         public void MakeEmptyArray() { SetValueArray(); }
         public void SetArray() { SetValueArray(); }
         public void SetList() { SetValueArray(); }
+        public void _val_list() { SetValueArray(); }
         public void mklist() { SetValueArray(); }
         public void BuildHASH() { SetValueArray(); }
         public void SetValueArray()
@@ -1523,7 +1524,6 @@ namespace Sputnik
         public SVList GetSVList() { return GetArray(); }
         public SVList ToList() { return GetArray(); }
         public SVList _list() { return GetArray(); }
-        public SVList _val_list() { return GetArray(); }
         public SVList toSVList() { return GetArray(); }
         public SVList VAL { get { return GetArray(); } }
         public SVList ARR_SVLIST() { return GetArray(); }

@@ -27,7 +27,7 @@ namespace Sputnik
                 mystack.err(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Name + " expects 1 parameters.");
             }
             else
-                RS.sv.Set((double)(paramStack.Pop(Params[0]).num));
+                RS.sv.Set((double)(paramStack.Pop(Params[0])));
 
         }
     }

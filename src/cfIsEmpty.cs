@@ -20,7 +20,7 @@ namespace Sputnik
 				STACKPanic.PANIC(mystack, STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Name+" expected 1 parameters.");
 				return;
 			}
-			if(op.PEMDAS(Params[0],paramStack).ToString()=="") {
+			if((string)op.PEMDAS(Params[0],paramStack)=="") {
 				RS.sv.set(1);
 			} else {
 				RS.sv.set(0);

@@ -31,9 +31,9 @@ namespace Sputnik
                 {
                     if (Params.Count == 2)
                     {
-                        // Only the supplied name is lowercased, so the match succeeds only when
-                        // the ID's string form is lowercase too.
-                        if (((Class)sv.myObject.Value).ID.ToString() == paramStack.executeSV(Params[1]).sv_string.ToLower())
+                        // Class names are kept in upper case, so the supplied name is upper-cased
+                        // and the match ignores case.
+                        if (((Class)sv.myObject.Value).ID.ToString() == paramStack.executeSV(Params[1]).sv_string.ToUpper())
                             RS.sv.setData((long)1);
                         else
                             RS.sv.setData((long)0);
