@@ -62,5 +62,7 @@ namespace Sputnik
             oVal = null;
         }
         public SVObjType objtype { get { return Type; } }
+
+        public object Value { get { return oVal; } }
     }
 }

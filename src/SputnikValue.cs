@@ -1433,6 +1433,7 @@ namespace Sputnik
         public void MakeEmptyArray() { SetValueArray(); }
         public void SetArray() { SetValueArray(); }
         public void SetList() { SetValueArray(); }
+        public void _val_list() { SetValueArray(); }
         public void BuildHASH() { SetValueArray(); }
         public void SetValueArray()
         {
@@ -1526,7 +1527,6 @@ namespace Sputnik
         public SVList GetSVList() { return GetArray(); }
         public SVList ToList() { return GetArray(); }
         public SVList _list() { return GetArray(); }
-        public SVList _val_list() { return GetArray(); }
         public SVList toSVList() { return GetArray(); }
         public SVList VAL { get { return GetArray(); } }
         public SVList ARR_SVLIST() { return GetArray(); }

@@ -398,5 +398,16 @@ namespace Sputnik
         {
             public static bool SetWindowPos(IntPtr hWnd, WindowShowStyle style) { return ShowWindow(hWnd, (int)style); }
         }
+
+        public static PixelCoordMode CoordCaretMode = PixelCoordMode.Window;
+
+
+        /// <summary>
+        /// The window that has the input: the foreground window.
+        /// </summary>
+        public static IntPtr GetClientHwnd()
+        {
+            return GetForegroundWindow();
+        }
     }
 }
