@@ -24,6 +24,8 @@ namespace Sputnik
         /// </summary>
         protected string displayName { get { return Name; } }
         protected string myFunctionName { get { return Name; } }
+        protected string fromName { get { return Name; } }
+        protected string mykind { get { return Name; } }
         /// <summary>
         /// A message made of the function name and the given parts, in order.
         /// </summary>

@@ -701,6 +701,7 @@ namespace Sputnik
         public void setInt(int iVal) { SetValueINT32(iVal); }
         public void setL(object iVal) { SetValueAny(iVal); }
         public void setLong(long iVal) { SetValueINT64(iVal); }
+        public void i(long iVal) { SetValueINT64(iVal); }
         public static void int2sv(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
         public static void setSV(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
         public long LongVal { get { return (long)this; } set { SetValueINT64(value); } }

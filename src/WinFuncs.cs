@@ -89,5 +89,29 @@ namespace Sputnik
             GetClassName(control, sb, sb.Capacity);
             return sb.ToString() + control.ToString();
         }
+
+            // Settings that Opt changes and the window, mouse and pixel functions read.
+        /// <summary>
+        /// The origin that script coordinates are taken from: the screen, the active window or
+        /// the active window's client area.
+        /// </summary>
+        public enum PixelCoordMode { Screen, Window, Client }
+        /// <summary>
+        /// Milliseconds between two looks of a window wait, and the pause after a window is closed.
+        /// </summary>
+        public static int WinWaitDelay = 250;
+        public static PixelCoordMode CoordMouseMode;
+        public static PixelCoordMode CoordPixelMode;
+        public static bool ColourModeBGR;
+        public static PixelCoordMode CoordCaretMode = PixelCoordMode.Window;
+        /// <summary>
+        /// How a searched text matches a title, a window text or a process name (Opt values 0 to 4).
+        /// </summary>
+        public enum TitleMatchMode { Exact, Start, Contains, End, Regex }
+        public static TitleMatchMode WinTitleMatchMode;
+        public static TitleMatchMode WinTextMatchMode;
+        public static bool WinDetectNoTitle;
+        public static bool WinDetectHiddenText;
+        public static bool WinSearchChildren;
     }
 }

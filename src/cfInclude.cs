@@ -37,7 +37,7 @@ namespace Sputnik
             // The path is compared and opened after removing quotes, so the error for an empty
             // result reports the argument as given.
             alFile = Misc.RemoveQuotes(alFile);
-            if (Misc.isEqual(alFile, ""))
+            if (Misc.isEqual(alFile, "") || !System.IO.File.Exists(alFile))
             {
                 set_error(mystack, STACKErrors.FILE_NOT_FOUND, myFunctionName + " " + MagicStrings.INCLUDE_ERR_FILE_S + oriFile + MagicStrings.INCLUDE_ERR_FILE_E);
                 return;
@@ -61,21 +61,21 @@ namespace Sputnik
                     mai.Add(line + Environment.NewLine);
                 }
                 sr.Close();
-                Start root = Parser.Instance.ParseString(alFile, mai);
+                Start root = Parser.Instance.Parse(alFile, mai);
                 if (root != null)
                 {
                     // Functions are hoisted before execution so code in the file can call
                     // functions declared later in the same file.
-                    mystack.myInterp.HoistFunctions(root.decls.declList, mystack);
+                    mystack.myInterp.AddStuffToInterp(root.decls.declList, mystack);
                     ReturnStruct retPackage = new ReturnStruct();
                     retPackage.sv = new SputnikValue("");
                     retPackage.label = "";
                     retPackage.flag = ReturnFlag.NONE;
-                    DeclarationList.Execute(mystack, ref retPackage, root.decls.declList);
+                    mystack.ExecuteDECLS(ref retPackage, root.decls.declList);
                     // The file's result becomes the return value of include; the temporary is
                     // unreferenced after being copied.
                     RS.sv.set(retPackage.sv);
-                    retPackage.sv.UnRefIfRef();
+                    retPackage.sv.Dispose();
                 }
                 else
                 {

@@ -26,8 +26,8 @@ namespace Sputnik
             }
 
             SputnikValue param = Params[0].Compute(paramStack);
-            RS.sv.clear();
-            SVList args = RS.sv.l();
+            RS.sv.Clear();
+            SVList args = RS.sv.AsList();
             args.clear();
             List<ProcessFuncs.ProcessItem> procs = ProcessFuncs.finder(param);
             // Only the first match is reported; with several matching processes the rest are

@@ -31,7 +31,7 @@ namespace Sputnik
             }
 
             RS.sv.SetList();
-            SVList outList = RS.sv;
+            SVList outList = RS.sv.GetArray();
             
             // The return value is cleared so only this call's entries appear, even if it held
             // items before.
@@ -41,14 +41,14 @@ namespace Sputnik
             {
                 SputnikValue localArray = new SputnikValue();
                 localArray.SetList();
-                SVList localArrayList = localArray;
+                SVList localArrayList = localArray.GetArray();
                 
                 localArrayList.Clear();
                 
                 localArrayList.Add(new SputnikValue(item.Name));
                 // The ID is widened to 64 bits, so scripts always see the same integer type for
                 // it.
-                localArrayList.Add(Convert.ToInt64(item.PID));
+                localArrayList.Add(item.PID.ToInt64());
                 
                 outList.Add(localArray);
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using ProcessFuncs;
 
 //----------- BEGIN CLASS CFPROCESSWAITCLOSE ------------------
 namespace Sputnik
@@ -21,10 +20,10 @@ namespace Sputnik
             }
 
             SputnikValue svObj = (Params[0].Compute(paramStack));
-            RS.sv.setNull();
+            RS.sv.Clear();
             // The result starts as an empty object and is then overwritten by the integer result
             // on every path out of the loop.
-            SVList objList = RS.sv.makeObject();
+            SVList objList = RS.sv.AsList();
             objList.clear();
 
             // The timeout counts 250 ms polls, not seconds or milliseconds: a value of 8 waits
@@ -36,7 +35,7 @@ namespace Sputnik
 
             while (true)
             {
-                List<ProcessFuncs.ProcessItem> procs = s_processfuncs.GetProcessesByHandle(svObj);
+                List<ProcessFuncs.ProcessItem> procs = ProcessFuncs.GetProcessesByHandle(svObj);
                 if (procs.Count <= 0)
                 {
                     RS.sv.setInt(1);

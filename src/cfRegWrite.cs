@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Torrerix.CL.CLSharp;
 
 namespace Sputnik
 {

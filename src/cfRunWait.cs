@@ -48,12 +48,12 @@ namespace Sputnik
             {
                 case 2:
                     // array with 0 = Exit, 1 = STDOUT, 2 = STDERR
-                    SputnikValue.Invalidate(RS.sv);
-                    SVList list = SputnikValue.list(RS.sv);
-                    SVList.initEmptyList(list);
+                    RS.sv.ReInit();
+                    SVList list = RS.sv.AsList();
+                    list.Clear();
                     SVList.insert(list, CV.int2sv(SputnikProcess.Call(SP, mystack)));
-                    SVList.insert(list, SputnikValue.stringSV(SP.STDOUT));
-                    SVList.insert(list, SputnikValue.stringSV(SP.STERROR));
+                    SVList.insert(list, new SputnikValue(SP.STDOUT));
+                    SVList.insert(list, new SputnikValue(SP.STERROR));
                     break;
                 default:
                     SputnikValue.int2sv(RS.sv, SputnikProcess.Call(SP, mystack));

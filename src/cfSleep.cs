@@ -16,7 +16,7 @@ namespace Sputnik
         {
             if (Params.Count != 1)
             {
-                mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Convert.GetString(this) + ": " + GeneralErrors.MSG_BAD_ARGS);
+                mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + ": " + GeneralErrors.MSG_BAD_ARGS);
                 return;
             }
 

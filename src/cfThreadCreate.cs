@@ -51,7 +51,7 @@ namespace Sputnik
                 tt.Add(code);
                 // The whole code string is parsed as one source unit before any thread exists. A
                 // null Start means the parse failed, so nothing is started or registered.
-                mytc.newStart = Parser.Instance.Parse_As_String("", tt);
+                mytc.newStart = Parser.Instance.Parse("", tt);
             }
             if (mytc.newStart  == null )
             {
@@ -62,7 +62,7 @@ namespace Sputnik
             RunIt.Parsed = mytc;
 
             // Copy lambdas to mystack
-            mystack.myInterp.DoLambdaList(mytc.newStart.decls.declList, mystack);
+            mystack.myInterp.AddStuffToInterp(mytc.newStart.decls.declList, mystack);
 
             RunIt.ThreadState = new ThreadStruct();
 
@@ -121,12 +121,11 @@ namespace Sputnik
             public void Run()
             {
                 // Running in separate thread now
-                myStack.myInterp.RunProgramCode(myStack, ref myRS, Parsed.newStart.decls.declList);
+                myStack.ExecuteDECLS(ref myRS, Parsed.newStart.decls.declList);
 
                 // Out of code in thread so remove self from threadList and clean up
                 try {
                     myStack.myInterp.threadList.Remove(ThreadState);
-                    ThreadState.thread.Abort();
                     ThreadState.ReturnState.sv.Dispose();
                     ThreadState.name = null;
                     ThreadState.myStack.Dispose();
@@ -135,8 +134,8 @@ namespace Sputnik
                     //.. trap any threading errors
                 }
                 if(myStack.bExceptionTriggered) {
-                    myStack.sExceptionMsg = "ERROR: in thread [" + ThreadState.name + "]. Message: " + myStack.sExceptionMsg;
-                    myStack.myInterp.ReportError(myStack);
+                    myStack.sExceptionMsg = "ERROR: in thread [" + myRS.myThread + "]. Message: " + myStack.sExceptionMsg;
+                    myStack.myInterp.Exception(myStack);
                 }
             }
         } // eo ThreadWorker class

@@ -1,4 +1,3 @@
-using Parser;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,13 +26,13 @@ namespace Sputnik {
                     return;
                 }
 
-                // ThreadSleeps is only read while holding ThreadSleepsLOCK, since other threads
+                // The sleep entry is removed while holding ThreadSleepsLOCK, since other threads
                 // share it.
                 lock (mystack.myInterp.ThreadSleepsLOCK)
                 {
                     if (mystack.myInterp.ThreadSleeps.ContainsKey(tid))
                     {
-                        bool ret = mystack.myInterp.ThreadSleeps[tid];
+                        mystack.myInterp.ThreadSleeps.Remove(tid);
                     }
                 }
 

@@ -43,7 +43,7 @@ namespace Sputnik
                     RS.retval = cfSocketConnected.SocketConnectedPoll;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         cfSocketConnected.SocketConnectedPoll = toSet;
                     }
                     // Return and break end the same way here, since nothing follows the switch.
@@ -52,7 +52,7 @@ namespace Sputnik
                     RS.retval = Hotkey.HotKeyDelay;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         Hotkey.HotKeyDelay = toSet;
                     }
                     return;
@@ -60,7 +60,7 @@ namespace Sputnik
                     RS.retval = (int)ProcessFuncs.ProcessNameMatchMode;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         // A mode outside 0..4 is ignored without an error. The setting stays as it
                         // was, and RS still holds the current value.
                         if (toSet < 0 || toSet > 4)
@@ -74,7 +74,7 @@ namespace Sputnik
                     RS.retval = (int)WinFuncs.WinTextMatchMode;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         if (toSet < 0 || toSet > 4)
                             break;
                         WinFuncs.WinTextMatchMode = (WinFuncs.TitleMatchMode)toSet;
@@ -84,7 +84,7 @@ namespace Sputnik
                     RS.retval = (int)WinFuncs.WinTitleMatchMode;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         if (toSet < 0 || toSet > 4)
                             break;
                         WinFuncs.WinTitleMatchMode = (WinFuncs.TitleMatchMode)toSet;
@@ -94,7 +94,7 @@ namespace Sputnik
                     RS.retval = WinFuncs.WinWaitDelay;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         WinFuncs.WinWaitDelay = toSet;
                     }
                     break;
@@ -104,7 +104,7 @@ namespace Sputnik
                     RS.retval = WinFuncs.WinDetectNoTitle ? 1 : 0;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         // Any value above zero turns the option on. Zero and negative values turn
                         // it off, so -1 means off here.
                         WinFuncs.WinDetectNoTitle = toSet > 0;
@@ -114,7 +114,7 @@ namespace Sputnik
                     RS.retval = WinFuncs.WinDetectHiddenText ? 1 : 0;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         WinFuncs.WinDetectHiddenText = toSet > 0;
                     }
                     break;
@@ -122,7 +122,7 @@ namespace Sputnik
                     RS.retval = WinFuncs.WinSearchChildren ? 1 : 0;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         WinFuncs.WinSearchChildren = toSet > 0;
                     }
                     break;
@@ -135,7 +135,7 @@ namespace Sputnik
                     RS.retval = cfSendKeys.m_nKeyDownDelay;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         cfSendKeys.m_nKeyDownDelay = toSet;
                     }
                     break;
@@ -145,7 +145,7 @@ namespace Sputnik
                     RS.retval = cfSendKeys.m_nKeyDelay;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         cfSendKeys.m_nKeyDelay = toSet;
                     }
                     break;
@@ -155,7 +155,7 @@ namespace Sputnik
                     RS.retval = cfSendKeys.m_bStoreCapslockMode ? 1 : 0;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         cfSendKeys.m_bStoreCapslockMode = toSet > 0;
                     }
                     break;
@@ -165,7 +165,7 @@ namespace Sputnik
                     RS.retval = cfSendKeys.m_bAttachMode ? 1 : 0;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         cfSendKeys.m_bAttachMode = toSet > 0;
                     }
                     break;
@@ -173,7 +173,7 @@ namespace Sputnik
                     RS.retval = (int)WinFuncs.CoordPixelMode;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         // Coordinate modes accept only 0..2. Other values leave the mode unchanged
                         // and raise no error.
                         if (toSet < 0 || toSet > 2)
@@ -185,7 +185,7 @@ namespace Sputnik
                     RS.retval = WinFuncs.ColourModeBGR ? 1 : 0;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         WinFuncs.ColourModeBGR = toSet > 0;
                     }
                     break;
@@ -193,7 +193,7 @@ namespace Sputnik
                     RS.retval = (int)WinFuncs.CoordMouseMode;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         if (toSet < 0 || toSet > 2)
                             break;
                         WinFuncs.CoordMouseMode = (WinFuncs.PixelCoordMode)toSet;
@@ -205,7 +205,7 @@ namespace Sputnik
                     RS.retval = cfControlClick.m_nMouseClickDelay;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         cfControlClick.m_nMouseClickDelay = toSet;
                     }
                     break;
@@ -213,7 +213,7 @@ namespace Sputnik
                     RS.retval = cfControlClick.m_nMouseClickDownDelay;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         cfControlClick.m_nMouseClickDownDelay = toSet;
                     }
                     break;
@@ -221,7 +221,7 @@ namespace Sputnik
                     RS.retval = cfControlClick.m_nMouseClickDragDelay;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         cfControlClick.m_nMouseClickDragDelay = toSet;
                     }
                     break;
@@ -229,7 +229,7 @@ namespace Sputnik
                     RS.retval = (int)WinFuncs.CoordCaretMode;
                     if (Params.Count > 1)
                     {
-                        int toSet = (int)Convert.ToInt32(paramStack.getValue(Params[1].evaluate(paramStack)));
+                        int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
                         if (toSet < 0 || toSet > 2)
                             break;
                         WinFuncs.CoordCaretMode = (WinFuncs.PixelCoordMode)toSet;
@@ -277,7 +277,7 @@ namespace Sputnik
             int nGeneration = 0;
 
             if (Params.Count == 1)
-                nGeneration = Convert.ToInt32(paramStack.getValue(Params[0].evaluate(paramStack)));
+                nGeneration = Convert.ToInt32((double)paramStack.getValue(Params[0].evaluate(paramStack)));
 
             if (nGeneration > 0)
                 GC.Collect(GC.MaxGeneration, System.GCCollectionMode.Forced);

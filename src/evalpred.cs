@@ -27,16 +27,16 @@ namespace Sputnik
             {
                 newScope = Functions.GetParamAsInt(Functions.GetParamComputable(Params[1], paramStack));
             }
-            List<string> myKeywords = Tokenizer.DefaultKeywords();
+            List<string> myKeywords = new List<string>();
             myKeywords.Add(Functions.GetParamAsString(Functions.GetParamComputable(Params[0], paramStack)));
-            Start pslCode = Parser.ParseToACFG(Parser.Instance, "", myKeywords);
+            Start pslCode = Parser.Instance.Parse("", myKeywords);
             if (pslCode != null)
             {
                 if (pslCode.decls.declList.Count > 0)
                 {
                     // Functions declared in the snippet are attached to the interpreter before any
                     // statement runs, so the snippet's code can call them.
-                    CORELibrary.DefineAndAttachFunctions(mystack.myInterp, pslCode.decls.declList, mystack);
+                    mystack.myInterp.AddStuffToInterp(pslCode.decls.declList, mystack);
                     // With mode 2, RS is left untouched after the functions are defined.
                     if (newScope != 2)
                     {
@@ -49,23 +49,23 @@ namespace Sputnik
                             // This pushed scope must be popped below once the statements finish,
                             // so that variables created by the snippet do not stay behind in the
                             // caller's stack.
-                            STACK.NewScopeInit(ScopeType.BLOCK, mystack);
+                            VariableTable.Push(ScopeType.BLOCK, mystack);
                         }
                         Functions.ProcessStatementList(mystack, ref evalRS, pslCode.decls.declList);
                         if (newScope > 0)
                         {
-                            mystack.PopScope();
+                            VariableTable.Pop(mystack);
                         }
                         // The snippet's result is copied into the caller's return value, and the
-                        // temporary value is then removed from the evalable stack.
+                        // temporary value is then released.
                         SputnikLib.PatchRetAndEvalable(RS.sv, evalRS.sv);
-                        STACK.RemoveFromEvalableStack(evalRS.sv);
+                        evalRS.sv.Dispose();
                     }
                 }
                 else
                 {
                     // A snippet that parses to no declarations returns an empty string.
-                    RS.sv.dValue = "";
+                    RS.sv.sValue = "";
                 }
             }
             else
@@ -165,9 +165,9 @@ namespace Sputnik
             {
                 if (sqlSV.GetObjType() == SVObjType.MYSQLDATA)
                 {
-                    MySQLData myData = (MySQLData)sqlSV.GetObjData();
+                    MySQLData myData = (MySQLData)sqlSV.GetObject().oVal;
                     // The result set is reset so the next fetch starts again.
-                    myData.Reset();
+                    myData.ResetRows();
                     SputnikLib.SetRetIntVal(RS.sv, 1);
                     return;
                 }
