@@ -16,11 +16,7 @@ namespace SputnikWindowAPI
         [DllImport("user32.dll")]
         public static extern uint GetWindowThreadProcessId(IntPtr hWnd, out uint lpdwProcessId);
         [DllImport("kernel32.dll")]
-        public static extern IntPtr OpenProcess(SputnikProcess.ProcessAccess dwDesiredAccess, bool bInheritHandle, int dwProcessId);
-        [DllImport("kernel32.dll")]
         public static extern bool TerminateProcess(IntPtr hProcess, UIntPtr uExitCode);
-        [DllImport("kernel32.dll")]
-        public static extern bool CloseHandle(IntPtr hObject);
         [DllImport("user32.dll")]
         public static extern IntPtr GetForegroundWindow();
         [DllImport("user32.dll")]

@@ -409,5 +409,14 @@ namespace Sputnik
         {
             return GetForegroundWindow();
         }
+        /// <summary>
+        /// How a searched text matches a title, a window text or a process name (Opt values 0 to 4).
+        /// </summary>
+        public enum TitleMatchMode { Exact, Start, Contains, End, Regex }
+        public static TitleMatchMode WinTitleMatchMode;
+        public static TitleMatchMode WinTextMatchMode;
+        public static bool WinDetectNoTitle;
+        public static bool WinDetectHiddenText;
+        public static bool WinSearchChildren;
     }
 }
