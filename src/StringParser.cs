@@ -382,8 +382,8 @@ namespace Sputnik
             this.Result = 0;
             List<string> errorList = new List<string>();
             // The expression text goes in through the list passed to CreateTree with an empty
-            // source, plus the ';' that ends an expression statement.
-            errorList.Add(mathStr + ";");
+            // source, plus the ';' that ends an expression statement when the text has none.
+            errorList.Add(mathStr.TrimEnd().EndsWith(";") ? mathStr : mathStr + ";");
             Start PList = Parser.Instance.Parse("", errorList);
             if (PList != null)
             {

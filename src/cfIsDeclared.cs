@@ -23,7 +23,7 @@ namespace Sputnik
                 return;
             }
 
-            string sVariable = core.toStr(core.up(Params[0], paramStack));
+            string sVariable = core.toStr(core.up(Params[0], paramStack)).ToLower();
 
             // Scope 1 looks only at locals and 2 only at globals; any other number, or an omitted
             // argument, searches any scope.

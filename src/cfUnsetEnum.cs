@@ -25,9 +25,9 @@ namespace Sputnik {
                 return;
             }
             String str = Scope.parse(Params[0], paramStack).toString();
-            // Quotes are stripped so that a quoted name matches the key stored in enumList.
-            str = myNames.stripQuotes(str);
-            // The lookup is exact and by key; a name that is not present gives 0 along with a
+            // Quotes are stripped and the name lowercased so that it matches the key stored in enumList.
+            str = myNames.stripQuotes(str).ToLower();
+            // The lookup is by key; a name that is not present gives 0 along with a
             // CLASS_NOT_FOUND script error.
             if (mystack.myInterp.enumList.ContainsKey(str)) {
                 // The result is set before the enum is removed, and it is 1 only when an entry

@@ -41,7 +41,7 @@ namespace Interpreter.Tests
                 "PRINT(enum_value(\"COLOUR\", \"Green\"), enum_value(\"colour\", \"blue\"), enum_value(\"nope\", \"x\"), \"|\", enum_key(\"Colour\", 5), \"|\", enum_key(\"Colour\", 9), \"|\");\n" +
                 "$e = enumerate(\"Colour\");\n" +
                 "PRINT(join(keys($e), \",\"), \"=\", join(values($e), \",\"), \"|\", ubound(enumerate(\"nope\")), \"|\", join(enumlist(), \",\"), \"|\", join(enumlist(\"ol\"), \",\"), \"|\");\n" +
-                "PRINT(unsetEnum(\"size\"), \":\", join(enumlist(), \",\"), \"|\");\n" +
+                "PRINT(unsetEnum(\"Size\"), \":\", join(enumlist(), \",\"), \"|\");\n" +
                 "$r = unsetEnum(\"size\");\n" +
                 "PRINT(\"after\");\n");
             Assert.StartsWith("560|GREEN||red,green,blue=0,5,6|0|colour,size|colour|1:colour|", output);
@@ -56,9 +56,9 @@ namespace Interpreter.Tests
                 "Class Animal { $legs = 4; };\n" +
                 "Class Bird { $wings = 2; };\n" +
                 "Function Foo() { Return 1; }\n" +
-                "$x = 5;\n" +
+                "$X = 5;\n" +
                 "PRINT(join(classlist(), \",\"), \"|\", join(classlist(\"BI\"), \",\"), \"|\", ubound(classlist(\"bi\")), \"|\");\n" +
-                "PRINT(IsDeclared(\"x\"), IsDeclared(\"nope\"), IsDeclared(\"x\", 1), IsDeclared(\"x\", 2), \"|\", join(call(\"33031\"), \",\"), \"|\", ubound(call(\"33031\", \"foo\")));\n"));
+                "PRINT(IsDeclared(\"X\"), IsDeclared(\"nope\"), IsDeclared(\"x\", 1), IsDeclared(\"X\", 2), \"|\", join(call(\"33031\"), \",\"), \"|\", ubound(call(\"33031\", \"foo\")));\n"));
         }
 
         [Fact]

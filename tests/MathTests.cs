@@ -7,8 +7,9 @@ namespace Interpreter.Tests
         [Fact]
         public void TrigonometryAndExponentials()
         {
-            Assert.Equal("0.54630248984379|1.54308063481524|1.1752011936438|2.71828182845905|0|0",
-                ScriptRunner.Run("PRINT(tan(0.5), '|', Cosh(1), '|', Sinh(1), '|', Exp(1), '|', tan(0), '|', Sinh('x'));"));
+            Assert.Equal("0.54630248984379|1.54308063481524|1.1752011936438|2.71828182845905|0|0|1.5707963267949 0.523598775598299 0|4 NaN",
+                ScriptRunner.Run("PRINT(tan(0.5), '|', Cosh(1), '|', Sinh(1), '|', Exp(1), '|', tan(0), '|', Sinh('x'), '|', " +
+                                 "ACos(0), ' ', ASin(0.5), ' ', ASin('x'), '|', sqrt(16), ' ', sqrt(-1));"));
         }
 
         [Fact]
@@ -17,6 +18,14 @@ namespace Interpreter.Tests
             Assert.Equal("2.35 -2.35 3 1200 1.5|2 -1|2 -2",
                 ScriptRunner.Run("PRINT(Round(2.345, 2), ' ', Round(-2.345, 2), ' ', Round(2.5), ' ', Round(1234.5, -2), ' ', Round(1.45, 1.9), '|', " +
                                  "Ceiling(1.2), ' ', Ceiling(-1.2), '|', floor(2.7), ' ', truncate(-2.7));"));
+        }
+
+        [Fact]
+        public void AbsMinAndExpressionStrings()
+        {
+            // Math evaluates its text as an expression, with or without the closing ';'.
+            Assert.Equal("4.5 0|-2 5|7 20 6", ScriptRunner.Run("$v = 3;\nPRINT(Abs(-4.5), ' ', Abs('x'), '|', Min(3, -2), ' ', Min('5', '10'), '|', " +
+                                                             "Math('1+2*3'), ' ', Math('(2+3)*4; '), ' ', Math('$v * 2;'));"));
         }
 
         [Fact]
@@ -47,23 +56,25 @@ namespace Interpreter.Tests
                 "PRINT(chr(65), chr(321), '|', chrw(0x263A), chrw(-1) == chrw(65535), '|', asc('ABC'), ' ', ascw('é'), ' ', ascw(''), '|');\n" +
                 "PRINT(hex(255), ' ', hex(255, 4), ' ', hex(0x1FF, 2), ' [', hex(1, 17), ']|', dec('FF'), ' ', dec('0x1F'), '|');\n" +
                 "PRINT(fdec('3F800000'), ' ', fdec('0x40490FDB'), ' ', fdec('zz'), '|', hex2str('4142'), ' ', hex2str('00410042', 1), ' [', hex2str('414'), '][', hex2str('4G'), ']|');\n" +
-                "PRINT(Str2Hex('AB'), ' ', Str2Hex('az', 1), '|', DHex(1), ' ', DHex(0));";
-            Assert.Equal("AA|\u263A1|65 233 0|000000FF 00FF FF []|255 31|1 3.141593 0|AB AB [][]|00410042 0061007A|3FF0000000000000 00000000",
+                "PRINT(Str2Hex('AB'), ' ', Str2Hex('az', 1), '|', DHex(1), ' ', DHex(0), '|', DDec('3FF0000000000000'), ' ', DDec('0x4004000000000000'), ' ', DDec('zz'));";
+            Assert.Equal("AA|\u263A1|65 233 0|000000FF 00FF FF []|255 31|1 3.141593 0|AB AB [][]|00410042 0061007A|3FF0000000000000 00000000|1 2.5 0",
                 ScriptRunner.Run(script));
         }
 
         [Fact]
         public void IntegerWidthConversions()
         {
-            Assert.Equal("4464 -1|3 -3|123456789012 -5 0|2.5 7 0|1 65535",
+            Assert.Equal("4464 -1|3 -3|123456789012 -5 0|2.5 7 0|1 65535|5 18446744073709551615 0|3 1 2",
                 ScriptRunner.Run("PRINT(short(70000), ' ', short(65535), '|', Long(3.9), ' ', Long('-3'), '|', int64('123456789012'), ' ', int64(-5.5), ' ', int64('x'), '|', " +
-                                 "double('1.5') + 1, ' ', double(7), ' ', double('x'), '|', usint(65537), ' ', usint(-1));"));
+                                 "double('1.5') + 1, ' ', double(7), ' ', double('x'), '|', usint(65537), ' ', usint(-1), '|', " +
+                                 "UInt64(5), ' ', UInt64(-1), ' ', UInt64('x'), '|', call('66434', 3.9), ' ', call('10821', 65537), ' ', call('66459', 2.7));"));
         }
 
         [Fact]
         public void WrongArgumentCountsStopTheScript()
         {
-            string[] calls = { "tan()", "Round(1, 2, 3)", "BitOR(1)", "Random(1, 2, 3, 4)", "chr()", "hex(1, 2, 3)", "hex2str()", "short()", "Long(1, 2)" };
+            string[] calls = { "tan()", "Round(1, 2, 3)", "BitOR(1)", "Random(1, 2, 3, 4)", "chr()", "hex(1, 2, 3)", "hex2str()", "short()", "Long(1, 2)",
+                               "Abs()", "Min(1)", "Math()", "ACos()", "sqrt(1, 2)", "UInt64()", "DDec()", "call('66434')" };
             foreach (string call in calls)
             {
                 string output = ScriptRunner.Run("PRINT('a');\n" + call + ";\nPRINT('after');");

@@ -19,9 +19,9 @@ namespace Interpreter.Tests
         [Fact]
         public void CaseChanges()
         {
-            Assert.Equal("hello|HELLO|one two|abc|abC||Word", ScriptRunner.Run(
+            Assert.Equal("hello|HELLO|one two|abc|abC||Word|Hello world|", ScriptRunner.Run(
                 "PRINT(LC(\"HeLLo\"), \"|\", uc(\"HeLLo\"), \"|\", lcwords(\"ONE Two\"), \"|\", lcLast(\"ABC\"), \"|\");\n" +
-                "PRINT(ucLast(\"abc\"), \"|\", ucLast(\"\"), \"|\", call(\"33016\", \"word\"));\n"));
+                "PRINT(ucLast(\"abc\"), \"|\", ucLast(\"\"), \"|\", call(\"33016\", \"word\"), \"|\", UCFirst(\"hello world\"), \"|\", UCFirst(\"\"));\n"));
         }
 
         [Fact]
@@ -39,9 +39,9 @@ namespace Interpreter.Tests
         [Fact]
         public void TrimSubstringAndRepeat()
         {
-            Assert.Equal("[abc][ab][abc][ff]He[]ello|ell[]cba|ababab|x+x|561", ScriptRunner.Run(
+            Assert.Equal("[abc][ab][abc][ff]He[]ello|ell[]lo[][]cba|ababab|x+x|561", ScriptRunner.Run(
                 "PRINT(\"[\", trimright(\"abc  \"), \"][\", trimright(\"abyxx\", \"xy\"), \"][\", trimLeft(\"  abc\"), \"][\", trimLeft(\"0x0ff\", \"0x\"), \"]\");\n" +
-                "PRINT(left(\"Hello\", 2), \"[\", left(\"Hello\", 9), \"]\", substr(\"Hello\", 1), \"|\", substr(\"Hello\", 1, 3), \"[\", substr(\"Hello\", 4, 5), \"]\");\n" +
+                "PRINT(left(\"Hello\", 2), \"[\", left(\"Hello\", 9), \"]\", substr(\"Hello\", 1), \"|\", substr(\"Hello\", 1, 3), \"[\", substr(\"Hello\", 4, 5), \"]\", Right(\"Hello\", 2), \"[\", Right(\"Hello\", 0), \"][\", Right(\"Hello\", 9), \"]\");\n" +
                 "PRINT(reverse(\"abc\"), \"|\", repeat(\"ab\", 3), \"|\", join(repeat(\"x\", 2, 1), \"+\"), \"|\", strlen(\"Hello\"), strlen(randstr(6)), strlen(randstr(0)));\n"));
         }
 
@@ -75,7 +75,7 @@ namespace Interpreter.Tests
         [Fact]
         public void WrongArgumentCountsStopTheScript()
         {
-            string[] calls = { "strlen()", "split(\"abc\")", "split()", "SPrintf(\"%d\")", "instr(\"a\")", "call(\"32929\", \"a\")" };
+            string[] calls = { "strlen()", "split(\"abc\")", "split()", "SPrintf(\"%d\")", "instr(\"a\")", "call(\"32929\", \"a\")", "Right(\"a\")", "UCFirst()" };
             foreach (string call in calls)
             {
                 string output = ScriptRunner.Run("$r = " + call + ";\nPRINT(\"after\");\n");
