@@ -40,6 +40,7 @@ namespace Sputnik
         protected int getInt( SputnikValue sv ) { return ( int )sv; }
         protected string getString( SputnikValue sv ) { return ( string )sv; }
         protected string cStr( SputnikValue sv ) { return ( string )sv; }
+        protected int cInt( SputnikValue sv ) { return ( int )sv; }
         protected string ComputableToString( SputnikValue sv ) { return ( string )sv; }
         protected void set_error( STACK stack, STACKErrors eTYPE, string eMSG ) { stack.ThrowException( eTYPE, eMSG ); }
         protected COREFunction( )

@@ -69,6 +69,7 @@ namespace Sputnik
         private readonly string text;
         public Fault(string name, string text) { this.name = name; this.text = text; }
         public override string ToString() { return name + ": " + text; }
+        public Fault(string name, string text, params string[] more) : this(name, text + string.Concat(more)) { }
     }
 
     public static class myNames

@@ -25,9 +25,9 @@ namespace Sputnik {
 			int windowstyle = Params.Count > 3 ? (int)Computation.evaluate(Params[3]).sv_getDouble(paramStack) : -1;
 			int errorMode = Params.Count > 4 ? (int)Computation.evaluate(Params[4]).sv_getDouble(paramStack) : 0;
             SputnikProcess proc = new SputnikProcess(true, cmd, workdir, arglist, windowstyle, errorMode, false, 0);
-			// The script receives the process as the number of its SputnikValue, not as an object
+			// The script receives the process as its id (0 if it did not start), not as an object
 			// value.
-			RS.sv._number = SputnikValue.build(proc).number;            
+			RS.sv._number = proc.PID;            
 		}
 	}
 
@@ -44,7 +44,7 @@ namespace Sputnik {
 			string path = Computation.evaluate(Params[0]).sv_getString(paramStack);
             // The result is the path as returned by Misc.preparsePath, returned as a string.
             path = Misc.preparsePath(path);
-            RS.sv._string = path;
+            RS.sv.SetValueSTRING(path);
 		}
 	}
 
@@ -61,14 +61,14 @@ namespace Sputnik {
 			if ((other.type == SVType.OBJECT) && (other.svo_getType() == SVObjType.SERVER)) {
                 
                 try {
-                    SputnikServer myServer = other.svo_getServer();
+                    SputnikServer myServer = (SputnikServer)other.GetObject().oVal;
                     // On success the server's own msgBuffer, msgType and msgSender fields are
                     // overwritten, and the result list holds, in order: message type as a number,
                     // the sender connection object, its unique ID and its remote IP address.
                     if (SSE.sse_server_receive(myServer.netServer, myServer.msgBuffer, out myServer.msgType, out myServer.msgSender)) {
-                        RS.sv.setList();                        
+                        RS.sv.SetList();                        
 
-                        SVList list = RS.sv.lst;
+                        SVList list = RS.sv.AsList();
                         list.Clear();
                         list.Add(new SputnikValue((int)myServer.msgType));
                         list.Add(new SputnikValue(myServer.msgSender, SVObjType.OBJECT));
@@ -81,12 +81,12 @@ namespace Sputnik {
 			if ((other.type == SVType.OBJECT) && (other.svo_getType() == SVObjType.CLIENT)) {
 
                 try {
-                    SputnikClient myClient = other.svo_getClient();
+                    SputnikClient myClient = (SputnikClient)other.GetObject().oVal;
                     // A client result list holds only the message type; the payload stays in the
                     // client's msgBuffer.
                     if (SSE.sse_client_receive(myClient.netClient, myClient.msgBuffer, out myClient.msgType)) {
-                        RS.sv.setList();
-                        SVList list = RS.sv.lst;                        
+                        RS.sv.SetList();
+                        SVList list = RS.sv.AsList();                        
                         list.Clear();
                         list.Add(new SputnikValue((int)myClient.msgType));
                     }
@@ -114,12 +114,12 @@ namespace Sputnik {
 				if ((Params.Count != 2)) {mystack.setError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT,this.Name + "(server,connection)");return;}
                 try {
                     SputnikValue svClient = Computation.evaluate(Params[1]).sv_getSV(paramStack);
-                    SputnikServer myServer = svServer.svo_getServer();
-                    if ((svClient.type == SVType.OBJECT) && (svClient.obj is NetConnection)) {
-                        NetConnection connection = (NetConnection)svClient.obj;
+                    SputnikServer myServer = (SputnikServer)svServer.GetObject().oVal;
+                    if ((svClient.type == SVType.OBJECT) && (svClient.GetObject().oVal is NetConnection)) {
+                        NetConnection connection = (NetConnection)svClient.GetObject().oVal;
                         // Returns the numeric value of the connection's NetConnectionStatus enum,
                         // so scripts compare against those enum values.
-                        RS.sv._number = (double)connection.Status;
+                        RS.sv._number = (long)connection.Status;
                     } else {
                         svClient.Release();
                         RS.sv._number = 0;
@@ -132,8 +132,8 @@ namespace Sputnik {
                 if ((Params.Count != 1)) { mystack.setError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + "(client)"); return; }
                 try
                 {
-                    SputnikClient myClient = svServer.svo_getClient();
-                    RS.sv._number = (double)myClient.netClient.Status;
+                    SputnikClient myClient = (SputnikClient)svServer.GetObject().oVal;
+                    RS.sv._number = (long)myClient.netClient.Status;
                 } catch {
                     RS.sv._number = 0;
                 }
@@ -153,7 +153,7 @@ namespace Sputnik {
 			SputnikValue svp1 = Computation.evaluate(Params[0]).sv_getSV(paramStack);
 			string query = Computation.evaluate(Params[1]).sv_getString(paramStack);
 			if ((svp1.type == SVType.OBJECT) && (svp1.svo_getType() == SVObjType.MYSQL)) {
-				MySQLObj obj = svp1.svo_toMySQLObj();
+				MySQLObj obj = (MySQLObj)svp1.GetObject().oVal;
 				System.Data.DataTable table = obj.Fill(query);
 				// A null table from Fill yields 0 rather than a script error, so scripts test the
 				// result before reading rows.

@@ -56,5 +56,7 @@ namespace Sputnik
         {
             oVal = null;
         }
+        public SVObjType oType { get { return Type; } }
+        public SVObjType OO { get { return Type; } }
     }
 }

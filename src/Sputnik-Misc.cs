@@ -1,4 +1,3 @@
-using Parser;
 using ProcessFuncs;
 using System;
 using System.Collections.Generic;
@@ -23,7 +22,7 @@ namespace Sputnik {
 			// The flag is set before die so that the interpreter stops the script instead of
 			// carrying on after the message.
 			Parser.Instance.bExitOnError = true;
-			Parser.Instance.die(cStr(getFromStack(Params[0], paramStack)));
+			Parser.Instance.Error(cStr(getFromStack(Params[0], paramStack)));
 		}
 	}
 	
@@ -40,7 +39,7 @@ namespace Sputnik {
 			
 			SputnikValue command = this.getFromStack(Params[0], paramStack);
 			RS.sv.SetList();
-			SVList ret = RS.sv.asList;
+			SVList ret = RS.sv.AsList();
 			ret.Clear();
 			
 			// With two arguments the second is an extra try count: a value of N polls up to N+1
@@ -100,7 +99,7 @@ namespace Sputnik {
 				// though connecting happens afterwards. If anything throws, the result falls back
 				// to 0.
 				SputnikClient SC = COREFuncs.SSConnect(port, ip, name);
-				RS.sv.SetObj(SC, SVObjType.CLIENT);
+				RS.sv.SetValueOBJECT(SC, SVObjType.CLIENT);
 				SC.Join(connstr);
 			} catch {
 				RS.sv[0] = 0L;
@@ -163,7 +162,7 @@ namespace Sputnik {
 			}
 			
 			RS.sv.SetList();
-			SVList ret = RS.sv.asList;
+			SVList ret = RS.sv.AsList();
 			ret.Clear();
 			
 			SputnikValue socket = getFromStack(Params[0], paramStack);
@@ -266,10 +265,9 @@ namespace Sputnik {
 				MySQLObj myobj = COREFuncs.GetMySQL(mysql.OB);
 
 				COREFuncs.CloseMySQL(myobj);
-				// The hook is removed and the value nulled after closing, so the script variable
-				// cannot reach the closed connection again.
-				DelHook(mysql);
-				mysql.SetNull();
+				// The value is cleared after closing, so the script variable cannot reach the
+				// closed connection again.
+				mysql.ReInit();
 				
 				RS.sv[0] = 1L;
 			} else {

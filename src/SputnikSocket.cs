@@ -19,5 +19,16 @@ namespace Sputnik
             this.ST = ST;
             socket = new Socket(AF, ST, PT);
         }
+
+        /// <summary>
+        /// A socket accepted on a listening one: the same family, protocol and type.
+        /// </summary>
+        public SputnikSocket(SputnikSocket listener, Socket accepted)
+        {
+            AF = listener.AF;
+            PT = listener.PT;
+            ST = listener.ST;
+            socket = accepted;
+        }
     }
 }

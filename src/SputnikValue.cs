@@ -103,6 +103,10 @@ namespace Sputnik
             vDATA = iVal;
         }
         /// <summary>
+        /// An error message: the function's name, the text and the exception's message.
+        /// </summary>
+        public SputnikValue(string name, string text, Exception e) : this(name + ": " + text + " " + e.Message) { }
+        /// <summary>
         /// With bReference true this value points at iVal and later writes go to iVal. With false
         /// it gets its own copy.
         /// </summary>
@@ -209,6 +213,7 @@ namespace Sputnik
         public SVType sv_type { get { return TYPE(); } }
         public SVType valueType { get { return TYPE(); } }
         public SVType Type { get { return TYPE(); } }
+        public static SVType GetType(SputnikValue sv) { return sv.TYPE(); }
         /// <summary>
         /// Reading the type can release data. An ARRAY whose data is null, whose data is not an
         /// SVList, or whose list is a managed object is freed here, and an OBJECT with null data is
@@ -701,6 +706,7 @@ namespace Sputnik
         public void setInt(int iVal) { SetValueINT32(iVal); }
         public void setL(object iVal) { SetValueAny(iVal); }
         public void setLong(long iVal) { SetValueINT64(iVal); }
+        public void i(long iVal) { SetValueINT64(iVal); }
         public static void int2sv(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
         public static void setSV(SputnikValue sv, object iVal) { sv.SetValueAny(iVal); }
         public long LongVal { get { return (long)this; } set { SetValueINT64(value); } }
@@ -1065,6 +1071,7 @@ namespace Sputnik
         /// Stores any .NET value under the type that matches it: another value is copied, a number
         /// or text keeps its own type, bytes become BINARY and anything else an OBJECT.
         /// </summary>
+        public object this[int index] { set { SetValueAny(value); } }
         public void SetValueAny(object iVal)
         {
             switch (iVal)
@@ -1567,6 +1574,7 @@ namespace Sputnik
         public SVObjType getObjectType() { return objType; }
         public SVObjType svo_getType() { return objType; }
         public static SVObjType getObjType(SputnikValue sv) { return sv.objType; }
+        public static SVObjType getObjType(SVObject obj) { return obj == null ? SVObjType.ERROR : obj.Type; }
         // The object payload (SVObject converts to the object it holds).
         public SVObject GetObj() { return GetObject(); }
         public SVObject Object() { return GetObject(); }
@@ -1582,6 +1590,7 @@ namespace Sputnik
         public SVObject objValue { get { return GetObject(); } }
         public SVObject objectVar { get { return GetObject(); } }
         public SVObject oref { get { return GetObject(); } }
+        public static SVObject GetObject(SputnikValue sv) { return sv.GetObject(); }
         public SVObjType objType
         {
             get
@@ -2954,6 +2963,7 @@ namespace Sputnik
         public string String() { return (string)this; }
         public string Str() { return (string)this; }
         public int number { get { return (int)this; } }
+        public override string ToString() { return (string)this; }
         public static implicit operator string(SputnikValue x)
         {
 			// Null data, such as a disposed value, gives "" rather than throwing.

@@ -43,7 +43,7 @@ namespace Sputnik
 			{
 			}
 
-			RS.sv.String = returnstr;
+			RS.sv.SetValueSTRING(returnstr);
 		}
 	}
 }

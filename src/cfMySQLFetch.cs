@@ -15,11 +15,11 @@ namespace Sputnik
 
 			SputnikValue obj = Params[0].Compute(paramStack);
 
-			if ((obj.type == SVType.OBJECT) && (obj.objdata.objtype == SVObjType.MYSQLDATA))
+			if ((obj.type == SVType.OBJECT) && (obj.GetObject().Type == SVObjType.MYSQLDATA))
 			{
-				MySQLData r = (MySQLData)(obj.objdata);
+				MySQLData r = (MySQLData)(obj.GetObject().oVal);
 
-				System.Data.DataRow row = r.FetchRow();
+				System.Data.DataRow row = r.GetNextRow();
 
 				// A null row means no rows remain, so the script gets 0 and a fetch loop can end
 				// on it.
@@ -28,20 +28,20 @@ namespace Sputnik
 					// Clear the return value first so nothing from an earlier value remains in the
 					// list keyed by column name.
 					RS.sv.Clear();
-					SVList retval = RS.sv.List;
+					SVList retval = RS.sv.AsList();
 					retval.Clear();
 
 					foreach (DataColumn dc in r.Columns)
 						retval.Add(dc.ColumnName, (Server.ConvertValueToSV(row[dc])));
 				}
 				else
-					RS.sv.Integer = 0; // Return 0, not null
+					RS.sv.SetValueINT32(0); // Return 0, not null
 			}
 			else
 			{
 				// Anything other than a MySQL result object raises an error but still returns 0.
 				mystack.INTERNALERROR(STACKErrors.OBJECT_NULL, "MySQLFetch" + core_strings.MYSQL_NON_EXISTING_RESULT);
-				RS.sv.Integer = 0; // Return 0, not null
+				RS.sv.SetValueINT32(0); // Return 0, not null
 			}
 		}
 	}

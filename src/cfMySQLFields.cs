@@ -19,7 +19,7 @@ namespace Sputnik
         {
             if (Params.Count != 1)
             {
-                STACKErrors.AddRuntimeErrorToStack(mystack,
+                mystack.ThrowException(
                     STACKErrors.FUNCTION_WRONG_PARAM_COUNT, CV.ShowName(this, "MySQLFields() requires 1 argument"));
                 return;
             }
@@ -28,14 +28,14 @@ namespace Sputnik
             // before it is unwrapped.
             if ((SputnikValue.GetType(sv1) == SVType.OBJECT) && (SputnikValue.getObjType(SputnikValue.GetObject(sv1)) == SVObjType.MYSQLDATA))
             {
-                MySQLData SQLdata = SputnikValue.getMySQLData(SputnikValue.GetObject(sv1));
-                SputnikValue.int2sv(RS.sv, SQLdata.MYSQL_Fields());
+                MySQLData SQLdata = (MySQLData)SputnikValue.GetObject(sv1).oVal;
+                SputnikValue.int2sv(RS.sv, SQLdata.Fields());
             }
             else
             {
                 // Any other argument raises a runtime error and also yields 0 so the caller still
                 // gets a number.
-                STACKErrors.AddRuntimeErrorToStack(mystack, STACKErrors.OBJECT_NULL,
+                mystack.ThrowException(STACKErrors.OBJECT_NULL,
                     "Object must be MySQLData");
                 SputnikValue.int2sv(RS.sv, 0);
                 return;

@@ -18,7 +18,7 @@ namespace Sputnik
         {
             if (Params.Count != 1)
             {
-                STACKErrors.AddRuntimeErrorToStack(mystack, STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
+                mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
                     CV.ShowName(this, "Ping() requires 1 argument"));
                 return;
             }

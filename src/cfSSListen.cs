@@ -20,7 +20,7 @@ namespace Sputnik
         {
             if ((Params.Count != 1) && (Params.Count != 2) && (Params.Count != 3))
             {
-                STACKErrors.AddRuntimeErrorToStack(mystack, STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
+                mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT,
                     CV.ShowName(this, "SSListen() requires between 1 and 3 arguments"));
                 return;
             }
@@ -34,7 +34,7 @@ namespace Sputnik
                     maxconnect = SputnikValue.getInt(SputnikValue.Deref(Params[1], paramStack));
                 if (Params.Count > 2)
                     name = SputnikValue.GetString(SputnikValue.Deref(Params[2], paramStack));
-                SputnikValue.CreateObject(RS.sv,
+                RS.sv.SetValueOBJECT(
                     SputnikOPeration.InitiateServer(PORT, maxconnect, name), SVObjType.SERVER);
             }
             catch

@@ -1,4 +1,3 @@
-using Parser;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,7 +29,7 @@ namespace Sputnik
 			}
 
 			// The result stays 0 unless Connect returns normally.
-			RS.sv=0;
+			RS.sv.SetValueINT32(0);
 			SputnikValue socketobject=getIndVal(Params[0],paramStack);
 			if (socketobject.type!=SVType.OBJECT || socketobject.objType!=SVObjType.SOCKET)
 			{
@@ -38,9 +37,9 @@ namespace Sputnik
 				return;
 			}
 
-			string addr = getIndVal(Params[1], paramStack).AsString;
+			string addr = getIndVal(Params[1], paramStack).AsString();
 			int port=getIndVal(Params[2], paramStack);
-			SputnikSocket socO=((SputnikSocket)socketobject.refvalue);
+			SputnikSocket socO=((SputnikSocket)socketobject.GetObject());
 
 			IPAddress addrtosock;
 			IPEndPoint ep;
@@ -62,7 +61,7 @@ namespace Sputnik
 			try
 			{
 				socO.socket.Connect(ep);
-				RS.sv=1;
+				RS.sv.SetValueINT32(1);
 			}
 			catch (ArgumentNullException ae)
 			{

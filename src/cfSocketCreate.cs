@@ -3,7 +3,6 @@ namespace Sputnik
     using System;
     using System.Collections.Generic;
     using System.Net.Sockets;
-    using Parser;
 
     /// <summary>
     /// Script function "socketcreate" that builds a SputnikSocket from three name strings and
@@ -54,7 +53,7 @@ namespace Sputnik
             }
 
             //- Clear the return value.  To ensure class coherence, every function must properly call the clear list.
-            RS.sv.Clear(0);
+            RS.sv.Clear();
 
             //- Get the parameters
             string af = Params.Count > 2 ? Convertor.ToString(getComputeLine(Params[2], paramStack)) : "AddressFamilyExternalCtp";

@@ -25,16 +25,16 @@ namespace Sputnik
 
             // Both checks must pass; a non-object or a non-socket object falls through to the
             // error below.
-            if (svObj.t == SVType.OBJECT)
+            if (svObj.type == SVType.OBJECT)
             {
-                if (svObj.oType == SVObjType.SOCKET)
+                if (svObj.objType == SVObjType.SOCKET)
                 {
                     Int32 svPort = (Params[1].Compute(paramStack)).toInt();
-                    SputnikSocket svSocket = svObj.toSocket();
+                    SputnikSocket svSocket = (SputnikSocket)svObj.GetObject();
 
                     try
                     {
-                        svSocket.socket.listen(svPort);
+                        svSocket.socket.Bind(new System.Net.IPEndPoint(System.Net.IPAddress.Any, svPort)); svSocket.socket.Listen((int)SocketOptionName.MaxConnections);
                         RS.sv.setInt(1);
                     }
                     catch (ArgumentNullException e)

@@ -35,7 +35,7 @@ namespace Sputnik
                 if (param.r().oType == SVObjType.SOCKET)
                 {
                     // Omitting the direction shuts down both ways.
-                    String how = (Params.Count == 2) ? Params[1].Compute(paramStack).asString() : "shutdown_both";
+                    String how = (Params.Count == 2) ? Params[1].Compute(paramStack).AsString() : "shutdown_both";
                     SputnikSocket sock = (SputnikSocket)(param.r().obj);
                     try
                     {

@@ -34,15 +34,15 @@ namespace Sputnik
                 string Type = paramStack.deref(Params[1]).ToString().ToLower();
                 SputnikValue rvarT = paramStack.deref(Params[2]);
 
-                if (rvar1.Type == SVType.OBJECT && rvar1.getObject() is Lidgren.Network.NetBuffer)
+                if (rvar1.Type == SVType.OBJECT && rvar1.getObject().oVal is Lidgren.Network.NetBuffer)
                 {
-                    Lidgren.Network.NetBuffer thisbuf = (Lidgren.Network.NetBuffer)rvar1.getObject();
+                    Lidgren.Network.NetBuffer thisbuf = (Lidgren.Network.NetBuffer)rvar1.getObject().oVal;
                     // Binary data needs an object that really holds binary; any other value with
                     // this type name falls through to the later checks and, matching none, is
                     // reported as an unknown type.
-                    if (Type == StringPool.ReadString(50189) && rvarT.Type == SVType.OBJECT && rvarT.getObject().GetType() == SVObjType.BINARY)
+                    if (Type == StringPool.ReadString(50189) && rvarT.Type == SVType.OBJECT && rvarT.getObject().Type == SVObjType.BINARY)
                     {
-                        byte[] TheseBytes = rvarT.getObject().getBinary();
+                        byte[] TheseBytes = (byte[])rvarT.getObject();
                         // The length goes first as an int so a reader knows how many bytes follow.
                         // For example, 3 bytes are written as the int 3 and then 3 single bytes, 7
                         // bytes in all before any padding the buffer adds.
@@ -51,7 +51,7 @@ namespace Sputnik
                             thisbuf.Write(TheseBytes[i]);
                     }
                     else if (Type == StringPool.ReadString(11648))
-                        thisbuf.Write((bool)rvarT);
+                        thisbuf.Write(rvarT.isTrue());
                     else if (Type == StringPool.ReadString(39624))
                         thisbuf.Write((int)rvarT);
                     else if (Type == StringPool.ReadString(49299))
@@ -120,11 +120,11 @@ namespace Sputnik
             RS.sv.setInt(0);
             SputnikValue rvar = paramStack.deref(Params[0]);
             string Err = paramStack.deref(Params[1]).ToString();
-            if (rvar.Type == SVType.OBJECT && rvar.getObject() is Lidgren.Network.NetConnection)
+            if (rvar.Type == SVType.OBJECT && rvar.getObject().oVal is Lidgren.Network.NetConnection)
             {
                 try
                 {
-                    Lidgren.Network.NetConnection LNC = (Lidgren.Network.NetConnection)rvar.getObject();
+                    Lidgren.Network.NetConnection LNC = (Lidgren.Network.NetConnection)rvar.getObject().oVal;
                     LNC.Disapprove(Err);
                     // The second argument is the delay in seconds before the connection is
                     // dropped.

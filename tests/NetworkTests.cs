@@ -1,0 +1,213 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Interpreter.Tests
+{
+    public class NetworkTests
+    {
+        private static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        private static TcpClient ConnectWithRetry(int port)
+        {
+            for (int i = 0; ; i++)
+            {
+                try { return new TcpClient("127.0.0.1", port); }
+                catch (SocketException) { if (i > 300) throw; Thread.Sleep(100); }
+            }
+        }
+
+        private static string ReadToEnd(TcpClient c)
+        {
+            MemoryStream all = new MemoryStream();
+            c.GetStream().CopyTo(all);
+            return Encoding.ASCII.GetString(all.ToArray());
+        }
+
+        private static string Err(string script)
+        {
+            string output = ScriptRunner.Run(script);
+            int at = output.IndexOf("ERROR #");
+            return at < 0 ? output : output.Substring(0, at) + output.Substring(at).Split('\n')[0].Trim();
+        }
+
+        [Fact]
+        public void TcpSocketServesAndConnectsOnLoopback()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "net-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, "file-data-123");
+            int serverPort = FreePort();
+            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            int peerPort = ((IPEndPoint)peer.LocalEndpoint).Port;
+            string got1 = null, got2 = null;
+            Task side = Task.Run(() =>
+            {
+                using (TcpClient c = ConnectWithRetry(serverPort))
+                {
+                    c.GetStream().Write(Encoding.ASCII.GetBytes("abc"), 0, 3);
+                    got1 = ReadToEnd(c);
+                }
+                using (TcpClient c = peer.AcceptTcpClient())
+                {
+                    c.GetStream().Write(Encoding.ASCII.GetBytes("hello"), 0, 5);
+                    got2 = ReadToEnd(c);
+                }
+            });
+            try
+            {
+                string output = ScriptRunner.Run(
+                    "$l = socketcreate(\"Stream\", \"ProtocolTcp\", \"AddressFamilyIPv4\");\n" +
+                    "PRINT(listen($l, " + serverPort + "), \"|\");\n" +
+                    "$c = SocketAccept($l);\n" +
+                    "$r = socket.receive($c, 64);\n" +
+                    "PRINT($r[0], \"|\", SocketHandle($c) > 0, \"|\", SocketSendFile($c, \"" + file + "\"), \"|\", socket.close($c, 2), socket.close($c), socket.close($l), \"\\n\");\n" +
+                    "$s = socketcreate(\"Stream\", \"ProtocolTcp\", \"AddressFamilyIPv4\");\n" +
+                    "PRINT(socketOpt($s, \"NoDelay\", 1), socketOpt($s, \"nodelay\"), \"|\", socketconnect($s, \"127.0.0.1\", " + peerPort + "), \"|\");\n" +
+                    "$r = socket.receive($s);\n" +
+                    "PRINT($r[0], \"|\", SocketSendFile($s, \"" + file + "\"), \"|\", socketShutdown($s, \"SHUTDOWN_SEND\"), socket.close($s), \"\\n\");\n");
+                Assert.True(side.Wait(30000));
+                Assert.Equal("1|3|1|1|111\n01|1|5|1|11\n", output);
+                Assert.Equal("file-data-123", got1);
+                Assert.Equal("file-data-123", got2);
+            }
+            finally
+            {
+                peer.Stop();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void SocketFunctionsReportWrongArguments()
+        {
+            string sock = "$s = socketcreate(\"Stream\", \"ProtocolTcp\", \"AddressFamilyIPv4\");\n";
+            Assert.Equal("ERROR #NONE ------------------", Err("socketcreate(\"Stream\", \"ProtocolTcp\", \"AddressFamilyNope\");").Trim());
+            Assert.Equal("ERROR #NONE ------------------", Err("socketcreate(\"Bogus\");").Trim());
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err(sock + "socketconnect($s, 1);").Trim());
+            Assert.Equal("0\nERROR #NONE ------------------", Err(sock + "PRINT(socketconnect($s, \"no-address\", 80));"));
+            Assert.Equal("0\nERROR #THROW ------------------", Err(sock + "PRINT(socketconnect($s, \"127.0.0.1\", " + FreePort() + "));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(listen(5, 80));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(SocketAccept(\"x\"));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err(sock + "PRINT(SocketSendFile($s, \"no-such-file.txt\"));"));
+            Assert.Equal("0\nERROR #NONE ------------------", Err(sock + "PRINT(socketShutdown($s, \"sideways\"));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(socket.close(3));"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err(sock + "socketOpt($s);").Trim());
+        }
+
+        [Fact]
+        public void HttpGetAndFileExistsAgainstLocalServer()
+        {
+            int port = FreePort();
+            HttpListener http = new HttpListener();
+            http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            http.Start();
+            Task.Run(() =>
+            {
+                while (http.IsListening)
+                {
+                    HttpListenerContext ctx;
+                    try { ctx = http.GetContext(); } catch { return; }
+                    bool found = ctx.Request.Url.AbsolutePath == "/page.txt";
+                    ctx.Response.StatusCode = found ? 200 : 404;
+                    byte[] body = Encoding.ASCII.GetBytes(found ? "line one\nline two" : "not found");
+                    if (ctx.Request.HttpMethod != "HEAD")
+                        ctx.Response.OutputStream.Write(body, 0, body.Length);
+                    ctx.Response.Close();
+                }
+            });
+            try
+            {
+                string url = "http://127.0.0.1:" + port + "/";
+                Assert.Equal("line one\nline two|||10", ScriptRunner.Run(
+                    "PRINT(HTTPGetString(\"" + url + "page.txt\"), \"|\", HTTPGetString(\"" + url + "missing.txt\"), \"|\", HTTPGetString(\"not a url\"), \"|\");\n" +
+                    "PRINT(http-file-exists(\"" + url + "page.txt\"), http-file-exists(\"" + url + "missing.txt\"));\n"));
+                Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("HTTPGetString();").Trim());
+                Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("http-file-exists(1, 2);").Trim());
+            }
+            finally
+            {
+                http.Stop();
+            }
+        }
+
+        [Fact]
+        public void PingOfLoopback()
+        {
+            Assert.Equal("10", ScriptRunner.Run("PRINT(Ping(\"127.0.0.1\") >= 0, Ping(\"\"));"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("Ping();").Trim());
+        }
+
+        [Fact]
+        public void ServerAndClientProgramsTalkOverLoopback()
+        {
+            int port = FreePort();
+            string receive = "$n = 0; $i = 0;\n" +
+                "While ($n < WANT && $i < 2000000) {\n" +
+                "\t$i += 1;\n" +
+                "\t$m = __network_receive(PEER);\n" +
+                "\tIf ($m != 0) { $n += 1; PRINT(SHOW); }\n" +
+                "}\n";
+            Task<string> server = Task.Run(() => ScriptRunner.Run(
+                "$srv = SSListen(" + port + ", 4, \"TestApp\");\n" +
+                receive.Replace("WANT", "3").Replace("PEER", "$srv").Replace("SHOW",
+                    "$m[0], \" \", $m[2] > 0, \" \", $m[3], \" \", __network_client_status($srv, $m[1]), \"\\n\"")));
+            ConnectWithRetry(port).Close();
+            string client = "$c = ssconnect(\"127.0.0.1\", " + port + ", \"hello\", NAME);\n" +
+                receive.Replace("PEER", "$c").Replace("SHOW", "$m[0], \" \", __network_client_status($c), \"\\n\"");
+            Assert.Equal("256 0\n4 0\n", ScriptRunner.Run(client.Replace("NAME", "\"Other\"").Replace("WANT", "2")));
+            Assert.Equal("4 2\n", ScriptRunner.Run(client.Replace("NAME", "\"TestApp\"").Replace("WANT", "1")));
+            Assert.True(server.Wait(60000));
+            Assert.Equal("128 1 127.0.0.1 1\n4 1 127.0.0.1 2\n4 1 127.0.0.1 0\n", server.Result);
+        }
+
+        [Fact]
+        public void MessagingFunctionsReportWrongArguments()
+        {
+            int port = FreePort();
+            TcpListener busy = new TcpListener(IPAddress.Any, port);
+            busy.Start();
+            try
+            {
+                Assert.Equal("0|0", ScriptRunner.Run("PRINT(SSListen(" + port + "), \"|\", ssconnect(\"no-address\", 1, \"x\"));"));
+            }
+            finally
+            {
+                busy.Stop();
+            }
+            string client = "$c = ssconnect(\"127.0.0.1\", " + FreePort() + ", \"x\");\n";
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("SSListen();").Trim());
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("ssconnect(1, 2);").Trim());
+            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(netSend(5));"));
+            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err(client + "PRINT(netSend($c));"));
+            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_TYPE ------------------", Err(client + "PRINT(netSend($c, 1));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(__network_receive(1));"));
+            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("$s = SSListen(" + FreePort() + ", 1, \"a\");\nPRINT(__network_client_status($s));"));
+            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err(client + "PRINT(__network_client_status($c, 1));"));
+        }
+
+        [Fact]
+        public void MySqlFunctionsReportWrongArguments()
+        {
+            Assert.Equal("0", ScriptRunner.Run("PRINT(MySQLConnect(\"127.0.0.1\", \"nobody\", \"wrong\"));"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("MySQLConnect(\"127.0.0.1\");").Trim());
+            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(mysql-fill(1, \"SELECT 1\"));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(MySQLFetch(1));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(MySQLFields(\"x\"));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(mysql.close(1));"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("MySQLFields();").Trim());
+        }
+    }
+}
