@@ -40,7 +40,7 @@ namespace Interpreter.Tests
         {
             string output = ScriptRunner.Run(script);
             int at = output.IndexOf("ERROR #");
-            return at < 0 ? output : output.Substring(0, at) + output.Substring(at).Split('\n')[0].Trim();
+            return at < 0 ? output : (output.Substring(0, at) + output.Substring(at).Split(' ')[0]).Trim();
         }
 
         [Fact]
@@ -94,17 +94,17 @@ namespace Interpreter.Tests
         public void SocketFunctionsReportWrongArguments()
         {
             string sock = "$s = socketcreate(\"Stream\", \"ProtocolTcp\", \"AddressFamilyIPv4\");\n";
-            Assert.Equal("ERROR #NONE ------------------", Err("socketcreate(\"Stream\", \"ProtocolTcp\", \"AddressFamilyNope\");").Trim());
-            Assert.Equal("ERROR #NONE ------------------", Err("socketcreate(\"Bogus\");").Trim());
-            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err(sock + "socketconnect($s, 1);").Trim());
-            Assert.Equal("0\nERROR #NONE ------------------", Err(sock + "PRINT(socketconnect($s, \"no-address\", 80));"));
-            Assert.Equal("0\nERROR #THROW ------------------", Err(sock + "PRINT(socketconnect($s, \"127.0.0.1\", " + FreePort() + "));"));
-            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(listen(5, 80));"));
-            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(SocketAccept(\"x\"));"));
-            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err(sock + "PRINT(SocketSendFile($s, \"no-such-file.txt\"));"));
-            Assert.Equal("0\nERROR #NONE ------------------", Err(sock + "PRINT(socketShutdown($s, \"sideways\"));"));
-            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(socket.close(3));"));
-            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err(sock + "socketOpt($s);").Trim());
+            Assert.Equal("ERROR #NONE", Err("socketcreate(\"Stream\", \"ProtocolTcp\", \"AddressFamilyNope\");"));
+            Assert.Equal("ERROR #NONE", Err("socketcreate(\"Bogus\");"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err(sock + "socketconnect($s, 1);"));
+            Assert.Equal("0\nERROR #NONE", Err(sock + "PRINT(socketconnect($s, \"no-address\", 80));"));
+            Assert.Equal("0\nERROR #THROW", Err(sock + "PRINT(socketconnect($s, \"127.0.0.1\", " + FreePort() + "));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(listen(5, 80));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(SocketAccept(\"x\"));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err(sock + "PRINT(SocketSendFile($s, \"no-such-file.txt\"));"));
+            Assert.Equal("0\nERROR #NONE", Err(sock + "PRINT(socketShutdown($s, \"sideways\"));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(socket.close(3));"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err(sock + "socketOpt($s);"));
         }
 
         [Fact]
@@ -134,8 +134,8 @@ namespace Interpreter.Tests
                 Assert.Equal("line one\nline two|||10", ScriptRunner.Run(
                     "PRINT(HTTPGetString(\"" + url + "page.txt\"), \"|\", HTTPGetString(\"" + url + "missing.txt\"), \"|\", HTTPGetString(\"not a url\"), \"|\");\n" +
                     "PRINT(http-file-exists(\"" + url + "page.txt\"), http-file-exists(\"" + url + "missing.txt\"));\n"));
-                Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("HTTPGetString();").Trim());
-                Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("http-file-exists(1, 2);").Trim());
+                Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err("HTTPGetString();"));
+                Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err("http-file-exists(1, 2);"));
             }
             finally
             {
@@ -147,7 +147,7 @@ namespace Interpreter.Tests
         public void PingOfLoopback()
         {
             Assert.Equal("10", ScriptRunner.Run("PRINT(Ping(\"127.0.0.1\") >= 0, Ping(\"\"));"));
-            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("Ping();").Trim());
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err("Ping();"));
         }
 
         [Fact]
@@ -188,26 +188,26 @@ namespace Interpreter.Tests
                 busy.Stop();
             }
             string client = "$c = ssconnect(\"127.0.0.1\", " + FreePort() + ", \"x\");\n";
-            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("SSListen();").Trim());
-            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("ssconnect(1, 2);").Trim());
-            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(netSend(5));"));
-            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err(client + "PRINT(netSend($c));"));
-            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_TYPE ------------------", Err(client + "PRINT(netSend($c, 1));"));
-            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(__network_receive(1));"));
-            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("$s = SSListen(" + FreePort() + ", 1, \"a\");\nPRINT(__network_client_status($s));"));
-            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err(client + "PRINT(__network_client_status($c, 1));"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err("SSListen();"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err("ssconnect(1, 2);"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(netSend(5));"));
+            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_COUNT", Err(client + "PRINT(netSend($c));"));
+            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_TYPE", Err(client + "PRINT(netSend($c, 1));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(__network_receive(1));"));
+            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_COUNT", Err("$s = SSListen(" + FreePort() + ", 1, \"a\");\nPRINT(__network_client_status($s));"));
+            Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_COUNT", Err(client + "PRINT(__network_client_status($c, 1));"));
         }
 
         [Fact]
         public void MySqlFunctionsReportWrongArguments()
         {
             Assert.Equal("0", ScriptRunner.Run("PRINT(MySQLConnect(\"127.0.0.1\", \"nobody\", \"wrong\"));"));
-            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("MySQLConnect(\"127.0.0.1\");").Trim());
-            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(mysql-fill(1, \"SELECT 1\"));"));
-            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(MySQLFetch(1));"));
-            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(MySQLFields(\"x\"));"));
-            Assert.Equal("0\nERROR #OBJECT_NULL ------------------", Err("PRINT(mysql.close(1));"));
-            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------", Err("MySQLFields();").Trim());
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err("MySQLConnect(\"127.0.0.1\");"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(mysql-fill(1, \"SELECT 1\"));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(MySQLFetch(1));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(MySQLFields(\"x\"));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(mysql.close(1));"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err("MySQLFields();"));
         }
     }
 }
