@@ -40,7 +40,7 @@ namespace Interpreter.Tests
         {
             string output = ScriptRunner.Run(script);
             int at = output.IndexOf("ERROR #");
-            return at < 0 ? output : (output.Substring(0, at) + output.Substring(at).Split(' ')[0]).Trim();
+            return at < 0 ? output : (output.Substring(0, at) + "ERROR " + output.Substring(at).Split(' ', '\n')[1]).Trim();
         }
 
         [Fact]
