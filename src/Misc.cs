@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+
 namespace Sputnik
 {
     /// <summary>
@@ -16,5 +19,15 @@ namespace Sputnik
         }
 
         public static bool isEqual(string a, string b) { return string.Equals(a, b); }
+
+        /// <summary>
+        /// A path with its environment variables (%NAME%) expanded and either slash turned into the
+        /// system's separator.
+        /// </summary>
+        public static string preparsePath(string path)
+        {
+            path = Environment.ExpandEnvironmentVariables(path);
+            return path.Replace('\\', Path.DirectorySeparatorChar).Replace('/', Path.DirectorySeparatorChar);
+        }
     }
 }

@@ -64,5 +64,7 @@ namespace Sputnik
         public SVObjType objtype { get { return Type; } }
 
         public object Value { get { return oVal; } }
+        public SVObjType oType { get { return Type; } }
+        public SVObjType OO { get { return Type; } }
     }
 }

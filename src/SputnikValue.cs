@@ -103,6 +103,10 @@ namespace Sputnik
             vDATA = iVal;
         }
         /// <summary>
+        /// An error message: the function's name, the text and the exception's message.
+        /// </summary>
+        public SputnikValue(string name, string text, Exception e) : this(name + ": " + text + " " + e.Message) { }
+        /// <summary>
         /// With bReference true this value points at iVal and later writes go to iVal. With false
         /// it gets its own copy.
         /// </summary>
