@@ -753,12 +753,13 @@ namespace Sputnik
                 if (tempLINK.myStack != null)
                 {
                     // When a script error was raised inside the handler, the message is prefixed
-                    // with the event type, the link's stack is detached from its thread and its
-                    // error is cleared.
+                    // with the event type, the thread entry running the link's stack (if any) is
+                    // removed and its error is cleared.
                     if (tempLINK.myStack.bExceptionTriggered == true)
                     {
                         tempLINK.myStack.sExceptionMsg = String.Concat("Exception during Event Handler [", CODE, "]: \n-->", tempLINK.myStack.sExceptionMsg);
-                        tempLINK.myStack.myInterp.threadList.Remove(tempLINK.myStack.myInterp.threadList.FindThread(System.Threading.Thread.CurrentThread));
+                        foreach (ThreadStruct ts in tempLINK.myStack.myInterp.threadList.All())
+                            if (ts.myStack == tempLINK.myStack) tempLINK.myStack.myInterp.threadList.Remove(ts);
                         tempLINK.myStack.ResetException();
                     }
                 }

@@ -98,9 +98,66 @@ namespace Interpreter.Tests
         }
 
         [Fact]
+        public void LinkedEventsRunScriptCodeWithThisAndWindow()
+        {
+            // The keys typed into the text box start the timer (its THIS); the timer's second
+            // tick stops it and selects an item of the list (its THIS). Handler variables are the
+            // handler's own; an error in a handler ends that handler only.
+            Task keys = Task.Run(() => X11.SendKeys("LinkWin", "h", "i"));
+            string output = ScriptRunner.Run(
+                "$w = GUICREATE(\"WINDOW\", \"LinkWin\", 300, 200, 10, 20);\n" +
+                "$tb = GUICREATE(\"TEXTBOX\", $w, \"\");\n" +
+                "$lb = GUICREATE(\"LISTBOX\", $w, 10, 40, 100, 100);\n" +
+                "GUIListBox($lb, \"adda\", Array(\"a\", \"b\"));\n" +
+                "$t = GUICREATE(\"TIMER\", $w, 30);\n" +
+                "PRINT(GUIStatus($w), call(\"4381\", $w), GUIStatus($w), \"|\");\n" +
+                "PRINT(guilink($tb, \"keypress\", 'PRINT(\"key \", $__META, \"|\"); nosuch($__META);'), guilink($lb, \"SelectedIndexChanged\", 'PRINT(\"sel \", $__META[0], $__META[1], \"|\");'));\n" +
+                "PRINT(guilink($tb, \"TextChanged\", 'PRINT(\"text \", GUIGETPROP($__WINDOW, \"Text\"), \"|\"); if (GUIGETPROP($__WINDOW, \"Text\") == \"hi\") { _GUITIMER($THIS, \"start\"); }', $t));\n" +
+                "PRINT(guilink($t, \"tick\", '$k++; PRINT(\"tick \", $k, \"|\"); if ($k == 2) { _GUITIMER($__WINDOW, \"stop\"); GUIListBox($THIS, \"selectedindex\", 1); }', $lb), \"\\n\");\n" +
+                "$i = 0;\n" +
+                "While (GUIListBox($lb, \"selectedindex\") != 1 && $i < 3000) { DoEvents(); sleep(10); $i++; }\n" +
+                "PRINT(\"\\n\", $k, _GUITIMER($t, \"enabled\"), \"\\n\");\n");
+            keys.GetAwaiter().GetResult();
+            Assert.Equal("011|1111\nkey h|text h|key i|text hi|tick 1|tick 2|sel 1b|\n0\n", output);
+        }
+
+        [Fact]
+        public void InputColourAndFontDialogsReturnTheChoiceOrNothingOnCancel()
+        {
+            Task keys = Task.Run(() =>
+            {
+                X11.SendKeys("AskBox", "h", "i", "Return");
+                X11.SendKeys("AskTwo", "Escape");
+                X11.SendKeys("Color", "Return");
+                X11.SendKeys("Color", "Escape");
+                X11.SendKeys("Font", "Return");
+                X11.SendKeys("Font", "Escape");
+            });
+            string output = ScriptRunner.Run(
+                "PRINT(\"[\", inputbox(\"Prompt\", \"AskBox\", \"def\"), \"][\", inputbox(\"Other\", \"AskTwo\", \"keep\"), \"]\\n\");\n" +
+                "$r = call(\"67850\");\nPRINT(UBound($r), \"|\", $r[0], \",\", $r[1], \",\", $r[2], \",\", $r[3], \"|\", UBound(call(\"67850\")), \"\\n\");\n" +
+                "$r = FontDialog(GUIGETPROP(GUICREATE(\"WINDOW\", \"x\"), \"Font\"));\nPRINT(UBound($r), \"|\", $r[1], $r[2], $r[3], $r[4], $r[5], \"|\", UBound(FontDialog()), \"|\", $r[0]);\n");
+            keys.GetAwaiter().GetResult();
+            Assert.Matches("^\\[hi\\]\\[\\]\n4\\|0,0,0,-16777216\\|0\n6\\|80000\\|0\\|[A-Za-z]", output);
+        }
+
+        [Fact]
+        public void WindowMessageHandlersRunOnTheWindowsStack()
+        {
+            // The filter added first runs after the handler set by "50460", on the same stack:
+            // it sees $a and the WndProcParam label.
+            Assert.Equal("1|1|1|1|both\n", ScriptRunner.Run(Win +
+                "$l = GUICREATE(\"LABEL\", $w, \"none\");\n" +
+                "PRINT(GUIMsgFilter($w, 'if ($a == 1 && GUIGETPROP($WndProcParam, \"Text\") != \"both\") { GUI_SET_PROP_NAME($WndProcParam, \"Text\", \"both\"); }'), \"|\");\n" +
+                "PRINT(call(\"50460\", $w, '$a = 1;', $l), \"|\", GUIMsgFilter($w, '$m++;'), \"|\", call(\"4381\", $w), \"|\");\n" +
+                "$i = 0;\nWhile ($i < 20) { DoEvents(); sleep(10); $i++; }\nPRINT(GUIGETPROP($l, \"Text\"), \"\\n\");\n"));
+        }
+
+        [Fact]
         public void OtherFunctionsOfTheGuiFilesRun()
         {
-            Assert.Equal("-65536|0|0\n", ScriptRunner.Run("PRINT(GetRValue(\"Red\"), \"|\", or_consolestate(), \"|\", toolTipKill(123), \"\\n\");\n"));
+            // The native helper's tooltip hands back the old handle (0); toolTipKill gives 0.
+            Assert.Equal("-65536|0|0|000\n", ScriptRunner.Run("PRINT(GetRValue(\"Red\"), \"|\", or_consolestate(), \"|\", toolTipKill(123), \"|\", ToolTip(\"tip\"), ToolTip(\"tip\", 100), toolTipKill(ToolTip(\"tip\", 5, 200)), \"\\n\");\n"));
         }
 
         [Fact]
@@ -130,6 +187,17 @@ namespace Interpreter.Tests
                 new[] { "FileOpenDialog(\"a\");", "FUNCTION_WRONG_PARAM_COUNT", "FileOpenDialog" },
                 new[] { "cffolderselectdialog(\"a\");", "FUNCTION_WRONG_PARAM_COUNT", "requires 2 arguments" },
                 new[] { "toolTipKill();", "FUNCTION_WRONG_PARAM_COUNT", "should be 1" },
+                new[] { "guilink($w, \"tick\", '$x = 1;');", "OBJECT_NULL", "Unknown event 'TICK'" },
+                new[] { "guilink($w, \"click\", '$x = 1;'); guilink($w, \"Click\", '$x = 2;');", "PARSE_FAILED", "Cannot link a block" },
+                new[] { "guilink(5, \"click\", '$x = 1;');", "OBJECT_NULL", "Object not the expected type" },
+                new[] { "guilink($w, \"click\");", "FUNCTION_WRONG_PARAM_COUNT", "Expected 3/4 params" },
+                new[] { "inputbox(\"a\", \"b\");", "FUNCTION_WRONG_PARAM_COUNT", "Expected 3 params" },
+                new[] { "call(\"4381\", GUICREATE(\"LABEL\", $w, \"x\"));", "OBJECT_NULL", "43814396" },
+                new[] { "GUIMsgFilter(GUICREATE(\"LABEL\", $w, \"x\"), '$x = 1;');", "OBJECT_NULL", "called on a window object" },
+                new[] { "call(\"50460\", $w);", "FUNCTION_WRONG_PARAM_COUNT", "504603200" },
+                new[] { "FontDialog($w);", "FUNCTION_WRONG_PARAM_COUNT", "instead it was of type 'GUIOBJECT'" },
+                new[] { "call(\"67850\", 1);", "FUNCTION_WRONG_PARAM_COUNT", "678504340" },
+                new[] { "ToolTip();", "FUNCTION_WRONG_PARAM_COUNT", "ToolTip(szTitle" },
             };
             foreach (string[] c in cases)
             {

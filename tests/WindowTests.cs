@@ -20,6 +20,18 @@ namespace Interpreter.Tests
         }
 
         [Fact]
+        public void RgbPacksWhatGetValueAndTheColourPropertiesRead()
+        {
+            // "67843" packs red in the low byte, as GetGValue/GetBValue and a window's BackColor
+            // read it; each part is cut to a byte.
+            string output = ScriptRunner.Run(
+                "$c = call('67843', 0x56, 0x34, 0x12);\n$w = GUICREATE('WINDOW', 'x');\nGUI_SET_PROP_NAME($w, 'BackColor', call('67843', 255, 0, 0));\n" +
+                "print($c . ' ' . GetGValue($c) . ' ' . GetBValue($c) . ' ' . GUIGETPROP($w, 'BackColor') . ' ');\n" +
+                "GUI_SET_PROP_NAME($w, 'BackColor', colour('Blue'));\nprint((GUIGETPROP($w, 'BackColor') == call('67843', 0, 0, 255)) . ' ' . call('67843', 300, -1, 0));\n");
+            Assert.Equal("1193046 52 18 255 1 65324", output);
+        }
+
+        [Fact]
         public void ClipGetReadsTheTextOfTheClipboard()
         {
             string empty = null, full = null;
@@ -78,6 +90,8 @@ namespace Interpreter.Tests
         [InlineData("GetAsyncKeyState('+{enter}')")]
         [InlineData("HotKeySet('^{f1}', 'print(1);')")]
         [InlineData("msgbox('text', 'title')")]
+        [InlineData("msgbox('text', 'title', 4, 1)")]
+        [InlineData("pixelgetmouse()")]
         public void WindowFunctionsGoOnUpToTheWin32Call(string call)
         {
             // Here user32/kernel32/gdi32 are missing: the call ends the program at the API, after
@@ -110,6 +124,9 @@ namespace Interpreter.Tests
         [InlineData("HotKeySet()")]
         [InlineData("clipget()")]
         [InlineData("colour('red', 'blue')")]
+        [InlineData("msgbox()")]
+        [InlineData("pixelgetmouse(1)")]
+        [InlineData("call('67843', 1, 2)")]
         public void ArgumentCountsAreCheckedBeforeAnythingElse(string call)
         {
             string output = ScriptRunner.Run(call + ";\nprint('after');\n");

@@ -163,7 +163,9 @@ namespace Singletons
 
     internal static class InstanceHolder0554
     {
-        public static int Execute(byte r, byte g, byte b) { return (r << 16) | (g << 8) | b; }
+        // Red in the low byte and blue in the third, the order GetGValue/GetBValue and the
+        // colour properties of GUI objects read.
+        public static int Execute(byte r, byte g, byte b) { return r | (g << 8) | (b << 16); }
     }
 
     internal static class SingletonHolder0192
