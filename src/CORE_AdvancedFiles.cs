@@ -28,7 +28,7 @@ public sealed  class cfRequire : COREFunction
           // only for the error message.
           file = StringLibrary.TrimStr (file);
 
-          if (file == "") 
+          if (file == "" || !File.Exists(file)) 
           {
             mystack.SetError(STACKErrors.FILE_NOT_FOUND,this.Name + ":" + Values.mspeer+"Unable to locate file required: '" + file2 + "'."); return;
           }

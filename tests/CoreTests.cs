@@ -39,6 +39,14 @@ namespace Interpreter.Tests
         }
 
         [Fact]
+        public void SyntaxErrorAtTheEndOfTheScriptShowsTheLastLine()
+        {
+            string output = ScriptRunner.Run("PRINT(\"a\");\nPRINT(\n");
+            Assert.Contains("\n\nPRINT(\n", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void ScriptErrorIsReportedWithItsNumberAndStops()
         {
             string output = ScriptRunner.Run("PRINT(\"a\");\nPRINT();\nPRINT(\"after\");\n");

@@ -48,6 +48,33 @@ namespace Interpreter.Tests
         }
 
         [Fact]
+        public void BinaryFilesAreWrittenLoadedAndClosed()
+        {
+            Assert.Equal("110 1 AAB [BINARY Object: 3] hello 00", Run(
+                "$f = fileopen($d . \"/w.bin\", \"NEW\");\n" +
+                "PRINT(FileWriteBinary($f, binarycreate(2, 65)), FileWriteBinary($f, binarycreate(1, 66)), FileWriteBinary($f, \"text\"), \" \", call(\"67875\", $f), \" \");\n" +
+                "$b = call(\"68055\", $d . \"/w.bin\");\n" +
+                "PRINT(funpack(\"A*\", $b), \" \", $b, \" \", funpack(\"A*\", call(\"68055\", $d . \"/z.gz\", 1)), \" \");\n" +
+                "PRINT(call(\"68055\", $d . \"/w.bin\", 1), call(\"68055\", $d . \"/none.bin\"));\n",
+                dir =>
+                {
+                    using (var z = new System.IO.Compression.GZipStream(File.Create(Path.Combine(dir, "z.gz")), System.IO.Compression.CompressionMode.Compress))
+                        z.Write(new byte[] { 5, 0, 0, 0, 104, 101, 108, 108, 111 }, 0, 9);
+                }));
+        }
+
+        [Fact]
+        public void CsvTextIsSplitIntoRows()
+        {
+            Assert.Equal("[a|b|c|][1|2|x,y|][3|||][q\"t|5|6|] [a|b;c|][1|2|] [a|b|][1|2|] 0[]", Run(@"
+Function rows($c) { $t = ''; Foreach($c as $r) { $t = $t . '['; Foreach($r as $v) { $t = $t . $v . '|'; } $t = $t . ']'; } Return $t; }
+PRINT(rows(CSV(""a,b,c\n1, 2 ,\""x,y\""\n# note\n3\n\""q\""\""t\"",5,6"")), ' ');
+PRINT(rows(CSV(""a;'b;c'\n1;2"", ';', ""'"")), ' ', rows(CSV(""a|b\n!x\n1|2"", '|', '""', '!')), ' ');
+PRINT(UBound(CSV(""a,b\n1,2,3"")), '[', CSV(''), ']');
+"));
+        }
+
+        [Fact]
         public void CopyDirectoriesAndPaths()
         {
             string output = Run(
@@ -55,9 +82,9 @@ namespace Interpreter.Tests
                 "PRINT(direxists($d . \"/sub\"), direxists($d . \"/none\"), \" \");\n" +
                 "PRINT(RMDir($d . \"/sub\"), direxists($d . \"/sub\"), RMDir($d . \"/sub\", 1), direxists($d . \"/sub\"), \" \");\n" +
                 "PRINT(getDirectoryName($d . \"/sub/b.txt\"), \" \", getpathroot(\"/x/y\"), \"[\", getpathroot(\"x/y\"), \"] \");\n" +
-                "PRINT(filename(\"x/../y.txt\"));\n",
+                "PRINT(filename(\"x/../y.txt\"), \" \", GetFullPath(\"/a/./b/../c\"), IsPathRooted(\"/x\"), IsPathRooted(\"x/y\"));\n",
                 dir => { File.WriteAllText(Path.Combine(dir, "a.txt"), "a"); Directory.CreateDirectory(Path.Combine(dir, "sub")); });
-            Assert.Equal("10 10 0110 <d>/sub /[] " + Path.GetFullPath(Path.Combine(Path.GetTempPath(), "y.txt")), output);
+            Assert.Equal("10 10 0110 <d>/sub /[] " + Path.GetFullPath(Path.Combine(Path.GetTempPath(), "y.txt")) + " /a/c10", output);
         }
 
         [Fact]
@@ -66,7 +93,7 @@ namespace Interpreter.Tests
             string local = "";
             string output = Run(
                 "PRINT(FileWriteTime($d . \"/a.txt\", 1), \" \", FileWriteTime($d . \"/a.txt\"), \" \", FileWriteTime($d . \"/none.txt\"), \" \");\n" +
-                "PRINT(FileAccessTime($d . \"/a.txt\"), \" \", FileAccessTime($d . \"/none.txt\"));\n",
+                "PRINT(FileAccessTime($d . \"/a.txt\"), \" \", FileAccessTime($d . \"/none.txt\"), \" \", FileCreationTime($d . \"/a.txt\"), \" \", FileCreationTime($d . \"/none.txt\"));\n",
                 dir =>
                 {
                     string file = Path.Combine(dir, "a.txt");
@@ -74,7 +101,7 @@ namespace Interpreter.Tests
                     File.SetLastWriteTimeUtc(file, new DateTime(2020, 1, 2, 12, 0, 0, DateTimeKind.Utc));
                     local = File.GetLastWriteTime(file).ToOADate().ToString();
                 });
-            Assert.Equal("43832.5 " + local + " 0 [CLASS DateTime]] 0", output);
+            Assert.Equal("43832.5 " + local + " 0 [CLASS DateTime]] 0 [CLASS DateTime]] 0", output);
         }
 
         [Fact]
@@ -84,6 +111,11 @@ namespace Interpreter.Tests
             Assert.Contains("ERROR #FUNCTION_WRONG_PARAM_COUNT", Run("filecopy($d);"));
             Assert.Contains("ERROR #OBJECT_NULL", Run("FileRead(\"not a file\");"));
             Assert.Equal("0", Run("PRINT(fileopen($d . \"/none/x.txt\", \"NEW\"));"));
+            string closed = "$f = fileopen($d . \"/a\", \"NEW\"); call(\"67875\", $f);";
+            Assert.Contains("Detail:\n678754572\n", Run(closed + "call(\"67875\", $f);"));
+            Assert.Contains("Detail:\nAttempted to call FileWriteBinary but the file is CLOSED!\n", Run(closed + "FileWriteBinary($f, binarycreate(1, 65));"));
+            Assert.Contains("Detail:\n6787549418\n", Run("call(\"67875\", \"x\");"));
+            Assert.Contains("ERROR #FUNCTION_WRONG_PARAM_COUNT", Run("CSV();"));
         }
     }
 }

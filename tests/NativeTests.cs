@@ -88,6 +88,15 @@ namespace Interpreter.Tests
         }
 
         [Fact]
+        public void StringsAreCopiedToNativeMemory()
+        {
+            string script =
+                "$p = stringToPtr(1, \"hello world\"); $q = stringToPtr(2, \"abc\"); $r = stringToPtr(0, \"xyz\");\n" +
+                "PRINT(dllfunction(\"libc.so.6\", \"strlen\", \"l\", \"t\", $p), _PTRRead($p, \"char\", 4), \" \", dllfunction(\"libc.so.6\", \"strlen\", \"l\", \"t\", $q), \" \", _PTRRead($r, \"int\", -4), \" \", _PTRRead($r, \"short\", 2));\n";
+            Assert.Equal("11o 3 6 121", ScriptRunner.Run(script));
+        }
+
+        [Fact]
         public void AssemblyIsLoadedAndItsMethodsLookedUp()
         {
             string dll = typeof(Uri).Assembly.Location;
@@ -96,10 +105,11 @@ namespace Interpreter.Tests
                 "$m = gmthd($a, \"System.Collections.Specialized\", \"StringCollection\", \"Add\", \"p\");\n" +
                 "PRINT($m, \"\\n\", gmthd($m, \"System.Collections.Specialized\", \"StringCollection\", \"Insert\", \"ip\"), \"\\n\");\n" +
                 "PRINT(gmthd($a, \"System.Diagnostics\", \"Stopwatch\", \"Start\", \"\"), \"\\n\");\n" +
-                "PRINT(gmthd($a, \"System\", \"NoSuchType\", \"X\", \"\"), \" \", loadassembly(\"missing.dll\"), \"\\n\");\n";
+                "PRINT(gmthd($a, \"System\", \"NoSuchType\", \"X\", \"\"), \" \", loadassembly(\"missing.dll\"), \"\\n\");\n" +
+                "PRINT(call(\"67894\", $a), \" \", $a, \"\\n\");\n";
             Assert.Equal("[METHOD Object: System.Collections.Specialized.StringCollection.Add]\n" +
                 "[METHOD Object: System.Collections.Specialized.StringCollection.Insert]\n" +
-                "[METHOD Object: System.Diagnostics.Stopwatch.Start]\n0 0\n", ScriptRunner.Run(script));
+                "[METHOD Object: System.Diagnostics.Stopwatch.Start]\n0 0\n1 0\n", ScriptRunner.Run(script));
         }
 
         [Fact]
@@ -152,6 +162,10 @@ namespace Interpreter.Tests
             Assert.Equal("FUNCTION_WRONG_PARAM_COUNT: alloc recieved wrong number of arguments", ErrorOf("alloc();"));
             Assert.Equal("FUNCTION_WRONG_PARAM_COUNT: gmthd: has the wrong number of parameters", ErrorOf("gmthd(1);"));
             Assert.Equal("OBJECT_NULL: first parameter should be an assembly or method", ErrorOf("gmthd(1, \"a\", \"b\", \"c\", \"\");"));
+            Assert.Equal("OBJECT_NULL: 20690", ErrorOf("call(\"67894\", 1);"));
+            Assert.Equal("FUNCTION_WRONG_PARAM_COUNT: 678943051", ErrorOf("call(\"67894\");"));
+            Assert.Equal("NONE: stringToPtrInvalid string pool type 7!", ErrorOf("stringToPtr(7, \"x\");"));
+            Assert.Equal("FUNCTION_WRONG_PARAM_COUNT: stringToPtrstringToPtr", ErrorOf("stringToPtr(1);"));
         }
     }
 }

@@ -22,6 +22,14 @@ namespace Interpreter.Tests
         }
 
         [Fact]
+        public void StreamOverABinaryWritesIntoItAndReadUnpackFindsNoUnpacker()
+        {
+            Assert.Equal("1BBAA 0 [STREAM Object: LEN=4, POS=3] 0", ScriptRunner.Run(
+                "$b = binarycreate(4, 65);\n$s = stream_creatb($b);\n" +
+                "PRINT(streamwrite($s, binarycreate(2, 66)), funpack(\"A*\", $b), \" \", cfStreamReadUnpack($s, 1, \"C\"), \" \", $s, \" \", cfStreamReadUnpack(\"x\", 1, \"C\"));\n"));
+        }
+
+        [Fact]
         public void BinaryDataAndUnpacking()
         {
             Assert.Equal("[BINARY Object: 4] 40-1 2300 6565 16961 66 xyzw 257+257 Array[0]{0}0]", ScriptRunner.Run(
@@ -46,8 +54,9 @@ namespace Interpreter.Tests
         [Fact]
         public void WrongArgumentCountsAreReported()
         {
-            foreach (string call in new[] { "streamread(1);", "StreamLen();", "binarymid(1);", "funpack(\"C\");", "sha1();", "EncryptString(\"a\");" })
+            foreach (string call in new[] { "streamread(1);", "StreamLen();", "binarymid(1);", "funpack(\"C\");", "sha1();", "EncryptString(\"a\");", "DecryptString(\"a\");", "stream_creatb();", "stream_create(1);", "cfStreamReadUnpack(1, 2);" })
                 Assert.Contains("ERROR #FUNCTION_WRONG_PARAM_COUNT", ScriptRunner.Run(call));
+            Assert.Contains("Detail:\nstream_creatb was passed a binary but it was type [STRING]\n", ScriptRunner.Run("stream_creatb(\"abc\");"));
         }
     }
 }

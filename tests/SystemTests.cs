@@ -36,6 +36,37 @@ namespace Interpreter.Tests
         }
 
         [Fact]
+        public void RequireAddsTheFunctionsOfAFileOnce()
+        {
+            // Each line of the file gets the named separator text appended, so the file is one line
+            // that ends in a comment.
+            string lib = Path.Combine(Path.GetTempPath(), "req-" + Guid.NewGuid().ToString("N") + ".sis");
+            File.WriteAllText(lib, "Function twice($a) { Return $a * 2; } //\n");
+            try
+            {
+                Assert.Equal("8", ScriptRunner.Run("require(\"" + lib + "\", 1); require(\" " + lib + " \", 1); PRINT(twice(4));"));
+            }
+            finally
+            {
+                File.Delete(lib);
+            }
+        }
+
+        [Fact]
+        public void ScriptTextAndFunctionsRunByNameAndShellCommandsWithTheEnvironment()
+        {
+            bool admin = new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent()).IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
+            Assert.Equal("a1 b1 a1 4 in C 10 3 " + (admin ? 1 : 0), ScriptRunner.Run(@"Function a($x) { Return 'a' . $x; }
+Function b($x) { Return 'b' . $x; }
+Foreach(Array('a', 'b', 'A') as $n) { PRINT(call($n, 1), ' '); }
+PRINT(call('strlen', 'four'), ' ');
+$x = 5; C('$y = $x * 2; PRINT(""in C "");'); PRINT($y, ' ');
+call('4643', 'R2B_CODE', '3');
+PRINT(runshellwait('/bin/sh', 0, '-c ""exit $R2B_CODE""'), ' ', isAdmin());
+"));
+        }
+
+        [Fact]
         public void EvalRunsTextInTheScopeOrAScopeOfItsOwnOrOnlyDefinesFunctions()
         {
             Assert.Equal("42 3 [] 11 x[]", ScriptRunner.Run(@"PRINT(eval(""Return 6 * 7;"") . "" "");
@@ -104,6 +135,12 @@ PRINT(Opt(""windetectnotitle"", 1) . Opt(""windetectnotitle"", -1) . Opt(""winde
             Assert.Equal(Err("FUNCTION_WRONG_PARAM_TYPE", "Opt(\"nonesuch\") parameter should be string"), ScriptRunner.Run("Opt(\"NoneSuch\");"));
             Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "var Shutdown(int flags) expected 1 parameters."), ScriptRunner.Run("Shutdown();"));
             Assert.Equal(Err("OBJECT_NULL", "mysqlfetchreset(sqlObj)"), ScriptRunner.Run("mysqlfetchreset(1);"));
+            Assert.Equal(Err("FILE_NOT_FOUND", "require:mspeerUnable to locate file required: 'no_such_file.sis'."), ScriptRunner.Run("require(\"no_such_file.sis\");"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "C not supplied with required parameters"), ScriptRunner.Run("C();"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "call requires at least 1 parameter"), ScriptRunner.Run("call();"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "46433352"), ScriptRunner.Run("call(\"4643\", \"A\");"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "isAdmin()"), ScriptRunner.Run("isAdmin(1);"));
+            Assert.StartsWith("\nERROR #FILE_NOT_FOUND", ScriptRunner.Run("runshellwait(\"/no/such/program\");"));
         }
     }
 }

@@ -146,7 +146,7 @@ namespace Singletons
 
     internal static class SVReleaser
     {
-        public static void Invoke(SputnikValue sv) { sv.FreeObject(); }
+        public static void Invoke(SputnikValue sv) { sv.GetObject().NullObject(); }
     }
 
     internal static class SingletonHolder0826

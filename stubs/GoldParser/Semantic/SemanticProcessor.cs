@@ -89,7 +89,7 @@ namespace bsn.GoldParser.Semantic
 	{
 		private readonly CompiledGrammar grammar;
 		private readonly string text;
-		private int index, line = 1, column = 1;
+		private int index, line = 1, column = 1, lastLineEnd = 1;
 
 		public Scanner(CompiledGrammar grammar, string text)
 		{
@@ -106,6 +106,7 @@ namespace bsn.GoldParser.Semantic
 				char c = text[index];
 				if (c == '\n' || (c == '\r' && (index + 1 >= text.Length || text[index + 1] != '\n')))
 				{
+					lastLineEnd = column;
 					line++;
 					column = 1;
 				}
@@ -121,6 +122,9 @@ namespace bsn.GoldParser.Semantic
 				LineInfo start = Here;
 				if (index >= text.Length)
 				{
+					// After a final line break the end of input is reported at the end of the last line.
+					if (line > 1 && column == 1)
+						start = new LineInfo(line - 1, lastLineEnd, index);
 					token = new TextToken(grammar.EndOfFile, "", start);
 					return null;
 				}
