@@ -110,10 +110,9 @@ namespace Sputnik
             }
 
             string t = Params[0].Evaluate(this, paramStack).AsString();
-            // The Call object is built only on the first run and kept in myObject. Later runs at
-            // the same call site reuse it, with the function name and argument list from that
-            // first build. The name is still evaluated each time.
-            if (!(myObject is Call))
+            // The Call object is built on the first run and kept in myObject. Later runs at the
+            // same call site reuse it while the name stays the same; a new name builds it again.
+            if (!(myObject is Call) || ((Call)myObject).Name != t.ToUpper())
             {
                 Params ps = new Params();
 

@@ -91,6 +91,53 @@ namespace Interpreter.Tests
         }
 
         [Fact]
+        public void SocketStateSendAndSendToWithPeers()
+        {
+            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            udp.Client.ReceiveTimeout = 30000;
+            string got = null, datagrams = "";
+            Task side = Task.Run(() =>
+            {
+                using (TcpClient c = peer.AcceptTcpClient())
+                {
+                    c.GetStream().Write(Encoding.ASCII.GetBytes("hey"), 0, 3);
+                    got = ReadToEnd(c);
+                }
+                IPEndPoint from = null;
+                for (int i = 0; i < 2; i++)
+                    datagrams += Encoding.ASCII.GetString(udp.Receive(ref from)) + ",";
+            });
+            try
+            {
+                string output = ScriptRunner.Run(
+                    "$s = socketcreate(\"Stream\", \"ProtocolTcp\", \"AddressFamilyIPv4\");\n" +
+                    "PRINT(SocketIsBound($s), socket.connected($s), \"|\", socketconnect($s, \"127.0.0.1\", " + ((IPEndPoint)peer.LocalEndpoint).Port + "), \"|\");\n" +
+                    "$w = 0; While (SocketAvailable($s) < 3 && $w < 500) { sleep(10); $w++; }\n" +
+                    "PRINT(SocketIsBound($s), socket.connected($s), SocketAvailable($s), \"|\");\n" +
+                    "$b = binarycreate(4, 66);\n" +
+                    "PRINT(_socketsend($s, $b), _socketsend($s, $b, 2), _socketsend($s, $b, 3, \"NONE\"), _socketsend($s, $b, 9), \"|\");\n" +
+                    "$r = socket.receive($s, 8);\n" +
+                    "PRINT($r[0], SocketAvailable($s), socket.close($s, 1), \"|\");\n" +
+                    "$w = 0; While (socket.connected($s) && $w < 500) { sleep(10); $w++; }\n" +
+                    "$u = socketcreate(\"Datagram\", \"ProtocolUdp\", \"AddressFamilyIPv4\");\n" +
+                    "$port = " + ((IPEndPoint)udp.Client.LocalEndPoint).Port + ";\n" +
+                    "PRINT(socket.connected($s), \"|\", socket.sendTo($u, \"127.0.0.1\", $port, $b), socket.sendTo($u, \"127.0.0.1\", $port, $b, 2, \"None\"), SocketIsBound($u), \"|\", host_resolve(\"localhost\"));\n");
+                Assert.True(side.Wait(30000));
+                IPAddress[] local = Dns.GetHostAddresses("localhost");
+                Assert.Equal("00|1|113|4230|301|0|421|" + local[local.Length - 1], output);
+                Assert.Equal("BBBBBBBBB", got);
+                Assert.Equal("BBBB,BB,", datagrams);
+            }
+            finally
+            {
+                peer.Stop();
+                udp.Close();
+            }
+        }
+
+        [Fact]
         public void SocketFunctionsReportWrongArguments()
         {
             string sock = "$s = socketcreate(\"Stream\", \"ProtocolTcp\", \"AddressFamilyIPv4\");\n";
@@ -105,6 +152,16 @@ namespace Interpreter.Tests
             Assert.Equal("0\nERROR #NONE", Err(sock + "PRINT(socketShutdown($s, \"sideways\"));"));
             Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(socket.close(3));"));
             Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err(sock + "socketOpt($s);"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(socket.connected(5));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(SocketAvailable(\"x\"));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(SocketIsBound(1));"));
+            Assert.Equal("0\nERROR #NONE", Err(sock + "PRINT(socket.sendTo($s, \"no-address\", 80, binarycreate(2)));"));
+            Assert.Equal("0\nERROR #NONE", Err(sock + "PRINT(socket.sendTo($s, \"127.0.0.1\", 80, binarycreate(2), 1, \"none\"));"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err(sock + "PRINT(socket.sendTo($s, \"127.0.0.1\", 80, \"text\"));"));
+            Assert.Equal("0\nERROR #NONE", Err(sock + "PRINT(_socketsend($s, binarycreate(2), 1, \"sideways\"));"));
+            Assert.Equal("0\nERROR #THROW", Err(sock + "PRINT(_socketsend($s, binarycreate(2)));"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err("_socketsend(1);"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err("host_resolve();"));
         }
 
         [Fact]
@@ -174,6 +231,36 @@ namespace Interpreter.Tests
         }
 
         [Fact]
+        public void ServerAndClientProgramsExchangeDataBothWays()
+        {
+            int port = FreePort();
+            string loop = "$n = 0; $i = 0;\n" +
+                "While ($n < WANT && $i < 3000) {\n" +
+                "\t$i += 1; $m = __network_receive(PEER);\n" +
+                "\tIf ($m == 0) { sleep(10); } Else { $n += 1; PRINT($m[0], STATUS); BODY PRINT(\"\\n\"); }\n" +
+                "}\n";
+            Task<string> server = Task.Run(() => ScriptRunner.Run(
+                "$srv = SSListen(" + port + ", 4, \"App\");\n" +
+                loop.Replace("WANT", "5").Replace("PEER", "$srv").Replace("STATUS", "\" \", __network_client_status($srv, $m[1])").Replace("BODY",
+                    "If ($m[0] == 128) { $h = substr(ssread($srv, \"ASCII\"), 1); PRINT(\" \", $h); If ($h == \"nope\") PRINT(\" \", call(\"50406\", $m[1], \"not you\")); }\n" +
+                    "\tIf ($m[0] == 1) {\n" +
+                    "\t\tPRINT(\" \", ssread($srv, \"INT32\"), ssread($srv, \"INT8\"), \" \", ssread($srv, \"INT64\"), \" \", BinaryLen(ssread($srv, \"UINT8\")));\n" +
+                    "\t\t$b = SS.sendBufferCreate($srv);\n" +
+                    "\t\tPRINT(\" \", call(\"50152\", $b, \"39624\", ssread($srv, \"INT32\") * 6), call(\"50152\", $b, \"50192\", \"ok\"), netSend($srv, $b, $m[1]), ss_drop($srv, $m[1], \"bye\"));\n" +
+                    "\t}\n")));
+            ConnectWithRetry(port).Close();
+            string client = "$c = ssconnect(\"127.0.0.1\", " + port + ", HAIL, \"App\");\n" +
+                loop.Replace("PEER", "$c").Replace("STATUS", "($m[0] == 4 ? \" \" . __network_client_status($c) : \"\")").Replace("BODY",
+                    "If ($m[0] == 4 && __network_client_status($c) == 2) { $b = SS.sendBufferCreate($c); PRINT(\" \", call(\"50152\", $b, \"39624\", 7), call(\"50152\", $b, \"50189\", binarycreate(3, 65)), netSend($c, $b)); }\n" +
+                    "\tIf ($m[0] == 1) PRINT(\" \", ssread($c, \"INT32\"), \" \", substr(ssread($c, \"ASCII\"), 5));\n" +
+                    "\tIf ($m[0] == 256 || ($m[0] == 4 && __network_client_status($c) == 0)) PRINT(\" \", substr(ssread($c, \"ASCII\"), 1));\n");
+            Assert.Equal("256 not you\n", ScriptRunner.Run(client.Replace("HAIL", "\"nope\"").Replace("WANT", "1")));
+            Assert.Equal("4 2 111\n1 42 ok\n4 0 bye\n", ScriptRunner.Run(client.Replace("HAIL", "\"hello\"").Replace("WANT", "3")));
+            Assert.True(server.Wait(60000));
+            Assert.Equal("128 1 nope 1\n128 1 hello\n4 2\n1 2 77 12884901895 11 1111\n4 0\n", server.Result);
+        }
+
+        [Fact]
         public void MessagingFunctionsReportWrongArguments()
         {
             int port = FreePort();
@@ -196,6 +283,15 @@ namespace Interpreter.Tests
             Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(__network_receive(1));"));
             Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_COUNT", Err("$s = SSListen(" + FreePort() + ", 1, \"a\");\nPRINT(__network_client_status($s));"));
             Assert.Equal("0\nERROR #FUNCTION_WRONG_PARAM_COUNT", Err(client + "PRINT(__network_client_status($c, 1));"));
+            string server = "$s = SSListen(" + FreePort() + ", 1, \"a\");\n";
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(SS.sendBufferCreate(5));"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_COUNT", Err("SS.sendBufferCreate();"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_TYPE", Err(server + "call(\"50152\", SS.sendBufferCreate($s), \"nosuch\", 1);"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_TYPE", Err("call(\"50152\", 5, \"39624\", 1);"));
+            Assert.Equal("0\nERROR #OBJECT_NULL", Err("PRINT(call(\"50406\", 5, \"x\"));"));
+            Assert.Equal("ERROR #FUNCTION_WRONG_PARAM_TYPE", Err(server + "ss_drop($s, 5, \"x\");"));
+            Assert.Equal("ERROR #OBJECT_NULL", Err("ss_drop(1, 2, 3);"));
+            Assert.Equal("[000]0\nERROR #OBJECT_NULL", Err(server + "PRINT(\"[\", ssread($s, \"INT32\"), ssread($s, \"ASCII\"), ssread($s, \"FOO\"), ssread($s, \"INT8\"), \"]\");\nPRINT(ssread(1, \"ASCII\"));"));
         }
 
         [Fact]

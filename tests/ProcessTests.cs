@@ -45,6 +45,36 @@ PRINT(wait(process(""sh"", ""-c 'exit 3'""), 40) . ""|"");
         }
 
         [Fact]
+        public void RunShellStartsProgramsThatProcessWaitFinds()
+        {
+            string name = "zr" + Guid.NewGuid().ToString("N").Substring(0, 8), late = name + "l";
+            string program = Path.Combine(Path.GetTempPath(), name), dir = program + "d";
+            File.Copy("/bin/sleep", program);
+            File.Copy("/bin/sleep", program + "l");
+            Directory.CreateDirectory(dir);
+            try
+            {
+                Assert.Equal("1 1 1 0 1 1 1", ScriptRunner.Run(@"$p = run-shell(""" + program + @""", ""2"");
+PRINT(($p > 0) . "" "" . (es.processwait(""" + name + @""") == $p) . "" "" . (es.processwait($p, 0) == $p) . "" "" . es.processwait(""" + name + @"x"", 1) . "" "");
+Opt(""processnamematchmode"", 2);
+PRINT((es.processwait(""" + name.Substring(1, 6) + @""", 0) == $p) . "" "");
+$q = run-shell(""sh"", ""-c 'sleep 0.5; exec " + program + @"l 1'"");
+PRINT((es.processwait(""" + late + @""") == $q) . "" "" . (run-shell(""sh"", ""-c 'pwd > where.txt'"", """ + dir + @""") > 0));
+"));
+                for (int i = 0; i < 100 && !File.Exists(Path.Combine(dir, "where.txt")); i++)
+                    System.Threading.Thread.Sleep(50);
+                System.Threading.Thread.Sleep(100);
+                Assert.Equal(dir + "\n", File.ReadAllText(Path.Combine(dir, "where.txt")));
+            }
+            finally
+            {
+                File.Delete(program);
+                File.Delete(program + "l");
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void RunWaitGivesExitCodeAndOutput()
         {
             Assert.Equal("4|out\n|err\n fed in 109 00", ScriptRunner.Run(@"$r = RunWait(""sh -c 'echo out; echo err >&2; exit 4'"", 1, """", """", 0, 2);
@@ -77,6 +107,20 @@ th_create(""loop"", '');
         }
 
         [Fact]
+        public void ThreadsAreListedQueriedAndKilled()
+        {
+            Assert.Equal("110 Alpha,beta, ws_sleep_join 10 beta, 11 0", ScriptRunner.Run(@"th_create(""Alpha"", 'While (1) { sleep(1000); }');
+th_create(""beta"", 'While (1) { sleep(1000); }');
+sleep(200);
+PRINT(ThreadExists(""alpha"") . ThreadExists(""BETA"") . ThreadExists(""gamma"") . "" "");
+Foreach (Threads() as $v) PRINT($v . "","");
+PRINT("" "" . ThreadState(""ALPHA"") . "" "" . call(""32819"", ""Alpha"") . ThreadExists(""alpha"") . "" "");
+Foreach (Threads() as $v) PRINT($v . "","");
+PRINT("" "" . (PHandle() > 0) . call(""32819"", ""beta"") . "" "" . UBound(Threads()));
+"));
+        }
+
+        [Fact]
         public void SleepWaitsTheGivenMilliseconds()
         {
             Stopwatch watch = Stopwatch.StartNew();
@@ -93,6 +137,13 @@ th_create(""loop"", '');
             Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "th_create requires 2 parameters"), ScriptRunner.Run("th_create(\"a\");"));
             Assert.Equal(Err("THREAD_DOES_NOT_EXIST", "threadsleep, Thread , nosuch,  does not exist."), ScriptRunner.Run("threadsleep(\"NoSuch\");"));
             Assert.Equal(Err("THREAD_DOES_NOT_EXIST", "Sputnik.cfThreadResumeThreadResume()nosuch does not exit"), ScriptRunner.Run("ThreadResume(\" nosuch \");"));
+            Assert.Equal("0" + Err("THREAD_DOES_NOT_EXIST", "3281932840nosuch32879"), ScriptRunner.Run("PRINT(call(\"32819\", \"nosuch\"));"));
+            Assert.Equal(Err("THREAD_DOES_NOT_EXIST", "ThreadState(nosuch) thread does not exist"), ScriptRunner.Run("PRINT(ThreadState(\"NoSuch\"));"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "ThreadExists() takes 1 parameters, ie: ThreadExists(string thread)."), ScriptRunner.Run("ThreadExists();"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "Threads() takes 0 parameters, ie: Threads()."), ScriptRunner.Run("Threads(1);"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "PHandle() takes no parameters"), ScriptRunner.Run("PHandle(1);"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "es.processwait: Syntax: (string command);"), ScriptRunner.Run("es.processwait();"));
+            Assert.Equal("0" + Err("FILE_NOT_FOUND", "no_such_program_x: Cannot find the specified file"), ScriptRunner.Run("PRINT(run-shell(\"no_such_program_x\"));"));
         }
     }
 }

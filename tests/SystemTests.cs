@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security.Principal;
 using Xunit;
 
 namespace Interpreter.Tests
@@ -54,6 +55,22 @@ PRINT(""x["" . eval("""") . ""]"");
             Assert.Equal(7, code);
             Assert.Equal("", ScriptRunner.Run("exit(); PRINT(\"b\");", out code));
             Assert.Equal(0, code);
+            Assert.Equal("a> 53673\nbye now\n> 53700\n", ScriptRunner.Run("PRINT(\"a\"); es.exit(\"bye now\"); PRINT(\"b\");", out code));
+            Assert.Equal(0, code);
+        }
+
+        [Fact]
+        public void CallRunsFunctionsByNameAndCRunsScriptText()
+        {
+            bool admin = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+            Assert.Equal("9 20 9 4 |in C 5 6 7|one-two two\n" + (admin ? "1" : "0"), ScriptRunner.Run(@"Function f($a, $b) { Return $a + $b; }
+Function g($a, $b) { Return $a * $b; }
+Foreach (Array(""f"", ""g"", ""F"") as $n) PRINT(call($n, 4, 5) . "" "");
+PRINT(call(""strlen"", ""abcd"") . "" "");
+$g = 5; C('PRINT(""|in C "" . $g . "" ""); $g = 6; $made = 7;'); PRINT($g . "" "" . $made . ""|"");
+call(""4643"", ""R2D_A"", ""one""); call(""4643"", ""R2D_B"", ""two two"");
+$r = RunWait('sh -c ""echo $R2D_A-$R2D_B""', 1, """", """", 0, 2); PRINT($r[1] . isAdmin());
+"));
         }
 
         [Fact]
@@ -104,6 +121,12 @@ PRINT(Opt(""windetectnotitle"", 1) . Opt(""windetectnotitle"", -1) . Opt(""winde
             Assert.Equal(Err("FUNCTION_WRONG_PARAM_TYPE", "Opt(\"nonesuch\") parameter should be string"), ScriptRunner.Run("Opt(\"NoneSuch\");"));
             Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "var Shutdown(int flags) expected 1 parameters."), ScriptRunner.Run("Shutdown();"));
             Assert.Equal(Err("OBJECT_NULL", "mysqlfetchreset(sqlObj)"), ScriptRunner.Run("mysqlfetchreset(1);"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "es.exit: Syntax: (string to output);"), ScriptRunner.Run("es.exit();"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "call requires at least 1 parameter"), ScriptRunner.Run("call();"));
+            Assert.Equal(Err("FUNCTION_NOT_FOUND", "Function NOSUCH could not be found."), ScriptRunner.Run("call(\"nosuch\", 1);"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "46433352"), ScriptRunner.Run("call(\"4643\", \"A\");"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "isAdmin()"), ScriptRunner.Run("isAdmin(1);"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "C not supplied with required parameters"), ScriptRunner.Run("C();"));
         }
     }
 }
