@@ -87,6 +87,7 @@ PRINT(""x["" . eval("""") . ""]"");
             Assert.Equal("", ScriptRunner.Run("exit(); PRINT(\"b\");", out code));
             Assert.Equal(0, code);
             Assert.Equal("a> 53673\nbye now\n> 53700\n", ScriptRunner.Run("PRINT(\"a\"); es.exit(\"bye now\"); PRINT(\"b\");", out code));
+            Assert.Equal(0, code);
         }
 
         [Fact]
@@ -147,6 +148,7 @@ PRINT(Opt(""windetectnotitle"", 1) . Opt(""windetectnotitle"", -1) . Opt(""winde
             Assert.Contains("ERROR #FUNCTION_WRONG_PARAM_COUNT ------------------\nAn exception was triggered\nDetail:\neval: Usage: eval(expr[,1])", ScriptRunner.Run("eval();"));
             int code;
             Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "exit PRINT_ERR_ARGS"), ScriptRunner.Run("exit(1, 2);", out code));
+            Assert.Equal(0, code);
             Assert.Equal(Err("FUNCTION_WRONG_PARAM_TYPE", "Opt(\"nonesuch\") parameter should be string"), ScriptRunner.Run("Opt(\"NoneSuch\");"));
             Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "var Shutdown(int flags) expected 1 parameters."), ScriptRunner.Run("Shutdown();"));
             Assert.Equal(Err("OBJECT_NULL", "mysqlfetchreset(sqlObj)"), ScriptRunner.Run("mysqlfetchreset(1);"));
