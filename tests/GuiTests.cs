@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Interpreter.Tests
 {
+    [Collection("X display")]
     public class GuiTests
     {
         const string Win = "$w = GUICREATE(\"WINDOW\", \"Main\", 300, 200, 10, 20);\n";

@@ -32,7 +32,8 @@ namespace Interpreter.Tests
         private static string ReadToEnd(TcpClient c)
         {
             MemoryStream all = new MemoryStream();
-            c.GetStream().CopyTo(all);
+            try { c.GetStream().CopyTo(all); }
+            catch (IOException) { if (all.Length == 0) throw; }
             return Encoding.ASCII.GetString(all.ToArray());
         }
 

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Interpreter.Tests
 {
+    [Collection("X display")]
     public class WindowTests
     {
         [Fact]
