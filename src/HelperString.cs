@@ -238,11 +238,7 @@ namespace Sputnik
         private static long ToLong(object o)
         {
             if (o == null) return 0;
-            if (o is string)
-            {
-                double d;
-                return double.TryParse((string)o, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (long)d : 0;
-            }
+            if (o is string) return (long)((string)o).GetDouble();
             if (o is double || o is float) return (long)Convert.ToDouble(o);
             if (o is ulong) return unchecked((long)(ulong)o);
             try { return Convert.ToInt64(o); } catch { return 0; }
@@ -251,11 +247,7 @@ namespace Sputnik
         private static double ToDouble(object o)
         {
             if (o == null) return 0;
-            if (o is string)
-            {
-                double d;
-                return double.TryParse((string)o, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0;
-            }
+            if (o is string) return ((string)o).GetDouble();
             try { return Convert.ToDouble(o); } catch { return 0; }
         }
 

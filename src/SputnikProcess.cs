@@ -43,14 +43,23 @@ namespace Sputnik
         }
 
         /// <summary>
+        /// The file, arguments, folder and shell use of the program to start.
+        /// </summary>
+        private ProcessStartInfo StartInfo()
+        {
+            ProcessStartInfo info = new ProcessStartInfo(sFile, sArgs);
+            info.UseShellExecute = bShell;
+            if (sDir != "") info.WorkingDirectory = sDir;
+            return info;
+        }
+
+        /// <summary>
         /// Starts the program and returns its System.Diagnostics.Process without waiting; a program
         /// that cannot be started raises FILE_NOT_FOUND and gives null.
         /// </summary>
         public object create(STACK mystack)
         {
-            ProcessStartInfo info = new ProcessStartInfo(sFile, sArgs);
-            info.UseShellExecute = bShell;
-            if (sDir != "") info.WorkingDirectory = sDir;
+            ProcessStartInfo info = StartInfo();
             try
             {
                 return Process.Start(info);
@@ -129,9 +138,7 @@ namespace Sputnik
         /// </summary>
         public long Exec(STACK mystack)
         {
-            ProcessStartInfo info = new ProcessStartInfo(sFile, sArgs);
-            info.UseShellExecute = bShell;
-            if (sDir != "") info.WorkingDirectory = sDir;
+            ProcessStartInfo info = StartInfo();
             try
             {
                 using (Process p = Process.Start(info))

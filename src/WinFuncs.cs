@@ -81,20 +81,29 @@ namespace Sputnik
             List<WindowItem> found = new List<WindowItem>();
             EnumWindows(delegate (IntPtr hWnd, IntPtr lParam)
             {
-                WindowItem item = new WindowItem();
-                item.HWND = hWnd;
-                StringBuilder sb = new StringBuilder(512);
-                GetWindowText(hWnd, sb, sb.Capacity);
-                item.Title = sb.ToString();
-                sb.Length = 0;
-                GetClassName(hWnd, sb, sb.Capacity);
-                item.ClassName = sb.ToString();
+                WindowItem item = ItemOf(hWnd);
                 bool byHandle = title.Contains(hWnd.ToString());
                 if ((byHandle || item.Title.Contains(title)) && (text == "" || item.ClassName.Contains(text)))
                     found.Add(item);
                 return true;
             }, IntPtr.Zero);
             return found;
+        }
+
+        /// <summary>
+        /// A window with its handle, title and class name.
+        /// </summary>
+        private static WindowItem ItemOf(IntPtr hWnd)
+        {
+            WindowItem item = new WindowItem();
+            item.HWND = hWnd;
+            StringBuilder sb = new StringBuilder(512);
+            GetWindowText(hWnd, sb, sb.Capacity);
+            item.Title = sb.ToString();
+            sb.Length = 0;
+            GetClassName(hWnd, sb, sb.Capacity);
+            item.ClassName = sb.ToString();
+            return item;
         }
 
         /// <summary>
@@ -340,15 +349,8 @@ namespace Sputnik
             Dictionary<string, int> instances = new Dictionary<string, int>();
             EnumChildWindows(parent, delegate (IntPtr hWnd, IntPtr lParam)
             {
-                WindowItem item = new WindowItem();
-                item.HWND = hWnd;
+                WindowItem item = ItemOf(hWnd);
                 item.parentHWND = parent;
-                StringBuilder sb = new StringBuilder(512);
-                GetClassName(hWnd, sb, sb.Capacity);
-                item.ClassName = sb.ToString();
-                sb.Length = 0;
-                GetWindowText(hWnd, sb, sb.Capacity);
-                item.Title = sb.ToString();
                 int n;
                 instances.TryGetValue(item.ClassName, out n);
                 instances[item.ClassName] = ++n;

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
+using static Interpreter.Tests.ScriptRunner;
 
 namespace Interpreter.Tests
 {
@@ -11,12 +12,6 @@ namespace Interpreter.Tests
     /// </summary>
     public class ProcessTests
     {
-        static string Err(string code, string detail)
-        {
-            return "\nERROR #" + code + " ------------------\nAn exception was triggered\nDetail:\n" + detail
-                + "\nMessage:\nERR_" + code + "\nERROR #" + code + " ------------------ END\n";
-        }
-
         [Fact]
         public void ProcessesStartAreFoundListedAndWaitedFor()
         {

@@ -36,6 +36,15 @@ namespace Interpreter.Tests
         }
 
         /// <summary>
+        /// The report the program prints for a script error of the given name and detail.
+        /// </summary>
+        public static string Err(string code, string detail)
+        {
+            return "\nERROR #" + code + " ------------------\nAn exception was triggered\nDetail:\n" + detail
+                + "\nMessage:\nERR_" + code + "\nERROR #" + code + " ------------------ END\n";
+        }
+
+        /// <summary>
         /// Starts the program with one argument as it is (a file name or a script text).
         /// </summary>
         public static string RunArgument(string argument, out int exitCode)

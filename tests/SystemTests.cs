@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Security.Principal;
 using Xunit;
+using static Interpreter.Tests.ScriptRunner;
 
 namespace Interpreter.Tests
 {
@@ -11,12 +12,6 @@ namespace Interpreter.Tests
     /// </summary>
     public class SystemTests
     {
-        static string Err(string code, string detail)
-        {
-            return "\nERROR #" + code + " ------------------\nAn exception was triggered\nDetail:\n" + detail
-                + "\nMessage:\nERR_" + code + "\nERROR #" + code + " ------------------ END\n";
-        }
-
         [Fact]
         public void IncludeRunsAFileWithItsFunctionsAndResult()
         {
