@@ -37,7 +37,7 @@ namespace Sputnik
             IncludedRequires = new List<string>();
             IncludedIncludes = new List<string>();
             classList = new ClassList();
-            ThreadSleeps = new Dictionary<string, bool>();
+            ThreadSleeps = new Dictionary<string, bool>(StringComparer.OrdinalIgnoreCase);
             dllstructList = new DLLStructList();
             ThreadLocks = new Dictionary<string, object>();
             enumList = new Dictionary<string, SVList>();

@@ -4,11 +4,6 @@ namespace Sputnik
 {
     // Small helpers that the math and conversion functions call.
 
-    public static class SVLib
-    {
-        public static int GetAsINT(SputnikValue sv) { return (int)sv; }
-    }
-
     public static class Formatted
     {
         public static class label

@@ -1094,6 +1094,7 @@ namespace Sputnik
                 case float f: SetValueFLOAT(f); break;
                 case double d: SetValueDOUBLE(d); break;
                 case IntPtr p: SetValueINT64(p.ToInt64()); break;
+                case DateTime t: SetValueDOUBLE(t.ToOADate()); break;
                 case byte[] bytes: SetValueBinary(bytes); break;
                 default: SetValueOBJECT(iVal, SVObjType.OBJECT); break;
             }

@@ -53,11 +53,10 @@ namespace Sputnik
             Int32 ctRemoved = 0;
 
             // Passing an explicit end equal to start takes the single-item path too, e.g.
-            // remove($l, 3, 3) counts 1.
+            // remove($l, 3, 3) counts 1 when item 3 exists.
             if (end == start)
             {
-                sl.Delete(start);
-                ctRemoved++;
+                ctRemoved += sl.Delete(start, start);
             }
             else
             {

@@ -175,8 +175,8 @@ namespace Sputnik
     }
 
     /// <summary>
-    /// Returns 1 only when the argument is an object of type CLIENT that wraps a Lidgren
-    /// NetConnection. Any other value, including a non-object, returns 0 and raises no error.
+    /// Returns 1 only when the argument is an object of type CLIENT that holds the client
+    /// ssconnect made. Any other value, including a non-object, returns 0 and raises no error.
     /// </summary>
     public sealed class cfIsVarClientSocket : COREFunction
     {
@@ -214,7 +214,7 @@ namespace Sputnik
             {
                 if (result.o.type == SVObjType.CLIENT)
                 {
-                    if (result.o.obj is Lidgren.Network.NetConnection)
+                    if (result.o.obj is SputnikClient)
                     {
                         SputnikValue.setSV(RS.sv, 1L);
                         return;

@@ -42,8 +42,8 @@ namespace Sputnik {
         }
 
         /// <summary>
-        /// Each value becomes a new element through the given action: AppendBackEQ puts it at the
-        /// front of the array, any other action at the end. Returns the number of indexed items.
+        /// Each value is copied into a new element: AppendBackEQ puts it at the front of the
+        /// array, any other action at the end. Returns the number of indexed items.
         /// </summary>
         internal static int CreateMoveBackEQ(SputnikValue sv, List<Computable> cl, SymEQType Action, STACK mystack)
         {
@@ -51,7 +51,7 @@ namespace Sputnik {
             foreach (Computable c in cl)
             {
                 SputnikValue item = new SputnikValue("");
-                SputnikValue.DoActionOnSV(item, c.GetSV(mystack), Action);
+                SputnikValue.DoActionOnSV(item, c.GetSV(mystack), SymEQType.EQ);
                 if (Action == SymEQType.AppendBackEQ)
                     list.Unshift(item);
                 else

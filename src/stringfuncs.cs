@@ -25,9 +25,8 @@ namespace Sputnik
             double returnMe = 0;
             try
             {
-                // The argument is read as an int before Math.Truncate runs, so the double result
-                // is a whole number. Any exception thrown while reading it returns 0.
-                returnMe = Math.Truncate((double)SVLib.GetAsINT(Functions.GetParamComputable(Params[0], paramStack)));
+                // Any exception thrown while reading the argument returns 0.
+                returnMe = Math.Truncate((double)Functions.GetParamComputable(Params[0], paramStack));
             }
             catch { }
             SputnikLib.SetRetDoubleVal(RS.sv, returnMe);
@@ -49,9 +48,8 @@ namespace Sputnik
             double returnMe = 0;
             try
             {
-                // As with truncate, the argument is read as an int first. Any exception returns 0
-                // rather than an error.
-                returnMe = Math.Floor((double)SVLib.GetAsINT(Functions.GetParamComputable(Params[0], paramStack)));
+                // As with truncate, any exception returns 0 rather than an error.
+                returnMe = Math.Floor((double)Functions.GetParamComputable(Params[0], paramStack));
             }
             catch { }
             SputnikLib.SetRetDoubleVal(RS.sv, returnMe);

@@ -11,13 +11,14 @@ namespace Interpreter.Tests
         [Fact]
         public void ArrayEditing()
         {
-            Assert.Equal("5:1,2,3,4,5|7:x,y,1,2,3,4,5|x:7|1:y,1,2,3,4,5|2:y,3,4,5|00|0,1,k|7+8+v|231-1|0|100100", ScriptRunner.Run(
+            Assert.Equal("5:1,2,3,4,5|7:x,y,1,2,3,4,5|x:7|1:y,1,2,3,4,5|2:y,3,4,5|000|0,1,k|7+8+v|231-1|0|100100|302", ScriptRunner.Run(
                 "$a = Array(1, 2, 3);\n" +
                 "PRINT(Push($a, 4, 5), \":\", join($a), \"|\", Unshift($a, \"x\", \"y\"), \":\", join($a), \"|\", shift($a), \":\", ubound($a), \"|\");\n" +
-                "PRINT(remove($a, 0), \":\", join($a), \"|\", remove($a, 1, 2), \":\", join($a), \"|\", remove($a, -1), remove(5, 0), \"|\");\n" +
+                "PRINT(remove($a, 0), \":\", join($a), \"|\", remove($a, 1, 2), \":\", join($a), \"|\", remove($a, -1), remove(5, 0), remove($a, 9), \"|\");\n" +
                 "$h = Array(7, 8, \"k\" => \"v\");\n" +
                 "PRINT(join(keys($h)), \"|\", join(values($h), \"+\"), \"|\", ubound($h), ubound($h, 1), ubound($h, 2), ubound(\"s\"), \"|\", shift(5), join(5), \"|\");\n" +
-                "PRINT(IsIndexSet($h, 1), IsIndexSet($h, 2), IsIndexSet(5, 0), iskeyset($h, \"k\"), iskeyset($h, \"z\"), iskeyset($h, \"0\"));\n"));
+                "PRINT(IsIndexSet($h, 1), IsIndexSet($h, 2), IsIndexSet(5, 0), iskeyset($h, \"k\"), iskeyset($h, \"z\"), iskeyset($h, \"0\"));\n" +
+                "$u = Array(5);\nPRINT(\"|\", Unshift($u, Array(7, 8), 1), IsVarString($u[1]), ubound($u[0]));\n"));
         }
 
         [Fact]

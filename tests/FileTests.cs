@@ -90,7 +90,7 @@ PRINT(UBound(CSV(""a,b\n1,2,3"")), '[', CSV(''), ']');
         [Fact]
         public void FileTimes()
         {
-            string local = "";
+            string local = "", created = "";
             string output = Run(
                 "PRINT(FileWriteTime($d . \"/a.txt\", 1), \" \", FileWriteTime($d . \"/a.txt\"), \" \", FileWriteTime($d . \"/none.txt\"), \" \");\n" +
                 "PRINT(FileAccessTime($d . \"/a.txt\"), \" \", FileAccessTime($d . \"/none.txt\"), \" \", FileCreationTime($d . \"/a.txt\"), \" \", FileCreationTime($d . \"/none.txt\"));\n",
@@ -100,8 +100,9 @@ PRINT(UBound(CSV(""a,b\n1,2,3"")), '[', CSV(''), ']');
                     File.WriteAllText(file, "a");
                     File.SetLastWriteTimeUtc(file, new DateTime(2020, 1, 2, 12, 0, 0, DateTimeKind.Utc));
                     local = File.GetLastWriteTime(file).ToOADate().ToString();
+                    created = File.GetCreationTime(file).ToOADate().ToString();
                 });
-            Assert.Equal("43832.5 " + local + " 0 [CLASS DateTime]] 0 [CLASS DateTime]] 0", output);
+            Assert.Equal("43832.5 " + local + " 0 43832.5 0 " + created + " 0", output);
         }
 
         [Fact]

@@ -15,9 +15,9 @@ namespace Interpreter.Tests
         [Fact]
         public void Rounding()
         {
-            Assert.Equal("2.35 -2.35 3 1200 1.5|2 -1|2 -2",
+            Assert.Equal("2.35 -2.35 3 1200 1.5|2 -1|2 -2 -6 3 3000000000",
                 ScriptRunner.Run("PRINT(Round(2.345, 2), ' ', Round(-2.345, 2), ' ', Round(2.5), ' ', Round(1234.5, -2), ' ', Round(1.45, 1.9), '|', " +
-                                 "Ceiling(1.2), ' ', Ceiling(-1.2), '|', floor(2.7), ' ', truncate(-2.7));"));
+                                 "Ceiling(1.2), ' ', Ceiling(-1.2), '|', floor(2.7), ' ', truncate(-2.7), ' ', floor(-5.1), ' ', floor('3.9'), ' ', truncate(3000000000.5));"));
         }
 
         [Fact]

@@ -88,11 +88,11 @@ PRINT("" "" . process(""no_such_program_x"") . RunWait(""no_such_program_x""));
 PRINT(th_create(""w1"", 'BB $seen = $g; BB $done = 1;'));
 $t = 0; While (BB $done != 1 && $t < 300) { sleep(10); $t++; }
 PRINT("" "" . BB $seen . "" "");
-th_create(""loop"", '$i = 0; While (1) { $i++; BB $cnt = $i; sleep(10); }');
+th_create(""Loop"", '$i = 0; While (1) { $i++; BB $cnt = $i; sleep(10); }');
 sleep(100);
-PRINT(threadsleep(""loop"") . "" "");
+PRINT(threadsleep(""Loop"") . "" "");
 sleep(100); $a = BB $cnt; sleep(300);
-PRINT((BB $cnt == $a) . ($a > 0) . "" "" . ThreadResume(""loop"") . "" "");
+PRINT((BB $cnt == $a) . ($a > 0) . "" "" . ThreadResume(""LOOP"") . "" "");
 sleep(300);
 PRINT((BB $cnt > $a) . "" "");
 ThreadLock (""k"") { th_create(""lk"", 'ThreadLock (""k"") { PRINT(""t""); }'); sleep(300); PRINT(""m""); }

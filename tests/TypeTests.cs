@@ -23,7 +23,8 @@ namespace Interpreter.Tests
         {
             // Per value: isNumeric, IsVarString, isvarchar, isEmpty, getVarOBJType, isvarclass,
             // IsVarBinary, isvarguiobject, isVarSocket, IsVarClientSocket. Then IsVarRef of a by-reference
-            // loop variable, IsVarServer and GetVarGUIOBJType of a window, a button and a number.
+            // loop variable, IsVarServer and GetVarGUIOBJType of a window, a button and a number, and
+            // IsVarClientSocket of what ssconnect returns.
             string script =
                 "Class Foo { Function bar() { Return 1; } };\n" +
                 "$f = new Foo();\n" +
@@ -32,8 +33,8 @@ namespace Interpreter.Tests
                 "PRINT('|', isvarclass($f, 'FOO'), isvarclass($f, 'foo'), isvarclass($f, 'Bar'), isvarclass(5, 'foo'));\n" +
                 "$w = GUICREATE('WINDOW', 'Main', 300, 200, 10, 20);\n$b = GUICREATE('BUTTON', $w, 'Press');\n" +
                 "Foreach($vals as &$r) { PRINT('|', IsVarRef($r), IsVarRef($vals), IsVarServer($w), IsVarServer(5)); Break; }\n" +
-                "PRINT('|', GetVarGUIOBJType($w), ' ', GetVarGUIOBJType($b), ' ', GetVarGUIOBJType(5));";
-            Assert.Equal("1000-100000 1000-100000 0110-100000 0111-100000 0000010000 |1100|1000|0 10 -1", ScriptRunner.Run(script));
+                "PRINT('|', GetVarGUIOBJType($w), ' ', GetVarGUIOBJType($b), ' ', GetVarGUIOBJType(5), '|', IsVarClientSocket(ssconnect('127.0.0.1', 1, 'x')));";
+            Assert.Equal("1000-100000 1000-100000 0110-100000 0111-100000 0000010000 |1100|1000|0 10 -1|1", ScriptRunner.Run(script));
         }
 
         [Fact]
