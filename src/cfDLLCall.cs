@@ -60,11 +60,11 @@ namespace Sputnik
 
 
                 int calltype = 0;
-                // A prefix of C"C= switches to call type 1; Remove(0, 5) strips those five
+                // A prefix of C"C= switches to call type 1; Remove(0, 4) strips those four
                 // characters, so "C\"C=i" leaves "i" as the return code.
                 if (returnType.StartsWith("C\"C="))
                 {
-                    returnType = returnType.Remove(0, 5);
+                    returnType = returnType.Remove(0, 4);
                     calltype = 1;
                 }
                 switch(returnType)

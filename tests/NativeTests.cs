@@ -26,6 +26,7 @@ namespace Interpreter.Tests
         {
             string script =
                 "PRINT(dllfunction(\"libc.so.6\", \"abs\", \"i\", \"i\", -42), \" \");\n" +
+                "PRINT(dllfunction(\"libc.so.6\", \"abs\", 'C\"C=i', \"i\", -9), \" \");\n" +
                 "PRINT(dllfunction(\"libc.so.6\", \"strlen\", \"l\", \"p\", \"hello world\"), \" \");\n" +
                 "PRINT(dllfunction(\"libm.so.6\", \"pow\", \"d\", \"dd\", 2, 10), \" \");\n" +
                 "PRINT(dllfunction(\"libm.so.6\", \"sqrtf\", \"f\", \"f\", 2.25), \" \");\n" +
@@ -35,7 +36,7 @@ namespace Interpreter.Tests
                 "PRINT(dllfunction(\"libc.so.6\", \"atoi\", \"s\", \"p\", \"-1234\"), \" \", dllfunction(\"libc.so.6\", \"atoi\", \"I\", \"p\", \"-1\"), \" \");\n" +
                 "PRINT(dllfunction(\"libc.so.6\", \"abs\", \"i\", \"b\", -7), dllfunction(\"libc.so.6\", \"abs\", \"i\", \"S\", 40000), \" \");\n" +
                 "PRINT(dllfunction(\"libm.so.6\", \"modf\", \"d\", \"dd*\", 2.75, 0), \"\\n\");\n";
-            Assert.Equal("42 11 1024 1.5 5000000000 A =value -1234 4294967295 740000 0.75\n", ScriptRunner.Run(script));
+            Assert.Equal("42 9 11 1024 1.5 5000000000 A =value -1234 4294967295 740000 0.75\n", ScriptRunner.Run(script));
         }
 
         [Fact]
