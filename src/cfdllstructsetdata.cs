@@ -48,10 +48,7 @@ namespace Sputnik
                 DLLStruct sourceStruct = (DLLStruct)param1.getSVO().oVal;
                 DLLStruct myStruct = sourceStruct;
                 
-                // The path is lowercased before matching, and GetStructItem compares names
-                // exactly. A field therefore matches only if its stored name equals the lowercased
-                // segment.
-                string varName = Lib.getString(Params[1].Compute(paramStack)).ToLower();
+                string varName = Lib.getString(Params[1].Compute(paramStack));
                 bool bFound = false;
                 int iLocation = 0;
                 int objSize = 0;

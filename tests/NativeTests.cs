@@ -62,10 +62,10 @@ namespace Interpreter.Tests
         {
             string script =
                 "PRINT(dllstructcreatedef(\"Point;\", \"int [x]; int [y]\"), \" \", dllstructgetdef(\"point\"), \" \", dllstructgetdef(\"none\"), \"\\n\");\n" +
-                "$r = dllstructcreate(\"int [id]; point [pos]; uint16 [w]\");\n" +
-                "dllstructsetdata($r, \"pos.y\", 77); dllstructsetdata($r, \"w\", 65535);\n" +
+                "$r = dllstructcreate(\"int [id]; point [pos]; uint16 [W]\");\n" +
+                "dllstructsetdata($r, \"pos.y\", 77); dllstructsetdata($r, \"W\", 65535);\n" +
                 "$v = DLLStructGetVars($r);\n" +
-                "PRINT(DLLStructGetData($r, \"posStructy\"), \" \", DLLStructGetData($r, \"w\"), \" \", _DLLStructGetSize($r), \" \", $v[\"pos\"][2], \"\\n\");\n" +
+                "PRINT(DLLStructGetData($r, \"posStructy\"), \" \", DLLStructGetData($r, \"W\"), \" \", _DLLStructGetSize($r), \" \", $v[\"pos\"][2], \"\\n\");\n" +
                 "PRINT(unset_dllstruct(\"POINT\"), \" \", dllstructgetdef(\"point\"), \"\\n\");\n";
             Assert.Equal("1 int [x]; int [y] 0\n77 65535 14 point\n1 0\n", ScriptRunner.Run(script));
         }
