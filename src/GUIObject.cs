@@ -267,6 +267,7 @@ namespace Sputnik
             GUILinkType LTYPE;
             lock (myLock)
             {
+                LinkType = LinkType.ToUpper().Replace("CELLEDITBEGIN", "CELLBEGINEDIT").Replace("DATAGRIDROW", "ROW");
                 for (i = 0; i < 17; i++)
                 {
                     LTYPE = (GUILinkType)i;

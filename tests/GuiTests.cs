@@ -190,6 +190,8 @@ namespace Interpreter.Tests
                 new[] { "toolTipKill();", "FUNCTION_WRONG_PARAM_COUNT", "should be 1" },
                 new[] { "guilink($w, \"tick\", '$x = 1;');", "OBJECT_NULL", "Unknown event 'TICK'" },
                 new[] { "guilink($w, \"click\", '$x = 1;'); guilink($w, \"Click\", '$x = 2;');", "PARSE_FAILED", "Cannot link a block" },
+                new[] { "$g = GUICREATE(\"DATAGRID\", $w, 1); guilink($g, \"celleditbegin\", '$x = 1;'); guilink($g, \"CellEditBegin\", '$x = 2;');", "PARSE_FAILED", "Cannot link a block" },
+                new[] { "$g = GUICREATE(\"DATAGRID\", $w, 1); guilink($g, \"deletingdatagridrow\", '$x = 1;'); guilink($g, \"deletingdatagridrow\", '$x = 2;');", "PARSE_FAILED", "Cannot link a block" },
                 new[] { "guilink(5, \"click\", '$x = 1;');", "OBJECT_NULL", "Object not the expected type" },
                 new[] { "guilink($w, \"click\");", "FUNCTION_WRONG_PARAM_COUNT", "Expected 3/4 params" },
                 new[] { "inputbox(\"a\", \"b\");", "FUNCTION_WRONG_PARAM_COUNT", "Expected 3 params" },
