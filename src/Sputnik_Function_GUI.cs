@@ -96,7 +96,7 @@ namespace Sputnik
                     // caption given to MessageBox below.
                     string[] oParams = new string[2] {szTitle, "" };
                     
-                    COREFunction.CallFunc("closedynamicmsgbox", mystack, oParams);
+                    COREFunction.CallFunc("WinClose", mystack, oParams);
                 });
                 
                 // STA matches the Windows Forms threading model used by the callback it calls.
