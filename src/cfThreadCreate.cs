@@ -90,11 +90,11 @@ namespace Sputnik
             // the thread is running.
             t.SetApartmentState(ApartmentState.STA);                // needed for AL, (Which uses axioncontrol, which uses active X).
 
-            t.Start();
-
             // Registering under the name makes later th_create calls with the same name fail until
             // Run removes this entry.
             mystack.myInterp.threadList.Add(RunIt.ThreadState);
+            t.Start();
+
             RS.sv.iv = 1;                    // default true
 
        } // eo Call()

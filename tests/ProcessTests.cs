@@ -83,9 +83,9 @@ PRINT("" "" . process(""no_such_program_x"") . RunWait(""no_such_program_x""));
         [Fact]
         public void ThreadsRunSleepResumeAndShareNamedLocks()
         {
-            Assert.Equal("1 5 1 11 1 1 mt" + Err("THREAD_ALREADY_EXISTS", "th_create: thread already exists. Name: loop"),
+            Assert.Equal("1 51 1 11 1 1 mt" + Err("THREAD_ALREADY_EXISTS", "th_create: thread already exists. Name: loop"),
                 ScriptRunner.Run(@"BB $g = 5;
-PRINT(th_create(""w1"", 'BB $seen = $g; BB $done = 1;'));
+PRINT(th_create(""w1"", 'BB $seen = $g . ThreadExists(""w1""); BB $done = 1;'));
 $t = 0; While (BB $done != 1 && $t < 300) { sleep(10); $t++; }
 PRINT("" "" . BB $seen . "" "");
 th_create(""loop"", '$i = 0; While (1) { $i++; BB $cnt = $i; sleep(10); }');
