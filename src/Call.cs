@@ -365,6 +365,9 @@ namespace Sputnik
                {
                 VariableTable.Push ( ScopeType.FUNCTION, mystack ) ;
 		F.CodeBlock.stmList.Build ( mystack, ref RS ) ;
+		// The body's statements write their values into RS.sv; without a Return the value is "".
+		if ( RS.flag != ReturnFlag.RETURN )
+			RS.sv.value = "" ;
  		VariableTable.Pop ( mystack ) ;
 	      } 
                VariableTable.Pop ( ORIG, mystack ) ;

@@ -32,6 +32,7 @@ namespace Sputnik
 				// both versions under one name.
 				mystack.myInterp.classList.Remove(cls);
 				Class newClass = new Class(ID, cls, clsDecls.declList);
+				newClass.myStaticStack = cls.myStaticStack;
 				mystack.myInterp.classList.Add(newClass);
 				return;
 			}

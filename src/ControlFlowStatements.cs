@@ -82,6 +82,7 @@ namespace Sputnik
 					switch (RS.flag)
 					{
 						case ReturnFlag.REDO:
+							RS.flag = ReturnFlag.NONE;
 							continue;
 						// Break ends the select. eval_default is set only to leave the foreach,
 						// and break_now is cleared so the default block below still runs.
@@ -127,6 +128,7 @@ namespace Sputnik
 					switch (RS.flag)
 					{
 						case ReturnFlag.REDO:
+							RS.flag = ReturnFlag.NONE;
 							continue;
 
 						// A break inside the default only ends the default; the flag is cleared

@@ -755,8 +755,9 @@ namespace Sputnik
                 case SVType.FLOAT: this.SetValueFLOAT((float)iVal); break;
                 case SVType.DOUBLE: this.SetValueDOUBLE((double)iVal); break;
                 case SVType.STRING: this.SetValueSTRING((string)iVal); break;
-                // A copied reference shares the same target; the target itself is not copied.
-                case SVType.REFERENCE: this.vTYPE = SVType.REFERENCE; this.vDATA = iVal.vDATA; break;
+                // A copied reference gives a copy of its target's value, so the copy never writes
+                // into the target.
+                case SVType.REFERENCE: this.CloneSV((SputnikValue)iVal.vDATA); break;
                 // The array gets its own list from CloneList, so later edits to either value do
                 // not touch the other's list object.
                 case SVType.ARRAY: this.vTYPE = SVType.ARRAY; SVList cArr = ((SVList)iVal.vDATA).CloneList(); vDATA = cArr; break;
@@ -778,7 +779,7 @@ namespace Sputnik
 			{
                 // Plain assignment copies the value. Array and object payloads get their own copy
                 // through CloneSV instead of being shared with b.
-                case SymEQType.EQ: a.CloneSV(b); break;           				// {0} = {1}
+                case SymEQType.EQ: (a.vTYPE == SVType.REFERENCE ? (SputnikValue)a.vDATA : a).CloneSV(b); break;           				// {0} = {1}
                 case SymEQType.PlusEQ: a = a + b; break;							// {0} += {1}
                 case SymEQType.MinusEQ: a = a - b; break;							// {0} -= {1}
                 case SymEQType.AppendEQ: a.Concat(b); break;							// {0} ..= {1}

@@ -46,6 +46,7 @@ namespace Sputnik
 	     // back.
 	     do
 	     {
+	  	RS.flag = ReturnFlag.NONE ;
 	  	CS.stmList.Build( mystack, ref RS ) ;
 		flagMatch = true ;
 			if ( mystack.bExceptionTriggered )
@@ -88,6 +89,7 @@ namespace Sputnik
         {
           do
 	     {
+	  	RS.flag = ReturnFlag.NONE ;
 	  	def.stmList.Build( mystack, ref RS ) ;
 		flagMatch = true ;
 			if ( mystack.bExceptionTriggered )

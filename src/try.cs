@@ -30,6 +30,7 @@ namespace Sputnik
         public override void Build(ref ReturnStruct RS, STACK mystack)
         {
             bool fromException = false;
+            int depth = VariableTable.GetStackCount(mystack);
             try
             {
                 mystack.enterDict(ScopeType.BLOCK);
@@ -78,6 +79,10 @@ namespace Sputnik
                 // catch block once with whatever error state the stack holds.
                 if ((fromException == false))
                 {
+                    // The throw skipped the try block's leaveDict: its scope goes when it is the
+                    // innermost one (the scopes of a function called from the block stay).
+                    if (VariableTable.GetStackCount(mystack) == depth + 1)
+                        mystack.leaveDict();
                     mystack.enterDict(ScopeType.BLOCK);
                     if ((this.EXCEPTION.UseException == true))
                     {
@@ -100,12 +105,21 @@ namespace Sputnik
             }
             finally
             {
-                // The finally block runs on every path, including after a swallowed exception.
+                // The finally block runs on every path, including after a swallowed exception. It
+                // runs whole, then a Return, Break ... of the try goes on with its own value.
                 if ((this.FINALLY != null))
                 {
+                    ReturnFlag flag = RS.flag;
+                    SputnikValue value = new SputnikValue(RS.sv, false);
+                    RS.flag = ReturnFlag.NONE;
                     mystack.enterDict(ScopeType.BLOCK);
                     mystack.all_decls(ref RS, FINALLY.stmList.declList);
                     mystack.leaveDict();
+                    if (RS.flag == ReturnFlag.NONE)
+                    {
+                        RS.flag = flag;
+                        RS.sv.CloneSV(value);
+                    }
                 }
             }
         }

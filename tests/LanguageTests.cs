@@ -11,7 +11,7 @@ namespace Interpreter.Tests
         [Fact]
         public void LoopsBranchesAndBlocks()
         {
-            Assert.Equal("12 ij 13 03 12 21123x1y20121001", ScriptRunner.Run(@"$a = 1, $b = 2;
+            Assert.Equal("12 ij 13 03 12 21123x1y20121001 1121x2", ScriptRunner.Run(@"$a = 1, $b = 2;
 { PRINT($a . $b . "" ""); }
 If ($a == 1) PRINT(""i""); Else PRINT(""e"");
 If ($a == 2) { PRINT(""i""); } Else If ($b == 2) PRINT(""j ""); Else PRINT(""k"");
@@ -22,13 +22,16 @@ Foreach (Array(""x"" => 1, ""y"" => 2) as $k <=> $v) PRINT($k . $v);
 $i = 0; Do { PRINT($i); $i++; } While ($i < 2)
 Do { PRINT($i); $i--; } Until ($i == 0)
 $r = 0; For ($i = 0; $i < 2; $i++) { PRINT($i); If ($r == 0) { $r = 1; Redo; } }
+$a = Array(1, 2); Foreach ($a as &$v) { $t = $v * 10; $v = $t + 1; }
+$h = Array(""x"" => 1); Foreach ($h as $k <=> &$w) { $w = $k . ($w * 2); }
+PRINT("" "" . $a[0] . $a[1] . $h[""x""]);
 "));
         }
 
         [Fact]
         public void SwitchSelectGotoTryLockReturnAndSregex()
         {
-            Assert.Equal("23db n3 t c5:Function NOSUCHFUNC could not be found. f t2 l big[] baa", ScriptRunner.Run(@"Switch (2) { Case 1: PRINT(""1""); Case 2: PRINT(""2""); Case 3: PRINT(""3""); Break; Default: PRINT(""d""); }
+            Assert.Equal("23db n3 t c5:Function NOSUCHFUNC could not be found. f t2 l big[] baa 12321 F1F2 oney0 []", ScriptRunner.Run(@"Switch (2) { Case 1: PRINT(""1""); Case 2: PRINT(""2""); Case 3: PRINT(""3""); Break; Default: PRINT(""d""); }
 Switch (9) { Case 1: PRINT(""1""); Default: PRINT(""d""); }
 Select { Case 1 > 2: PRINT(""a""); Break; Case 2 > 1: PRINT(""b""); Break; Default: PRINT(""c""); }
 $n = 0;
@@ -44,13 +47,20 @@ PRINT("" "" . f(2) . ""["" . f(0) . ""]"");
 $s = ""aaa"";
 SREGEX $s =~ s/a/b/;
 PRINT("" "" . $s);
+$k = 0; PRINT("" ""); Switch (1) { Case 1: $k++; PRINT($k); If ($k < 3) Redo; Break; }
+Select { Case 1: $k--; PRINT($k); If ($k > 1) Redo; Break; }
+Function tf() { Try { Return ""one""; } Catch { } Finally { $fa = ""x""; $fb = ""y""; } }
+For ($i = 0; $i < 3; $i++) { Try { Break; } Catch { } Finally { PRINT("" F1""); PRINT(""F2""); } }
+Function lk($leak) { Try { $z = 0; $r = 5 % $z; } Catch { } }
+lk(1);
+PRINT("" "" . tf() . $fb . $i . "" ["" . $leak . ""]"");
 "));
         }
 
         [Fact]
         public void FunctionsWithTypedReferenceAndDefaultParameters()
         {
-            Assert.Equal("13 6 16 3 q shape", ScriptRunner.Run(@"PRINT(later(2) . "" "");
+            Assert.Equal("13 6 16 3 q shape []", ScriptRunner.Run(@"PRINT(later(2) . "" "");
 Function later($n, $m = 10, $k = 1) { Return $n + $m + $k; }
 Function inc(&$x, $by = 1) { $x += $by; }
 Function rec($n) { Local $t = $n; If ($n > 0) rec($n - 1); Return $t; }
@@ -60,13 +70,14 @@ Class Shape { Function name() { Return ""shape""; } };
 $v = 5; inc($v); inc($v, 10);
 $l = lst();
 PRINT(later(1, 2, 3) . "" "" . $v . "" "" . rec(3) . "" "" . $l[1] . "" "" . kind(New Shape()));
+PRINT("" ["" . inc($v) . ""]"");
 "));
         }
 
         [Fact]
         public void ClassesOperatorsInheritanceAndEnums()
         {
-            Assert.Equal("n! n!+1 1 Bfcca Amore 05612", ScriptRunner.Run(@"Class A
+            Assert.Equal("n! n!+1 1 Bfcca Amore 05612 13", ScriptRunner.Run(@"Class A
 {
 	$name = ""a"";
 	Function set($n) { $name = $n; }
@@ -74,7 +85,7 @@ PRINT(later(1, 2, 3) . "" "" . $v . "" "" . rec(3) . "" "" . $l[1] . "" "" . kin
 	Function who() { Return ""A""; }
 	Operator ""+"" ($o) { Return $name . ""+"" . $o; }
 	Operator ""=="" ($o) { Return $name == $o; }
-	Static Function make() { Return 1; }
+	Static Function make($n = 0) { Return 1 + $n; }
 };
 Class C { $c = ""c""; Function fc() { Return ""fc""; } };
 Class B extends A, C { Function who() { Return ""B""; } };
@@ -87,6 +98,7 @@ PRINT($x->get() . "" "" . ($x + 1) . "" "" . ($x == ""n!"") . "" "" . $b->who() 
 Enum Color { $red, $green = 5, $blue };
 Enum { $one = 1, $two };
 PRINT("" "" . Color->$red . Color->$green . Color->$BLUE . $one . $two);
+PRINT("" "" . A::make() . B::MAKE(1 + 1));
 "));
         }
 
@@ -148,6 +160,8 @@ $t =~ s/\d/#/g; PRINT($t);
 
             Assert.Contains("Function NOFUNC could not be found.", ScriptRunner.Run("nofunc();\n"));
             Assert.Contains("Unknown macro 'nosuch'", ScriptRunner.Run("PRINT(@NOSUCH);\n"));
+            Assert.Contains("ERROR #CLASS_NOT_FOUND", ScriptRunner.Run("Nope::f();\n"));
+            Assert.Contains("ERROR #FUNCTION_NOT_FOUND", ScriptRunner.Run("Class K { Function f() { } };\nK::f();\n"));
         }
     }
 }
