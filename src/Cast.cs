@@ -104,7 +104,7 @@ namespace Sputnik
 	                // conversion of the operand is the fallback.
 	                if (OperatorType.castCHAR.EvalCast(value1, mystack))
 			        {
-			            mySV.SetValueCHAR((char)OperatorType.castSTRING.Eval(value1, null, mystack));
+			            mySV.SetValueCHAR((char)OverloadOP.doOverload(OperatorType.castCHAR, value1, null, mystack));
 			        }
 			        else
 			        {
@@ -115,7 +115,7 @@ namespace Sputnik
 					SputnikValue value2 = value.Get_SV(mystack);
 	                if (OperatorType.castBYTE.EvalCast(value2, mystack))
 			        {
-			            mySV.SetValueBYTE((byte)OperatorType.castSTRING.Eval(value2, null, mystack));
+			            mySV.SetValueBYTE((byte)OverloadOP.doOverload(OperatorType.castBYTE, value2, null, mystack));
 			        }
 			        else
 			        {
@@ -126,7 +126,7 @@ namespace Sputnik
 					SputnikValue value3 = value.Get_SV(mystack);
 	                if (OperatorType.castSBYTE.EvalCast(value3, mystack))
 			        {
-			            mySV.SetValueSBYTE((sbyte)OperatorType.castSTRING.Eval(value3, null, mystack));
+			            mySV.SetValueSBYTE((sbyte)OverloadOP.doOverload(OperatorType.castSBYTE, value3, null, mystack));
 			        }
 			        else
 			        {
@@ -137,7 +137,7 @@ namespace Sputnik
 					SputnikValue value4 = value.Get_SV(mystack);
 	                if (OperatorType.castINT16.EvalCast(value4, mystack))
 			        {
-			            mySV.SetValueINT16((short)OperatorType.castSTRING.Eval(value4, null, mystack));
+			            mySV.SetValueINT16((short)OverloadOP.doOverload(OperatorType.castINT16, value4, null, mystack));
 			        }
 			        else
 			        {
@@ -148,7 +148,7 @@ namespace Sputnik
 					SputnikValue value5 = value.Get_SV(mystack);
 	                if (OperatorType.castINT32.EvalCast(value5, mystack))
 			        {
-			            mySV.SetValueINT32((int)OperatorType.castSTRING.Eval(value5, null, mystack));
+			            mySV.SetValueINT32((int)OverloadOP.doOverload(OperatorType.castINT32, value5, null, mystack));
 			        }
 			        else
 			        {
@@ -159,7 +159,7 @@ namespace Sputnik
 					SputnikValue value6 = value.Get_SV(mystack);
 	                if (OperatorType.castINT64.EvalCast(value6, mystack))
 			        {
-			            mySV.SetValueINT64((long)OperatorType.castSTRING.Eval(value6, null, mystack));
+			            mySV.SetValueINT64((long)OverloadOP.doOverload(OperatorType.castINT64, value6, null, mystack));
 			        }
 			        else
 			        {
@@ -170,7 +170,7 @@ namespace Sputnik
 					SputnikValue value7 = value.Get_SV(mystack);
 	                if (OperatorType.castUINT16.EvalCast(value7, mystack))
 			        {
-			            mySV.SetValueUINT16((ushort)OperatorType.castSTRING.Eval(value7, null, mystack));
+			            mySV.SetValueUINT16((ushort)OverloadOP.doOverload(OperatorType.castUINT16, value7, null, mystack));
 			        }
 			        else
 			        {
@@ -181,7 +181,7 @@ namespace Sputnik
 					SputnikValue value8 = value.Get_SV(mystack);
 	                if (OperatorType.castUINT32.EvalCast(value8, mystack))
 			        {
-			            mySV.SetValueUINT32((uint)OperatorType.castSTRING.Eval(value8, null, mystack));
+			            mySV.SetValueUINT32((uint)OverloadOP.doOverload(OperatorType.castUINT32, value8, null, mystack));
 			        }
 			        else
 			        {
@@ -192,7 +192,7 @@ namespace Sputnik
 					SputnikValue value9 = value.Get_SV(mystack);
 	                if (OperatorType.castUINT64.EvalCast(value9, mystack))
 			        {
-			            mySV.SetValueUINT64((ulong)OperatorType.castSTRING.Eval(value9, null, mystack));
+			            mySV.SetValueUINT64((ulong)OverloadOP.doOverload(OperatorType.castUINT64, value9, null, mystack));
 			        }
 			        else
 			        {
@@ -205,7 +205,7 @@ namespace Sputnik
 			        {
 			            // The float cast reads the value as a double and then narrows it. For
 			            // example, 0.1 as a double becomes the nearest float, about 0.100000001.
-			            mySV.SetValueFLOAT((float)(double)OperatorType.castSTRING.Eval(value10, null, mystack));
+			            mySV.SetValueFLOAT((float)(double)OverloadOP.doOverload(OperatorType.castFLOAT, value10, null, mystack));
 			        }
 			        else
 			        {
@@ -216,7 +216,7 @@ namespace Sputnik
 					SputnikValue value11 = value.Get_SV(mystack);
 	                if (OperatorType.castDOUBLE.EvalCast(value11, mystack))
 			        {
-			            mySV.SetValueDOUBLE((double)(double)OperatorType.castSTRING.Eval(value11, null, mystack));
+			            mySV.SetValueDOUBLE((double)(double)OverloadOP.doOverload(OperatorType.castDOUBLE, value11, null, mystack));
 			        }
 			        else
 			        {
@@ -227,7 +227,7 @@ namespace Sputnik
 					SputnikValue value12 = value.Get_SV(mystack);
 	                if (OperatorType.castSTRING.EvalCast(value12, mystack))
 			        {
-			            mySV.SetStringValue((string)OperatorType.castSTRING.Eval(value12, null, mystack));
+			            mySV.SetStringValue((string)OverloadOP.doOverload(OperatorType.castSTRING, value12, null, mystack));
 			        }
 			        else
 			        {

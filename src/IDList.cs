@@ -24,10 +24,10 @@ namespace Sputnik
 
             if (param != null)
             {
-                if (nextParam is Params)
+                if (nextParam is IDList)
                 {
                     // an if IDLIST contains another IDLIST put all the ids into the current id list
-                    Params p = (Params)nextParam;
+                    IDList p = (IDList)nextParam;
                     if (p.paramList == null)
                     {
                         p.paramList = new List<Computable>();

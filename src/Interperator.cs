@@ -138,6 +138,7 @@ namespace Sputnik
                             else
                             {
                                 ci.BuildClass(mystack);
+                                if (mystack.bExceptionTriggered) Exception(mystack);
                                 ci.MyCLASS.myStaticStack = new STACK(mystack.myInterp, true);
                                 ci.MyCLASS.BuildStaticStuff();
                                 classList.Add(ci.MyCLASS);

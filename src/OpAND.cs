@@ -26,6 +26,11 @@ namespace Sputnik
                 DoSvPrimitive(OperatorType.OpAND, core, var, mystack);
                 return;
             }
+            if (OperatorHelper.SpecialsFound(OperatorType.OpAND, core, mystack))
+            {
+                OperatorHelper.ExecuteSpecial(OperatorType.OpAND, core, var, mystack);
+                return;
+            }
 
             // Otherwise the result is 1 only when both operands are true, e.g. true and false
             // gives 0.

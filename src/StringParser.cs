@@ -163,7 +163,7 @@ namespace Sputnik
                         // as plain text.
                         bracketMode = false;
                         CurlyProcessing = false;
-                        b.Append(GetValue(currentsymbol, s, "", mystack));
+                        b.Append(s == "" ? currentsymbol.ToString() : GetValue(currentsymbol, s, "", mystack));
                         if (AllowEscapes && symbol == '\\')
                         {
                             first = true;
@@ -216,7 +216,7 @@ namespace Sputnik
                 else if (first)
                 {
                     first = false;
-                    s = s + symbol;
+                    s = "";
                     if (Escapes.ContainsKey("\\" + symbol))
                     {
                         b.Append(Escapes["\\" + symbol]);
@@ -252,10 +252,10 @@ namespace Sputnik
                 bracket = "";
             }
             
-            // Text still in curly mode at the end gets a closing brace appended to the output.
+            // A sigil at the very end with no name after it stays as itself.
             if (CurlyProcessing)
             {
-                b.Append("}");
+                b.Append(currentsymbol);
             }
 
             return b.ToString();

@@ -66,7 +66,7 @@ PRINT(later(1, 2, 3) . "" "" . $v . "" "" . rec(3) . "" "" . $l[1] . "" "" . kin
         [Fact]
         public void ClassesOperatorsInheritanceAndEnums()
         {
-            Assert.Equal("n! n!+1 1 Bfcca Amore 05612", ScriptRunner.Run(@"Class A
+            Assert.Equal("n! n!+1 1 Bfcca Amore 05612 fc&1and0s7", ScriptRunner.Run(@"Class A
 {
 	$name = ""a"";
 	Function set($n) { $name = $n; }
@@ -87,13 +87,19 @@ PRINT($x->get() . "" "" . ($x + 1) . "" "" . ($x == ""n!"") . "" "" . $b->who() 
 Enum Color { $red, $green = 5, $blue };
 Enum { $one = 1, $two };
 PRINT("" "" . Color->$red . Color->$green . Color->$BLUE . $one . $two);
+Class E { Operator ""&"" ($o) { Return ""&"" . $o; } Operator ""and"" ($o) { Return ""and"" . $o; } };
+Class F { Operator ""cast_int32"" { Return 7; } Operator ""cast_string"" { Return ""s""; } };
+Class G { };
+Class D extends C, E, F, G { };
+$d = New D();
+PRINT("" "" . $d->fc() . ($d & 1) . ($d && 0) . (string)$d . (int)$d);
 "));
         }
 
         [Fact]
         public void StringsNumbersArraysCastsScopesAndMacros()
         {
-            Assert.Equal("a\tb\"c\\d $name W 20 kv 20 \ns $name \\n 12 31 1.5 15 8\n10kv20 abcde cba 57 35A 1232 12 65 4",
+            Assert.Equal("a\tb\"c\\d $name W 20 kv 20 \ns $name \\n 12 31 1.5 15 8\n10kv20 abcde cba 57 35A 1232 12 65 4 65\na@ b$ c$1abZ",
                 ScriptRunner.Run(@"$name = ""W""; $arr = Array(10, 20, ""k"" => ""kv""); $i = 1;
 PRINT(""a\tb\""c\\d \$name $name $arr[1] $arr[k] $arr[$i] @NL"");
 PRINT('s $name \n' . "" "" . 12 . "" "" . 0x1F . "" "" . 1.5 . "" "" . 017 . "" "" . 08 . ""\n"");
@@ -102,6 +108,7 @@ $m = Array(Array(1, 2)); $m[0][1] = 5; $h[""p""][""q""] = 7;
 PRINT($m[0][1] . $h[""p""][""q""] . "" "" . (int) 3.9 . (string) 5 . (char) 65 . "" "");
 Local $lv = 1; BB $gv = 2; BE $ev = 3;
 PRINT($lv . $gv . $ev . BB $gv . "" "" . @FG_RED . "" "" . @CONA . "" "" . @T_INT32);
+$c = ""abc""; $c =~ s/c$/Z/; PRINT("" @CONA\n"" . ""a@ b$ c$"" . (""abc"" =~ /c$/) . $c);
 "));
         }
 
@@ -137,6 +144,8 @@ $t =~ s/\d/#/g; PRINT($t);
             Assert.Contains("ERROR #LABEL_NOT_FOUND", label);
             Assert.Contains("Label 'NOWHERE' does not exist!", label);
 
+            Assert.Equal(ScriptRunner.Err("CLASS_NOT_FOUND", "Error in class 'B' does not exist. It is extended by class 'C'"),
+                ScriptRunner.Run("PRINT(\"a\");\nClass C extends B { };\nClass B { };\n"));
             Assert.Contains("Class 'a' already exists!", ScriptRunner.Run("Class A { };\nClass A { };\nPRINT(\"after\");\n"));
             Assert.Contains("Function 'f' already exists!", ScriptRunner.Run("Function f() { }\nFunction F() { }\n"));
 
