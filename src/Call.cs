@@ -364,7 +364,9 @@ namespace Sputnik
                if ( !mystack.bExceptionTriggered )
                {
                 VariableTable.Push ( ScopeType.FUNCTION, mystack ) ;
-		F.CodeBlock.stmList.Build ( mystack, ref RS ) ;
+		// A .NET exception passing out of the body takes the call's two scopes with it.
+		try { F.CodeBlock.stmList.Build ( mystack, ref RS ) ; }
+		catch { VariableTable.Pop ( mystack ) ; VariableTable.Pop ( ORIG, mystack ) ; throw ; }
 		// The body's statements write their values into RS.sv; without a Return the value is "".
 		if ( RS.flag != ReturnFlag.RETURN )
 			RS.sv.value = "" ;

@@ -125,6 +125,9 @@ namespace Sputnik
                     args2.Add("Display log output window showing only newly written lines. Useful when running background services noting the log file.");
                     args2.Add("--version");
                     args2.Add("Prints the version of this interperator.");
+                    foreach (string line in args2)
+                        parser.WriteLine(line);
+                    Program.TerminateNow(0);
                 }
             }
             else if (args.Length == 1)

@@ -240,6 +240,7 @@ namespace Sputnik
 							// Get Groups
 							GroupCollection GC = M.Groups;
 							iGroup.Clear();
+							iGroup.SetValueArray();
 
 							// Get Group Names
 							SVList iListGroup = iGroup.ARR_SVLIST();

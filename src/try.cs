@@ -80,7 +80,7 @@ namespace Sputnik
                 if ((fromException == false))
                 {
                     // The throw skipped the try block's leaveDict: its scope goes when it is the
-                    // innermost one (the scopes of a function called from the block stay).
+                    // innermost one (a function called from the block drops its own scopes).
                     if (VariableTable.GetStackCount(mystack) == depth + 1)
                         mystack.leaveDict();
                     mystack.enterDict(ScopeType.BLOCK);

@@ -31,7 +31,7 @@ PRINT("" "" . $a[0] . $a[1] . $h[""x""]);
         [Fact]
         public void SwitchSelectGotoTryLockReturnAndSregex()
         {
-            Assert.Equal("23db n3 t c5:Function NOSUCHFUNC could not be found. f t2 l big[] baa 12321 F1F2 oney0 []", ScriptRunner.Run(@"Switch (2) { Case 1: PRINT(""1""); Case 2: PRINT(""2""); Case 3: PRINT(""3""); Break; Default: PRINT(""d""); }
+            Assert.Equal("23db n3 t c5:Function NOSUCHFUNC could not be found. f t2 l big[] baa 12321 F1F2 oney0 []5", ScriptRunner.Run(@"Switch (2) { Case 1: PRINT(""1""); Case 2: PRINT(""2""); Case 3: PRINT(""3""); Break; Default: PRINT(""d""); }
 Switch (9) { Case 1: PRINT(""1""); Default: PRINT(""d""); }
 Select { Case 1 > 2: PRINT(""a""); Break; Case 2 > 1: PRINT(""b""); Break; Default: PRINT(""c""); }
 $n = 0;
@@ -52,8 +52,9 @@ Select { Case 1: $k--; PRINT($k); If ($k > 1) Redo; Break; }
 Function tf() { Try { Return ""one""; } Catch { } Finally { $fa = ""x""; $fb = ""y""; } }
 For ($i = 0; $i < 3; $i++) { Try { Break; } Catch { } Finally { PRINT("" F1""); PRINT(""F2""); } }
 Function lk($leak) { Try { $z = 0; $r = 5 % $z; } Catch { } }
-lk(1);
-PRINT("" "" . tf() . $fb . $i . "" ["" . $leak . ""]"");
+Function h($yy, &$q) { $q = 5; $z = 1 / 0; Return 1; }
+lk(1); $w = 1; Try { h(2, $w); } Catch { }
+PRINT("" "" . tf() . $fb . $i . "" ["" . $leak . $yy . ""]"" . $w);
 "));
         }
 
@@ -127,7 +128,7 @@ $c = ""abc""; $c =~ s/c$/Z/; PRINT("" @CONA\n"" . ""a@ b$ c$"" . (""abc"" =~ /c$
         [Fact]
         public void OperatorsAtTheirPrecedenceLevels()
         {
-            Assert.Equal("6 20 abc44 tf1001 752 10001 1001 10101 16 64 14 5 11024 3 3.5 24\n-6 -110 6 ababab 2v u m1230 x##y#",
+            Assert.Equal("6 20 abc44 tf1001 752 10001 1001 10101 16 64 14 5 11024 3 3.5 24\n-6 -110 6 ababab 2v u m1230 x##y# 120 14 a-b-c",
                 ScriptRunner.Run(@"$a = 10; $a += 5; $a -= 3; $a *= 2; $a /= 4; PRINT($a . "" "");
 $a %= 4; $a **= 3; $a &= 12; $a |= 3; $a ^= 1; $a <<= 2; $a >>= 1; PRINT($a . "" "");
 $s = ""b""; $s .= ""c""; $s ..= ""a""; $x = $y = 4; PRINT($s . $x . $y . "" "");
@@ -145,6 +146,8 @@ $t = ""x12y3"";
 If ($t =~ /(\d+)\D(\d)/) PRINT("" m"" . $1 . $2);
 PRINT(($t =~ /Z/i) . "" "");
 $t =~ s/\d/#/g; PRINT($t);
+$u = ""a1b22""; PRINT("" "" . ($u =~ /(\d+)/g)); PRINT(@REGEX_GROUP_COUNT . (""xy"" =~ /(\d)/g));
+PRINT("" "" . (""ab ab"" =~ /(a)(b)/gd)); PRINT(@REGEX_GROUP_COUNT . "" "" . join(split(""a1b2c"", /[0-9]/), ""-""));
 "));
         }
 

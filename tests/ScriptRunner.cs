@@ -45,13 +45,14 @@ namespace Interpreter.Tests
         }
 
         /// <summary>
-        /// Starts the program with one argument as it is (a file name or a script text).
+        /// Starts the program with one argument as it is (a file name or a script text), or with
+        /// none when it is null.
         /// </summary>
         public static string RunArgument(string argument, out int exitCode)
         {
             bool windows = Environment.OSVersion.Platform == PlatformID.Win32NT;
             ProcessStartInfo start = new ProcessStartInfo(windows ? Program : "mono");
-            start.Arguments = (windows ? "" : "\"" + Program + "\" ") + "\"" + argument.Replace("\"", "\\\"") + "\"";
+            start.Arguments = (windows ? "" : "\"" + Program + "\" ") + (argument == null ? "" : "\"" + argument.Replace("\"", "\\\"") + "\"");
             start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
             start.RedirectStandardError = true;

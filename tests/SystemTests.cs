@@ -83,6 +83,11 @@ PRINT(""x["" . eval("""") . ""]"");
             Assert.Equal(0, code);
             Assert.Equal("a> 53673\nbye now\n> 53700\n", ScriptRunner.Run("PRINT(\"a\"); es.exit(\"bye now\"); PRINT(\"b\");", out code));
             Assert.Equal(0, code);
+            string usage = RunArgument(null, out code);
+            Assert.StartsWith("Usage: ", usage);
+            Assert.EndsWith("\n--version\nPrints the version of this interperator.\n", usage);
+            Assert.Equal(10, usage.Split('\n').Length - 1);
+            Assert.Equal(0, code);
         }
 
         [Fact]
