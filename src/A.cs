@@ -289,9 +289,14 @@ public sealed class cfBinaryLoad : COREFunction {
 					count = SingletonHolder1177.Execute(cbuf, 0);
 					
 					byte[] bytes = new byte[count];
-					// A single read call fills at most count bytes; the result is not checked, so
-					// a shorter stream leaves the tail of the buffer as zeros.
-					StaticHolder50.Invoke(z, bytes, 0, count);
+					// Reads repeat until count bytes have arrived; a shorter stream leaves the
+					// tail of the buffer as zeros.
+					int got = 0;
+					while(got < count){
+						int n = StaticHolder50.Invoke(z, bytes, got, count - got);
+						if(n <= 0){ break; }
+						got += n;
+					}
 					
 					// The decompression stream is closed before the underlying file stream.
 					SingletonHolder0402.Invoke(z);
