@@ -82,6 +82,7 @@ public sealed class cfRunShellWait: COREFunction
     
     public override void Call (ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
      {
+	 if (Params.Count < 1) { mystack.SetError(STACKErrors.FUNCTION_WRONG_PARAM_COUNT,this.Name + ":" + Values.mspeer); return; }
 	 string s =  MyInterpreter.GetString ((Params[0].Execute (paramStack)));
 	 // Defaults when arguments are absent: flags and id -1, sm 0, the two strings empty.
 	 int flags = (Params.Count>1) ? MyInterpreter.GetLong ((Params[1].Execute (paramStack))) : -1;
