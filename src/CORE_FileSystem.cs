@@ -38,13 +38,18 @@ namespace Sputnik
             try
             {
 
-                // Both arguments are converted to strings before writing, so the data is written
-                // from its string form.
+                // A binary object is written as its raw bytes; any other value is written from its
+                // string form.
+                string sFile = ScriptHelpers.Holder098.Apply(ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params,0), paramStack));
+                SputnikValue VData = ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params,1), paramStack);
+                if (ScriptHelpers.InstanceHolder0584.Invoke(VData) == SVType.OBJECT && ScriptHelpers.InstanceHolder1335.Invoke(ScriptHelpers.SingletonHolder1376.Invoke(VData)) == SVObjType.BINARY)
+                    System.IO.File.WriteAllBytes(sFile, ScriptHelpers.SingletonHolder1113.Invoke(ScriptHelpers.SingletonHolder1376.Invoke(VData)));
+                else
                 ScriptHelpers.SingletonHolder0948.Apply(
 
-                ScriptHelpers.Holder098.Apply(ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params,0), paramStack))
+                sFile
 
-                , ScriptHelpers.Holder098.Apply(ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params,1), paramStack)));
+                , ScriptHelpers.Holder098.Apply(VData));
 
                 ScriptHelpers.InstanceHolder0737.Invoke(RS.sv, 1L);
 
@@ -83,8 +88,9 @@ namespace Sputnik
             }
 
             SputnikValue VOut1 = ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, 0), paramStack);
+            string delim = ScriptHelpers.StringPool.ReadString(42392);
             if (ScriptHelpers.InstanceHolder0993.Count(Params) == 2)
-                ScriptHelpers.Holder1072.Apply(ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, 1), paramStack));
+                delim = ScriptHelpers.Holder098.Apply(ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, 1), paramStack));
 
             if (ScriptHelpers.InstanceHolder0584.Invoke(VOut1) == SVType.OBJECT)
             {
@@ -116,7 +122,7 @@ namespace Sputnik
                         string sOut1 = ScriptHelpers.SingletonHolder0657.Apply(buffer);
                         // Each piece produced here becomes one list element after the replacement
                         // below strips a further fixed string from it.
-                        string[] s = ScriptHelpers.Holder079.Apply(sOut1, ScriptHelpers.StringPool.ReadString(42392));
+                        string[] s = ScriptHelpers.Holder079.Apply(sOut1, delim);
                         // The return value is reset and turned into a list before filling, so a
                         // caller never sees values left from an earlier call.
                         ScriptHelpers.SingletonHolder0935.Invoke(RS.sv);
@@ -143,7 +149,7 @@ namespace Sputnik
             if (ScriptHelpers.InstanceHolder0388.Apply(ScriptHelpers.Holder098.Apply(VOut1)))
             {
                 string sOut1 = ScriptHelpers.SingletonHolder1206.Apply(ScriptHelpers.Holder098.Apply(VOut1));
-                string[] s = ScriptHelpers.Holder079.Apply(sOut1, ScriptHelpers.StringPool.ReadString(42392));
+                string[] s = ScriptHelpers.Holder079.Apply(sOut1, delim);
                 ScriptHelpers.SingletonHolder0935.Invoke(RS.sv);
                 SVList svl = ScriptHelpers.SingletonHolderTwo.Invoke(RS.sv);
                 ScriptHelpers.CargoHolder.Invoke(svl);
@@ -204,8 +210,8 @@ namespace Sputnik
 
         /// <summary>
         /// Recursively copies every file and subfolder of source into target, overwriting files of
-        /// the same name. Any exception stops the copy of the current folder silently, so a partial
-        /// copy can still report success to the caller.
+        /// the same name. Any exception stops the copy and is passed on to the caller, so a partial
+        /// copy reports failure.
         /// </summary>
         public void CopyAll(DirectoryInfo source, DirectoryInfo target)
         {
@@ -233,7 +239,7 @@ namespace Sputnik
                     ScriptHelpers.HolderOne.Apply(this, diSourceSubDir, nextTargetSubDir);
                 }
             }
-            catch { }
+            catch { throw; }
         }
     }
 
