@@ -286,7 +286,7 @@ namespace Sputnik
 						else
 						{
 							mystack.CREATE_ERROR ( STACKErrors.FUNCTION_WRONG_PARAM_TYPE, "Function " + F.ID.ID + ": Wrong Parameter Type for param " + obj.ID.ID + "." ) ;
-     		        	        		return ;
+     		        	        		break ;
 	     	                	        }
 	    					 
 						
@@ -295,7 +295,7 @@ namespace Sputnik
 					     else
 					     { 
 					     	mystack.CREATE_ERROR ( STACKErrors.FUNCTION_WRONG_PARAM_TYPE, "Function " + F.ID.ID + ": Wrong Parameter Type for param " + obj.ID.ID + "." ) ;
-     		               		return ;
+     		               		break ;
      		                	}
     					 }
     					 else
