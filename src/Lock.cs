@@ -27,18 +27,21 @@ namespace Sputnik
 
         public override void Build(ref ReturnStruct RS, STACK mystack)
         {
-            // The registry lock stays held for the whole block, so any two lock statements are
-            // serialised, whatever their names.
+            // The registry lock is held only while the named lock object is looked up, so lock
+            // statements with different names do not serialise each other.
+            Object namedLock;
             lock (mystack.myInterp.ThreadLocksLOCK)
             {
                 // The lock object is created on first use under the name and kept for later uses.
                 if (!mystack.myInterp.ThreadLocks.ContainsKey(LockName))
                     mystack.myInterp.ThreadLocks.Add(LockName, new Object());
 
-                lock (mystack.myInterp.ThreadLocks[LockName])
-                {
-                    codeBlock.Build(ref RS, mystack);
-                }
+                namedLock = mystack.myInterp.ThreadLocks[LockName];
+            }
+
+            lock (namedLock)
+            {
+                codeBlock.Build(ref RS, mystack);
             }
         }
         public override void FreeMEM()
