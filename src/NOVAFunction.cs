@@ -236,7 +236,7 @@ namespace Sputnik {
 			// unreachable hosts, and the empty catch turns those into 0.
 			long retVal = 0;
 			try {
-				WebRequest req = WebRequest.Create(Computation.evaluate(Params[0]).sv_getString(mystack));
+				WebRequest req = WebRequest.Create(Computation.evaluate(Params[0]).sv_getString(paramStack));
 				// HEAD asks only for headers, so the file body is never downloaded.
 				req.Method = "HEAD";
 				req.Credentials = CredentialCache.DefaultCredentials;
