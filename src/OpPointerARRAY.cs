@@ -103,6 +103,7 @@ namespace Sputnik
         // A value with no backing array is turned into one on first indexed access.
         SVArray.Create( value );
         array = SVArray.SearchOrig( value );
+        this.parentList = array;
       }
       
       if ( bNumeric == true )
