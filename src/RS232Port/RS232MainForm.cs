@@ -269,7 +269,15 @@ namespace RS232Port
             if (!_port.IsOpen)
             {
                 //Open Port
-                _port.Open();
+                try
+                {
+                    _port.Open();
+                }
+                catch (Exception ex)
+                {
+                    updateStatusMessage("Could not open port " + _port.PortName + ": " + ex.Message);
+                    return false;
+                }
                 updateStatusMessage("Opened Port: " + _port.PortName);
 
                 //Update Port Settings So The Driver Is In Sync With The Hardware
@@ -428,11 +436,15 @@ namespace RS232Port
             // together. For example, at 9600 baud with 8N1 framing (10 bits per byte), about 96
             // bytes arrive in 100 ms.
             Thread.Sleep(100);
-            // Each DataReceived event overwrites this field rather than appending to it. The UI
-            // thread reads the field later, so it shows whatever the most recent read stored.
-            _serialData = _port.ReadExisting();
+            // Each read is kept in a local and stored in the field on the UI thread just before
+            // the handlers run, so every chunk is shown with its own data.
+            string data = _port.ReadExisting();
 
-            receiveDataThread = new Thread(new ThreadStart(onReceiveData));
+            receiveDataThread = new Thread(() => Invoke((MethodInvoker)delegate
+            {
+                _serialData = data;
+                _receiveDataHandlers();
+            }));
             receiveDataThread.Start();
         }
 
