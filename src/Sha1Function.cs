@@ -24,9 +24,9 @@ namespace Sputnik
 
             string str = core.toStr(core.up(Params[0], paramStack));
 
-            // The text is encoded as ASCII before hashing, so characters outside ASCII do not keep
-            // their own bytes and may hash alike.
-            core.toVariable(RS.sv, Functions.sha1(str, System.Text.Encoding.ASCII));
+            // The text is encoded as UTF-8 before hashing, so every character keeps
+            // its own bytes.
+            core.toVariable(RS.sv, Functions.sha1(str, System.Text.Encoding.UTF8));
         }
     }
 }
