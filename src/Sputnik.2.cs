@@ -127,9 +127,10 @@ namespace Sputnik
                 return;
             }
 
-            // ToLower uses the current culture and lowercases the whole string, not only its last
-            // character.
-            string s = Computable.StringOf(Params[0].Evaluate(paramStack)).ToLower();
+            // ToLower uses the current culture and is applied to the last character only.
+            string s = Computable.StringOf(Params[0].Evaluate(paramStack));
+            if (s.Length > 0)
+                s = s.Substring(0, s.Length - 1) + s.Substring(s.Length - 1).ToLower();
             RS.sv.StringSet(s);
         }
     }
