@@ -961,10 +961,10 @@ namespace Sputnik
                         case SVType.BYTE: return SVType.FLOAT;
                         case SVType.INT16: return SVType.FLOAT;
                         case SVType.INT32: return SVType.FLOAT;
-                        case SVType.INT64: return SVType.INT64;
+                        case SVType.INT64: return SVType.FLOAT;
                         case SVType.UINT16: return SVType.FLOAT;
                         case SVType.UINT32: return SVType.FLOAT;
-                        case SVType.UINT64: return SVType.UINT64;
+                        case SVType.UINT64: return SVType.FLOAT;
                         case SVType.FLOAT: return SVType.FLOAT;
                         case SVType.DOUBLE: return SVType.DOUBLE;
                         case SVType.STRING: return SVType.DOUBLE;
@@ -992,7 +992,7 @@ namespace Sputnik
                 // strings without '.' compare as INT64, so "10" > "9" is true. Anything else
                 // compares as text.
                 case SVType.STRING:
-                    if (b.TYPE() == SVType.STRING)
+                    if (b.TYPE() == SVType.STRING && !(a.IsInteger() && b.IsInteger()))
                     {
                         return SVType.STRING;
                     }
@@ -1121,9 +1121,9 @@ namespace Sputnik
                 case SVType.FLOAT: SetValueFLOAT(Convert.ToSingle(iVal)); break;
                 case SVType.DOUBLE: SetValueDOUBLE(Convert.ToDouble(iVal)); break;
                 case SVType.STRING: SetValueSTRING(Convert.ToString(iVal)); break;
-                // A reference passes the call on to its target with the same arguments. Types
-                // without a case are ignored.
-                case SVType.REFERENCE: ((SputnikValue)this.vDATA).SetValue(xType, iVal); break;
+                // A reference passes the call on to its target, using the target's own type.
+                // Types without a case are ignored.
+                case SVType.REFERENCE: ((SputnikValue)this.vDATA).SetValue(((SputnikValue)this.vDATA).vTYPE, iVal); break;
                 default: break;
             }
         }
