@@ -72,6 +72,7 @@ namespace Sputnik
             }
 
             bool bThreadBegin = false;
+            bool bBoxClosed = false;
             if (Params.Count == 4)
             {
                 // The closing thread spins until bThreadBegin is set after Start, so the countdown
@@ -86,7 +87,7 @@ namespace Sputnik
 
                     // The timeout is counted in whole seconds, one per loop. For example, 5 closes
                     // the box after about 5 s. Zero or a negative value closes it almost at once.
-                    while (iTimeOut > 0)
+                    while (iTimeOut > 0 && !bBoxClosed)
                     {
                         iTimeOut -= 1;
                         Thread.Sleep(1000);
@@ -94,6 +95,10 @@ namespace Sputnik
 
                     // The box is found by its title, so the title passed here must match the
                     // caption given to MessageBox below.
+                    if (bBoxClosed)
+                    {
+                        return;
+                    }
                     string[] oParams = new string[2] {szTitle, "" };
                     
                     COREFunction.CallFunc("WinClose", mystack, oParams);
@@ -108,6 +113,7 @@ namespace Sputnik
 			// Blocks until the box is dismissed, then returns the Win32 id of the pressed button
 			// as a long.
 			RS.sv.setValue((long)MessageBox(Program.mainGUIHandle, szMessage, szTitle, buttons));
+			bBoxClosed = true;
 		}
 	}
 
