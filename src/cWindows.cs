@@ -27,11 +27,12 @@ namespace Sputnik {
 			}
 			string csText = Params.Count>1 ? SVUtils.GetStringFromComputable(paramStack.GetContents(Params[1])) : "";
 			int sec = Params.Count>2 ? (int)SVUtils.GetInt64FromComputable(paramStack.GetContents(Params[2])) : 0;
+			bool noTimeout = Params.Count<3;
 			// The timeout is counted down in milliseconds, so the third parameter is read as
 			// seconds. For example, 5 becomes 5000, which allows 5000 / WinWaitDelay polls.
 			sec = sec * 1000;
 			while(true) {
-				if(sec>0) {
+				if(sec>0 || noTimeout) {
 					// The windows are listed again on every pass, so a window that appears partway
 					// through the wait can still match.
 					List<WinFuncs.WindowItem> winItems = WinFuncs.WinGetEnumeration(csTitle,csText);
@@ -63,8 +64,8 @@ namespace Sputnik {
 		public override string Name { get { return "WinList"; } }
 		public override void Call(ref object myObject,ref ReturnStruct RS,List<Computable> Params,STACK paramStack,STACK mystack) {	
 		
-			if(Params.Count !=0 && Params.Count !=1) {
-				mystack.RaiseError( STACKErrors.FUNCTION_WRONG_PARAM_COUNT,this.Name+"() takes 0 or 1 parameters, ie: "+this.Name+"(string WinGetTitle_Spec [, string WinGetTitle_ExcludeText]).");
+			if(Params.Count !=0 && Params.Count !=1 && Params.Count !=2) {
+				mystack.RaiseError( STACKErrors.FUNCTION_WRONG_PARAM_COUNT,this.Name+"() takes 0 to 2 parameters, ie: "+this.Name+"(string WinGetTitle_Spec [, string WinGetTitle_ExcludeText]).");
 				return;
 			}
 
