@@ -26,9 +26,9 @@ namespace Sputnik
             SputnikValue sv1 = Params[0].GetSV(paramStack);
             SputnikValue sv3 = Params[2].GetSV(paramStack);
 
-            string sWinTitle = WinFuncs.IsText(sv1) ? "text=\"" + (long)sv1 + "\"" : sv1.ToString();
+            string sWinTitle = WinFuncs.IsText(sv1) ? "text=\"" + sv1.ToString() + "\"" : sv1.ToString();
             string sControlName = Params.Count > 1 ? Params[1].GetSV(paramStack).ToString() : "";
-            string sWindowShowStyle = WinFuncs.IsText(sv3) ? "text=\"" + (long)sv3 + "\"" : sv3.ToString();
+            string sWindowShowStyle = WinFuncs.IsText(sv3) ? "text=\"" + sv3.ToString() + "\"" : sv3.ToString();
 
             List<WinFuncs.WindowItem> controls = WinFuncs.ControlShow(sWinTitle, sControlName, sWindowShowStyle);
 
