@@ -184,7 +184,7 @@ using System;
                                         }
 
                                     case (int)WINDOW_BORDER.WINDOW_DIALOG_SIZABLE: {
-                                            SW.FormBorderStyle = FormBorderStyle.FixedToolWindow;
+                                            SW.FormBorderStyle = FormBorderStyle.Sizable;
                                             break;
                                         }
 
