@@ -337,7 +337,7 @@ namespace Sputnik
                                 {
                                     h = tmp.Rows.Count - 1;
                                 }
-                                if (x >= 0 && x < h)
+                                if (x >= 0 && x < h && x != tmp.NewRowIndex)
                                 {
                                     tmp.Rows.RemoveAt(x);
                                     RS.sv.dValue = 1;
@@ -504,13 +504,13 @@ namespace Sputnik
                                 int x = (int)Params[2].getsValue(paramStack).dValue;
                                 DataGridView tmp = (DataGridView)myd.myObj;
                                 int h = tmp.Rows.Count;
-                                if (tmp.IsCurrentCellInEditMode)
+                                if (tmp.IsCurrentCellInEditMode || tmp.NewRowIndex >= 0)
                                 {
                                     h = tmp.Rows.Count - 1;
                                 }
                                 // Using > h rather than >= h lets x equal the adjusted row count,
-                                // meaning insert at the end. For example, with 4 rows and no edit
-                                // in progress, x = 4 is allowed.
+                                // meaning insert at the end. For example, with 4 rows, no edit
+                                // in progress and no new-row placeholder, x = 4 is allowed.
                                 if (x < 0 || x > h)
                                 {
                                     mystack.ThrowError(STACKErrors.FUNCTION_WRONG_PARAM_TYPE, COREObjects.getFunctionInstance(this).getBaseName() + "::" + x + " : Coulmn out of range.");
