@@ -322,9 +322,10 @@ namespace Sputnik
 
                         count++;
                     }
-                    // GetMethod does an exact lookup by name and parameter types; if it throws,
-                    // the catch below turns the result into null.
-                    mi = t.GetMethod(methodStr, pTypesList);
+                    // GetMethod does an exact lookup by name and parameter types (a null entry
+                    // matches any reference parameter); if it throws, the catch below turns the
+                    // result into null.
+                    mi = FindMethod(t, methodStr, pTypesList);
 
                     if (callCM)
                     {
@@ -378,6 +379,26 @@ namespace Sputnik
                 //Revert to default type
                 SVHelp.Null(RS.sv);
             }
+        }
+
+        private static MethodInfo FindMethod(Type t, string name, Type[] types)
+        {
+            if (Array.IndexOf(types, null) < 0) return t.GetMethod(name, types);
+            foreach (MethodInfo m in t.GetMethods())
+            {
+                if (m.Name != name) continue;
+                ParameterInfo[] ps = m.GetParameters();
+                if (ps.Length != types.Length) continue;
+                bool match = true;
+                for (int i = 0; i < ps.Length && match; i++)
+                {
+                    Type pt = ps[i].ParameterType;
+                    if (types[i] == null) match = !pt.IsValueType || Nullable.GetUnderlyingType(pt) != null;
+                    else match = pt == types[i];
+                }
+                if (match) return m;
+            }
+            return null;
         }
     }
 }
