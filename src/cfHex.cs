@@ -81,9 +81,9 @@ namespace Sputnik
             int i;
             for (i = iDigits - 1; i >= 0; i--)
             {
-                remainder = val % 16;
+                remainder = val & 15;
                 szBuffer = strHex[remainder] + szBuffer;
-                val /= 16;
+                val >>= 4;
             }
 
             // Leftover value after all digits means the number did not fit in the requested width.
