@@ -45,10 +45,12 @@ namespace Sputnik
 			IPEndPoint ep;
 			try
 			{
-				// The TryParse result is not checked. Text that does not parse leaves addrtosock
-				// null, and the IPEndPoint constructor then throws, which lands in the catch
+				// Text that does not parse as an IP address is resolved as a host name. If no
+				// address of the socket's family is found, addrtosock stays null, and the
+				// IPEndPoint constructor then throws, which lands in the catch
 				// below. A port outside 0 to 65535 also throws there.
-				IPAddress.TryParse(addr, out addrtosock);
+				if (!IPAddress.TryParse(addr, out addrtosock))
+					addrtosock = Dns.GetHostAddresses(addr).FirstOrDefault(a => a.AddressFamily == socO.socket.AddressFamily);
 				ep = new IPEndPoint(addrtosock,port);
 			}
 			catch
