@@ -56,7 +56,7 @@ namespace Sputnik
             RS.sv.Clear();
 
             //- Get the parameters
-            string af = Params.Count > 2 ? Convertor.ToString(getComputeLine(Params[2], paramStack)) : "AddressFamilyExternalCtp";
+            string af = Params.Count > 2 ? Convertor.ToString(getComputeLine(Params[2], paramStack)) : "AddressFamilyIPv4";
             // The parameters are read out of position order. Position 0 is the socket type,
             // position 1 is the protocol and position 2 is the address family.
             string type = Params.Count > 0 ? Convertor.ToString(getComputeLine(Params[0], paramStack)) : "";
