@@ -64,9 +64,9 @@ namespace Sputnik
 					{
 						flag |= (int)WinFuncs.WindowItem.GetWinFuncsLic.L_ENABLED;
                     }
-					// Compares against the active window of the calling thread's queue, as
-					// GetActiveWindow reports it.
-					if (WinFuncs.WindowItem.GetActiveWindow().Equals(wi.HWND))
+					// Compares against the system-wide foreground window, as
+					// GetForegroundWindow reports it.
+					if (WinFuncs.GetForegroundWindow().Equals(wi.HWND))
 					{
 						flag |= (int)WinFuncs.WindowItem.GetWinFuncsLic.L_ACTIVE;
 					}
