@@ -34,8 +34,13 @@ namespace Sputnik {
                     RS.sv.SetInt(0);
                     return;
                 }
-                // If no window matches, the loop keeps waiting rather than reporting success.
+                // If no window matches, none of them can be active, so the result is 1.
                 List<WinFuncs.WindowItem> winlist = WinFuncs.GetWindow(titleStr, text);
+                if (winlist.Count == 0)
+                {
+                    RS.sv.SetInt(1);
+                    return;
+                }
                 if (winlist.Count > 0)
                 {
                     IntPtr current = WinFuncs.GetForegroundWindow();
