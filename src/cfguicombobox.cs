@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Sputnik
 {
@@ -174,11 +175,12 @@ namespace Sputnik
                                 else
                                 {
                                     var idx2 = (int)mystack.eval(Params[3],paramStack).num;
-                                    // The upper bound here allows idx2 == Items.Count. The loops
+                                    // The upper bound here counts the non-null values to write. The loops
                                     // below only overwrite items through the Items indexer, so
                                     // each write must land inside the current item range; a start
                                     // index of 2 with three values needs at least five items.
-                                    if (idx2 >= 0 && idx2 <= combob6.Items.Count)
+                                    long needed6 = sv6.arr.list.Count(i => !i.IsNull) + sv6.arr.GetHASH().Count(p => !p.Value.IsNull);
+                                    if (idx2 >= 0 && idx2 + needed6 <= combob6.Items.Count)
                                     {
                                         foreach (var item in sv6.arr.list)
                                         {
