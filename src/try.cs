@@ -34,16 +34,22 @@ namespace Sputnik
             try
             {
                 mystack.enterDict(ScopeType.BLOCK);
-                mystack.all_decls(ref RS, TryBlock.stmList.declList);
-                mystack.leaveDict();
+                try
+                {
+                    mystack.all_decls(ref RS, TryBlock.stmList.declList);
+                }
+                finally
+                {
+                    mystack.leaveDict();
+                }
                 // Script errors are reported through the stack flag rather than .NET exceptions.
                 // The catch block runs only when the flag is set after the try block.
                 if ((mystack.bExceptionTriggered == true))
                 {
                     fromException = true;
+                    mystack.enterDict(ScopeType.BLOCK);
                     try
                     {
-                        mystack.enterDict(ScopeType.BLOCK);
                         // The error variable is a hash whose first element is the exception type
                         // as a number and whose second element is the message.
                         if ((this.EXCEPTION.UseException == true))
@@ -65,10 +71,13 @@ namespace Sputnik
                         {
                             mystack.exceptionClear();
                         }
-                        mystack.leaveDict();
                     }
                     catch
                     {
+                    }
+                    finally
+                    {
+                        mystack.leaveDict();
                     }
                 }
 
@@ -79,8 +88,8 @@ namespace Sputnik
                 // catch block once with whatever error state the stack holds.
                 if ((fromException == false))
                 {
-                    // The throw skipped the try block's leaveDict: its scope goes when it is the
-                    // innermost one (a function called from the block drops its own scopes).
+                    // The finally above left the innermost scope; when a block inside the try threw,
+                    // that was the block's scope, and the try block's own scope goes here.
                     if (VariableTable.GetStackCount(mystack) == depth + 1)
                         mystack.leaveDict();
                     mystack.enterDict(ScopeType.BLOCK);
