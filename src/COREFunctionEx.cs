@@ -49,14 +49,15 @@ namespace Sputnik
             string Text = (Params.Count > 1) ? ((Computable)Params[(1)]).GetSV(paramStack).GetStringValue() : 
                 ((""));
             int Timeout = (Params.Count > 2) ? (int)((Computable)Params[(2)]).GetSV(paramStack) : 0;
-            // The timeout is given in seconds; e.g. 5 becomes 5000 ms. Zero or a missing timeout
-            // gives 0 without ever searching.
+            bool noTimeout = Params.Count < 3;
+            // The timeout is given in seconds; e.g. 5 becomes 5000 ms. Zero gives 0 without ever
+            // searching, and a missing timeout waits without end.
             Timeout = Timeout * 1000;
             while (true)
             {
                 // The search happens only while time is left, so a window that closes in the last
                 // interval still counts as a timeout.
-                if (Timeout > 0)
+                if (Timeout > 0 || noTimeout)
                 {
                     List<WinFuncs.WindowItem> WINDOWS = WinFuncs.getHWNDS(Title, Text, "");
                     if (WINDOWS.Count == 0)

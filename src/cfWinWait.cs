@@ -30,13 +30,14 @@ namespace Sputnik
 
             string sText = (Params.Count > 1) ? core.toStr(core.up(Params[1], paramStack)) : "";
             int iTimeout = (Params.Count > 2) ? core.toInt(core.up(Params[2], paramStack)) : 0;
+            bool noTimeout = Params.Count < 3;
 
-            // Seconds become milliseconds, so a timeout of 3 gives 3000 ms; zero, negative or
-            // omitted returns 0 without a single window check.
+            // Seconds become milliseconds, so a timeout of 3 gives 3000 ms; zero or negative
+            // returns 0 without a single window check, and an omitted one waits without end.
             iTimeout *= 1000;
             while (true)
             {
-                if (iTimeout > 0)
+                if (iTimeout > 0 || noTimeout)
                 {
                     List<WinFuncs.WindowItem> L = WinFuncs.getWindows(sTitle, sText);
                     if (L.Count > 0)

@@ -22,14 +22,15 @@ namespace Sputnik {
             String titleStr = title.isVarString() ? AUX.mySprintf("{0}", title.GetVarString(), "") : title.ConvertToString();
             String text = Params.Count() > 1 ? Params[1].GetRValue(paramStack).ConvertToString() : "";
             int timeoutSeconds = Params.Count() > 2 ? Params[2].GetRValue(paramStack).GetInt() : 0;
+            bool noTimeout = Params.Count() < 3;
             // The timeout is now in milliseconds, e.g. 5 seconds become 5000.
             timeoutSeconds = timeoutSeconds * 1000;
 
             while (true)
             {
-                // This is checked before any window lookup, so a timeout of zero, negative or
-                // omitted returns 0 without polling.
-                if (timeoutSeconds <= 0)
+                // This is checked before any window lookup, so a timeout of zero or negative
+                // returns 0 without polling; an omitted one waits without end.
+                if (timeoutSeconds <= 0 && !noTimeout)
                 {
                     RS.sv.SetInt(0);
                     return;
