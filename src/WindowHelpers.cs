@@ -14,12 +14,6 @@ namespace Sputnik
         public static List<WinFuncs.WindowItem> GetWindows(string title, string text) { return WinFuncs.getHWNDS(title, text, ""); }
     }
 
-    public static class WindowsUI
-    {
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetActiveWindow();
-    }
-
     public static class User32
     {
         [DllImport("user32.dll")]

@@ -37,7 +37,7 @@ namespace Sputnik {
 					// through the wait can still match.
 					List<WinFuncs.WindowItem> winItems = WinFuncs.WinGetEnumeration(csTitle,csText);
 					if(winItems.Count>0) {
-						IntPtr id = WindowsUI.GetActiveWindow();
+						IntPtr id = WinFuncs.GetForegroundWindow();
 						WinFuncs.WindowItem winItem = winItems[0];
 						// Only the first matching window is compared with the active window.
 						// Another match being active does not count as success.
