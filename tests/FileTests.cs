@@ -50,12 +50,13 @@ namespace Interpreter.Tests
         [Fact]
         public void BinaryFilesAreWrittenLoadedAndClosed()
         {
-            Assert.Equal("110 1 AAB [BINARY Object: 3] hello 00", Run(
+            Assert.Equal("110 1 AAB [BINARY Object: 3] hello 00 1200200", Run(
                 "$f = fileopen($d . \"/w.bin\", \"NEW\");\n" +
                 "PRINT(FileWriteBinary($f, binarycreate(2, 65)), FileWriteBinary($f, binarycreate(1, 66)), FileWriteBinary($f, \"text\"), \" \", call(\"67875\", $f), \" \");\n" +
                 "$b = call(\"68055\", $d . \"/w.bin\");\n" +
                 "PRINT(funpack(\"A*\", $b), \" \", $b, \" \", funpack(\"A*\", call(\"68055\", $d . \"/z.gz\", 1)), \" \");\n" +
-                "PRINT(call(\"68055\", $d . \"/w.bin\", 1), call(\"68055\", $d . \"/none.bin\"));\n",
+                "PRINT(call(\"68055\", $d . \"/w.bin\", 1), call(\"68055\", $d . \"/none.bin\"));\n" +
+                "PRINT(\" \", call(\"42348\", $d . \"/s.bin\", binarycreate(2, 200)), funpack(\"C*\", call(\"68055\", $d . \"/s.bin\"), 1));\n",
                 dir =>
                 {
                     using (var z = new System.IO.Compression.GZipStream(File.Create(Path.Combine(dir, "z.gz")), System.IO.Compression.CompressionMode.Compress))
@@ -66,11 +67,12 @@ namespace Interpreter.Tests
         [Fact]
         public void CsvTextIsSplitIntoRows()
         {
-            Assert.Equal("[a|b|c|][1|2|x,y|][3|||][q\"t|5|6|] [a|b;c|][1|2|] [a|b|][1|2|] 0[]", Run(@"
+            Assert.Equal("[a|b|c|][1|2|x,y|][3|||][q\"t|5|6|] [a|b;c|][1|2|] [a|b|][1|2|] 0[] a,b", Run(@"
 Function rows($c) { $t = ''; Foreach($c as $r) { $t = $t . '['; Foreach($r as $v) { $t = $t . $v . '|'; } $t = $t . ']'; } Return $t; }
 PRINT(rows(CSV(""a,b,c\n1, 2 ,\""x,y\""\n# note\n3\n\""q\""\""t\"",5,6"")), ' ');
 PRINT(rows(CSV(""a;'b;c'\n1;2"", ';', ""'"")), ' ', rows(CSV(""a|b\n!x\n1|2"", '|', '""', '!')), ' ');
 PRINT(UBound(CSV(""a,b\n1,2,3"")), '[', CSV(''), ']');
+PRINT(' ', join(call('42365', 'a;b', ';'), ','));
 "));
         }
 

@@ -11,7 +11,7 @@ namespace Interpreter.Tests
         [Fact]
         public void LoopsBranchesAndBlocks()
         {
-            Assert.Equal("12 ij 13 03 12 21123x1y20121001 1121x2", ScriptRunner.Run(@"$a = 1, $b = 2;
+            Assert.Equal("12 ij 13 03 12 21123x1y20121001 1121x26", ScriptRunner.Run(@"$a = 1, $b = 2;
 { PRINT($a . $b . "" ""); }
 If ($a == 1) PRINT(""i""); Else PRINT(""e"");
 If ($a == 2) { PRINT(""i""); } Else If ($b == 2) PRINT(""j ""); Else PRINT(""k"");
@@ -24,7 +24,8 @@ Do { PRINT($i); $i--; } Until ($i == 0)
 $r = 0; For ($i = 0; $i < 2; $i++) { PRINT($i); If ($r == 0) { $r = 1; Redo; } }
 $a = Array(1, 2); Foreach ($a as &$v) { $t = $v * 10; $v = $t + 1; }
 $h = Array(""x"" => 1); Foreach ($h as $k <=> &$w) { $w = $k . ($w * 2); }
-PRINT("" "" . $a[0] . $a[1] . $h[""x""]);
+$b = Array(3); Foreach ($b as &$v) { $v <<= 1; }
+PRINT("" "" . $a[0] . $a[1] . $h[""x""] . $b[0]);
 "));
         }
 
@@ -54,7 +55,11 @@ For ($i = 0; $i < 3; $i++) { Try { Break; } Catch { } Finally { PRINT("" F1""); 
 Function lk($leak) { Try { $z = 0; $r = 5 % $z; } Catch { } }
 Function h($yy, &$q) { $q = 5; $z = 1 / 0; Return 1; }
 lk(1); $w = 1; Try { h(2, $w); } Catch { }
-PRINT("" "" . tf() . $fb . $i . "" ["" . $leak . $yy . ""]"" . $w);
+Class Sh { };
+Function kt($ka, Sh $s) { }
+Function lk2($kb) { Try { kt(1, 2); } Catch { } Try { nosuchfunc(); } Catch { $z = 1 / 0; } }
+lk2(1);
+PRINT("" "" . tf() . $fb . $i . "" ["" . $leak . $yy . $ka . $kb . ""]"" . $w);
 "));
         }
 
@@ -128,12 +133,12 @@ $c = ""abc""; $c =~ s/c$/Z/; PRINT("" @CONA\n"" . ""a@ b$ c$"" . (""abc"" =~ /c$
         [Fact]
         public void OperatorsAtTheirPrecedenceLevels()
         {
-            Assert.Equal("6 20 abc44 tf1001 752 10001 1001 10101 16 64 14 5 11024 3 3.5 24\n-6 -110 6 ababab 2v u m1230 x##y# 120 14 a-b-c",
+            Assert.Equal("6 20 abc44 tf1001 752 1000110 1001 10101 16 64 14 5 11024 3 3.5 24\n-6 -110 6 ababab 2v u m1230 x##y# 120 14 a-b-c",
                 ScriptRunner.Run(@"$a = 10; $a += 5; $a -= 3; $a *= 2; $a /= 4; PRINT($a . "" "");
 $a %= 4; $a **= 3; $a &= 12; $a |= 3; $a ^= 1; $a <<= 2; $a >>= 1; PRINT($a . "" "");
 $s = ""b""; $s .= ""c""; $s ..= ""a""; $x = $y = 4; PRINT($s . $x . $y . "" "");
 PRINT((1 ? ""t"" : ""f"") . (0 ? ""t"" : ""f"") . (1 || 0) . (0 || 0) . (1 && 0) . (2 && 3) . "" "");
-PRINT((6 | 1) . (6 ^ 3) . (6 & 3) . "" "" . (1 == 1) . (1 != 1) . (""a"" == ""A"") . (""1"" === 1) . (""1"" !== 1) . "" "");
+PRINT((6 | 1) . (6 ^ 3) . (6 & 3) . "" "" . (1 == 1) . (1 != 1) . (""a"" == ""A"") . (""1"" === 1) . (""1"" !== 1) . (""10"" > ""9"") . ((float) 2.5 == (int64) 2) . "" "");
 PRINT((""a"" ~= ""A"") . (""a"" ~== ""A"") . (""a"" ~!= ""A"") . (""a"" ~!== ""A"") . "" "");
 PRINT((1 < 2) . (2 <= 1) . (3 > 2) . (2 >= 3) . (1 <> 2) . "" "" . (1 << 4) . "" "" . (256 >> 2) . "" "");
 PRINT((2 + 3 * 4) . "" "" . (10 - 2 - 3) . "" "" . (7 % 3) . (2 ** 10) . "" "" . (7 / 2) . "" "" . (7.0 / 2) . "" "" . (1 + 2 . 3) . ""\n"");

@@ -54,10 +54,10 @@ namespace Interpreter.Tests
         {
             string script =
                 "PRINT(chr(65), chr(321), '|', chrw(0x263A), chrw(-1) == chrw(65535), '|', asc('ABC'), ' ', ascw('é'), ' ', ascw(''), '|');\n" +
-                "PRINT(hex(255), ' ', hex(255, 4), ' ', hex(0x1FF, 2), ' [', hex(1, 17), ']|', dec('FF'), ' ', dec('0x1F'), '|');\n" +
+                "PRINT(hex(255), ' ', hex(255, 4), ' ', hex(0x1FF, 2), ' [', hex(1, 17), ']', hex(-1), '|', dec('FF'), ' ', dec('0x1F'), '|');\n" +
                 "PRINT(fdec('3F800000'), ' ', fdec('0x40490FDB'), ' ', fdec('zz'), '|', hex2str('4142'), ' ', hex2str('00410042', 1), ' [', hex2str('414'), '][', hex2str('4G'), ']|');\n" +
                 "PRINT(Str2Hex('AB'), ' ', Str2Hex('az', 1), '|', DHex(1), ' ', DHex(0), '|', DDec('3FF0000000000000'), ' ', DDec('0x4004000000000000'), ' ', DDec('zz'));";
-            Assert.Equal("AA|\u263A1|65 233 0|000000FF 00FF FF []|255 31|1 3.141593 0|AB AB [][]|00410042 0061007A|3FF0000000000000 00000000|1 2.5 0",
+            Assert.Equal("AA|\u263A1|65 233 0|000000FF 00FF FF []FFFFFFFF|255 31|1 3.141593 0|AB AB [][]|00410042 0061007A|3FF0000000000000 00000000|1 2.5 0",
                 ScriptRunner.Run(script));
         }
 

@@ -158,6 +158,7 @@ PRINT(Opt(""windetectnotitle"", 1) . Opt(""windetectnotitle"", -1) . Opt(""winde
             Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "46433352"), ScriptRunner.Run("call(\"4643\", \"A\");"));
             Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "isAdmin()"), ScriptRunner.Run("isAdmin(1);"));
             Assert.StartsWith("\nERROR #FILE_NOT_FOUND", ScriptRunner.Run("runshellwait(\"/no/such/program\");"));
+            Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "runshellwait:mspeer"), ScriptRunner.Run("runshellwait();"));
             Assert.Equal(Err("FUNCTION_WRONG_PARAM_COUNT", "es.exit: Syntax: (string to output);"), ScriptRunner.Run("es.exit();"));
             Assert.Equal(Err("FUNCTION_NOT_FOUND", "Function NOSUCH could not be found."), ScriptRunner.Run("call(\"nosuch\", 1);"));
         }

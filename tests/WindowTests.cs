@@ -69,6 +69,7 @@ namespace Interpreter.Tests
         [InlineData("WinList()")]
         [InlineData("WinClose('x')")]
         [InlineData("WinWaitActive('x', '', 1)")]
+        [InlineData("WinWaitActive('x')")]
         [InlineData("WinWaitNotActive('x', '', 1)")]
         [InlineData("winGetHandle(5)")]
         [InlineData("winGetProcess('x', '')")]
@@ -109,7 +110,7 @@ namespace Interpreter.Tests
             // No wait time, a failure caught by the function, an unknown key name, a hotkey that
             // is not set, and MouseUp's plain answer.
             string output = ScriptRunner.Run(
-                "print(WinWaitActive('x') . WinWaitNotActive('x', '') . winSetTrans('x', '', 100));\n" +
+                "print(WinWaitActive('x', '', 0) . WinWaitNotActive('x', '', 0) . winSetTrans('x', '', 100));\n" +
                 "print(GetAsyncKeyState('{nosuchkey}') . MouseUp(7) . MouseUp(0) . '|' . HotKeySet('^a') . '|');\n");
             Assert.Equal("000010||", output);
         }
