@@ -47,18 +47,18 @@ namespace Sputnik
             return key;
     	}
 
-    	public void Error(string s) { Singletons.SingletonHolder0204.Call(Parser.Instance, s); }
+    	public void Error(string s) { Parser.Instance.Error(s); }
     	public void Pause() {
             if (Program.GuiEnabled) return;
             if (!Program.ConsoleVisible) return;
 
-            Singletons.SingletonHolder130.Call(Parser.Instance, "");
+            Parser.Instance.Pause("");
         }
     	public void Pause(string s) {
             if (Program.GuiEnabled) return;
             if (!Program.ConsoleVisible) return;
 
-            Singletons.SingletonHolder130.Call(Parser.Instance, s);
+            Parser.Instance.Pause(s);
         }
     	/// <summary>
     	/// Unlike the other calls, this still runs when the console is hidden; only GUI mode skips
@@ -67,7 +67,7 @@ namespace Sputnik
     	public void Clear() {
             if (Program.GuiEnabled) return;
 
-            Singletons.InstanceHolder0536.Call(Parser.Instance);
+            Parser.Instance.Clear();
         }
         public void Write(string s) { Print(s); }
         public void WriteLine(string s) { Println(s); }
@@ -75,13 +75,13 @@ namespace Sputnik
             if (Program.GuiEnabled) return;
             if (!Program.ConsoleVisible) return;
 
-            Singletons.TextPrinter.Call(Parser.Instance, s);
+            Parser.Instance.Write(s);
         }
     	public void Println(string s) {
             if (Program.GuiEnabled) return;
             if (!Program.ConsoleVisible) return;
 
-            Singletons.InstanceHolder0697.Call(Parser.Instance, s);
+            Parser.Instance.WriteLine(s);
         }
     }
 }

@@ -28,10 +28,9 @@ namespace Sputnik
         {
             // Exactly two arguments are required: the target file and the data to write; any other
             // count is reported as an error without setting a result.
-            if (ScriptHelpers.InstanceHolder0993.Count(Params) != 2)
+            if (Params.Count != 2)
             {
-                ScriptHelpers.SingletonHolder0497.Invoke(mystack,
-                    STACKErrors.FUNCTION_WRONG_PARAM_COUNT, ScriptHelpers.SingletonHolder1333.Apply(ScriptHelpers.StaticHolder1472.Invoke(this), ScriptHelpers.StringPool.ReadString(3352)));
+                mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + ScriptHelpers.StringPool.ReadString(3352));
                 return;
             }
 
@@ -40,25 +39,21 @@ namespace Sputnik
 
                 // A binary object is written as its raw bytes; any other value is written from its
                 // string form.
-                string sFile = ScriptHelpers.Holder098.Apply(ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params,0), paramStack));
-                SputnikValue VData = ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params,1), paramStack);
-                if (ScriptHelpers.InstanceHolder0584.Invoke(VData) == SVType.OBJECT && ScriptHelpers.InstanceHolder1335.Invoke(ScriptHelpers.SingletonHolder1376.Invoke(VData)) == SVObjType.BINARY)
-                    System.IO.File.WriteAllBytes(sFile, ScriptHelpers.SingletonHolder1113.Invoke(ScriptHelpers.SingletonHolder1376.Invoke(VData)));
+                string sFile = (string)Params[0].GetSV(paramStack);
+                SputnikValue VData = Params[1].GetSV(paramStack);
+                if (VData.TYPE() == SVType.OBJECT && VData.GetObject().Type == SVObjType.BINARY)
+                    File.WriteAllBytes(sFile, (byte[])VData.GetObject().oVal);
                 else
-                ScriptHelpers.SingletonHolder0948.Apply(
+                    File.WriteAllText(sFile, (string)VData);
 
-                sFile
-
-                , ScriptHelpers.Holder098.Apply(VData));
-
-                ScriptHelpers.InstanceHolder0737.Invoke(RS.sv, 1L);
+                RS.sv.SetValueINT64(1L);
 
             }
             catch
             {
                 // Any exception during the write is reported to the script only as 0; the cause is
                 // not kept.
-                ScriptHelpers.InstanceHolder0737.Invoke(RS.sv, 0L);
+                RS.sv.SetValueINT64(0L);
             }
         }
     }
@@ -77,37 +72,36 @@ namespace Sputnik
         /// </summary>
         public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
         {
-            if (ScriptHelpers.InstanceHolder0993.Count(Params) != 2)
+            if (Params.Count != 2)
             {
-                if (ScriptHelpers.InstanceHolder0993.Count(Params) != 1)
+                if (Params.Count != 1)
                 {
-                    ScriptHelpers.SingletonHolder0497.Invoke(mystack,
-                        STACKErrors.FUNCTION_WRONG_PARAM_COUNT, ScriptHelpers.SingletonHolder1333.Apply(ScriptHelpers.StaticHolder1472.Invoke(this), ScriptHelpers.StringPool.ReadString(3491)));
+                    mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + ScriptHelpers.StringPool.ReadString(3491));
                     return;
                 }
             }
 
-            SputnikValue VOut1 = ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, 0), paramStack);
+            SputnikValue VOut1 = Params[0].GetSV(paramStack);
             string delim = ScriptHelpers.StringPool.ReadString(42392);
-            if (ScriptHelpers.InstanceHolder0993.Count(Params) == 2)
-                delim = ScriptHelpers.Holder098.Apply(ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, 1), paramStack));
+            if (Params.Count == 2)
+                delim = (string)Params[1].GetSV(paramStack);
 
-            if (ScriptHelpers.InstanceHolder0584.Invoke(VOut1) == SVType.OBJECT)
+            if (VOut1.TYPE() == SVType.OBJECT)
             {
-                if (ScriptHelpers.InstanceHolder1335.Invoke(ScriptHelpers.SingletonHolder1376.Invoke(VOut1)) == SVObjType.FILE)
+                if (VOut1.GetObject().Type == SVObjType.FILE)
                 {
-                    System.IO.FileStream sr = (System.IO.FileStream)ScriptHelpers.SingletonHolder1498.Invoke(ScriptHelpers.SingletonHolder1376.Invoke(VOut1));
+                    System.IO.FileStream sr = (System.IO.FileStream)VOut1.GetObject().oVal;
                     try
                     {
-                        ScriptHelpers.SingletonHolder1054.Invoke(sr, 0, System.IO.SeekOrigin.Begin);
+                        sr.Seek(0, System.IO.SeekOrigin.Begin);
                         // The length is end minus position after seeking to the start, so it is
                         // the whole file; the int cast limits this to files under 2 GB.
-                        int length = (int)(ScriptHelpers.InstanceHolder125.Invoke(sr) - ScriptHelpers.StaticHolder59.Invoke(sr));
+                        int length = (int)(sr.Length - sr.Position);
                         char[] buffer = new char[length];
                         byte[] buffer2 = new byte[length];
                         // A single read call is made; if it returns fewer bytes than requested,
                         // the tail of the buffer stays zero and is converted as NUL characters.
-                        ScriptHelpers.StaticHolder50.Invoke(sr, buffer2, 0, length);
+                        sr.Read(buffer2, 0, length);
 
                         int i = 0;
                         foreach (byte kk in buffer2)
@@ -119,25 +113,25 @@ namespace Sputnik
                             i++;
                         }
 
-                        string sOut1 = ScriptHelpers.SingletonHolder0657.Apply(buffer);
+                        string sOut1 = new string(buffer);
                         // Each piece produced here becomes one list element after the replacement
                         // below strips a further fixed string from it.
-                        string[] s = ScriptHelpers.Holder079.Apply(sOut1, delim);
+                        string[] s = sOut1.Split(new string[] { delim }, StringSplitOptions.None);
                         // The return value is reset and turned into a list before filling, so a
                         // caller never sees values left from an earlier call.
-                        ScriptHelpers.SingletonHolder0935.Invoke(RS.sv);
-                        SVList svl = ScriptHelpers.SingletonHolderTwo.Invoke(RS.sv);
-                        ScriptHelpers.CargoHolder.Invoke(svl);
+                        RS.sv.SetValueArray();
+                        SVList svl = RS.sv.GetArray();
+                        svl.Clear();
                         foreach (string k in s)
                         {
-                            ScriptHelpers.InstanceHolder0553.Invoke(svl, ScriptHelpers.InstanceHolder0063.Apply(ScriptHelpers.DefaultHolder057.Apply(k, ScriptHelpers.StringPool.ReadString(42405), "")));
+                            svl.Push(new SputnikValue(k.Replace(ScriptHelpers.StringPool.ReadString(42405), "")));
                         }
                     }
                     catch
                     {
                         // On a read failure the return value is set to 0, replacing any list that
                         // was partly built, so the caller gets a number instead of a list.
-                        ScriptHelpers.InstanceHolder0737.Invoke(RS.sv, 0L);
+                        RS.sv.SetValueINT64(0L);
                     }
                     // Returning here keeps a file object from falling through to the string path
                     // below.
@@ -146,24 +140,23 @@ namespace Sputnik
             }
             // A value that is not a file object is treated as text and split the same way as file
             // contents.
-            if (ScriptHelpers.InstanceHolder0388.Apply(ScriptHelpers.Holder098.Apply(VOut1)))
+            if (!string.IsNullOrEmpty((string)VOut1))
             {
-                string sOut1 = ScriptHelpers.SingletonHolder1206.Apply(ScriptHelpers.Holder098.Apply(VOut1));
-                string[] s = ScriptHelpers.Holder079.Apply(sOut1, delim);
-                ScriptHelpers.SingletonHolder0935.Invoke(RS.sv);
-                SVList svl = ScriptHelpers.SingletonHolderTwo.Invoke(RS.sv);
-                ScriptHelpers.CargoHolder.Invoke(svl);
+                string sOut1 = (string)VOut1;
+                string[] s = sOut1.Split(new string[] { delim }, StringSplitOptions.None);
+                RS.sv.SetValueArray();
+                SVList svl = RS.sv.GetArray();
+                svl.Clear();
                 foreach (string k in s)
                 {
-                    ScriptHelpers.InstanceHolder0553.Invoke(svl, ScriptHelpers.InstanceHolder0063.Apply(ScriptHelpers.DefaultHolder057.Apply(k, ScriptHelpers.StringPool.ReadString(42405), "")));
+                    svl.Push(new SputnikValue(k.Replace(ScriptHelpers.StringPool.ReadString(42405), "")));
                 }
                 return;
             }
 
             // Anything that is neither a file object nor accepted as text is reported as a
             // null-object error on the stack.
-            ScriptHelpers.SingletonHolder0497.Invoke(mystack,
-                STACKErrors.OBJECT_NULL, ScriptHelpers.StringPool.ReadString(42422));
+            mystack.ThrowException(STACKErrors.OBJECT_NULL, ScriptHelpers.StringPool.ReadString(42422));
         }
     }
 
@@ -173,37 +166,34 @@ namespace Sputnik
 
         public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
         {
-            if (ScriptHelpers.InstanceHolder0993.Count(Params) != 2)
+            if (Params.Count != 2)
             {
-                ScriptHelpers.SingletonHolder0497.Invoke(mystack,
-                    STACKErrors.FUNCTION_WRONG_PARAM_COUNT, ScriptHelpers.SingletonHolder1333.Apply(ScriptHelpers.StaticHolder1472.Invoke(this), ScriptHelpers.StringPool.ReadString(3352)));
+                mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + ScriptHelpers.StringPool.ReadString(3352));
                 return;
             }
 
             // The result starts at 0 so every early return and every swallowed exception reports
             // failure; only a completed copy sets 1.
-            ScriptHelpers.InstanceHolder0737.Invoke(RS.sv, 0L);
+            RS.sv.SetValueINT64(0L);
             try
             {
-                string sOut1 = ScriptHelpers.Holder098.Apply(
-                ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, 0), paramStack));
+                string sOut1 = (string)Params[0].GetSV(paramStack);
 
-                string sOut2 = ScriptHelpers.Holder098.Apply(
-                ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, 1), paramStack));
+                string sOut2 = (string)Params[1].GetSV(paramStack);
 
                 // A missing source directory ends the call with the 0 result already set.
-                if (!ScriptHelpers.SingletonHolder0342.Apply(sOut1))
+                if (!Directory.Exists(sOut1))
                     return;
                 // The target root is created ahead of time so the DirectoryInfo below refers to an
                 // existing folder.
-                if (!ScriptHelpers.SingletonHolder0342.Apply(sOut2))
-                    ScriptHelpers.InstanceHolder1002.Apply(sOut2);
+                if (!Directory.Exists(sOut2))
+                    Directory.CreateDirectory(sOut2);
                 
-                System.IO.DirectoryInfo source = ScriptHelpers.GuardHolder.Apply(sOut1);
-                System.IO.DirectoryInfo target = ScriptHelpers.GuardHolder.Apply(sOut2);
+                System.IO.DirectoryInfo source = new DirectoryInfo(sOut1);
+                System.IO.DirectoryInfo target = new DirectoryInfo(sOut2);
 
-                ScriptHelpers.HolderOne.Apply(this, source, target);
-                ScriptHelpers.InstanceHolder0737.Invoke(RS.sv, 1L);
+                this.CopyAll(source, target);
+                RS.sv.SetValueINT64(1L);
             }
             catch { }
         }
@@ -218,25 +208,25 @@ namespace Sputnik
             try
             {
                 // Check if the target directory exists, if not, create it.
-                if (!ScriptHelpers.SingletonHolder0342.Apply(ScriptHelpers.Holder061.Invoke(target)))
+                if (!Directory.Exists(target.FullName))
                 {
-                    ScriptHelpers.InstanceHolder1002.Apply(ScriptHelpers.Holder061.Invoke(target));
+                    Directory.CreateDirectory(target.FullName);
                 }
 
                 // Copy each file into it’s new directory.
-                foreach (FileInfo fi in ScriptHelpers.SingletonHolder1517.Invoke(source))
+                foreach (FileInfo fi in source.GetFiles())
                 {
                     // The true argument allows existing files in the target to be overwritten.
-                    FileInfo dest = ScriptHelpers.SingletonHolder1423.Invoke(fi, ScriptHelpers.StaticHolder55.Apply(ScriptHelpers.SingletonHolder0203.Invoke(target), ScriptHelpers.InstanceHolder1454.Invoke(fi)), true);
+                    FileInfo dest = fi.CopyTo(Path.Combine(target.ToString(), fi.Name), true);
                 }
 
                 // Copy each subdirectory using recursion.
-                foreach (DirectoryInfo diSourceSubDir in ScriptHelpers.SingletonHolder0678.Invoke(source))
+                foreach (DirectoryInfo diSourceSubDir in source.GetDirectories())
                 {
                     // The matching target subfolder is built from the source subfolder's name; the
                     // recursive call creates it if absent.
-                    DirectoryInfo nextTargetSubDir = ScriptHelpers.InstanceHolder1275.Invoke(target, ScriptHelpers.InstanceHolder1454.Invoke(diSourceSubDir));
-                    ScriptHelpers.HolderOne.Apply(this, diSourceSubDir, nextTargetSubDir);
+                    DirectoryInfo nextTargetSubDir = new DirectoryInfo(Path.Combine(target.FullName, diSourceSubDir.Name));
+                    this.CopyAll(diSourceSubDir, nextTargetSubDir);
                 }
             }
             catch { throw; }
@@ -255,10 +245,9 @@ namespace Sputnik
         /// </summary>
         public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
         {
-            if (ScriptHelpers.InstanceHolder0993.Count(Params) < 1)
+            if (Params.Count < 1)
             {
-                ScriptHelpers.SingletonHolder0497.Invoke(mystack,
-                    STACKErrors.FUNCTION_WRONG_PARAM_COUNT, ScriptHelpers.SingletonHolder1333.Apply(ScriptHelpers.StaticHolder1472.Invoke(this), ScriptHelpers.StringPool.ReadString(42539)));
+                mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + ScriptHelpers.StringPool.ReadString(42539));
                 return;
             }
 
@@ -266,25 +255,25 @@ namespace Sputnik
             // is no console to write to.
             if (Program.GuiEnabled) { return; }
 
-            string sFormat = ScriptHelpers.Holder098.Apply(ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params,0), paramStack));
+            string sFormat = (string)Params[0].GetSV(paramStack);
             // Argument 0 is the format string itself, so GenerateFormat skips index 0 and collects
             // only the values to format.
             List<object> objects = GenerateFormat(sFormat, Params, paramStack);
 
             try
             {
-                ScriptHelpers.InstanceHolder0873.Invoke(mystack.myInterp.c, ScriptHelpers.FormatHolder.Apply(sFormat, ScriptHelpers.InstanceHolder0184.Invoke(objects)));
+                mystack.myInterp.c.Print(ScriptHelpers.Printf.Format(sFormat, objects.ToArray()));
             }
             catch
             {
                 // If formatting or writing fails the result is an empty string rather than an
                 // error on the stack.
-                ScriptHelpers.InstanceHolder0925.Invoke(RS.sv, "");
+                RS.sv.SetValueSTRING("");
             }
 
             // The argument list is emptied after use; it is created per call, so this only
             // releases its contents.
-            ScriptHelpers.InstanceHolder0047.Invoke(objects);
+            objects.Clear();
         }
 
         /// <summary>
@@ -292,45 +281,45 @@ namespace Sputnik
         /// </summary>
         public static List<object> GenerateFormat(string sFormat, List<Computable> Params, STACK mystack)
         {
-            List<object> objects = ScriptHelpers.InstanceHolder1196.Apply();
+            List<object> objects = new List<object>();
 
             bool bErr;
-            for (int i = 0; i < ScriptHelpers.InstanceHolder0993.Count(Params); i++)
+            for (int i = 0; i < Params.Count; i++)
             {
                 bErr = false;
                 // Index 0 holds the format string and is never added as a format argument.
                 if (i == 0) { continue; }
-                if (ScriptHelpers.HolderEightyTwo.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, i)) == ComputableType.MACRO)
+                if (Params[i].cType == ComputableType.MACRO)
                 {
-                    var m = (Macro)ScriptHelpers.StaticHolder45.Invoke(Params, i);
+                    var m = (Macro)Params[i];
                     // A date-time-now macro is added as the current time directly instead of being
                     // evaluated as a script value; bErr here only marks the argument as already
                     // handled.
                     if (m.macroType == MacroType.DATETIMENOW)
                     {
-                        ScriptHelpers.InstanceHolder0912.Invoke(objects, ScriptHelpers.InstanceHolder0856.Apply());
+                        objects.Add(DateTime.Now);
                         bErr = true;
                     }
                 }
                 if (!bErr)
                 {
-                    SputnikValue v = ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, i), mystack);
-                    switch (ScriptHelpers.InstanceHolder0584.Invoke(v))
+                    SputnikValue v = Params[i].GetSV(mystack);
+                    switch (v.TYPE())
                     {
-                        case SVType.CHAR: { ScriptHelpers.InstanceHolder0912.Invoke(objects, ScriptHelpers.CharHolder.Apply(v)); } break;
-                        case SVType.SBYTE: { ScriptHelpers.InstanceHolder0912.Invoke(objects, ScriptHelpers.InstanceHolder0635.Apply(v)); } break;
-                        case SVType.BYTE: { ScriptHelpers.InstanceHolder0912.Invoke(objects, ScriptHelpers.StaticHolder121.Apply(v)); } break;
-                        case SVType.INT16: { ScriptHelpers.InstanceHolder0912.Invoke(objects, ScriptHelpers.InstanceHolder0285.Apply(v)); } break;
-                        case SVType.INT32: { ScriptHelpers.InstanceHolder0912.Invoke(objects, ScriptHelpers.Holder1072.Apply(v)); } break;
-                        case SVType.INT64: { ScriptHelpers.InstanceHolder0912.Invoke(objects, ScriptHelpers.InstanceHolder1077.Apply(v)); } break;
-                        case SVType.UINT16: { ScriptHelpers.InstanceHolder0912.Invoke(objects, ScriptHelpers.SingletonHolder109.Apply(v)); } break;
-                        case SVType.UINT32: { ScriptHelpers.InstanceHolder0912.Invoke(objects, ScriptHelpers.SingletonHolder1123.Apply(v)); } break;
-                        case SVType.UINT64: { ScriptHelpers.InstanceHolder0912.Invoke(objects, ScriptHelpers.SVToUShortConverter.Apply(v)); } break;
+                        case SVType.CHAR: { objects.Add((char)v); } break;
+                        case SVType.SBYTE: { objects.Add((sbyte)v); } break;
+                        case SVType.BYTE: { objects.Add((byte)v); } break;
+                        case SVType.INT16: { objects.Add((short)v); } break;
+                        case SVType.INT32: { objects.Add((int)v); } break;
+                        case SVType.INT64: { objects.Add((long)v); } break;
+                        case SVType.UINT16: { objects.Add((ushort)v); } break;
+                        case SVType.UINT32: { objects.Add((uint)v); } break;
+                        case SVType.UINT64: { objects.Add((ulong)v); } break;
                         // Each numeric script type is passed on with its own CLR type so numeric
                         // format specifiers apply; unknown types fall back to their string form.
-                        case SVType.FLOAT: { ScriptHelpers.InstanceHolder0912.Invoke(objects, (float)ScriptHelpers.Holder0182.Apply(v)); } break;
-                        case SVType.DOUBLE: { ScriptHelpers.InstanceHolder0912.Invoke(objects, (double)ScriptHelpers.DoubleConverter.Apply(v)); } break;
-                        default: { ScriptHelpers.InstanceHolder0912.Invoke(objects, ScriptHelpers.Holder098.Apply(v)); } break;
+                        case SVType.FLOAT: { objects.Add((float)v); } break;
+                        case SVType.DOUBLE: { objects.Add((double)v); } break;
+                        default: { objects.Add((string)v); } break;
                     }
                 }
             }
@@ -350,26 +339,25 @@ namespace Sputnik
         /// </summary>
         public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
         {
-            if (ScriptHelpers.InstanceHolder0993.Count(Params) != 1)
+            if (Params.Count != 1)
             {
-                ScriptHelpers.SingletonHolder0497.Invoke(mystack,
-                    STACKErrors.FUNCTION_WRONG_PARAM_COUNT, ScriptHelpers.SingletonHolder1333.Apply(ScriptHelpers.StaticHolder1472.Invoke(this),ScriptHelpers.StringPool.ReadString(3051)));
+                mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + ScriptHelpers.StringPool.ReadString(3051));
                 return;
             }
 
             // With the GUI enabled the call returns before setting any result.
             if (Program.GuiEnabled) { return; }
 
-            int value = (int)ScriptHelpers.Holder1072.Apply(ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, 0), paramStack));
+            int value = (int)Params[0].GetSV(paramStack);
             // Only 0-15 are accepted because ConsoleColor defines exactly sixteen values; anything
             // else returns 0 and leaves the colour unchanged.
             if (value >= 0 && value <= 15)
             {
                 Console.BackgroundColor = (System.ConsoleColor)value;
-                ScriptHelpers.InstanceHolder0737.Invoke(RS.sv, 1L);
+                RS.sv.SetValueINT64(1L);
                 return;
             }
-            ScriptHelpers.InstanceHolder0737.Invoke(RS.sv, 0L);
+            RS.sv.SetValueINT64(0L);
         }
     }
 
@@ -385,35 +373,34 @@ namespace Sputnik
         /// </summary>
         public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
         {
-            if (ScriptHelpers.InstanceHolder0993.Count(Params) != 1)
+            if (Params.Count != 1)
             {
-                ScriptHelpers.SingletonHolder0497.Invoke(mystack,
-                    STACKErrors.FUNCTION_WRONG_PARAM_COUNT, ScriptHelpers.SingletonHolder1333.Apply(ScriptHelpers.StaticHolder1472.Invoke(this), ScriptHelpers.StringPool.ReadString(3051)));
+                mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + ScriptHelpers.StringPool.ReadString(3051));
                 return;
             }
 
-            SputnikValue VOut1 = ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, 0), paramStack);
-            if (ScriptHelpers.InstanceHolder0584.Invoke(VOut1) == SVType.OBJECT)
+            SputnikValue VOut1 = Params[0].GetSV(paramStack);
+            if (VOut1.TYPE() == SVType.OBJECT)
             {
-                if (ScriptHelpers.InstanceHolder1335.Invoke(ScriptHelpers.SingletonHolder1376.Invoke(VOut1)) == SVObjType.STREAM)
+                if (VOut1.GetObject().Type == SVObjType.STREAM)
                 {
                     try
                     {
                         // Only stream objects reach this cast; a failure while reading the object
                         // or its position returns -1.
-                        MemoryStream ms = ScriptHelpers.StaticHolder157.Invoke(ScriptHelpers.SingletonHolder1376.Invoke(VOut1));
-                        ScriptHelpers.InstanceHolder0737.Invoke(RS.sv, ScriptHelpers.StaticHolder59.Invoke(ms));
+                        MemoryStream ms = (MemoryStream)VOut1.GetObject().oVal;
+                        RS.sv.SetValueINT64(ms.Position);
                     }
                     catch 
                     {
-                        ScriptHelpers.InstanceHolder0737.Invoke(RS.sv, ((long)-1));
+                        RS.sv.SetValueINT64(((long)-1));
                     }
                     return;
                 }
             }
             // Any argument that is not a stream object returns -1 instead of raising a stack
             // error.
-            ScriptHelpers.InstanceHolder0737.Invoke(RS.sv, ((long)-1));
+            RS.sv.SetValueINT64(((long)-1));
         }
     }
     /// <summary>
@@ -428,12 +415,11 @@ namespace Sputnik
         /// </summary>
         public override void Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
         {
-            if (ScriptHelpers.InstanceHolder0993.Count(Params) != 1)
+            if (Params.Count != 1)
             {
-                if (ScriptHelpers.InstanceHolder0993.Count(Params) != 2)
+                if (Params.Count != 2)
                 {
-                    ScriptHelpers.SingletonHolder0497.Invoke(mystack,
-                        STACKErrors.FUNCTION_WRONG_PARAM_COUNT, ScriptHelpers.SingletonHolder1333.Apply(ScriptHelpers.StaticHolder1472.Invoke(this), ScriptHelpers.StringPool.ReadString(3491)));
+                    mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + ScriptHelpers.StringPool.ReadString(3491));
                     return;
                 }
             }
@@ -441,46 +427,46 @@ namespace Sputnik
             // With no second argument a default delimiter is used between bytes.
             bool bAppendSpace = true;
             string delim = ScriptHelpers.StringPool.ReadString(15009);
-            if (ScriptHelpers.InstanceHolder0993.Count(Params) == 2)
+            if (Params.Count == 2)
             {
-                delim = ScriptHelpers.Holder098.Apply(ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, 1), paramStack));
+                delim = (string)Params[1].GetSV(paramStack);
                 // An empty delimiter turns off separators entirely, so bytes are joined with
                 // nothing between them.
-                if (ScriptHelpers.SingletonHolder0843.Apply(delim, ""))
+                if (delim == "")
                     bAppendSpace = false;
             }
 
-            SputnikValue VOut1 = ScriptHelpers.InstanceHolder0414.Invoke(ScriptHelpers.StaticHolder45.Invoke(Params, 0), paramStack);
-            if (ScriptHelpers.InstanceHolder0584.Invoke(VOut1) == SVType.OBJECT)
+            SputnikValue VOut1 = Params[0].GetSV(paramStack);
+            if (VOut1.TYPE() == SVType.OBJECT)
             {
-                if (ScriptHelpers.InstanceHolder1335.Invoke(ScriptHelpers.SingletonHolder1376.Invoke(VOut1)) == SVObjType.BINARY)
+                if (VOut1.GetObject().Type == SVObjType.BINARY)
                 {
-                    StringBuilder strb = ScriptHelpers.SingletonHolder0384.Apply();
-                    int count = ScriptHelpers.SingletonHolder1113.Invoke(ScriptHelpers.SingletonHolder1376.Invoke(VOut1)).Length;
+                    StringBuilder strb = new StringBuilder();
+                    int count = ((byte[])VOut1.GetObject().oVal).Length;
                     int i = 0;
-                    foreach (byte b in ScriptHelpers.SingletonHolder1113.Invoke(ScriptHelpers.SingletonHolder1376.Invoke(VOut1)))
+                    foreach (byte b in (byte[])VOut1.GetObject().oVal)
                     {
-                        ScriptHelpers.StaticHolder060.Invoke(strb, ScriptHelpers.HolderNine.Apply(ScriptHelpers.StringPool.ReadString(42669), b));
+                        strb.Append(string.Format(ScriptHelpers.StringPool.ReadString(42669), b));
                         // The delimiter goes only between bytes, never after the last; for bytes
                         // 0A FF with a space delimiter the result has one separator, two hex
                         // values and no trailing space.
                         if (bAppendSpace && i < count - 1)
                         {
-                            ScriptHelpers.StaticHolder060.Invoke(strb, delim);
+                            strb.Append(delim);
                         }
                         i++;
                     }
-                    ScriptHelpers.InstanceHolder0925.Invoke(RS.sv, ScriptHelpers.SingletonHolder0203.Invoke(strb));
+                    RS.sv.SetValueSTRING(strb.ToString());
                     // The builder is cleared after its text has been copied into the result, so
                     // the returned string is unaffected.
-                    ScriptHelpers.HolderOneHundredTwentyFour.Invoke(strb, 0);
-                    ScriptHelpers.SingletonHolder1387.Invoke(strb, 0);
+                    strb.Length = 0;
+                    strb.Capacity = 0;
                     return;
                 }
             }
             // A non-binary argument returns an empty string; an empty byte array also yields an
             // empty string through the loop above.
-            ScriptHelpers.InstanceHolder0925.Invoke(RS.sv, "");
+            RS.sv.SetValueSTRING("");
         }
     }
 }

@@ -20,17 +20,17 @@ namespace Sputnik
         {
             // Exactly one argument is accepted; any other count records a wrong-parameter-count
             // error on the caller's stack and leaves RS untouched.
-            if (Singletons.InstanceHolder0993.Count(Params) != 1)
+            if (Params.Count != 1)
             {
-                Singletons.SingletonHolder0497.Invoke(mystack, STACKErrors.FUNCTION_WRONG_PARAM_COUNT, Singletons.SingletonHolder1333.Execute(Singletons.StaticHolder1472.Invoke(this), Singletons.StringPool.ReadString(3051)));
+                mystack.ThrowException(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, this.Name + Singletons.StringPool.ReadString(3051));
             }
             else
             {
                 // The single argument is evaluated against paramStack before conversion to text.
-                string str = Singletons.Holder098.Execute(Singletons.InstanceHolder0414.Invoke(Singletons.StaticHolder45.Invoke(Params, 0), paramStack));
+                string str = (string)Params[0].GetSV(paramStack);
                 int num = (str.Length > 0 && System.Linq.Enumerable.All(str, char.IsSymbol)) ? 1 : 0;
                 // The check's result is handed back to the script as an integer, not a boolean.
-                Singletons.InstanceHolder0737.Invoke(RS.sv, num);
+                RS.sv.SetValueINT64(num);
             }
         }
     }
