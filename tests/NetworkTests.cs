@@ -78,9 +78,10 @@ namespace Interpreter.Tests
                     "$s = socketcreate(\"Stream\", \"ProtocolTcp\", \"AddressFamilyIPv4\");\n" +
                     "PRINT(socketOpt($s, \"NoDelay\", 1), socketOpt($s, \"nodelay\"), \"|\", socketconnect($s, \"127.0.0.1\", " + peerPort + "), \"|\");\n" +
                     "$r = socket.receive($s);\n" +
-                    "PRINT($r[0], \"|\", SocketSendFile($s, \"" + file + "\"), \"|\", socketShutdown($s, \"SHUTDOWN_SEND\"), socket.close($s), \"\\n\");\n");
+                    "PRINT($r[0], \"|\", SocketSendFile($s, \"" + file + "\"), \"|\", socketShutdown($s, \"SHUTDOWN_SEND\"), socket.close($s), \"\\n\");\n" +
+                    "$h = socketcreate(\"Stream\", \"ProtocolTcp\");\nPRINT(socketconnect($h, \"localhost\", " + peerPort + "));\n");
                 Assert.True(side.Wait(30000));
-                Assert.Equal("1|3|1|1|111\n01|1|5|1|11\n", output);
+                Assert.Equal("1|3|1|1|111\n01|1|5|1|11\n1", output);
                 Assert.Equal("file-data-123", got1);
                 Assert.Equal("file-data-123", got2);
             }
