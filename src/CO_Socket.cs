@@ -39,8 +39,7 @@ namespace Sputnik
 					// Text that does not parse as an IP address is resolved as a host name. With no
 					// address of the socket's family addr stays null and the IPEndPoint constructor
 					// throws, which the catch reports as a parse error.
-					if (!IPAddress.TryParse(address, out addr))
-						addr = Dns.GetHostAddresses(address).FirstOrDefault(a => a.AddressFamily == socketObj.obj.Get<SputnikSocket>().socket.AddressFamily);
+					addr = SputnikSocket.AddressOf(address, socketObj.obj.Get<SputnikSocket>().socket.AddressFamily);
 					endPoint = new IPEndPoint(addr, port);
 				}
 				catch (Exception e)

@@ -137,8 +137,7 @@ namespace Sputnik {
 			// A host name is resolved to its first IPv4 address. A name without one leaves
 			// address null, and the IPEndPoint constructor then throws, which the ssconnect
 			// catch turns into a return of 0.
-			bool resolve = IPAddress.TryParse(IP, out address);
-			if (!resolve) address = Dns.GetHostAddresses(IP).FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork);
+			address = SputnikSocket.AddressOf(IP, AddressFamily.InterNetwork);
 			IPEndPoint SERVER = new IPEndPoint(address, this.PORT);
 			
 			// The hail string is written through a Lidgren buffer and sent with the connect

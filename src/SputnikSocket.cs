@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Net;
 using System.Net.Sockets;
 
 namespace Sputnik
@@ -29,6 +31,16 @@ namespace Sputnik
             PT = listener.PT;
             ST = listener.ST;
             socket = accepted;
+        }
+
+        /// <summary>
+        /// The address that text names: an IP address as written, else the host name's first
+        /// address of the given family, or null when it has none.
+        /// </summary>
+        public static IPAddress AddressOf(string text, AddressFamily family)
+        {
+            IPAddress address;
+            return IPAddress.TryParse(text, out address) ? address : Dns.GetHostAddresses(text).FirstOrDefault(a => a.AddressFamily == family);
         }
     }
 }

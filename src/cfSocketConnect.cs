@@ -49,8 +49,7 @@ namespace Sputnik
 				// address of the socket's family is found, addrtosock stays null, and the
 				// IPEndPoint constructor then throws, which lands in the catch
 				// below. A port outside 0 to 65535 also throws there.
-				if (!IPAddress.TryParse(addr, out addrtosock))
-					addrtosock = Dns.GetHostAddresses(addr).FirstOrDefault(a => a.AddressFamily == socO.socket.AddressFamily);
+				addrtosock = SputnikSocket.AddressOf(addr, socO.socket.AddressFamily);
 				ep = new IPEndPoint(addrtosock,port);
 			}
 			catch
