@@ -42,17 +42,14 @@ namespace Sputnik {
                     RS.sv.SetInt(1);
                     return;
                 }
-                if (winlist.Count > 0)
+                IntPtr current = WinFuncs.GetForegroundWindow();
+                WinFuncs.WindowItem wi = winlist[0];
+                // Only the first match is compared with the foreground window; the result is 1
+                // once it is no longer in front.
+                if (current != wi.HWND)
                 {
-                    IntPtr current = WinFuncs.GetForegroundWindow();
-                    WinFuncs.WindowItem wi = winlist[0];
-                    // Only the first match is compared with the foreground window; the result is 1
-                    // once it is no longer in front.
-                    if (current != wi.HWND)
-                    {
-                        RS.sv.SetInt(1);
-                        return;
-                    }
+                    RS.sv.SetInt(1);
+                    return;
                 }
                 // Each poll uses up WinWaitDelay milliseconds of the budget before sleeping the
                 // same amount.
