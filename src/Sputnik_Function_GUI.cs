@@ -254,19 +254,19 @@ namespace Sputnik
                 return;
             }
 
-            // Takes a path, with an optional second flag that switches from reading the creation
-            // time to setting it.
+            // Takes a path, with an optional second argument, a time, that switches from reading
+            // the creation time to setting it.
             string filepath = Params[0].evaluate(paramStack).getString();
 
             if (File.Exists(filepath))
             {
                 try
                 {
-                    // With a positive second argument, the creation time is set from the time
-                    // value already held in RS.sv, and the result is left unchanged.
+                    // A positive second argument is the time to set, in the form that the read
+                    // below returns (an OLE Automation date), and the result is left unchanged.
                     if (Params.Count > 1 && Params[1].evaluate(paramStack).getInt() > 0)
                     {
-                        File.SetCreationTime(Path.GetFullPath(filepath), (DateTime)RS.sv.GetObject().oVal);
+                        File.SetCreationTime(Path.GetFullPath(filepath), DateTime.FromOADate(Params[1].evaluate(paramStack).ToDouble()));
                         return;
                     }
                     // The path is made absolute against the current directory before the lookup.

@@ -95,7 +95,7 @@ PRINT(' ', join(call('42365', 'a;b', ';'), ','));
             string local = "", created = "";
             string output = Run(
                 "PRINT(FileWriteTime($d . \"/a.txt\", 1), \" \", FileWriteTime($d . \"/a.txt\"), \" \", FileWriteTime($d . \"/none.txt\"), \" \");\n" +
-                "PRINT(FileAccessTime($d . \"/a.txt\"), \" \", FileAccessTime($d . \"/none.txt\"), \" \", FileCreationTime($d . \"/a.txt\"), \" \", FileCreationTime($d . \"/none.txt\"));\n",
+                "PRINT(FileAccessTime($d . \"/a.txt\"), \" \", FileAccessTime($d . \"/none.txt\"), \" \", FileCreationTime($d . \"/a.txt\"), \" \", FileCreationTime($d . \"/none.txt\"), \" [\", FileCreationTime($d . \"/a.txt\", 40000.5), \"]\");\n",
                 dir =>
                 {
                     string file = Path.Combine(dir, "a.txt");
@@ -104,7 +104,7 @@ PRINT(' ', join(call('42365', 'a;b', ';'), ','));
                     local = File.GetLastWriteTime(file).ToOADate().ToString();
                     created = File.GetCreationTime(file).ToOADate().ToString();
                 });
-            Assert.Equal("43832.5 " + local + " 0 43832.5 0 " + created + " 0", output);
+            Assert.Equal("43832.5 " + local + " 0 43832.5 0 " + created + " 0 []", output);
         }
 
         [Fact]
