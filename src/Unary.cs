@@ -111,7 +111,7 @@ namespace Sputnik
 
 			SputnikValue theKeySV = vKey.GetSV(mystack);
 
-			// Array-like keys are converted to an integer index. All other keys are stored under
+			// Integer keys are stored under their integer index. All other keys are stored under
 			// their string form.
 			if (theKeySV.IsInteger())
 				list.Set(theKeySV.GetInteger(), vValue.GetSV(mystack));
