@@ -97,9 +97,9 @@ namespace Sputnik
                 return;
             }
 
-            // Color.FromName yields an all-zero colour for an unknown name, so ToArgb gives 0 here
-            // and no error is reported; a known name gives its packed alpha-red-green-blue value.
-            RS.sv.addInt(Convert.ToInt32((Color.FromName(Params[0].GetSV(paramStack).GetString())).ToArgb()));
+            // Color.FromName yields an all-zero colour for an unknown name, so the red value is 0
+            // here and no error is reported; a known name gives its red component.
+            RS.sv.addInt(Convert.ToInt32((Color.FromName(Params[0].GetSV(paramStack).GetString())).R));
 
             return;
         }

@@ -158,7 +158,7 @@ namespace Interpreter.Tests
         public void OtherFunctionsOfTheGuiFilesRun()
         {
             // The native helper's tooltip hands back the old handle (0); toolTipKill gives 0.
-            Assert.Equal("-65536|0|0|000\n", ScriptRunner.Run("PRINT(GetRValue(\"Red\"), \"|\", or_consolestate(), \"|\", toolTipKill(123), \"|\", ToolTip(\"tip\"), ToolTip(\"tip\", 100), toolTipKill(ToolTip(\"tip\", 5, 200)), \"\\n\");\n"));
+            Assert.Equal("255|0|0|000\n", ScriptRunner.Run("PRINT(GetRValue(\"Red\"), \"|\", or_consolestate(), \"|\", toolTipKill(123), \"|\", ToolTip(\"tip\"), ToolTip(\"tip\", 100), toolTipKill(ToolTip(\"tip\", 5, 200)), \"\\n\");\n"));
         }
 
         [Fact]
