@@ -64,11 +64,11 @@ namespace Sputnik
                     SputnikValue.setSV(myRS.sv, "");
                     myStack.Assign(
                         "keyDataUP", 
-                        new SputnikValue(m.HWnd.ToInt64()), 
+                        new SputnikValue(m.WParam.ToInt64()), 
                         SymEQType.EQ );
                     myStack.Assign(
                         "lParamUP", 
-                        new SputnikValue(m.WParam.ToInt64()), 
+                        new SputnikValue(m.LParam.ToInt64()), 
                         SymEQType.EQ );
                     myStack.Assign(
                         "flagsUP", 
