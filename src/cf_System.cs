@@ -95,6 +95,10 @@ namespace Sputnik
                     if (Params.Count > 1)
                     {
                         int toSet = (int)Convert.ToInt32((double)paramStack.getValue(Params[1].evaluate(paramStack)));
+                        // A delay below 1 is ignored, as the wait loops count their timeout down
+                        // by it.
+                        if (toSet < 1)
+                            break;
                         WinFuncs.WinWaitDelay = toSet;
                     }
                     break;

@@ -107,7 +107,7 @@ $r = RunWait('sh -c ""echo $R2D_A-$R2D_B""', 1, """", """", 0, 2); PRINT($r[1] .
         [Fact]
         public void OptGivesTheOldValueAndSetsTheNew()
         {
-            Assert.Equal("0 7:8 7:8 1:2 1:2 1:2 7:8 1:0 1:0 1:0 7:8 7:8 1:0 1:0 1:2 1:0 1:2 7:8 7:8 7:8 1:2 |22 22 010",
+            Assert.Equal("0 7:8 7:8 1:2 1:2 1:2 7:8 1:0 1:0 1:0 7:8 7:8 1:0 1:0 1:2 1:0 1:2 7:8 7:8 7:8 1:2 |22 22 010 88",
                 ScriptRunner.Run(@"$opts = Array(Array(""socketconnectedpoll"", 7, 8), Array(""HotKeyDelay"", 7, 8), Array(""processnamematchmode"", 1, 2),
  Array(""wintextmatchmode"", 1, 2), Array(""wintitlematchmode"", 1, 2), Array(""winwaitdelay"", 7, 8), Array(""windetectnotitle"", 1, 0),
  Array(""windetecthiddentext"", 1, 0), Array(""winsearchchildren"", 1, 0), Array(""sendkeydowndelay"", 7, 8), Array(""sendkeydelay"", 7, 8),
@@ -117,7 +117,7 @@ PRINT(Opt(""processnamematchmode""));
 Foreach ($opts as $o) Opt($o[0], $o[1]);
 Foreach ($opts as $o) PRINT("" "" . Opt($o[0], $o[2]) . "":"" . Opt($o[0]));
 PRINT("" |"" . Opt(""processnamematchmode"", 5) . Opt(""processnamematchmode"") . "" "" . Opt(""coordmode"", 3) . Opt(""coordmode"") . "" "");
-PRINT(Opt(""windetectnotitle"", 1) . Opt(""windetectnotitle"", -1) . Opt(""windetectnotitle""));
+PRINT(Opt(""windetectnotitle"", 1) . Opt(""windetectnotitle"", -1) . Opt(""windetectnotitle"") . "" "" . Opt(""winwaitdelay"", 0) . Opt(""winwaitdelay""));
 "));
         }
 
