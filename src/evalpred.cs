@@ -117,19 +117,19 @@ namespace Sputnik
                         SetToThis = 0x40;
                         break;
                     case 1:
-                        SetToThis = 0x4000;
-                        break;
-                    case 2:
                         SetToThis = 0x20;
                         break;
-                    case 3:
-                        SetToThis = 0x8000;
-                        break;
-                    case 4:
+                    case 2:
                         SetToThis = 0x80;
                         break;
-                    case 5:
+                    case 3:
                         SetToThis = 0x100;
+                        break;
+                    case 4:
+                        SetToThis = 0x4000;
+                        break;
+                    case 5:
+                        SetToThis = 0x8000;
                         break;
                 }
                 if (SetToThis > 0)
