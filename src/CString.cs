@@ -38,11 +38,11 @@ namespace Sputnik
         }
 
         /// <summary>
-        /// The text with its first character upper-cased.
+        /// The text with its first character lower-cased.
         /// </summary>
-        public static string UpperFirst(string s)
+        public static string LowerFirst(string s)
         {
-            return s.Length == 0 ? s : char.ToUpper(s[0]) + s.Substring(1);
+            return s.Length == 0 ? s : char.ToLower(s[0]) + s.Substring(1);
         }
     }
 }

@@ -312,7 +312,7 @@ namespace Sputnik
 	}
 	
 	/// <summary>
-	/// Uppercase the first char of a string only.
+	/// Lowercase the first char of a string only.
 	/// </summary>
 	/// <param name="getParams()">1: Subject string</param>
 	public sealed class cfLCFirst : COREFunction
@@ -328,8 +328,7 @@ namespace Sputnik
 		public override void			Call(ref object myObject, ref ReturnStruct RS, List<Computable> Params, STACK paramStack, STACK mystack)
 		{
 			if(Params.Count != 1) { mystack.throwERROR(STACKErrors.FUNCTION_WRONG_PARAM_COUNT, CString.format(this.Name, StringPool.ReadString(3051))); return; }
-			// The uppercase step is done by Ext.UpperFirst, whatever the class name suggests.
-			string								subject																= Ext.UpperFirst(SputnikValue.getstr(SputnikValue.getVar(Params[0], paramStack)));
+			string								subject																= Ext.LowerFirst(SputnikValue.getstr(SputnikValue.getVar(Params[0], paramStack)));
 			SputnikValue.setval(RS.sv, subject);
 		}
 	}

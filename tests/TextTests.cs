@@ -19,9 +19,9 @@ namespace Interpreter.Tests
         [Fact]
         public void CaseChanges()
         {
-            Assert.Equal("hello|HELLO|one two|ABc|abC||Word|Hello world|", ScriptRunner.Run(
+            Assert.Equal("hello|HELLO|one two|ABc|abC||wORD|Hello world|", ScriptRunner.Run(
                 "PRINT(LC(\"HeLLo\"), \"|\", uc(\"HeLLo\"), \"|\", lcwords(\"ONE Two\"), \"|\", lcLast(\"ABC\"), \"|\");\n" +
-                "PRINT(ucLast(\"abc\"), \"|\", ucLast(\"\"), \"|\", call(\"33016\", \"word\"), \"|\", UCFirst(\"hello world\"), \"|\", UCFirst(\"\"));\n"));
+                "PRINT(ucLast(\"abc\"), \"|\", ucLast(\"\"), \"|\", call(\"33016\", \"WORD\"), \"|\", UCFirst(\"hello world\"), \"|\", UCFirst(\"\"));\n"));
         }
 
         [Fact]
