@@ -344,7 +344,7 @@ namespace Sputnik
                         mySV.Add(65535);
                         return;
                     case "@HT_INT16":
-                        mySV.Add(-128);
+                        mySV.Add(-32768);
                         return;
                     case "@HT_INT32":
                         mySV.Add(-2147483648);
@@ -353,7 +353,7 @@ namespace Sputnik
                         mySV.Add(long.MinValue);
                         return;
                     case "@HT_INT16P":
-                        mySV.Add(127);
+                        mySV.Add(32767);
                         return;
                     case "@HT_INT32P":
                         mySV.Add(2147483647);

@@ -117,7 +117,7 @@ PRINT("" "" . $d->fc() . ($d & 1) . ($d && 0) . (string)$d . (int)$d);
         [Fact]
         public void StringsNumbersArraysCastsScopesAndMacros()
         {
-            Assert.Equal("a\tb\"c\\d $name W 20 kv 20 \ns $name \\n 12 31 1.5 15 8\n10kv20 abcde cba 57 35A 1232 12 65 4 65\na@ b$ c$1abZ",
+            Assert.Equal("a\tb\"c\\d $name W 20 kv 20 \ns $name \\n 12 31 1.5 15 8\n10kv20 abcde cba 57 35A 1232 12 65 4 -3276832767 65\na@ b$ c$1abZ",
                 ScriptRunner.Run(@"$name = ""W""; $arr = Array(10, 20, ""k"" => ""kv""); $i = 1;
 PRINT(""a\tb\""c\\d \$name $name $arr[1] $arr[k] $arr[$i] @NL"");
 PRINT('s $name \n' . "" "" . 12 . "" "" . 0x1F . "" "" . 1.5 . "" "" . 017 . "" "" . 08 . ""\n"");
@@ -125,7 +125,7 @@ PRINT($arr[0] . $arr[""k""] . $arr[1] . "" "" . [a-e] . "" "" . [c-a] . "" "");
 $m = Array(Array(1, 2)); $m[0][1] = 5; $h[""p""][""q""] = 7;
 PRINT($m[0][1] . $h[""p""][""q""] . "" "" . (int) 3.9 . (string) 5 . (char) 65 . "" "");
 Local $lv = 1; BB $gv = 2; BE $ev = 3;
-PRINT($lv . $gv . $ev . BB $gv . "" "" . @FG_RED . "" "" . @CONA . "" "" . @T_INT32);
+PRINT($lv . $gv . $ev . BB $gv . "" "" . @FG_RED . "" "" . @CONA . "" "" . @T_INT32 . "" "" . @HT_INT16 . @HT_INT16P);
 $c = ""abc""; $c =~ s/c$/Z/; PRINT("" @CONA\n"" . ""a@ b$ c$"" . (""abc"" =~ /c$/) . $c);
 "));
         }
