@@ -123,12 +123,13 @@ namespace Sputnik
                             break;
                         }
                         // For a char array with no index, bytes are read from the element's start
-                        // until the first zero byte and returned as one string.
+                        // until the first zero byte or the element's end and returned as one
+                        // string.
                         if (isArray == true)
                         {
                             StringBuilder sB = new StringBuilder();
                             int i = 0;
-                            while (true)
+                            while (i < numElements * iSize)
                             {
                                 var c = System.Runtime.InteropServices.Marshal.ReadByte(thisDLLStruct.structPTR, structOffset + i);
                                 // c is a byte, so this test stops only on a zero byte.
@@ -159,10 +160,10 @@ namespace Sputnik
                         {
                             StringBuilder sB = new StringBuilder();
                             int i = 0;
-                            while (true)
+                            while (i < numElements * iSize)
                             {
                                 short c = System.Runtime.InteropServices.Marshal.ReadInt16(thisDLLStruct.structPTR, structOffset + i);
-                                if (c <= 0) break;
+                                if (c == 0) break;
                                 sB.Append((char)c);
                                 // Moves ahead one 16-bit character per step.
                                 i = i + 2;
@@ -334,14 +335,14 @@ namespace Sputnik
                         if (Params.Count == 3)
                         {
                             IntPtr aPointer = System.Runtime.InteropServices.Marshal.ReadIntPtr(thisDLLStruct.structPTR, structOffset + (iSize * iIndex));
-                            // ToInt64 sign-extends, so on a 32-bit process a pointer above
-                            // 0x7FFFFFFF becomes a negative value before it is formatted.
-                            RS.sv.Set(UInt64.Parse(String.Format("{0}", aPointer.ToInt64()), System.Globalization.NumberStyles.None));
+                            // ToInt64 sign-extends, so on a 32-bit process the pointer is read as
+                            // an unsigned 32-bit value before it is formatted.
+                            RS.sv.Set(UInt64.Parse(String.Format("{0}", IntPtr.Size == 4 ? (uint)aPointer.ToInt32() : aPointer.ToInt64()), System.Globalization.NumberStyles.None));
                             break;
                         }
 
                         IntPtr aUPointerTwo = System.Runtime.InteropServices.Marshal.ReadIntPtr(thisDLLStruct.structPTR, structOffset);
-                        RS.sv.Set(UInt64.Parse(String.Format("{0}", aUPointerTwo.ToInt64()), System.Globalization.NumberStyles.None));
+                        RS.sv.Set(UInt64.Parse(String.Format("{0}", IntPtr.Size == 4 ? (uint)aUPointerTwo.ToInt32() : aUPointerTwo.ToInt64()), System.Globalization.NumberStyles.None));
                         break;
                     // An item type with no case here returns without setting RS and without
                     // raising an error.
