@@ -264,9 +264,10 @@ namespace Sputnik
                 {
                     // A positive second argument is the time to set, in the form that the read
                     // below returns (an OLE Automation date), and the result is left unchanged.
-                    if (Params.Count > 1 && Params[1].evaluate(paramStack).getInt() > 0)
+                    SputnikValue time = Params.Count > 1 ? Params[1].evaluate(paramStack) : null;
+                    if (time != null && time.getInt() > 0)
                     {
-                        File.SetCreationTime(Path.GetFullPath(filepath), DateTime.FromOADate(Params[1].evaluate(paramStack).ToDouble()));
+                        File.SetCreationTime(Path.GetFullPath(filepath), DateTime.FromOADate(time.ToDouble()));
                         return;
                     }
                     // The path is made absolute against the current directory before the lookup.
