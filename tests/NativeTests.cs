@@ -53,8 +53,8 @@ namespace Interpreter.Tests
                 "$v = DLLStructGetVars($s);\n" +
                 "PRINT($v[\"name\"][0], \" \", $v[\"arr\"][1], \" \", dllstructgetdef($s), \"\\n\");\n" +
                 "PRINT(dllfunction(\"libc.so.6\", \"strlen\", \"l\", \"t\", DLLStructGetPtr($s, \"name\")), \"\\n\");\n" +
-                "$t = dllstructcreate(\"char [c] 2; char [d] 4; wchar [w] 3\"); dllstructsetdata($t, \"c\", \"a\", 0); dllstructsetdata($t, \"c\", \"b\", 1);\n" +
-                "dllstructsetdata($t, \"d\", \"xyz\"); dllstructsetdata($t, \"w\", \"a\" . chrw(44032)); PRINT(DLLStructGetData($t, \"c\"), strlen(DLLStructGetData($t, \"w\")));\n";
+                "$t = dllstructcreate(\"char [c] 2; char [d] 4; wchar [w] 2; wchar [e] 2\"); dllstructsetdata($t, \"c\", \"a\", 0); dllstructsetdata($t, \"c\", \"b\", 1);\n" +
+                "dllstructsetdata($t, \"d\", \"xyz\"); dllstructsetdata($t, \"e\", \"y\"); dllstructsetdata($t, \"w\", \"a\", 0); dllstructsetdata($t, \"w\", chrw(44032), 1); PRINT(DLLStructGetData($t, \"c\"), strlen(DLLStructGetData($t, \"w\")));\n";
             Assert.Equal("1234 2.5 hello e 7 0.75 4000000000 44\n4 32 16 8 int [a]; double [b]; char [name] 16; int16 [arr] 2*2; float [f]; uint [u]\n5\nab2",
                 ScriptRunner.Run(script));
         }
